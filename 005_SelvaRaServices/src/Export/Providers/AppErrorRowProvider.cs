@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using SelvaRa.Localization;
+using SelvaRa.Objects.Application.Settings;
+using SelvaRa.Objects.Data;
+using SelvaRa.Objects.Data.Constants;
+using SelvaRa.Objects.Export;
+using SelvaRa.Objects.Formatting;
+
+namespace SelvaRa.Services.Export.Providers
+{
+    /// <summary>
+    /// One header row, one row per error, then a blank row; operator columns appear only when
+    /// DataGuard is on.
+    /// </summary>
+    public class AppErrorRowProvider : RowProvider
+    {
+        private IEnumerable<AppError> _errors;
+
+        public AppErrorRowProvider(IEnumerable<AppError> errors)
+        {
+            _errors = errors;
+        }
+
+        private Row CreateErrorRow(AppError error = null)
+        {
+            // Calling without an error gives the header row from a blank error instance.
+            bool isHeader = error == null;
+            if (isHeader) error = new AppError();
+
+            CustomRow row = new CustomRow();
+
+            void AddData(string header, object value, CellDataType dataType)
+            {
+                if (isHeader)
+                {
+                    row.Add(header, CellStyle.Header, CellDataType.String);
+                }
+                else
+                {
+                    row.Add(value, CellStyle.Default, dataType);
+                }
+            }
+
+            AddData(DsResources.Timestamp, DateFormatter.ToTimestamp(error.Timestamp, "---"), CellDataType.DateTime);
+            AddData(DsResources.ComputerName, StringFormat.FallbackIfNull(error.ComputerName, "---"), CellDataType.String);
+            // The same setting is checked for the header and each data row, so it must not change
+            // during an export or the columns misalign.
+            if (ActiveSettings.Instance.IsDataGuardEnabled)
+            {
+                AddData(DsResources.OperatorName, error.UserFullName, CellDataType.String);
+            }
+            // Marked Int so the workbook writer stores the code as a number; "---" fails to parse
+            // and stays text.
+            AddData(DsResources.ErrorCode, StringFormat.FallbackIfNull(error.ErrorCode, "---"), CellDataType.Int);
+            AddData(DsResources.ErrorMessage, StringFormat.AppErrorMessage(error, "---"), CellDataType.String);
+            // The acknowledged date is marked String, so unlike the main timestamp it stays
+            // formatted text in the workbook.
+            AddData(DsResources.AcknowledgedDate, DateFormatter.ToTimestamp(error.AckDate, "---"), CellDataType.String);
+            if (ActiveSettings.Instance.IsDataGuardEnabled)
+            {
+                AddData(DsResources.AcknowledgedBy, error.AckBy, CellDataType.String);
+            }
+            return row;
+        }
+
+        public override IEnumerator<Row> GetEnumerator()
+        {
+            yield return CreateErrorRow();
+
+            foreach (AppError error in _errors)
+            {
+                yield return CreateErrorRow(error);
+            }
+
+            yield return Row.Empty;
+        }
+    }
+}

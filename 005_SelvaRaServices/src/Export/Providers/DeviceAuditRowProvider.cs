@@ -1,0 +1,102 @@
+using SelvaRa.Localization;
+using SelvaRa.Objects.Application.Settings;
+using SelvaRa.Objects.Data;
+using SelvaRa.Objects.Data.Constants;
+using SelvaRa.Objects.Export;
+using SelvaRa.Objects.Formatting;
+using System;
+using System.Collections.Generic;
+
+namespace SelvaRa.Services.Export.Providers
+{
+    /// <summary>
+    /// Yields one header row, one row per audit entry, then an empty row. Location, site and region
+    /// are the only optional columns.
+    /// </summary>
+    public class DeviceAuditRowProvider : RowProvider
+    {
+        private IEnumerable<DeviceAudit> _audits;
+
+        public DeviceAuditRowProvider(IEnumerable<DeviceAudit> audits)
+        {
+            _audits = audits;
+        }
+
+        /// <summary>
+        /// A null audit builds the header row from a blank DeviceAudit. Header and data rows share
+        /// one column sequence.
+        /// </summary>
+        private Row CreateAuditRow(DeviceAudit audit = null)
+        {
+            bool isHeader = audit == null;
+            if (isHeader)
+            {
+                audit = new DeviceAudit();
+            }
+
+            var disp = ActiveSettings.Instance.ExportDisplay;
+            var analyzer = audit.Analyzer;
+            var ts = audit.TimeStamp;
+            // Location details are taken from the analyzer's history at the audit's timestamp, not
+            // its present state.
+            var analyzerHistory = analyzer?.GetHistoryAtEvent(ts);
+
+            var row = new CustomRow();
+
+            void AddData(string header, object value, CellDataType dataType)
+            {
+                if (isHeader)
+                {
+                    row.Add(header, CellStyle.Header, CellDataType.String);
+                }
+                else
+                {
+                    row.Add(value, CellStyle.Default, dataType);
+                }
+            }
+
+            var analyzerType = audit.Analyzer?.AnalyzerTypeEnum ?? AnalyzerType.NotDefined;
+            var name = StringFormat.GetAuditName(analyzerType, audit.ActionId);
+
+            AddData(DsResources.Timestamp, audit.TimeStamp.ToTimestamp(), CellDataType.Date);
+            AddData(DsResources.AnalyzerName, (audit.Analyzer?.AnalyzerName).FallbackIfNull(), CellDataType.String);
+            AddData(DsResources.AnalyzerType, analyzerType.GetName(), CellDataType.String);
+            AddData(DsResources.AnalyzerSerialNumber, (audit.Analyzer?.SerialNumber).FallbackIfNull(), CellDataType.String);
+            // The event id is exported as text next to the name looked up for the same id.
+            AddData(DsResources.EventId, audit.ActionId, CellDataType.String);
+            AddData(DsResources.Event, name, CellDataType.String);
+            AddData(DsResources.OperatorName, audit.FullName, CellDataType.String);
+            AddData(DsResources.Audit_OldValue, audit.OldValue.FallbackIfNull(), CellDataType.String);
+            AddData(DsResources.Audit_NewValue, audit.NewValue.FallbackIfNull(), CellDataType.String);
+
+            if (disp.Location)
+            {
+                AddData(DsResources.Location, analyzerHistory?.Location.Description, CellDataType.String);
+            }
+
+            if (disp.Site)
+            {
+                AddData(DsResources.Site, analyzerHistory?.Site?.Description, CellDataType.String);
+            }
+
+            if (disp.Region)
+            {
+                AddData(DsResources.Region, analyzerHistory?.Region?.Description, CellDataType.String);
+            }
+
+            return row;
+        }
+
+        public override IEnumerator<Row> GetEnumerator()
+        {
+            yield return CreateAuditRow();
+
+            foreach (var audit in _audits)
+            {
+                yield return CreateAuditRow(audit);
+            }
+
+            yield return Row.Empty;
+        }
+    }
+}

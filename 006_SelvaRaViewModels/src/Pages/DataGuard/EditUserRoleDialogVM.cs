@@ -1,0 +1,477 @@
+using SelvaRa.Library;
+using SelvaRa.Library.Wpf;
+using SelvaRa.Library.Wpf.Dialogs;
+using SelvaRa.Localization;
+using SelvaRa.Objects.Application;
+using SelvaRa.Objects.Application.Settings;
+using SelvaRa.Objects.Data;
+using SelvaRa.Objects.Data.Constants;
+using SelvaRa.Objects.Events;
+using SelvaRa.Objects.Formatting;
+using SelvaRa.Services.Database;
+using SelvaRa.Services.Validation;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Input;
+
+namespace SelvaRa.ViewModels.Pages.DataGuard
+{
+    /// <summary>
+    /// Dialog view model that creates a user role or edits one by moving permissions between an
+    /// available list and an assigned list, then saves it on accept.
+    /// </summary>
+    public class EditUserRoleDialogVM : DialogViewModel
+    {
+        #region Fields
+        /// <summary>
+        /// These ids select the fixed reduced permission sets below; any other id, including 0 for
+        /// a new role, gets every permission except Develop.
+        /// </summary>
+        const int SupervisorRoleId = 2;
+        const int OperatorRoleId = 3;
+        private IEnumerable<UserRole> _existingRoles;
+        private UserRole _editRole;
+        #endregion
+
+        #region Constructors
+        public EditUserRoleDialogVM(UserRole editRole = null) : base()
+        {
+            // A missing role or an id of 0 or less counts as creation, so a new role gets the
+            // create title.
+            Title = editRole?.UserRoleId > 0 ? DsResources.EditRole_EditUserRole : DsResources.EditRole_CreateUserRole;
+            // Fetched once here; the role name check compares against this snapshot, so roles
+            // added elsewhere while the dialog is open are not seen.
+            _existingRoles = UserRoleDataService.FetchAllUserRoles();
+            // A new role is used when none is passed, so _editRole is never null after this line
+            // and OnAccept can write to it directly.
+            _editRole = editRole ?? new UserRole();
+
+            // Build the available permissions list
+            List<SelectableItem<Permission>> availablePermissions;
+
+            // For the built-in supervisor role, only the whitelisted permissions are offered and
+            // the name is locked.
+            if (_editRole.UserRoleId == SupervisorRoleId)
+            {
+                availablePermissions = Enum.GetValues(typeof(Permission))
+                                                       .Cast<Permission>()
+                                                       .Where(p => IsAvaliableSupervisorPermission(p))
+                                                       .Select(p => new SelectableItem<Permission>(p, EnumNames.GetName(p))).ToList();
+                availablePermissions.Sort((p1, p2) => p1.Name.CompareTo(p2.Name));
+                // The view binds to this flag to lock the name of a built-in role.
+                RestrictEditRoleName = true;
+            }
+            else if (_editRole.UserRoleId == OperatorRoleId)
+            {
+                availablePermissions = Enum.GetValues(typeof(Permission))
+                                                       .Cast<Permission>()
+                                                       .Where(p => IsAvaliableOperatorPermission(p))
+                                                       .Select(p => new SelectableItem<Permission>(p, EnumNames.GetName(p))).ToList();
+                availablePermissions.Sort((p1, p2) => p1.Name.CompareTo(p2.Name));
+                RestrictEditRoleName = true;
+            }
+            else
+            {
+                // Develop is never offered for ordinary roles, so it can never be assigned through
+                // this dialog.
+                availablePermissions = Enum.GetValues(typeof(Permission))
+                                                       .Cast<Permission>()
+                                                       .Where(p => p != Permission.Develop)
+                                                       .Select(p => new SelectableItem<Permission>(p, EnumNames.GetName(p))).ToList();
+                // Both lists are kept ordered by display name; MoveRoles and SortPermissions rely
+                // on that same ordering.
+                availablePermissions.Sort((p1, p2) => p1.Name.CompareTo(p2.Name));
+                RestrictEditRoleName = false;
+            }
+
+            AvailablePermissions = new ObservableCollection<SelectableItem<Permission>>(availablePermissions);
+
+            // Initialize the assigned roles list
+            AssignedPermissions = new ObservableCollection<SelectableItem<Permission>>();
+
+            // Must run after both collections exist, because it moves the role's existing
+            // permissions out of AvailablePermissions into AssignedPermissions.
+            BindData(_editRole);
+
+            AddStandardButtons();
+        }
+        #endregion
+
+        #region DataProperties
+        public string RoleName
+        {
+            get => GetNotifyProperty<string>();
+            set
+            {
+                // The value is stored untrimmed so the text box shows what was typed, while
+                // validation and saving both use the trimmed name.
+                SetNotifyProperty(value);
+
+                // The role id is passed so that the role being edited does not collide with its
+                // own name among the existing roles.
+                UserRoleValidation.ValidateRoleName(value?.Trim(),
+                                                   _editRole?.UserRoleId,
+                                                   out var error,
+                                                   _existingRoles,
+                                                   DsResources.RoleName);
+                SetErrors(error);
+            }
+        }
+
+        public bool RestrictEditRoleName
+        {
+            get => GetNotifyProperty<bool>();
+            set => SetNotifyProperty(value);
+        }
+
+        public ObservableCollection<SelectableItem<Permission>> AvailablePermissions { get; }
+
+        public ObservableCollection<SelectableItem<Permission>> AssignedPermissions { get; }
+
+        public ICommand AddPermissionsCommand
+        {
+            get
+            {
+                var command = GetNotifyProperty<ICommand>();
+                if (command == null)
+                {
+                    // Built once on first access and cached in the notify store; NotifyType.None
+                    // keeps the cache write from raising a property change.
+                    command = new RelayCommand(p => AddPermissions(), p => CanAddPermissions);
+                    SetNotifyProperty(command, Notifier.NotifyType.None);
+                }
+                return command;
+            }
+        }
+
+        public ICommand RemovePermissionsCommand
+        {
+            get
+            {
+                var command = GetNotifyProperty<ICommand>();
+                if (command == null)
+                {
+                    command = new RelayCommand(p => RemovePermissions(), p => CanRemovePermissions);
+                    SetNotifyProperty(command, Notifier.NotifyType.None);
+                }
+                return command;
+            }
+        }
+
+        #endregion
+
+        #region Commands
+        private bool CanAddPermissions => AvailablePermissions.Any(p => p.IsSelected);
+        private void AddPermissions()
+        {
+            // Also guarded here because the command can be run directly, bypassing its can-execute
+            // check.
+            if (!CanAddPermissions) { return; }
+
+            MoveRoles(AvailablePermissions, AssignedPermissions);
+            // The assigned list changed, so its errors are recomputed; Accept stays disabled while
+            // HasErrors is true.
+            ValidateAssignedPermissions();
+        }
+
+        private bool CanRemovePermissions => AssignedPermissions.Any(p => p.IsSelected);
+        private void RemovePermissions()
+        {
+            if (!CanRemovePermissions) { return; }
+
+            MoveRoles(AssignedPermissions, AvailablePermissions);
+            ValidateAssignedPermissions();
+        }
+        #endregion
+
+        #region Events
+        public override bool CanAccept()
+        {
+            // Covers errors from both the role name and the assigned permission list.
+            return !HasErrors;
+        }
+
+        protected override void OnAccept()
+        {
+            // Construct a user role object from the data.
+            UserRole userRole = _editRole;
+            // This writes to the caller's object, so a failed save still leaves the new name and
+            // permissions on the role that was passed in.
+            userRole.Description = RoleName.Trim();
+            UserRoleDataService.SetPermissions(userRole, AssignedPermissions.Select(p => p.Value));
+
+            // Perform the save, if an error occurs, show the error message
+            if (UserRoleDataService.SaveUserRole(userRole, ActiveSettings.Instance.CurrentUser))
+            {
+                // The dialog stays open after a failed save, so the user can retry or cancel.
+                Close(true);
+            }
+            else
+            {
+                var msg = DsResources.Error_SavingUserRole;
+                DialogEventBus.ShowError(this, msg);
+            }
+        }
+        #endregion
+
+        #region Methods        
+        /// <summary>
+        /// Moves the selected items to dstList and then selects the neighbour of the last moved
+        /// item in sourceList, so repeated clicks keep walking down the list.
+        /// </summary>
+        private void MoveRoles(System.Collections.ObjectModel.Collection<SelectableItem<Permission>> sourceList,
+                          System.Collections.ObjectModel.Collection<SelectableItem<Permission>> dstList)
+        {
+            // Clear the selection from the destination list
+            foreach (var item in dstList)
+            {
+                // Only the moved items should appear selected in the destination afterwards, so
+                // existing selections there are cleared first.
+                item.IsSelected = false;
+            }
+
+            // Find all selected items
+            var selectedItems = sourceList.Where(p => p.IsSelected).ToList();
+
+            // Remember the position of the last selected item for later
+            int lastSelectedPosition = sourceList.IndexOf(selectedItems.LastOrDefault());
+
+            // Transfer the selected items from the source to the destination list
+            foreach (var item in selectedItems)
+            {
+                // Removal shifts later items up. For example, if index 4 was the last selected
+                // item in 8 and is moved, the item that was at 5 takes index 4 and gets selected.
+                sourceList.Remove(item);
+                dstList.Add(item);
+            }
+
+            // Sort the destination list
+            SortPermissions(dstList);
+
+            // Try to find an item in the source list that is at the same index as the last selected item in the source list
+            lastSelectedPosition = Math.Min(sourceList.Count - 1, lastSelectedPosition);
+            // With nothing selected the index is -1, and when the source list empties the clamp
+            // gives -1; ElementAtOrDefault returns null in both cases, so nothing is selected.
+            var itemAtPosition = sourceList.ElementAtOrDefault(lastSelectedPosition);
+
+            // If we found an item, select it
+            if (itemAtPosition != null) itemAtPosition.IsSelected = true;
+        }
+
+        private void BindData(UserRole userRole)
+        {
+            // The constructor always passes a non-null role, so this guard applies only to other
+            // callers.
+            if (userRole == null) { return; }
+
+            // Bind the simple properties
+            RoleName = userRole.Description;
+
+            // Move any permissions that match in both lists
+            foreach (var permission in userRole.UserRolePermissions)
+            {
+                // Stored permissions are matched by their integer enum value. Ones not offered for
+                // this role, such as Develop or permissions outside the supervisor or operator
+                // set, are skipped and so are dropped when the role is saved.
+                var assigned = AvailablePermissions.FirstOrDefault(p => (int)p.Value == permission.PermissionTypeId);
+                if (assigned == null) continue;
+
+                AvailablePermissions.Remove(assigned);
+                AssignedPermissions.Add(assigned);
+            }
+
+            // Errors are checked even when nothing was moved, so a role that starts out invalid
+            // disables Accept right away.
+            ValidateAssignedPermissions();
+            SortPermissions(AssignedPermissions);
+        }
+
+        private void ValidateAssignedPermissions()
+        {
+            // Validate the assigned permissions
+            UserRoleValidation.ValidateRolePermissions(AssignedPermissions.Select(p => p.Value), out var error,
+                                                      DsResources.Role);
+
+            // If this is the role for the current user, and the Administration rights are being removed, give a warning
+            if (ActiveSettings.Instance.CurrentUser?.UserRoleId == _editRole.UserRoleId
+                && !AssignedPermissions.Any(p => p.Value == Permission.Administration))
+            {
+                ((List<string>)error).Add(string.Format(DsResources.Validation_CannotRemovePermission, EnumNames.GetName(Permission.Administration)));
+            }
+
+            // Errors are keyed to AssignedPermissions so the view can show them on that list
+            // instead of on the role name.
+            SetErrors(error, nameof(AssignedPermissions));
+        }
+
+        /// <summary>
+        /// Reorders the list in place with Remove and Insert instead of replacing it, so bound
+        /// views and the items' selection state are kept.
+        /// </summary>
+        private void SortPermissions(Collection<SelectableItem<Permission>> list)
+        {
+            var sortedList = list.ToList();
+            sortedList.Sort((p1, p2) => p1.Name.CompareTo(p2.Name));
+
+            // Positions before i already match the sorted order, so moving the correct item to i
+            // never disturbs them.
+            for (var i = 0; i < list.Count; i++)
+            {
+                var item = sortedList[i];
+                if (item != list[i])
+                {
+                    list.Remove(item);
+                    list.Insert(i, item);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Fixed set of permissions that can be offered for the built-in supervisor role.
+        /// </summary>
+        private bool IsAvaliableSupervisorPermission(Permission p)
+        {
+            switch (p)
+            {
+                case Permission.TestResults:
+                case Permission.SwitchToBatchwiseResults:
+                case Permission.SwitchToPatientwiseResults:
+                case Permission.SwitchToQCwiseResults:
+                case Permission.SwitchToInstrumentwiseResults:
+                case Permission.SwitchToReagentIDwiseResults:
+                case Permission.SwitchToCartridgewiseResults:
+                case Permission.AdministratorMode:
+                case Permission.StartQC:
+                case Permission.SwitchToRegionwiseResults:
+                case Permission.SwitchToUserwiseResults:
+                case Permission.ResultsAddReview:
+                case Permission.ResultsSaveNotes:
+                case Permission.TestResultsPrintBatch:
+                case Permission.FlowChartOnly:
+                case Permission.FlowChartWithResults:
+                case Permission.Shutdown:
+                case Permission.ExtendedDBSettings:
+                case Permission.StrongPasswordEnforced:
+                case Permission.SnoozePermission:
+                case Permission.RunAsync:
+                case Permission.SaveOnly:
+                case Permission.SystemParameters:
+                case Permission.ReportingConfiguration:
+                case Permission.ResultsEditReview:
+                case Permission.ResultsEditNotes:
+                case Permission.HandEnterResults:
+                case Permission.CalibratorsOnly:
+                case Permission.ProcessControlOnly:
+                case Permission.RunTestBatches:
+                case Permission.ViewPrintResultsOnly:
+                case Permission.SendResultsOnly:
+                case Permission.RegionEdit:
+                case Permission.SiteEdit:
+                case Permission.InstrumentEdit:
+                case Permission.AnalyteMaintenance:
+                case Permission.Calibrations:
+                case Permission.TPZMeasurements:
+                case Permission.CovarianceTest:
+                case Permission.ReagentRecord:
+                case Permission.ReagentRecordView:
+                case Permission.MarkInactiveReagentLots:
+                case Permission.ReagentRecordEdit:
+                case Permission.ReagentRecordEdit2:
+                case Permission.ReagentRecordAdd:
+                case Permission.ReagentRecordAdd2:
+                case Permission.ReagentRecordReprint:
+                case Permission.ReagentRecordPrintAll:
+                case Permission.ReagentRecordView2:
+                case Permission.ReagentRecordDelete:
+                case Permission.ReagentRecordDelete2:
+                case Permission.FileTransferSetup:
+                case Permission.FileTransferSetup2:
+                case Permission.SpecialFileTransferSetup:
+                case Permission.CalibratorRecord:
+                case Permission.CalibratorRecordView:
+                case Permission.MarkInactiveCalibratorLots:
+                case Permission.CalibratorRecordEdit:
+                case Permission.CalibratorRecordEdit2:
+                case Permission.CalibratorRecordAdd:
+                case Permission.CalibratorRecordAdd2:
+                case Permission.CalibratorRecordReprint:
+                case Permission.CalibratorRecordPrintAll:
+                case Permission.CalibratorRecordView2:
+                case Permission.CalibratorRecordDelete:
+                case Permission.CalibratorRecordDelete2:
+                case Permission.AssayInventory:
+                case Permission.AssayInventory1:
+                case Permission.AssayInventory2:
+                case Permission.AssayInventory3:
+                    return true;
+
+                default:
+                    return false;
+            };
+        }
+        /// <summary>
+        /// Fixed set for the built-in operator role; it drops the management-type entries of the
+        /// supervisor set and most calibrator record actions.
+        /// </summary>
+        private bool IsAvaliableOperatorPermission(Permission p)
+        {
+            switch (p)
+            {
+                case Permission.TestResults:
+                case Permission.SwitchToBatchwiseResults:
+                case Permission.SwitchToPatientwiseResults:
+                case Permission.SwitchToQCwiseResults:
+                case Permission.SwitchToInstrumentwiseResults:
+                case Permission.SwitchToReagentIDwiseResults:
+                case Permission.SwitchToCartridgewiseResults:
+                case Permission.SystemParameters:
+                case Permission.ReportingConfiguration:
+                case Permission.ResultsEditReview:
+                case Permission.ResultsEditNotes:
+                case Permission.HandEnterResults:
+                case Permission.CalibratorsOnly:
+                case Permission.ProcessControlOnly:
+                case Permission.RunTestBatches:
+                case Permission.ViewPrintResultsOnly:
+                case Permission.SendResultsOnly:
+                case Permission.RegionEdit:
+                case Permission.SiteEdit:
+                case Permission.InstrumentEdit:
+                case Permission.AnalyteMaintenance:
+                case Permission.Calibrations:
+                case Permission.TPZMeasurements:
+                case Permission.CovarianceTest:
+                case Permission.ReagentRecord:
+                case Permission.ReagentRecordView:
+                case Permission.MarkInactiveReagentLots:
+                case Permission.ReagentRecordEdit:
+                case Permission.ReagentRecordEdit2:
+                case Permission.ReagentRecordAdd:
+                case Permission.ReagentRecordAdd2:
+                case Permission.ReagentRecordReprint:
+                case Permission.ReagentRecordPrintAll:
+                case Permission.ReagentRecordView2:
+                case Permission.ReagentRecordDelete:
+                case Permission.ReagentRecordDelete2:
+                case Permission.FileTransferSetup:
+                case Permission.FileTransferSetup2:
+                case Permission.SpecialFileTransferSetup:
+                case Permission.CalibratorRecord:
+                case Permission.CalibratorRecordView:
+                case Permission.MarkInactiveCalibratorLots:
+                case Permission.CalibratorRecordDelete2:
+                case Permission.AssayInventory:
+                case Permission.AssayInventory1:
+                case Permission.AssayInventory2:
+                case Permission.AssayInventory3:
+                    return true;
+
+                default:
+                    return false;
+            };
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,277 @@
+using SelvaRa.Library.Notifier;
+using SelvaRa.Library.Wpf;
+using SelvaRa.Localization;
+using SelvaRa.Objects.Application.Settings;
+using SelvaRa.Objects.Data;
+using SelvaRa.Objects.Events;
+using SelvaRa.Objects.Formatting;
+using SelvaRa.Services.Database;
+using SelvaRa.Services.Validation;
+using SelvaRa.ViewModels.Controls;
+using System;
+using System.Collections.Generic;
+
+namespace SelvaRa.ViewModels.Pages.Management
+{
+    public class AutoImportsSettings : SettingsGroup
+    {
+        #region Members
+
+        private DatabaseConfig _defaultConfig;
+        private DatabaseConfig _storedConfig;
+        private TimeSpan? _startTime;
+
+        #endregion
+
+        #region Constructors
+
+        public AutoImportsSettings() : base(DsResources.AutoImports)
+        {
+            EventBus.AutoImportConfigUpdated += (s, e) => BindData();
+            EventBus.DisplaySettingsUpdated += (s, e) => BindData();
+
+            _defaultConfig = ConfigDataService.GetDefaultDatabaseConfig();
+            var configDataTypes = (Constants.ImportDataType)_defaultConfig.ImportDataTypes;
+            DataTypes = new List<SelectableItem<Constants.ImportDataType>>();
+            DataTypes.Add(new SelectableItem<Constants.ImportDataType>(Constants.ImportDataType.Results, DsResources.Import_Results) { IsSelected = configDataTypes.HasFlag(Constants.ImportDataType.Results) });
+            DataTypes.Add(new SelectableItem<Constants.ImportDataType>(Constants.ImportDataType.Calibrations, DsResources.Import_Calibrations) { IsSelected = configDataTypes.HasFlag(Constants.ImportDataType.Calibrations) });
+            DataTypes.Add(new SelectableItem<Constants.ImportDataType>(Constants.ImportDataType.Verifications, DsResources.Import_Verifications) { IsSelected = configDataTypes.HasFlag(Constants.ImportDataType.Verifications) });
+            DataTypes.Add(new SelectableItem<Constants.ImportDataType>(Constants.ImportDataType.Validations, DsResources.Import_Validations) { IsSelected = configDataTypes.HasFlag(Constants.ImportDataType.Validations) });
+            DataTypes.Add(new SelectableItem<Constants.ImportDataType>(Constants.ImportDataType.Errors, DsResources.Import_Errors) { IsSelected = configDataTypes.HasFlag(Constants.ImportDataType.Errors) });
+            DataTypes.Add(new SelectableItem<Constants.ImportDataType>(Constants.ImportDataType.AuditTrail, DsResources.Import_AuditTrail) { IsSelected = configDataTypes.HasFlag(Constants.ImportDataType.AuditTrail) });
+
+            BindData();
+        }
+
+        #endregion
+
+        #region Fields
+
+        public bool IsAutoImportEnabled
+        {
+            get { return GetNotifyProperty<bool>(); }
+            set
+            {
+                SetNotifyProperty(value);
+                SignalCanExecuteChanges();
+            }
+        }
+
+        public int ImportFrequencyInDays
+        {
+            get { return GetNotifyProperty<int>(); }
+            set
+            {
+                value = DatabaseConfigValidation.AutoImportFrequencyDaysRange.GetBoundedValue(value);
+                SetNotifyProperty(value, NotifyType.Field);
+                SignalCanExecuteChanges();
+            }
+        }
+        
+        public string ImportStartDateText
+        {
+            get { return DateFormatter.ToDate(ImportStartDate, "---"); }
+        }
+
+        public DateTime? ImportStartDate
+        {
+            get { return GetNotifyProperty<DateTime?>(); }
+            set
+            {
+                SetNotifyProperty(value);
+                OnPropertyChanged(nameof(ImportStartDateText));
+            }
+        }
+
+        public string ImportStartTime
+        {
+            get { return GetNotifyProperty<string>(); }
+            set
+            {
+                _startTime = DateFormatter.ParseTime(value);
+                if (_startTime != null)
+                {
+                    value = FormatStartTime(_startTime.Value);
+                    ResetErrors();
+                }
+                else
+                {
+                    SetErrors(DsResources.Validation_InalidStartTime);
+                }
+
+                SetNotifyProperty(value, NotifyType.Field);
+                SignalCanExecuteChanges();
+            }
+        }
+
+        public List<SelectableItem<Constants.ImportDataType>> DataTypes
+        {
+            get { return GetNotifyProperty<List<SelectableItem<Constants.ImportDataType>>>(); }
+            set
+            {
+                SetNotifyProperty(value, NotifyType.Field);
+                SignalCanExecuteChanges();
+            }
+        }
+
+        #endregion
+
+        #region Properties
+
+        public override bool MatchesDefaults
+        {
+            get { return MatchesConfig(_defaultConfig); }
+        }
+
+        public override bool HasChanges
+        {
+            get { return !MatchesConfig(_storedConfig); }
+        }
+
+        public bool IsRequestingDisableAutoImport
+        {
+            get { return !IsAutoImportEnabled && _storedConfig.AutoImportEnabled; }
+        }
+
+        #endregion
+
+        #region Methods
+
+        public override void BindData()
+        {
+            // In case we didn't get a stored config lets load the app defaults.
+            _storedConfig = ConfigDataService.FetchDatabaseConfig() ?? _defaultConfig;
+            LoadConfig(_storedConfig);
+        }
+
+        protected override void ResetToDefaults()
+        {
+            LoadConfig(_defaultConfig);
+        }
+
+        protected override bool SaveChanges()
+        {
+            var config = BuildConfig();
+            config.DatabaseConfigId = _storedConfig.DatabaseConfigId;
+
+            var result = ConfigDataService.SaveAutoImportConfig(config, ActiveSettings.Instance.CurrentUser);
+
+            if (!result)
+            {
+                DialogEventBus.ShowError(this, DsResources.Error_UnexpectedSaveError);
+            }
+
+            BindData();
+            return result;
+        }
+
+        protected override void UndoChanges()
+        {
+            LoadConfig(_storedConfig);
+        }
+
+        private void LoadConfig(DatabaseConfig config)
+        {
+            var startDateTime = (config.ImportStartDate?.LocalDateTime) ?? DateTime.Now.Date;
+            var startDate = startDateTime.Date;
+            var startTime = startDateTime.TimeOfDay;
+            
+            IsAutoImportEnabled = config.AutoImportEnabled;
+            ImportFrequencyInDays = config.ImportInterval ?? _defaultConfig.ImportInterval.Value;
+            ImportStartTime = FormatStartTime(startTime);
+            ImportStartDate = startDate;
+
+            // Set the data types
+            var dbDataTypes = (Constants.ImportDataType)config.ImportDataTypes;
+            DataTypes.ForEach(p =>
+            {
+                switch (p.Value)
+                {
+                    case Constants.ImportDataType.Results:
+                        p.IsSelected = dbDataTypes.HasFlag(Constants.ImportDataType.Results);
+                        break;
+                    case Constants.ImportDataType.Calibrations:
+                        p.IsSelected = dbDataTypes.HasFlag(Constants.ImportDataType.Calibrations);
+                        break;
+                    case Constants.ImportDataType.Verifications:
+                        p.IsSelected = dbDataTypes.HasFlag(Constants.ImportDataType.Verifications);
+                        break;
+                    case Constants.ImportDataType.Validations:
+                        p.IsSelected = dbDataTypes.HasFlag(Constants.ImportDataType.Validations);
+                        break;
+                    case Constants.ImportDataType.Errors:
+                        p.IsSelected = dbDataTypes.HasFlag(Constants.ImportDataType.Errors);
+                        break;
+                    case Constants.ImportDataType.AuditTrail:
+                        p.IsSelected = dbDataTypes.HasFlag(Constants.ImportDataType.AuditTrail);
+                        break;
+                }
+            });
+            OnPropertyChanged(nameof(DataTypes));
+
+            if (config.ImportStartDate == null)
+            {
+                // If setting auto import for the first time assume that the user wants to
+                // import results from today - which are available to be exported from the instrument
+                config.ImportStartDate = GetAutoStartDateWithTime();
+            }
+
+            SignalCanExecuteChanges();
+        }
+
+        private bool MatchesConfig(DatabaseConfig config)
+        {
+            var configStartDate = GetAutoStartDateWithTime();
+            var configImportDataTypes = GetDataTypesInt();
+
+            var testImportDataType = config.ImportDataTypes;
+            // Default is set to 255 rather than 63, which matches the enum setup
+            if (testImportDataType == 255) testImportDataType = 63;
+
+            return IsAutoImportEnabled == config.AutoImportEnabled &&
+                ImportFrequencyInDays == config.ImportInterval &&
+                configStartDate == config.ImportStartDate &&
+                configImportDataTypes == testImportDataType;
+        }
+        
+        private DatabaseConfig BuildConfig()
+        {
+            var config = new DatabaseConfig()
+            {
+                AutoImportEnabled = IsAutoImportEnabled,
+                ImportInterval = ImportFrequencyInDays,
+                ImportStartDate = GetAutoStartDateWithTime() ?? DateTimeOffset.MinValue,
+                ImportDataTypes = GetDataTypesInt()
+            };
+
+            return config;
+        }
+
+        private string FormatStartTime(TimeSpan value)
+        {
+            return DateFormatter.ToTime(value, false, false);
+        }
+
+        private DateTimeOffset? GetAutoStartDateWithTime()
+        {
+            var startDate = ImportStartDate ?? DateTime.Today;
+            var startDateAtZero = new DateTime(startDate.Year, startDate.Month, startDate.Day, 0, 0, 0, DateTimeKind.Local);
+            return startDateAtZero + (_startTime ?? TimeSpan.Zero);
+        }
+
+        private int GetDataTypesInt()
+        {
+            Constants.ImportDataType types = 0;
+            foreach (var item in DataTypes)
+            {
+                if (item.IsSelected)
+                {
+                    types |= item.Value;
+                }
+            }
+            return (int)types;
+        }
+
+        #endregion
+    }
+}
