@@ -1113,5 +1113,233 @@ namespace SelvaRa.Localization {
                 return ResourceManager.GetString("AuditEvent_M9InstallDiaphragm", resourceCulture);
             }
         }
+        
+        public static string AuditEvent_M9InstallLamp {
+            get {
+                return ResourceManager.GetString("AuditEvent_M9InstallLamp", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_M9InstallOxid {
+            get {
+                return ResourceManager.GetString("AuditEvent_M9InstallOxid", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_M9InstallPump {
+            get {
+                return ResourceManager.GetString("AuditEvent_M9InstallPump", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_M9InstallResinBed {
+            get {
+                return ResourceManager.GetString("AuditEvent_M9InstallResinBed", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_ManualArchiveComplete {
+            get {
+                return ResourceManager.GetString("AuditEvent_ManualArchiveComplete", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_ManualBackupComplete {
+            get {
+                return ResourceManager.GetString("AuditEvent_ManualBackupComplete", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_ModifyMethod {
+            get {
+                return ResourceManager.GetString("AuditEvent_ModifyMethod", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_ModifyStackProtocol {
+            get {
+                return ResourceManager.GetString("AuditEvent_ModifyStackProtocol", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_MoveAutosampler {
+            get {
+                return ResourceManager.GetString("AuditEvent_MoveAutosampler", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_PauseProtocol {
+            get {
+                return ResourceManager.GetString("AuditEvent_PauseProtocol", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_PauseStack {
+            get {
+                return ResourceManager.GetString("AuditEvent_PauseStack", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_PerformAutoArchive {
+            get {
+                return ResourceManager.GetString("AuditEvent_PerformAutoArchive", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_PerformAutoBackup {
+            get {
+                return ResourceManager.GetString("AuditEvent_PerformAutoBackup", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_PrintAlerts {
+            get {
+                return ResourceManager.GetString("AuditEvent_PrintAlerts", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_PrintAuditTrail {
+            get {
+                return ResourceManager.GetString("AuditEvent_PrintAuditTrail", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_PrintCondTable {
+            get {
+                return ResourceManager.GetString("AuditEvent_PrintCondTable", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_PrintErrors {
+            get {
+                return ResourceManager.GetString("AuditEvent_PrintErrors", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_PrintMethods {
+            get {
+                return ResourceManager.GetString("AuditEvent_PrintMethods", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_PrintProtocol {
+            get {
+                return ResourceManager.GetString("AuditEvent_PrintProtocol", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_PrintResults {
+            get {
+                return ResourceManager.GetString("AuditEvent_PrintResults", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_PrintStackProtocol {
+            get {
+                return ResourceManager.GetString("AuditEvent_PrintStackProtocol", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_PrintUsers {
+            get {
+                return ResourceManager.GetString("AuditEvent_PrintUsers", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_RemoveRole {
+            get {
+                return ResourceManager.GetString("AuditEvent_RemoveRole", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_RestoreComplete {
+            get {
+                return ResourceManager.GetString("AuditEvent_RestoreComplete", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_ResumeProtocol {
+            get {
+                return ResourceManager.GetString("AuditEvent_ResumeProtocol", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_ResumeStack {
+            get {
+                return ResourceManager.GetString("AuditEvent_ResumeStack", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_ReuseDataGuardID {
+            get {
+                return ResourceManager.GetString("AuditEvent_ReuseDataGuardID", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_RunEmergencyProtocol {
+            get {
+                return ResourceManager.GetString("AuditEvent_RunEmergencyProtocol", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_RunProtocol {
+            get {
+                return ResourceManager.GetString("AuditEvent_RunProtocol", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_RunStack {
+            get {
+                return ResourceManager.GetString("AuditEvent_RunStack", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_RunSystemProtocol {
+            get {
+                return ResourceManager.GetString("AuditEvent_RunSystemProtocol", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_SignProtocol {
+            get {
+                return ResourceManager.GetString("AuditEvent_SignProtocol", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_SignResult {
+            get {
+                return ResourceManager.GetString("AuditEvent_SignResult", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_StartFirmwareUpgrade {
+            get {
+                return ResourceManager.GetString("AuditEvent_StartFirmwareUpgrade", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_StopProtocol {
+            get {
+                return ResourceManager.GetString("AuditEvent_StopProtocol", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_StopStack {
+            get {
+                return ResourceManager.GetString("AuditEvent_StopStack", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_UpgradeFirmwareComplete {
+            get {
+                return ResourceManager.GetString("AuditEvent_UpgradeFirmwareComplete", resourceCulture);
+            }
+        }
+        
+        public static string AuditEvent_UserNotActive {
+            get {
+                return ResourceManager.GetString("AuditEvent_UserNotActive", resourceCulture);
+            }
+        }
     }
 }

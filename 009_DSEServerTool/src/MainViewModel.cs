@@ -1,3 +1,4 @@
+using SelvaRa.Dialogs;
 using SelvaRa.Localization;
 using SelvaRa.Library.Logging;
 using SelvaRa.Library.Progress;
@@ -66,13 +67,7 @@ namespace DSEServerTool
             HasRestorePermission = true;
             HasBackupPermission = true;
             HasArchivePermission = true;
-            DateTime date = Settings.Default.ArchiveOlderThanDate;
-            // A saved date from 2020 or earlier, including the default DateTime.MinValue of an
-            // unset setting, is replaced with today.
-            if (date.Year > 2020)
-                ArchiveDate = date;
-            else
-                ArchiveDate = DateTime.Now;
+            ArchiveDate = StartingArchiveDate(Settings.Default.ArchiveOlderThanDate);
 
             // Setting SelectedDate also rewrites ArchiveDate with its time part removed, so the
             // stored archive date ends up at midnight.
@@ -497,7 +492,7 @@ namespace DSEServerTool
                             // ".bak" are accepted. Any other file, even one picked under the "All"
                             // filter, is rejected with an error and RestoreFile keeps its previous
                             // value.
-                            if(pathName.Contains("hvdsdb_backup_2") && pathName.EndsWith(".bak"))
+                            if(IsBackupFile(pathName))
                             {
                                 RestoreFile = pathName;
                             }
@@ -515,6 +510,23 @@ namespace DSEServerTool
                 }
                 return command;
             }
+        }
+
+        /// <summary>
+        /// A saved date from 2020 or earlier, including the default DateTime.MinValue of an unset
+        /// setting, is replaced with today.
+        /// </summary>
+        internal static DateTime StartingArchiveDate(DateTime saved)
+        {
+            return saved.Year > 2020 ? saved : DateTime.Now;
+        }
+
+        /// <summary>
+        /// A restore takes only a SelvaRa backup: a path holding "hvdsdb_backup_2" and ending in ".bak".
+        /// </summary>
+        internal static bool IsBackupFile(string pathName)
+        {
+            return pathName.Contains("hvdsdb_backup_2") && pathName.EndsWith(".bak");
         }
 
         private bool SelectFile(string title, string ext, string filter, int? filterIndex, ref string filename, bool promptOverwrite = true, bool save = false)

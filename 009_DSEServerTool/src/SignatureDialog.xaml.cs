@@ -58,5 +58,21 @@ namespace DSEServerTool
 				(DataContext as SignatureDialogVM).SecurePassword = (sender as System.Windows.Controls.PasswordBox).SecurePassword;
 			}
 		}
+
+		public void NewPasswordChangedHandler(object sender, RoutedEventArgs args)
+		{
+			if (DataContext != null)
+			{
+				(DataContext as SignatureDialogVM).NewPassword = (sender as System.Windows.Controls.PasswordBox).SecurePassword;
+			}
+		}
+
+		public void ConfirmPasswordChangedHandler(object sender, RoutedEventArgs args)
+		{
+			if (DataContext != null)
+			{
+				(DataContext as SignatureDialogVM).ConfirmPassword = (sender as System.Windows.Controls.PasswordBox).SecurePassword;
+			}
+		}
 	}
 }

@@ -242,8 +242,9 @@ namespace SelvaRa.Objects.Events
             return args.DialogResult == true;
         }
 
-        public static void ShowGraph(object caller, GraphData graphData, bool isAdvanced=false)
+        public static void ShowGraph(object caller, GraphData graphData, bool isAdvanced=false, bool allowReporting=false)
         {
+            graphData.AllowReporting = allowReporting;
             ShowGraphRequested?.Invoke(caller, new GraphEventArgs(graphData, isAdvanced));
         }
 

@@ -3,6 +3,7 @@ namespace SelvaRa.Objects.Formatting
     using SelvaRa.Localization;
     using SelvaRa.Objects.Data;
     using SelvaRa.Objects.Data.Constants;
+    using AnalyzerType = SelvaRa.Objects.Data.Constants.AnalyzerType;
     using System;
     using System.Globalization;
     using System.Text;

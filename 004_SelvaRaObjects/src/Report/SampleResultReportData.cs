@@ -7,6 +7,7 @@ namespace SelvaRa.Objects.Report
     using SelvaRa.Objects.Application.Settings;
     using SelvaRa.Objects.Data;
     using SelvaRa.Objects.Data.Constants;
+    using AnalyzerType = SelvaRa.Objects.Data.Constants.AnalyzerType;
     using SelvaRa.Objects.Formatting;
     using Newtonsoft.Json;
     using System;

@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
-using SelvaRa.Objects.Filters;
 using SelvaRa.Objects.Formatting;
 using SelvaRa.Objects.Import.Extensions;
-using SelvaRa.Objects.Results.FHRL;
 using SelvaRa.Objects.Results.M500;
-using SelvaRa.Objects.Results.M9;
-using SelvaRa.Objects.Results.M9e;
 using SelvaRa.Localization;
 
 namespace SelvaRa.Objects.Results

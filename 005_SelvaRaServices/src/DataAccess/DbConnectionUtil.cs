@@ -129,11 +129,11 @@ namespace SelvaRa.Services.DataAccess
 
             // The app role is always bound to the hvdsdb catalog, whatever database a later
             // connection targets.
-            AppRoleUtility.SetAppRole(new SqlServerService(), _approleCredential, GetCatalog(DataSourceType.HVDS));
+            AppRoleUtility.SetAppRole(new SqlServerService(), _approleCredential, GetCatalog(DataSourceType.HvdsDb));
 
             if (AppRoleUtility.AppRoleEnabled)
             {
-                _roleInterceptor = new ApplicationRoleInterceptor(GetCatalog(DataSourceType.HVDS), AppRoleUtility.AppRole);
+                _roleInterceptor = new ApplicationRoleInterceptor(GetCatalog(DataSourceType.HvdsDb), AppRoleUtility.AppRole);
                 DbInterception.Add(_roleInterceptor);
             }
         }
@@ -171,15 +171,15 @@ namespace SelvaRa.Services.DataAccess
         {
             switch (dataSource)
             {
-                case DataSourceType.HVDS:
+                case DataSourceType.HvdsDb:
                     return "hvdsdb";
-                case DataSourceType.Stage:
+                case DataSourceType.HvdsStageDb:
                     return "hvdsdb_stage";
-                case DataSourceType.Archive:
+                case DataSourceType.HvdsArchiveDb:
                     return "hvdsdb_archive";
-                case DataSourceType.ArchiveView:
+                case DataSourceType.HvdsArchiveViewDb:
                     return "hvdsdb_archive_view";
-                case DataSourceType.DataPro:
+                case DataSourceType.Dpldb:
                     return "dpldb";
                 default:
                     return "master";
@@ -194,17 +194,17 @@ namespace SelvaRa.Services.DataAccess
             switch (catalog)
             {
                 case "hvdsdb":
-                    return DataSourceType.HVDS;
+                    return DataSourceType.HvdsDb;
                 case "hvdsdb_stage":
-                    return DataSourceType.Stage;
+                    return DataSourceType.HvdsStageDb;
                 case "hvdsdb_archive":
-                    return DataSourceType.Archive;
+                    return DataSourceType.HvdsArchiveDb;
                 case "hvdsdb_archive_view":
-                    return DataSourceType.ArchiveView;
+                    return DataSourceType.HvdsArchiveViewDb;
                 case "dpldb":
-                    return DataSourceType.DataPro;
+                    return DataSourceType.Dpldb;
                 default:
-                    return DataSourceType.HVDS;
+                    return DataSourceType.HvdsDb;
             }
         }
 
@@ -287,7 +287,7 @@ namespace SelvaRa.Services.DataAccess
         {
             // Relies on enum order: values above HVDS except Archive take the local credential,
             // matching the local-instance split in GetDbInstancePath.
-            if (dataSource > DataSourceType.HVDS && dataSource != DataSourceType.Archive)
+            if (dataSource > DataSourceType.HvdsDb && dataSource != DataSourceType.HvdsArchiveDb)
             {
                 return _localCredential;
             }
@@ -382,7 +382,7 @@ namespace SelvaRa.Services.DataAccess
                 Log.Info("Test connection mode: " + mode);
                 SetServerCredentials(sqlCredential);
                 SetRoleCredentials(roleCredential);
-                return RunConnectionTest(retryCount, DataSourceType.HVDS);
+                return RunConnectionTest(retryCount, DataSourceType.HvdsDb);
             }
 
             var retryCount = 0;
@@ -416,6 +416,10 @@ namespace SelvaRa.Services.DataAccess
 
         public enum SqlConnectionMode
         {
+            /// <summary>
+            /// No mode chosen yet (the DSEServerTool setting's default)
+            /// </summary>
+            NotInitialized = -1,
             /// <summary>
             /// Local connection via LOCAL credentials
             /// </summary>

@@ -204,13 +204,13 @@ namespace SelvaRa.Services.DataAccess
 		}
 
 		public virtual DbSet<Analyzer> Analyzers { get; set; }
-		public virtual DbSet<AnalyzerType> AnalyzerTypes { get; set; }
+		public virtual DbSet<Objects.Data.AnalyzerType> AnalyzerTypes { get; set; }
 		public virtual DbSet<SampleType> SampleTypes { get; set; }
 		public virtual DbSet<ProtocolType> ProtocolTypes { get; set; }
 		public virtual DbSet<DataGuardConfig> DataGuardConfigs { get; set; }
 		public virtual DbSet<UserPasswordHistory> UserPasswordHistories { get; set; }
 		public virtual DbSet<UserRole> UserRoles { get; set; }
-		public virtual DbSet<AppType> AppTypes { get; set; }
+		public virtual DbSet<Objects.Data.AppType> AppTypes { get; set; }
 		public virtual DbSet<User> Users { get; set; }
 		public virtual DbSet<DefaultAppSetting> DefaultAppSettings { get; set; }
 		public virtual DbSet<UserAppSetting> UserAppSettings { get; set; }

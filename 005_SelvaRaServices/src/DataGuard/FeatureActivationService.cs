@@ -33,7 +33,7 @@ namespace SelvaRa.Services.DataGuard
         {
             activations = null;
             var fileData = (string)null;
-            if (!ActiveSettings.Instance.HasPermission(Permission.EditActivations))
+            if (!ActiveSettings.Instance.HasPermission(Permission.ActivateFeatures))
             {
                 return new ActivationResult(false, DsResources.Activations_MissingPermission);
             }
@@ -51,7 +51,7 @@ namespace SelvaRa.Services.DataGuard
                     // A second context is opened later in ApplyActivations, so this one only
                     // serves the downgrade precheck and is disposed before any user prompt.
                     using (var context = DataServiceUtil.CreateHvContext(
-                        DataSourceType.SqlServer,
+                        DataSourceType.HvdsDb,
                         useReadOnlyProfile: true,
                         createTables: true,
                         password: true))
@@ -69,19 +69,19 @@ namespace SelvaRa.Services.DataGuard
                 case ActivationKeyService.VerifyAndParseResult.UnsupportedVersion:
                     // Older and newer formats get their own audit events, while wrong server type
                     // and any other failure share the invalid-key event.
-                    DsAuditTrail.Add(DsAuditEvent.ActivationError_OlderKey, ActiveSettings.Instance.CurrentUser);
+                    DsAuditTrail.Add(DsAuditEvent.OlderActivation, ActiveSettings.Instance.CurrentUser);
                     ret = new ActivationResult(false, DsResources.Activation_ErrorOlderFormat);
                     break;
                 case ActivationKeyService.VerifyAndParseResult.NewerVersion:
-                    DsAuditTrail.Add(DsAuditEvent.ActivationError_NewerKey, ActiveSettings.Instance.CurrentUser);
+                    DsAuditTrail.Add(DsAuditEvent.NewerActivation, ActiveSettings.Instance.CurrentUser);
                     ret = new ActivationResult(false, DsResources.Activation_ErrorNewerFormat);
                     break;
                 case ActivationKeyService.VerifyAndParseResult.WrongServerType:
-                    DsAuditTrail.Add(DsAuditEvent.ActivationError_InvalidKey, ActiveSettings.Instance.CurrentUser);
+                    DsAuditTrail.Add(DsAuditEvent.InvalidActivation, ActiveSettings.Instance.CurrentUser);
                     ret = new ActivationResult(false, DsResources.Activation_ErrorWrongServerType);
                     break;
                 default:
-                    DsAuditTrail.Add(DsAuditEvent.ActivationError_InvalidKey, ActiveSettings.Instance.CurrentUser);
+                    DsAuditTrail.Add(DsAuditEvent.InvalidActivation, ActiveSettings.Instance.CurrentUser);
                     ret = new ActivationResult(false, DsResources.Activation_ErrorInvalidKey);
                     break;
             }
@@ -134,7 +134,7 @@ namespace SelvaRa.Services.DataGuard
                     Log.Error("Attempted to activate downgraded activation key." +
                         "\nOld: " + oldActivation +
                         "\nNew: " + newActivation);
-                    DsAuditTrail.Add(DsAuditEvent.ActivationError_Downgrade, ActiveSettings.Instance.CurrentUser, oldValue: oldActivation, newValue: newActivation);
+                    DsAuditTrail.Add(DsAuditEvent.CantDowngradeActivation, ActiveSettings.Instance.CurrentUser, oldValue: oldActivation, newValue: newActivation);
                 }
             }
 
@@ -155,12 +155,12 @@ namespace SelvaRa.Services.DataGuard
             if (activatingDataGuard && ActivateDataGuard(activations, out newAdmin) != true)
             {
                 Log.Info("Activation canceled by user.");
-                DsAuditTrail.Add(DsAuditEvent.ActivationAborted_Canceled, ActiveSettings.Instance.CurrentUser);
+                DsAuditTrail.Add(DsAuditEvent.CanceledActivation, ActiveSettings.Instance.CurrentUser);
                 return ActivationResult.Canceled;
             }
 
             using (var context = DataServiceUtil.CreateHvContext(
-                DataSourceType.SqlServer,
+                DataSourceType.HvdsDb,
                 useReadOnlyProfile: true,
                 createTables: true,
                 password: true))
@@ -185,7 +185,7 @@ namespace SelvaRa.Services.DataGuard
                     // Audit trail entry
                     var oldActivation = StringFormat.ToString(oldActivations);
                     var newActivation = StringFormat.ToString(activations);
-                    var audit = DsAuditTrail.Create(DsAuditEvent.Activation_Success, ActiveSettings.Instance.CurrentUser, oldValue: oldActivation, newValue: newActivation);
+                    var audit = DsAuditTrail.Create(DsAuditEvent.ActivationChanged, ActiveSettings.Instance.CurrentUser, oldValue: oldActivation, newValue: newActivation);
                     context.AppAudits.Add(audit);
 
                     // Config and success audit are saved first; the new user is saved afterwards
@@ -207,7 +207,7 @@ namespace SelvaRa.Services.DataGuard
                         var auditDetails = DsResources.AuditDetails_AuthenticationMode + " " + config.AuthenticationMode.GetName();
                         // The auth-mode audit has no user, since the administrator being created
                         // is not yet the current user.
-                        var activatedAudit = DsAuditTrail.Create(DsAuditEvent.AuthMode_Changed, null, auditDetails);
+                        var activatedAudit = DsAuditTrail.Create(DsAuditEvent.ActivateFeatureDataGuard, null, auditDetails);
 
                         context.AppAudits.Add(activatedAudit);
                         context.SaveChanges();

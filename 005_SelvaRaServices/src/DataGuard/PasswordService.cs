@@ -79,7 +79,7 @@ namespace SelvaRa.Services.DataGuard
                 }
                 else
                 {
-                    if (activeSettings.AuthenticationMode == AuthenticationMode.Ldap)
+                    if (activeSettings.AuthenticationMode == AuthenticationMode.ActiveDirectory)
                     {
                         using (var foundUser = DirectoryUtility.GetUser(domain, username))
                         {
@@ -110,7 +110,7 @@ namespace SelvaRa.Services.DataGuard
                             }
                         }
 
-                        DsAuditTrail.Add(DsAuditEvent.UserSignedInFailed, null,
+                        DsAuditTrail.Add(DsAuditEvent.LoginFailed, null,
                             string.Format(DsResources.Audit_InvalidUserId, username));
 
                         return result;
@@ -120,32 +120,32 @@ namespace SelvaRa.Services.DataGuard
                     switch ((AccountStatus)user.Status)
                     {
                         case AccountStatus.Disabled:
-                            DsAuditTrail.Add(DsAuditEvent.UserSignedInFailed, null,
+                            DsAuditTrail.Add(DsAuditEvent.LoginFailed, null,
                                 string.Format(DsResources.Audit_UserIsDisabled, username));
                             return AuthenticationResult.Failed;
-                        case AccountStatus.Locked:
+                        case AccountStatus.Lockout:
                             // if password not used, then BAIL
                             if (matchPassword)
                             {
                                 // password is used, so reset the account status to active
-                                DsAuditTrail.Add(DsAuditEvent.UserUpdated, null,
+                                DsAuditTrail.Add(DsAuditEvent.EditUser, null,
                                     string.Format(DsResources.Audit_StatusReset, username));
                                 user.Status = (short)AccountStatus.Active;
                             }
                             else
                             {
-                                DsAuditTrail.Add(DsAuditEvent.UserSignedInFailed, null,
+                                DsAuditTrail.Add(DsAuditEvent.LoginFailed, null,
                                     string.Format(DsResources.Audit_UserIsLocked, username));
                                 return AuthenticationResult.AlreadyLocked;
                             }
                             break;
                         case AccountStatus.Retired:
-                            DsAuditTrail.Add(DsAuditEvent.UserSignedInFailed, null,
+                            DsAuditTrail.Add(DsAuditEvent.LoginFailed, null,
                                 string.Format(DsResources.Audit_UserIsRetired, username));
                             return AuthenticationResult.Failed;
                     }
 
-                    if (activeSettings.AuthenticationMode == AuthenticationMode.Ldap)
+                    if (activeSettings.AuthenticationMode == AuthenticationMode.ActiveDirectory)
                     {
                         // Try to use Windows Authentication if required
                         authenticated = DirectoryUtility.Authenticate(domain, username, securePassword);
@@ -190,7 +190,7 @@ namespace SelvaRa.Services.DataGuard
                         }
 
                         // Check password age only for the DG authentication mode
-                        if (activeSettings.AuthenticationMode == AuthenticationMode.Standard && !matchPassword)
+                        if (activeSettings.AuthenticationMode == AuthenticationMode.SelvaRa && !matchPassword)
                         {
                             // Stale out if expiration is enabled or expire the password is set
                             if (user.ForcePasswordExpiration ||
@@ -211,7 +211,7 @@ namespace SelvaRa.Services.DataGuard
 
                         if (user.FailedLoginAttempts >= activeSettings.PasswordMaxFailures)
                         {
-                            user.Status = (short)AccountStatus.Locked;
+                            user.Status = (short)AccountStatus.Lockout;
                             result = AuthenticationResult.FailedWithLockout;
                         }
                     }
@@ -222,26 +222,26 @@ namespace SelvaRa.Services.DataGuard
                 switch (result)
                 {
                     case AuthenticationResult.Success:
-                        DsAuditTrail.Add(DsAuditEvent.UserSignedIn, user,
+                        DsAuditTrail.Add(DsAuditEvent.LoginSuccess, user,
                             username ?? DsResources.Resource_Unknown);
                         break;
                     case AuthenticationResult.PasswordExpired:
-                        DsAuditTrail.Add(DsAuditEvent.UserSignedInAgedPassword, user,
+                        DsAuditTrail.Add(DsAuditEvent.LoginWithExpiredPassword, user,
                             username ?? DsResources.Resource_Unknown);
                         break;
                     case AuthenticationResult.PasswordOfTheDay:
-                        DsAuditTrail.Add(DsAuditEvent.UserSignedInPotd, user,
+                        DsAuditTrail.Add(DsAuditEvent.LoginPasswordOfTheDay, user,
                             username ?? DsResources.Resource_Unknown);
                         break;
                     case AuthenticationResult.SuperUser:
-                        DsAuditTrail.Add(DsAuditEvent.UserSignedInSupervisor, user);
+                        DsAuditTrail.Add(DsAuditEvent.LoginSuperUser, user);
                         break;
                     case AuthenticationResult.FailedWithLockout:
-                        DsAuditTrail.Add(DsAuditEvent.UserSignedInFailed, user,
+                        DsAuditTrail.Add(DsAuditEvent.LoginFailed, user,
                             String.Format(DsResources.Audit_StatusSetToLocked, username));
                         break;
                     default:
-                        DsAuditTrail.Add(DsAuditEvent.UserSignedInFailed, user,
+                        DsAuditTrail.Add(DsAuditEvent.LoginFailed, user,
                             username ?? DsResources.Resource_Unknown);
                         break;
                 }
@@ -318,7 +318,7 @@ namespace SelvaRa.Services.DataGuard
                 return false;
             }
 
-            DsAuditTrail.Add(DsAuditEvent.PasswordChanged, signer, editUser.FullName);
+            DsAuditTrail.Add(DsAuditEvent.ChangeUserPassword, signer, editUser.FullName);
 
             error = null;
             return true;

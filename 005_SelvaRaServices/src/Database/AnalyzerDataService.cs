@@ -17,7 +17,7 @@ namespace SelvaRa.Services.Database
 {
     public class AnalyzerDataService : DataServiceBase
     {
-        public AnalyzerDataService(DataSourceType sourceType = DataSourceType.HVDSDB) : base(sourceType)
+        public AnalyzerDataService(DataSourceType sourceType = DataSourceType.HvdsDb) : base(sourceType)
         {
         }
 
@@ -130,7 +130,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                var invalidAnalyzers = analyzersToSave.Where(p => String.IsNullOrWhiteSpace(p.SerialNumber) || p.AnalyzerTypeEnum == AnalyzerType.None || p.AnalyzerTypeEnum == AnalyzerType.Unknown);
+                var invalidAnalyzers = analyzersToSave.Where(p => String.IsNullOrWhiteSpace(p.SerialNumber) || p.AnalyzerTypeEnum == AnalyzerType.None || p.AnalyzerTypeEnum == AnalyzerType.None);
                 if (invalidAnalyzers.Any())
                 {
                     var invalidDetails = String.Join("\n", invalidAnalyzers.Select(p => $"SN: '{p.SerialNumber}' Type: '{p.AnalyzerTypeEnum}'"));
@@ -189,7 +189,7 @@ namespace SelvaRa.Services.Database
             bool result = false;
             try
             {
-                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HVDSDB))
+                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
                     CreateAndUpdateAnalyzers(ctx, analyzers);
                     result = true;
@@ -242,7 +242,7 @@ namespace SelvaRa.Services.Database
 
         public static List<Analyzer> FetchAllHvdsdbAnalyzers()
         {
-            return new AnalyzerDataService(DataSourceType.HVDSDB).FetchAllAnalyzers();
+            return new AnalyzerDataService(DataSourceType.HvdsDb).FetchAllAnalyzers();
         }
     }
 }

@@ -20,7 +20,7 @@ namespace SelvaRa.Services.Database
     /// </summary>
     public class AppErrorDataService : DataServiceBase
     {
-        public AppErrorDataService(DataSourceType sourceType = DataSourceType.HVDSDB) : base(sourceType)
+        public AppErrorDataService(DataSourceType sourceType = DataSourceType.HvdsDb) : base(sourceType)
         {
         }
 
@@ -64,7 +64,7 @@ namespace SelvaRa.Services.Database
                     {
                         var appError = new AppError
                         {
-                            AppTypeId = (int) AppType.Service,
+                            AppTypeId = (int) AppType.SelvaRa,
                             Timestamp = DateTimeOffset.Now,
                             ErrorCode = (int) errorCode,
                             ComputerName = Environment.MachineName,
@@ -135,19 +135,19 @@ namespace SelvaRa.Services.Database
         public static void LogFetchItemError(string tableName, DataSourceType dataSource)
         {
             var template = "AppError_FetchItem";
-            LogAppError(DsAppErrorCode.FailedToFetchItem, template, tableName, dataSource.GetName());
+            LogAppError(DsAppErrorCode.ErrorFetchingItem, template, tableName, dataSource.GetName());
         }
 
         public static void LogFetchListError(string tableName, DataSourceType dataSource)
         {
             var template = "AppError_FetchList";
-            LogAppError(DsAppErrorCode.FailedToFetchList, template, tableName, dataSource.GetName());
+            LogAppError(DsAppErrorCode.ErrorFetchingList, template, tableName, dataSource.GetName());
         }
 
         public static void LogAddOrUpdateError(string tableName)
         {
             var template = "AppError_SaveItem";
-            LogAppError(DsAppErrorCode.FailedToSaveItem, template, tableName);
+            LogAppError(DsAppErrorCode.ErrorSavingData, template, tableName);
         }
 
         /// <summary>
@@ -156,14 +156,14 @@ namespace SelvaRa.Services.Database
         public static void LogNotEnoughLicenses(string tableName)
         {
             var template = "AppError_NotEnoughLicenses";
-            LogAppError(DsAppErrorCode.FailedToImport, template, tableName);
+            LogAppError(DsAppErrorCode.ErrorDuringImport, template, tableName);
         }
         
 
         public static void LogDeleteError(string tableName)
         {
             var template = "AppError_DeleteItem";
-            LogAppError(DsAppErrorCode.FailedToDeleteItem, template, tableName);
+            LogAppError(DsAppErrorCode.ErrorDeletingData, template, tableName);
         }
 
         public static void LogExportError(string exportType, string filename)
@@ -171,37 +171,37 @@ namespace SelvaRa.Services.Database
             // The export arguments are passed even when filename is empty. The general template is
             // selected in that case.
             var template = String.IsNullOrEmpty(filename) ? "AppError_GeneralExport": "AppError_Export";
-            LogAppError(DsAppErrorCode.ExportFailed, template, exportType, filename);
+            LogAppError(DsAppErrorCode.ErrorExportingData, template, exportType, filename);
         }
 
         public static void LogPrintingError(string printType)
         {
             var template = "AppError_Print";
-            LogAppError(DsAppErrorCode.PrintingFailed, template, printType);
+            LogAppError(DsAppErrorCode.ErrorPrintingData, template, printType);
         }
 
         public static void LogLoadArchiveError(string filename)
         {
             var template = "AppError_LoadArchive";
-            LogAppError(DsAppErrorCode.FailedToLoadArchive, template, filename);
+            LogAppError(DsAppErrorCode.ErrorLoadingArchive, template, filename);
         }
 
         public static void LogBackupError(string filename)
         {
             var template = "AppError_Backup";
-            LogAppError(DsAppErrorCode.FailedToBackupDatabase, template, filename);
+            LogAppError(DsAppErrorCode.ErrorDuringBackup, template, filename);
         }
 
         public static void LogRestoreError(string filename)
         {
             var template = "AppError_Restore";
-            LogAppError(DsAppErrorCode.FailedToRestoreDatabase, template, filename);
+            LogAppError(DsAppErrorCode.ErrorDuringRestore, template, filename);
         }
         
         public static void LogImportError(ImportFile importFile)
         {
             var template = "AppError_Import";
-            LogAppError(DsAppErrorCode.FailedToImport, template, importFile.FilePath, importFile.AnalyzerType.ToString(), importFile.AnalyzerSerialNumber);
+            LogAppError(DsAppErrorCode.ErrorDuringImport, template, importFile.FilePath, importFile.AnalyzerType.ToString(), importFile.AnalyzerSerialNumber);
         }
 
         public static void LogImportDuplicateError(ImportFile importFile)
@@ -209,21 +209,21 @@ namespace SelvaRa.Services.Database
             // Uses the same template as a canceled import, so a duplicate and a cancel are logged
             // the same way.
             var template = "AppError_ImportCancel";
-            LogAppError(DsAppErrorCode.FailedToImport, template, 
+            LogAppError(DsAppErrorCode.ErrorDuringImport, template, 
                 importFile.FilePath, importFile.AnalyzerType.ToString(), importFile.AnalyzerSerialNumber);
         }
 
         public static void LogImportCanceledError(ImportFile importFile)
         {
             var template = "AppError_ImportCancel";
-            LogAppError(DsAppErrorCode.FailedToImport, template, 
+            LogAppError(DsAppErrorCode.ErrorDuringImport, template, 
                 importFile.FilePath, importFile.AnalyzerType.ToString(), importFile.AnalyzerSerialNumber);
         }
 
         public static void LogAutoImportNotFoundError(string ipAddress, string expectedType, string expectedSerial)
         {
             var template = "AppError_AutoImportDeviceNotFound";
-            LogAppError(DsAppErrorCode.ImportNotFound, template, ipAddress, expectedType, expectedSerial);
+            LogAppError(DsAppErrorCode.ErrorDuringAutoImport, template, ipAddress, expectedType, expectedSerial);
         }
 
         public static void LogAutoImportMismatchError(string foundType, string foundSerial, string ipAddress, string expectedType, string expectedSerial)
@@ -231,7 +231,7 @@ namespace SelvaRa.Services.Database
             var template = "AppError_AutoImportDeviceMismatch";
             // The found values come before the IP address and the expected values, and this order
             // must match the AutoImportDeviceMismatch template's placeholders.
-            LogAppError(DsAppErrorCode.ImportNotFound, template, foundType, foundSerial, ipAddress, expectedType, expectedSerial);
+            LogAppError(DsAppErrorCode.ErrorDuringAutoImport, template, foundType, foundSerial, ipAddress, expectedType, expectedSerial);
         }
     }
 }

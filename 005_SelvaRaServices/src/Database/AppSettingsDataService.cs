@@ -81,7 +81,7 @@ namespace SelvaRa.Services.Database
 
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Primary, false, true, true))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, false, true, true))
                 {
                     var userId = user?.UserId;
 
@@ -203,7 +203,7 @@ namespace SelvaRa.Services.Database
                 {
                     var oldValue = updated == null ? propertyName : null;
                     var newValue = updated != null ? propertyName : null;
-                    auditList.Add(DsAuditTrail.Create(DsAuditEvent.AppSettingsPasswordChanged, signer, user?.FullName, oldValue, newValue, comments, timestamp));
+                    auditList.Add(DsAuditTrail.Create(DsAuditEvent.ChangeApplicationPassword, signer, user?.FullName, oldValue, newValue, comments, timestamp));
                 }
 
                 return updated;
@@ -258,7 +258,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Primary))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
                     // The PC and user identity come from the active session, not from the caller.
                     var settings = ActiveSettings.Instance;
@@ -278,7 +278,7 @@ namespace SelvaRa.Services.Database
             }
             catch
             {
-                AppErrorDataService.LogFetchItemError(nameof(AppSettings), DataSourceType.Primary);
+                AppErrorDataService.LogFetchItemError(nameof(AppSettings), DataSourceType.HvdsDb);
                 // The failure is logged and then rethrown unchanged, so callers still see the
                 // original exception.
                 throw;
@@ -295,7 +295,7 @@ namespace SelvaRa.Services.Database
             try
             {
                 var settings = ActiveSettings.Instance;
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Primary))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
                     switch (source)
                     {
@@ -314,7 +314,7 @@ namespace SelvaRa.Services.Database
             }
             catch
             {
-                AppErrorDataService.LogFetchItemError(nameof(AppSettings), DataSourceType.Primary);
+                AppErrorDataService.LogFetchItemError(nameof(AppSettings), DataSourceType.HvdsDb);
                 throw;
             }
         }
@@ -328,7 +328,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Primary))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
                     AppSettings settings = null;
                     // A missing row is replaced by an unsaved entity, so the code below can tell
@@ -376,7 +376,7 @@ namespace SelvaRa.Services.Database
             }
             catch
             {
-                AppErrorDataService.LogFetchItemError(nameof(LocalPcAppSetting), DataSourceType.Primary);
+                AppErrorDataService.LogFetchItemError(nameof(LocalPcAppSetting), DataSourceType.HvdsDb);
                 throw;
             }
         }
@@ -390,7 +390,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Primary))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
                     AppSettings settings = null;
                     var result = context.UserAppSettings.Include("CompanyLogo").SingleOrDefault(p => p.UserId == userId) ?? new UserAppSetting();
@@ -433,7 +433,7 @@ namespace SelvaRa.Services.Database
             }
             catch
             {
-                AppErrorDataService.LogFetchItemError(nameof(UserAppSetting), DataSourceType.Primary);
+                AppErrorDataService.LogFetchItemError(nameof(UserAppSetting), DataSourceType.HvdsDb);
                 throw;
             }
         }
@@ -446,7 +446,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Primary))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
                     AppSettings settings = null;
                     // Expects at most one default row; more than one makes SingleOrDefault throw.
@@ -485,7 +485,7 @@ namespace SelvaRa.Services.Database
             }
             catch
             {
-                AppErrorDataService.LogFetchItemError(nameof(DefaultAppSetting), DataSourceType.Primary);
+                AppErrorDataService.LogFetchItemError(nameof(DefaultAppSetting), DataSourceType.HvdsDb);
                 throw;
             }
         }

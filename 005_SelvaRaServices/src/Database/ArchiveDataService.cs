@@ -3,10 +3,8 @@ using SelvaRa.Library.Logging;
 using SelvaRa.Library.Progress;
 using SelvaRa.Localization;
 using SelvaRa.Objects.Application;
-using SelvaRa.Objects.Constants;
 using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
-using SelvaRa.Objects.Data.TableMapping;
 using SelvaRa.Objects.Events;
 using SelvaRa.Objects.Formatting;
 using SelvaRa.Objects.Validation;
@@ -28,12 +26,12 @@ namespace SelvaRa.Services.Database
         private const string HvdsCatalog = "hvdsdb";
         private const string ArchiveCatalog = "hvdsdb_archive";
 
-        public ArchiveDataService() : base(DataSourceType.HVDS)
+        public ArchiveDataService() : base(DataSourceType.HvdsDb)
         {
 
         }
 
-        public ArchiveDataService(IAggregateProgress<ProgressData> progress, CancellationToken token) : base(DataSourceType.HVDS)
+        public ArchiveDataService(IAggregateProgress<ProgressData> progress, CancellationToken token) : base(DataSourceType.HvdsDb)
         {
             _progress = progress;
             _token = token;
@@ -64,7 +62,7 @@ namespace SelvaRa.Services.Database
                     // only when the lock is taken or cancellation is requested.
                     do
                     {
-                        lockActuired = DataProcessingService.SetDataProcessLock(DataProcessingType.ARCHIVE);
+                        lockActuired = DataProcessingService.SetDataProcessLock(DataProcessingType.Archive);
                     } while (!lockActuired && !_token.IsCancellationRequested);
                 }
 
@@ -72,8 +70,8 @@ namespace SelvaRa.Services.Database
                 {
                     _progress?.Report(new ProgressData(0, null, DsResources.Progress_CreatingHvdsBackup, totalSteps));
 
-                    backupResult = DseDatabaseService.BackupHvdsDB(DatabaseBackupReason.Archival, archiveBackupFolder, signer, true);
-                    DataProcessingService.UpdateProcessActivity(DataProcessingType.ARCHIVE);
+                    backupResult = DseDatabaseService.BackupHvdsDB(DatabaseBackupReason.Archive, archiveBackupFolder, signer, true);
+                    DataProcessingService.UpdateProcessActivity(DataProcessingType.Archive);
                 }
 
                 // If cancellation arrived before the backup, backupResult is still null. The
@@ -90,7 +88,7 @@ namespace SelvaRa.Services.Database
                         if (archiveResults.Success && archiveResults.TargetArchiveFilePath != null)
                         {
                             ConfigDataService.UpdateLastArchiveTime();
-                            var auditEvent = isAuto ? DsAuditEvent.HVDS_AUTO_ARCHIVE : DsAuditEvent.HVDS_ARCHIVE;
+                            var auditEvent = isAuto ? DsAuditEvent.DatabaseAutoArchive : DsAuditEvent.DatabaseArchive;
                             var auditMessage = string.Format(DsResources.Audit_DataPriorTo, DateFormatter.ToDate(archiveDate)) + Environment.NewLine + archiveResults.TargetArchiveFilePath;
                             DsAuditTrail.Add(auditEvent, signer, auditMessage);
                             EventBus.OnDataUpdated();
@@ -106,7 +104,7 @@ namespace SelvaRa.Services.Database
                 // single audit entry.
                 if (archiveResults.Canceled)
                 {
-                    DsAuditTrail.Add(DsAuditEvent.HVDS_SYNC_CANCEL);
+                    DsAuditTrail.Add(DsAuditEvent.DatabaseArchiveAborted);
                 }
             }
             catch (Exception ex)
@@ -125,7 +123,7 @@ namespace SelvaRa.Services.Database
                         var subProgress = _progress?.StartSubProgress();
                         subProgress?.Report(new ProgressData(0, null, null, 10000));
 
-                        DseDatabaseService.ClearDB(DataSourceType.BACKUP);
+                        DseDatabaseService.ClearDB(DataSourceType.HvdsArchiveDb);
                         if (!_token.IsCancellationRequested)
                         {
                             var startTime = DateTime.Now;                            
@@ -141,7 +139,7 @@ namespace SelvaRa.Services.Database
 
                             timer.Change(200, 200);
 
-                            DseDatabaseService.ShrinkDB(DataSourceType.BACKUP);
+                            DseDatabaseService.ShrinkDB(DataSourceType.HvdsArchiveDb);
 
                             // This stops the timer callbacks once the shrink returns. The timer
                             // itself is not disposed here.
@@ -154,7 +152,7 @@ namespace SelvaRa.Services.Database
                         // or shrink throws.
                         if (!isAuto)
                         {
-                            DataProcessingService.SetDataProcessLock(DataProcessingType.ARCHIVE, false);
+                            DataProcessingService.SetDataProcessLock(DataProcessingType.Archive, false);
                         }
                     }
                 }             
@@ -171,7 +169,7 @@ namespace SelvaRa.Services.Database
         /// </summary>
         public static bool HasDataToArchive(DateTime archiveDate)
         {
-            using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HVDS))
+            using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
             {
                 return context.SampleResults.Any(p => p.Timestamp < archiveDate) ||
                        context.VialResults.Any(p => p.StartedDate < archiveDate) ||
@@ -194,7 +192,7 @@ namespace SelvaRa.Services.Database
 
                 // The backup catalog is cleared before the steps run. If that fails, success is
                 // false, CanContinue then returns false, and every step is skipped.
-                var success = DseDatabaseService.ClearDB(DataSourceType.BACKUP);                
+                var success = DseDatabaseService.ClearDB(DataSourceType.HvdsArchiveDb);                
 
                 // Called before each step. It throws on cancellation only while the earlier steps
                 // have succeeded, so a failure is reported as a failure and not as a cancel. It
@@ -207,7 +205,7 @@ namespace SelvaRa.Services.Database
                         throw new OperationCanceledException();
                     }
 
-                    DataProcessingService.UpdateProcessActivity(DataProcessingType.ARCHIVE);
+                    DataProcessingService.UpdateProcessActivity(DataProcessingType.Archive);
                     return success;
                 }
 
@@ -316,7 +314,7 @@ namespace SelvaRa.Services.Database
 
                             if (CanContinue())
                             {
-                                DataProcessingService.UpdateProcessActivity(DataProcessingType.ARCHIVE);
+                                DataProcessingService.UpdateProcessActivity(DataProcessingType.Archive);
 
                                 BackupResult archiveDBBackupResult = null;
                                 entity.Database.Connection.ChangeDatabase(ArchiveCatalog);

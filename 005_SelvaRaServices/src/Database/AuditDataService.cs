@@ -17,6 +17,7 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.Data.SqlClient;
 using System.Linq;
+using static MoreLinq.Extensions.BatchExtension;
 
 namespace SelvaRa.Services.Database
 {
@@ -24,7 +25,7 @@ namespace SelvaRa.Services.Database
     {
         private const int BATCH_SIZE = 5000;
 
-        public AuditDataService(DataSourceType sourceType = DataSourceType.Sql)
+        public AuditDataService(DataSourceType sourceType = DataSourceType.HvdsDb)
             : base(sourceType)
         {
         }
@@ -269,7 +270,7 @@ namespace SelvaRa.Services.Database
                 try
                 {
                     progress?.Report(new ProgressData(0, DsResources.Progress_UpdatingDevices));
-                    using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Sql, true, false, true))
+                    using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, false, true))
                     {
                         // AnalyzerId 0 marks an analyzer that is not yet stored. Creating or
                         // updating it here has to happen before the batches, so that
@@ -299,7 +300,7 @@ namespace SelvaRa.Services.Database
 
                         // A false result is turned into an exception, so no further batches are
                         // written after a failed one. Batches already written stay saved.
-                        if (!DseDatabaseService.BulkInsertOrUpdate(DataSourceType.Sql, deviceAuditBatch))
+                        if (!DseDatabaseService.BulkInsertOrUpdate(DataSourceType.HvdsDb, deviceAuditBatch))
                         {
                             throw new Exception("Error saving import records.");
                         }
@@ -335,7 +336,7 @@ namespace SelvaRa.Services.Database
                     timer = new LogTimer($"Saving {appAudits.Count} app audits");
                     foreach (var appAuditBatch in appAudits.Batch(BATCH_SIZE))
                     {                        
-                        if (!DseDatabaseService.BulkInsertOrUpdate(DataSourceType.Sql, appAuditBatch))
+                        if (!DseDatabaseService.BulkInsertOrUpdate(DataSourceType.HvdsDb, appAuditBatch))
                         {
                             throw new Exception("Error saving import records.");
                         }
@@ -392,7 +393,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Sql, false, false, true))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, false, false, true))
                 {
                     // A null comment is stored as an empty string.
                     appAudit.Comments = appAudit.Comments ?? string.Empty;

@@ -23,7 +23,7 @@ namespace SelvaRa.Services.Database
 {
     public class AuditTrailReportDataService : DataServiceBase
     {
-        public AuditTrailReportDataService(DataSourceType sourceType = DataSourceType.Local) : base(sourceType)
+        public AuditTrailReportDataService(DataSourceType sourceType = DataSourceType.HvdsDb) : base(sourceType)
         {
         }
 
@@ -69,7 +69,7 @@ namespace SelvaRa.Services.Database
         {
             var result = new List<string>();
 
-            using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Local))
+            using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
             {
                 // StartsWith is translated to a SQL LIKE prefix match; duplicate names are
                 // returned as many times as they occur.
@@ -91,7 +91,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Local))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
                     context.AuditTrailReports.Add(report);
 
@@ -100,7 +100,7 @@ namespace SelvaRa.Services.Database
                     // Filters are flattened onto one line with commas so the audit detail stays
                     // single-line; a null Filters throws and the add fails with false.
                     var details = $"{reportCount} {report.Count}  {filter} {report.Filters.Replace(System.Environment.NewLine, ",")}";
-                    var appAudit = DsAuditTrail.Create(DsAuditEvent.AddAuditTrailReport,
+                    var appAudit = DsAuditTrail.Create(DsAuditEvent.CreateAuditReport,
                                                        ActiveSettings.Instance.CurrentUser,
                                                        details,
                                                        null, // analyzer
@@ -113,7 +113,7 @@ namespace SelvaRa.Services.Database
                     // neither. Events fire only after a successful save.
                     if (context.SaveChanges() > 0)
                     {
-                        EventBus.OnAuditReportUpdated(null, report, DbAction.Create);
+                        EventBus.OnAuditReportUpdated(null, report, DbAction.Add);
                         EventBus.OnDsAuditTrailUpdated(null);
                         return true;
                     }
@@ -137,7 +137,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Local, true, true))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, true))
                 {
                     // The report is reloaded in this context so Remove acts on a tracked entity.
                     // An unknown id yields null and Remove throws, which is caught and reported as
@@ -152,7 +152,7 @@ namespace SelvaRa.Services.Database
 
                     // Read after Remove; the entity values stay available until SaveChanges.
                     var createdOn = StringFormat.FormatLabel(DsResources.SampleReport_CreatedOn) + " " + DateFormatter.ToTimestamp(report.CreatedOn);
-                    var appAudit = DsAuditTrail.Create(DsAuditEvent.RemoveAuditTrailReport,
+                    var appAudit = DsAuditTrail.Create(DsAuditEvent.DeleteAuditReport,
                                                        ActiveSettings.Instance.CurrentUser,
                                                        createdOn,
                                                        report.Name, // reference
@@ -188,7 +188,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Local, true, true))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, true))
                 {
                     // Reloaded from this context so the changes below are tracked and saved; the
                     // passed instance is replaced. If the id no longer exists, nothing is saved
@@ -213,8 +213,8 @@ namespace SelvaRa.Services.Database
                                     context.Entry(da).State = EntityState.Modified;
                                 }
                                 break;
-                            case AuditReportType.Application:
-                            case AuditReportType.APIAudit:
+                            case AuditReportType.SelvaRa:
+                            case AuditReportType.Device:
 
                                 // Mark application audits as reviewed
                                 foreach (var audit in report.AuditTrailReportItems.Select(p => p.AppAudit))
@@ -228,7 +228,7 @@ namespace SelvaRa.Services.Database
                         // The audit text records the required review and approval counts from the
                         // workflow in force when signing completed.
                         var details = string.Format(DsResources.Report_SignedByRequired, workflowStatus.Workflow.RequiredReviews, workflowStatus.Workflow.RequiredApprovals);
-                        var appAudit = DsAuditTrail.Create(DsAuditEvent.SignAuditReportComplete,
+                        var appAudit = DsAuditTrail.Create(DsAuditEvent.SignAuditReport,
                                                            ActiveSettings.Instance.CurrentUser,
                                                            details,
                                                            report.Name, // reference
@@ -239,7 +239,7 @@ namespace SelvaRa.Services.Database
 
                         if (context.SaveChanges() > 0)
                         {
-                            EventBus.OnAuditReportUpdated(null, report, DbAction.Update);
+                            EventBus.OnAuditReportUpdated(null, report, DbAction.Modify);
                             EventBus.OnDsAuditTrailUpdated(null);
                             return true;
                         }
@@ -266,7 +266,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Local, true, true))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, true))
                 {
                     List<AuditTrailReport> reports;
                     // Each pass sets WorkflowComplete on the reports it takes, and the query
@@ -300,8 +300,8 @@ namespace SelvaRa.Services.Database
                                         da.Reviewed = true;
                                     }
                                     break;
-                                case AuditReportType.Application:
-                                case AuditReportType.APIAudit:
+                                case AuditReportType.SelvaRa:
+                                case AuditReportType.Device:
 
                                     // Mark application audits as reviewed if not already
                                     foreach (var appAudit in report.AuditTrailReportItems.Select(p => p.AppAudit))
@@ -312,7 +312,7 @@ namespace SelvaRa.Services.Database
                             }
 
                             var details = string.Format(DsResources.Report_SignedByRequiredAuto, newConfig.RequiredReviewSignatures, newConfig.RequiredApproveSignatures);
-                            var appAuditRecord = DsAuditTrail.Create(DsAuditEvent.ApplyNewWorkflowRequirements,
+                            var appAuditRecord = DsAuditTrail.Create(DsAuditEvent.CompleteWorkflowAuditReport,
                                                                ActiveSettings.Instance.CurrentUser,
                                                                details,
                                                                report.Name, // reference
@@ -328,7 +328,7 @@ namespace SelvaRa.Services.Database
                         {
                             foreach (var report in reports)
                             {
-                                EventBus.OnAuditReportUpdated(null, report, DbAction.Update);
+                                EventBus.OnAuditReportUpdated(null, report, DbAction.Modify);
                             }
                         }
                     } while (reports.Any());

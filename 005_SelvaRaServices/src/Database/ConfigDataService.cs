@@ -6,7 +6,6 @@ using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Events;
 using SelvaRa.Services.DataAccess;
 using SelvaRa.Services.DataGuard.Audit;
-using SelvaRa.Services.Interfaces;
 using SelvaRa.Services.Validation;
 using System;
 using System.Data.Entity;
@@ -30,7 +29,7 @@ namespace SelvaRa.Services.Database
             {
                 // Proxy creation and change detection are switched off because the result is
                 // read-only and detached from the context.
-                using (var dbContext = DataServiceUtil.CreateHvContext(DataSourceType.Database, false, false))
+                using (var dbContext = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, false, false))
                 {
                     // A missing row yields built-in defaults rather than null; null is returned
                     // only when the query itself fails. SingleOrDefault throws if more than one
@@ -161,7 +160,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var dbContext = DataServiceUtil.CreateHvContext(DataSourceType.Database, false, false))
+                using (var dbContext = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, false, false))
                 {
                     // With no DBInfo row the argument is null and the Version constructor throws,
                     // so a missing row ends in the catch and returns null.
@@ -182,7 +181,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var dbContext = DataServiceUtil.CreateHvContext(DataSourceType.Database, false, false))
+                using (var dbContext = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, false, false))
                 {
                     // A missing row or an unparsable version string ends in the catch, and null is
                     // returned.
@@ -363,7 +362,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var dbContext = DataServiceUtil.CreateHvContext(DataSourceType.Database, false, false))
+                using (var dbContext = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, false, false))
                 {
                     return dbContext.DataGuardConfigs.AsNoTracking().SingleOrDefault() ?? GetDefaultDataGuardConfig();
                 }
@@ -458,7 +457,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var dbContext = DataServiceUtil.CreateHvContext(DataSourceType.Database, false, false))
+                using (var dbContext = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, false, false))
                 {
                     return dbContext.SystemConfigs.AsNoTracking().SingleOrDefault() ?? GetDefaultSystemConfig();
                 }
@@ -488,7 +487,7 @@ namespace SelvaRa.Services.Database
                     // one; other changed fields are not audited here.
                     if (dbConfig?.ApplicationPassword != config.ApplicationPassword)
                     {
-                        var audit = DsAuditTrail.Create(DsAuditEvent.SystemConfigUpdated, signer);
+                        var audit = DsAuditTrail.Create(DsAuditEvent.EditDataGuardSettings, signer);
                         dbContext.AppAudits.Add(audit);
                     }
 
@@ -528,7 +527,7 @@ namespace SelvaRa.Services.Database
                     if (dbConfig?.ApplicationPassword != config.ApplicationPassword)
                     {
                         // No signer is passed, so this audit entry carries no user.
-                        var audit = DsAuditTrail.Create(DsAuditEvent.SystemConfigUpdated);
+                        var audit = DsAuditTrail.Create(DsAuditEvent.EditDataGuardSettings);
                         dbContext.AppAudits.Add(audit);
                     }
 
@@ -647,7 +646,7 @@ namespace SelvaRa.Services.Database
                 SystemConfigId = 0,
                 ActivationKey = null,
                 ActivationDate = null,
-                AuthenticationMode = AuthenticationMode.DataGuard
+                AuthenticationMode = AuthenticationMode.SelvaRa
             };
         }
     }

@@ -30,7 +30,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.MySql, true, true);
+                using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, true);
                 var info = GetOrCreateStatus(ctx);
                 var now = DataServiceUtil.FetchServerTimestamp(ctx);
                 info.BackupInProgress = false;
@@ -60,13 +60,13 @@ namespace SelvaRa.Services.Database
             {
                 // Opens a no-tracking context, yet GetOrCreateStatus may still insert the row if
                 // it is missing.
-                using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.MySql, noTracking: true);
+                using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, noTracking: true);
                 var dps = GetOrCreateStatus(ctx);
                 running = IsAnyProcessRunning(dps);
             }
             catch
             {
-                AppErrorDataService.LogFetchItemError("DataProcessingStatus", DataSourceType.MySql);
+                AppErrorDataService.LogFetchItemError("DataProcessingStatus", DataSourceType.HvdsDb);
             }
 
             return running;
@@ -77,9 +77,9 @@ namespace SelvaRa.Services.Database
         /// </summary>
         public static bool IsAnyProcessRunning(DataProcessingStatus info)
         {
-            return info != null && (IsLocked(DataProcessingType.DatabaseBackup, info) ||
-                                    IsLocked(DataProcessingType.DataArchive, info) ||
-                                    IsLocked(DataProcessingType.DataImport, info));
+            return info != null && (IsLocked(DataProcessingType.Backup, info) ||
+                                    IsLocked(DataProcessingType.Archive, info) ||
+                                    IsLocked(DataProcessingType.Import, info));
         }
 
         /// <summary>
@@ -90,7 +90,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.MySql, true, true);
+                using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, true);
                 using (ctx.Database.BeginTransaction())
                 {
                     try
@@ -113,15 +113,15 @@ namespace SelvaRa.Services.Database
                         
                         switch (type)
                         {
-                            case DataProcessingType.DatabaseBackup:
+                            case DataProcessingType.Backup:
                                 dps.BackupInProgress = enable;
                                 dps.LastBackupActivity = now;
                                 break;
-                            case DataProcessingType.DataArchive:
+                            case DataProcessingType.Archive:
                                 dps.ArchiveInProgress = enable;
                                 dps.LastArchiveActivity = now;
                                 break;
-                            case DataProcessingType.DataImport:
+                            case DataProcessingType.Import:
                                 dps.ImportInProgress = enable;
                                 dps.LastImportActivity = now;
                                 break;
@@ -155,7 +155,7 @@ namespace SelvaRa.Services.Database
         /// </summary>
         public static void MarkLastAutoStart(DataProcessingType type)
         {
-            using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.MySql, true, true);
+            using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, true);
             try
             {
                 var now = DataServiceUtil.FetchServerTimestamp(ctx);
@@ -165,13 +165,13 @@ namespace SelvaRa.Services.Database
                 
                 switch (type)
                 {
-                    case DataProcessingType.DatabaseBackup:
+                    case DataProcessingType.Backup:
                         dbConfig.LastAutoBackupAttempt = now;
                         break;
-                    case DataProcessingType.DataArchive:
+                    case DataProcessingType.Archive:
                         dbConfig.LastAutoArchiveAttempt = now;
                         break;
-                    case DataProcessingType.DataImport:
+                    case DataProcessingType.Import:
                         dbConfig.LastAutoImportAttempt = now;
                         break;
                 }
@@ -188,20 +188,20 @@ namespace SelvaRa.Services.Database
         {
             // Only refreshes the stamp; the flag itself is not checked or set.
             var success = false;
-            using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.MySql, true, true);
+            using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, true);
             try
             {
                 var now = DataServiceUtil.FetchServerTimestamp(ctx);
                 var info = GetOrCreateStatus(ctx);
                 switch (type)
                 {
-                    case DataProcessingType.DatabaseBackup:
+                    case DataProcessingType.Backup:
                         info.LastBackupActivity = now;
                         break;
-                    case DataProcessingType.DataArchive:
+                    case DataProcessingType.Archive:
                         info.LastArchiveActivity = now;
                         break;
-                    case DataProcessingType.DataImport:
+                    case DataProcessingType.Import:
                         info.LastImportActivity = now;
                         break;
                 }
@@ -223,13 +223,13 @@ namespace SelvaRa.Services.Database
             var locked = false;
             switch (type)
             {
-                case DataProcessingType.DatabaseBackup:
+                case DataProcessingType.Backup:
                     locked = info.BackupInProgress && !IsExpired(info.LastBackupActivity);
                     break;
-                case DataProcessingType.DataArchive:
+                case DataProcessingType.Archive:
                     locked = info.ArchiveInProgress && !IsExpired(info.LastArchiveActivity);
                     break;
-                case DataProcessingType.DataImport:
+                case DataProcessingType.Import:
                     locked = info.ImportInProgress && !IsExpired(info.LastImportActivity);
                     break;
             }

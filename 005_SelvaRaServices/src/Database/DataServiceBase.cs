@@ -1,7 +1,6 @@
 using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Services.DataAccess;
-using SelvaRa.Services.Interfaces;
 using System.Diagnostics.CodeAnalysis;
 
 namespace SelvaRa.Services.Database
@@ -21,7 +20,7 @@ namespace SelvaRa.Services.Database
         /// Internal contructor
         /// </summary>
         /// <param name="sourceType">The source type for these services via <see cref="DataSourceType"/></param>
-        internal DataServiceBase(DataSourceType sourceType = DataSourceType.Database)
+        internal DataServiceBase(DataSourceType sourceType = DataSourceType.HvdsDb)
         {
             this.DataSourceType = sourceType;
         }

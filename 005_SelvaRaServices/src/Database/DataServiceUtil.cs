@@ -21,7 +21,7 @@ namespace SelvaRa.Services.Database
 {
     public static class DataServiceUtil
     {
-        public static bool HasAny<T>(DataSourceType sourceType = DataSourceType.Database, IEnumerable<SearchFilter> filters = null) where T : ObjectBase
+        public static bool HasAny<T>(DataSourceType sourceType = DataSourceType.HvdsDb, IEnumerable<SearchFilter> filters = null) where T : ObjectBase
         {
             try
             {
@@ -39,7 +39,7 @@ namespace SelvaRa.Services.Database
             }
         }
 
-        public static PagedResult<T> FetchPagedSearch<T>(SearchData searchData, DataSourceType sourceType = DataSourceType.Database, IEnumerable<IQueryableFilter<T>> filters = null) where T : ObjectBase
+        public static PagedResult<T> FetchPagedSearch<T>(SearchData searchData, DataSourceType sourceType = DataSourceType.HvdsDb, IEnumerable<IQueryableFilter<T>> filters = null) where T : ObjectBase
         {
             try
             {
@@ -59,7 +59,7 @@ namespace SelvaRa.Services.Database
                     var crcResult = CrcObjectService.VerifyObjectCrcs(result.Rows, searchData.NavProps);
                     // CRC failures are recorded and raised only for the main database source. For
                     // other sources an invalid result is returned as is.
-                    if (!crcResult.IsValid && sourceType == DataSourceType.Database)
+                    if (!crcResult.IsValid && sourceType == DataSourceType.HvdsDb)
                     {
                         TableInfoDataService.SetFailure(ctx, crcResult, shouldLog: true);
                         EventBus.OnCrcFailureDetected(null, true);
@@ -79,7 +79,7 @@ namespace SelvaRa.Services.Database
         }
 
 
-        public static PagedInfo<T> FetchPagedInfo<T>(SearchData searchData, DataSourceType sourceType = DataSourceType.Database, IEnumerable<IQueryableFilter<T>> filters = null) where T : ObjectBase
+        public static PagedInfo<T> FetchPagedInfo<T>(SearchData searchData, DataSourceType sourceType = DataSourceType.HvdsDb, IEnumerable<IQueryableFilter<T>> filters = null) where T : ObjectBase
         {
             try
             {
@@ -122,20 +122,20 @@ namespace SelvaRa.Services.Database
             switch (sourceType)
             {
                 // None is handled the same as the main database.
-                case DataSourceType.None:
-                case DataSourceType.Database:
+                case DataSourceType.Master:
+                case DataSourceType.HvdsDb:
                     ctx = new HVDSContext(proxyCreationEnabled, autoDetectChangesEnabled, connectionStringName: "HVDSContext", useConnectionPooling: useConnectionPooling);
                     break;
-                case DataSourceType.ArchiveView:
+                case DataSourceType.HvdsArchiveViewDb:
                     ctx = new HVDSArchiveViewContext(proxyCreationEnabled, autoDetectChangesEnabled);
                     break;
-                case DataSourceType.ArchiveDatabase:
+                case DataSourceType.HvdsArchiveDb:
                     ctx = new HVDSArchiveContext(proxyCreationEnabled, autoDetectChangesEnabled, useConnectionPooling: useConnectionPooling);
                     break;
-                case DataSourceType.Stage:
+                case DataSourceType.HvdsStageDb:
                     ctx = new HVDSStageContext(proxyCreationEnabled, autoDetectChangesEnabled, useConnectionPooling: useConnectionPooling);
                     break;
-                case DataSourceType.DataPro:
+                case DataSourceType.Dpldb:
                     ctx = new DataProContext(proxyCreationEnabled, autoDetectChangesEnabled);
                     break;
                 default:

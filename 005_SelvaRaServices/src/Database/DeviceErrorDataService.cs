@@ -14,6 +14,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
+using static MoreLinq.Extensions.BatchExtension;
 
 namespace SelvaRa.Services.Database
 {
@@ -33,7 +34,7 @@ namespace SelvaRa.Services.Database
         /// <summary>
         /// Default constructor that allows specifying which database should be used.
         /// </summary>
-        public DeviceErrorDataService(DataSourceType sourceType = DataSourceType.Hvds) : base(sourceType) { }
+        public DeviceErrorDataService(DataSourceType sourceType = DataSourceType.HvdsDb) : base(sourceType) { }
 
         #endregion
 
@@ -90,7 +91,7 @@ namespace SelvaRa.Services.Database
                 // records are then treated as new without querying.
                 if (analyzerId > 0)
                 {
-                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.Hvds))
+                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                     {
                         // pull preexisting items with same ErrorDate (as those trimmed to seconds).
                         var timestamps = importResults.Where(x => x.TimeStamp.HasValue).Select(x => x.TimeStamp?.RoundTimestamp(0)).ToList();
@@ -111,7 +112,7 @@ namespace SelvaRa.Services.Database
             }
             catch (Exception ex)
             {
-                AppErrorDataService.LogFetchItemError("DeviceErrorHistory", DataSourceType.Hvds);
+                AppErrorDataService.LogFetchItemError("DeviceErrorHistory", DataSourceType.HvdsDb);
                 Log.Error("Error fetching device error history list.", ex);
                 throw;
             }
@@ -125,7 +126,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.Hvds))
+                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
                     var keys = items.Where(x => x.TimeStamp.HasValue && x.IsAcknowledged).Select(x =>
                         new
@@ -157,7 +158,7 @@ namespace SelvaRa.Services.Database
             }
             catch (Exception ex)
             {
-                AppErrorDataService.LogFetchItemError("DeviceErrorHistory", DataSourceType.Hvds);
+                AppErrorDataService.LogFetchItemError("DeviceErrorHistory", DataSourceType.HvdsDb);
                 Log.Error("Error fetching device error history list.", ex);
                 throw;
             }
@@ -173,7 +174,7 @@ namespace SelvaRa.Services.Database
             {
                 if (analyzerId > 0)
                 {
-                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.Hvds))
+                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                     {
                         var keys = items.Where(x => x.TimeStamp.HasValue ).Select(x => 
                             new { 
@@ -217,7 +218,7 @@ namespace SelvaRa.Services.Database
             }
             catch (Exception ex)
             {
-                AppErrorDataService.LogFetchItemError("DeviceErrorHistory", DataSourceType.Hvds);
+                AppErrorDataService.LogFetchItemError("DeviceErrorHistory", DataSourceType.HvdsDb);
                 Log.Error("Error fetching device error history list.", ex);
                 throw;
             }
@@ -239,7 +240,7 @@ namespace SelvaRa.Services.Database
                 try
                 {
                     // first update analyzer records if we are importing analyzers
-                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.Hvds, transactional:true))
+                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, transactional:true))
                     {
                         // Errors with AnalyzerId 0 carry an analyzer that has not been saved yet.
                         // Those analyzers are created first so that their IDs exist before the
@@ -272,7 +273,7 @@ namespace SelvaRa.Services.Database
                             deviceErrorHistory.AnalyzerId = deviceErrorHistory.Analyzer?.AnalyzerId ?? deviceErrorHistory.AnalyzerId;
                         }
 
-                        if (!DseDatabaseService.BulkInsertOrUpdate(DataSourceType.Hvds, batch, useSqlBulk: false, 
+                        if (!DseDatabaseService.BulkInsertOrUpdate(DataSourceType.HvdsDb, batch, useSqlBulk: false, 
                                 sqlBulkCopyOptions: SqlBulkCopyOptions.Default))
                         {
                             // A failed batch stops the save. Batches written before it are not

@@ -33,7 +33,7 @@ namespace SelvaRa.Services.Database
         private HVDSContext _context;
         private bool _keepContextOpen;
 
-        public LocationDataService(DataSourceType sourceType = DataSourceType.Hvdsdb) : base(sourceType) {}
+        public LocationDataService(DataSourceType sourceType = DataSourceType.HvdsDb) : base(sourceType) {}
 
         /// <summary>
         /// Opening replaces any existing context, disposing it first, and makes later calls share
@@ -530,49 +530,49 @@ namespace SelvaRa.Services.Database
         {
             // Each static helper uses its own service with no open context, so the call creates
             // and disposes a context of its own.
-            using (var ds = new LocationDataService(DataSourceType.Hvdsdb))
+            using (var ds = new LocationDataService(DataSourceType.HvdsDb))
                 return ds.FetchAllAnalyzers();
         }
 
         public static List<Location> FetchAllHvdsdbLocations()
         {
-            using (var ds = new LocationDataService(DataSourceType.Hvdsdb))
+            using (var ds = new LocationDataService(DataSourceType.HvdsDb))
                 return ds.FetchAllLocations();
         }
 
         public static List<Site> FetchAllHvdsdbSites()
         {
-            using (var ds = new LocationDataService(DataSourceType.Hvdsdb))
+            using (var ds = new LocationDataService(DataSourceType.HvdsDb))
                 return ds.FetchAllSites();
         }
 
         public static List<Region> FetchAllHvdsdbRegions()
         {
-            using (var ds = new LocationDataService(DataSourceType.Hvdsdb))
+            using (var ds = new LocationDataService(DataSourceType.HvdsDb))
                 return ds.FetchAllRegions();
         }
 
         public static bool DeleteHvdsdbRegion(Region region, User signer, string comments)
         {
-            using (var ds = new LocationDataService(DataSourceType.Hvdsdb))
+            using (var ds = new LocationDataService(DataSourceType.HvdsDb))
                 return ds.DeleteGeographyItem(region, signer, comments);
         }
 
         public static bool DeleteHvdsdbSite(Site site, User signer, string comments)
         {
-            using (var ds = new LocationDataService(DataSourceType.Hvdsdb))
+            using (var ds = new LocationDataService(DataSourceType.HvdsDb))
                 return ds.DeleteGeographyItem(site, signer, comments);
         }
 
         public static bool DeleteHvdsdbLocation(Location location, User signer, string comments)
         {
-            using (var ds = new LocationDataService(DataSourceType.Hvdsdb))
+            using (var ds = new LocationDataService(DataSourceType.HvdsDb))
                 return ds.DeleteGeographyItem(location, signer, comments);
         }
 
         public static bool DeleteHvdsdbAnalyzer(Analyzer analyzer, User signer, string comments)
         {
-            using (var ds = new LocationDataService(DataSourceType.Hvdsdb))
+            using (var ds = new LocationDataService(DataSourceType.HvdsDb))
                 return ds.DeleteAnalyzer(analyzer, signer, comments);
         }
 

@@ -16,7 +16,6 @@ using SelvaRa.Objects.Events;
 using SelvaRa.Objects.Formatting;
 using SelvaRa.Objects.Import.M500;
 using SelvaRa.Services.DataAccess;
-using SelvaRa.Services.Encryption;
 using SelvaRa.Services.Sql;
 using Expression = System.Linq.Expressions.Expression;
 using System;
@@ -25,6 +24,7 @@ using System.Data.Entity;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
+using static MoreLinq.Extensions.BatchExtension;
 using System.Reflection.Emit;
 using AN = SelvaRa.Objects.Data.Constants.AuditName;
 
@@ -34,7 +34,7 @@ namespace SelvaRa.Services.Database
     {
         #region Initialization
 
-        public ProtocolDataService(DataSourceType sourceType = DataSourceType.Db)
+        public ProtocolDataService(DataSourceType sourceType = DataSourceType.HvdsDb)
             : base(sourceType )
         {
         }
@@ -76,7 +76,7 @@ namespace SelvaRa.Services.Database
 
                     var protocolResult = results.SingleOrDefault(p => p.ProtocolResultId == protocolResultId);
                     var crcResult = Sql.CrcObjectService.VerifyObjectCrc(protocolResult, navigations);
-                    if (!crcResult.IsValid && DataSourceType == DataSourceType.Db)
+                    if (!crcResult.IsValid && DataSourceType == DataSourceType.HvdsDb)
                     {
                         //protocol crc fail, update crc status
                         TableInfoDataService.SetFailure(ctx, crcResult, true);
@@ -177,7 +177,7 @@ namespace SelvaRa.Services.Database
                     progress.Report(new ProgressData(0, DsResources.Progress_UpdatingDevices));
 
                 // Save Analyzers
-                using (var hvCtx = DataServiceUtil.CreateHvContext(DataSourceType.Db,
+                using (var hvCtx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb,
                     readOnly: true, validateOnSaveEnalbed: true, detectChanges: true))
                 {
                     var analyzers = protocolResults.Where(p => p.AnalyzerId == 0).Select(p => p.Analyzer);
@@ -200,7 +200,7 @@ namespace SelvaRa.Services.Database
                         p.AnalyzerId = p.Analyzer?.AnalyzerId ?? p.AnalyzerId;
 
                     // Save objects
-                    using (var hvCtx = DataServiceUtil.CreateHvContext(DataSourceType.Db,
+                    using (var hvCtx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb,
                         readOnly: false, validateOnSaveEnalbed: false, detectChanges: false))
                     {
                         using(var eFTransaction = hvCtx.Database.BeginTransaction())
@@ -337,7 +337,7 @@ namespace SelvaRa.Services.Database
             IProgress<ProgressData> progress = null)
         {
             // Save objects
-            using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.Db, readOnly: false, detectChanges: false))
+            using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, readOnly: false, detectChanges: false))
             {
 
                 using (var eFTransaction = ctx.Database.BeginTransaction())
@@ -500,7 +500,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.Db,
+                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb,
                     readOnly: true, validateOnSaveEnalbed: true, detectChanges: true))
                 {
                     report = ctx.ProtocolResults
@@ -512,7 +512,7 @@ namespace SelvaRa.Services.Database
                         // The audit text records the required review and approval counts of the
                         // workflow in effect when the manual completion was made.
                         string auditStr = string.Format(DsResources.Report_SignedByRequired, workflowStatus.Workflow.RequiredReviews, workflowStatus.Workflow.RequiredApprovals);
-                        var audit = DsAuditTrail.Create(DsAuditEvent.ManualComplete, Settings.ActiveSettings.Instance.CurrentUser, auditStr, report.Name);
+                        var audit = DsAuditTrail.Create(DsAuditEvent.CompleteWorkflowAuditReport, Settings.ActiveSettings.Instance.CurrentUser, auditStr, report.Name);
                         ctx.AppAudits.Add(audit);
                         var success = ctx.SaveChanges();
                         if (success > 0)
@@ -539,7 +539,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.Db,
+                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb,
                     readOnly: true, validateOnSaveEnalbed: true, detectChanges: true))
                 {
                     var auditStr = DsResources.Report_AutoCompletedWorkflows.FormatLabel();
@@ -562,7 +562,7 @@ namespace SelvaRa.Services.Database
                         {
                             report.WorkflowComplete = true;
                             var statusMessage = string.Format(DsResources.Report_SignedByRequiredAuto, newConfig.RequiredReviewSignatures, newConfig.RequiredApproveSignatures);
-                            var audit = DsAuditTrail.Create(DsAuditEvent.WorkflowComplete, Settings.ActiveSettings.Instance.CurrentUser, statusMessage, report.Name);
+                            var audit = DsAuditTrail.Create(DsAuditEvent.CompleteWorkflowAuditReport, Settings.ActiveSettings.Instance.CurrentUser, statusMessage, report.Name);
                             ctx.AppAudits.Add(audit);
                         }
                         // Saving each batch of 5000 before querying again keeps the tracked set
@@ -589,7 +589,7 @@ namespace SelvaRa.Services.Database
 
         public static IEnumerable<ProtocolResult> FetchM500SignatureProtocols(IEnumerable<Guid> originalGuids)
         {
-            var sourceType = DataSourceType.Db;
+            var sourceType = DataSourceType.HvdsDb;
             try
             {
                 using (var ctx = DataServiceUtil.CreateHvContext(sourceType, readOnly: false))
@@ -619,7 +619,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.Db, readOnly: false))
+                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, readOnly: false))
                 {
                     // Signature and protocol keys are parsed with new Guid, so a key that is not a
                     // valid GUID string throws and is logged as a list fetch error.
@@ -640,7 +640,7 @@ namespace SelvaRa.Services.Database
             }
             catch (Exception ex)
             {
-                AppErrorDataService.LogFetchListError(nameof(Signature), DataSourceType.Db);
+                AppErrorDataService.LogFetchListError(nameof(Signature), DataSourceType.HvdsDb);
                 throw;
             }
         }
@@ -656,7 +656,7 @@ namespace SelvaRa.Services.Database
             {
                 if (analyzerId > 0)
                 {
-                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.Db, readOnly: false))
+                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, readOnly: false))
                     {
                         var importKeys = items.Select(x => x.ImportKey).ToList();
                         var existingItems = ctx.ProtocolResults.AsNoTracking()
@@ -673,7 +673,7 @@ namespace SelvaRa.Services.Database
             }
             catch
             {
-                AppErrorDataService.LogFetchListError(typeof(T).Name, DataSourceType.Db);
+                AppErrorDataService.LogFetchListError(typeof(T).Name, DataSourceType.HvdsDb);
                 throw;
             }
         }
@@ -689,7 +689,7 @@ namespace SelvaRa.Services.Database
             {
                 if (analyzerId > 0)
                 {
-                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.Db, readOnly: false))
+                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, readOnly: false))
                     {
                         var importKeys = records.Select(x => x.ImportKey).ToList();
                         var existingProtocols = ctx.ProtocolResults.AsNoTracking()
@@ -716,7 +716,7 @@ namespace SelvaRa.Services.Database
             }
             catch
             {
-                AppErrorDataService.LogFetchListError(typeof(T).Name, DataSourceType.Db);
+                AppErrorDataService.LogFetchListError(typeof(T).Name, DataSourceType.HvdsDb);
                 throw;
             }
         }
@@ -728,7 +728,7 @@ namespace SelvaRa.Services.Database
             {
                 if (analyzerId > 0)
                 {
-                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.Db, readOnly: false))
+                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, readOnly: false))
                     {
                         var importKeys = items.Select(x => x.ImportKey).ToList();
                         var existingItems = ctx.VialResults.Where(vr => vr.AnalyzerId == analyzerId && importKeys.Contains(vr.ImportKey))
@@ -742,7 +742,7 @@ namespace SelvaRa.Services.Database
             }
             catch
             {
-                AppErrorDataService.LogFetchListError(typeof(T).Name, DataSourceType.Db);
+                AppErrorDataService.LogFetchListError(typeof(T).Name, DataSourceType.HvdsDb);
                 throw;
             }
         }
@@ -758,7 +758,7 @@ namespace SelvaRa.Services.Database
             {
                 if (analyzerId > 0)
                 {
-                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.Db, readOnly: false))
+                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, readOnly: false))
                     {
                         var importKeys = items.Select(x => x.ImportKey).ToList();
                         return ctx.VialResults.Where(vr => vr.AnalyzerId == analyzerId && importKeys.Contains(vr.ImportKey))
@@ -770,7 +770,7 @@ namespace SelvaRa.Services.Database
             }
             catch
             {
-                AppErrorDataService.LogFetchListError(typeof(T).Name, DataSourceType.Db);
+                AppErrorDataService.LogFetchListError(typeof(T).Name, DataSourceType.HvdsDb);
                 throw;
             }
         }
@@ -784,7 +784,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.Db, readOnly: false))
+                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, readOnly: false))
                 {
                     var importKeys = items.Distinct().ToList();
                     return ctx.ProtocolResultExts.AsNoTracking()
@@ -798,7 +798,7 @@ namespace SelvaRa.Services.Database
             }
             catch
             {
-                AppErrorDataService.LogFetchListError(typeof(ProtocolResult).Name, DataSourceType.Db);
+                AppErrorDataService.LogFetchListError(typeof(ProtocolResult).Name, DataSourceType.HvdsDb);
                 throw;
             }
         }
@@ -814,7 +814,7 @@ namespace SelvaRa.Services.Database
             // Delete
             try
             {
-                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.Db, readOnly: false))
+                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, readOnly: false))
                 {
 
                     using (var eFTransaction = ctx.Database.BeginTransaction())

@@ -17,7 +17,7 @@ namespace SelvaRa.Services.Database
 {
     public class SampleResultReportDataService : DataServiceBase
     {
-        public SampleResultReportDataService(DataSourceType sourceType = DataSourceType.MySql) : base(sourceType) { }
+        public SampleResultReportDataService(DataSourceType sourceType = DataSourceType.HvdsDb) : base(sourceType) { }
         
         /// <summary>
         /// Returns null when no report has the id; errors are logged and then thrown again.
@@ -79,14 +79,14 @@ namespace SelvaRa.Services.Database
                 // Line breaks in the filter text become commas so the audit detail stays on one
                 // line; null Filters throws and the method returns false.
                 var reportCreateDetails = $"{lblReportCount} {report.Count}  {lblReportFilter} {report.Filters.Replace(Environment.NewLine, ",")}";
-                var auditTrail = DsAuditTrail.Create(DsAuditEvent.SampleReportCreated, ActiveSettings.Instance.CurrentUser,
+                var auditTrail = DsAuditTrail.Create(DsAuditEvent.CreateSampleReport, ActiveSettings.Instance.CurrentUser,
                     reportCreateDetails, null, report.Name);
                 ctx.AppAudits.Add(auditTrail);
                 
                 var saved = ctx.SaveChanges() > 0;
                 if (saved)
                 {
-                    EventBus.OnSampleReportUpdated(null, report, DbAction.Create);
+                    EventBus.OnSampleReportUpdated(null, report, DbAction.Add);
                     EventBus.OnDsAuditTrailUpdated(null);
                     return true;
                 }
@@ -108,7 +108,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.MySql, true, true);
+                using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, true);
 
                 // joined to the report context, we must fetch this instance from this context
                 report = ctx.SampleResultReports.SingleOrDefault(p => report.SampleResultReportId == p.SampleResultReportId);
@@ -124,7 +124,7 @@ namespace SelvaRa.Services.Database
             
                 var lblReportCreatedOn = StringFormat.FormatLabel(DsResources.SampleReport_CreatedOn);
                 var reportDetails = $"{lblReportCreatedOn} {DateFormatter.ToTimestamp(report.CreatedOn, "---")}";
-                var auditTrail = DsAuditTrail.Create(DsAuditEvent.SampleReportDeleted, ActiveSettings.Instance.CurrentUser,
+                var auditTrail = DsAuditTrail.Create(DsAuditEvent.DeleteSampleReport, ActiveSettings.Instance.CurrentUser,
                     reportDetails, report.Name);
 
                 ctx.AppAudits.Add(auditTrail);
@@ -154,7 +154,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.MySql, true, true);
+                using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, true);
                 report = ctx.SampleResultReports.SingleOrDefault(p => report.SampleResultReportId == p.SampleResultReportId);
 
                 if (report != null)
@@ -168,7 +168,7 @@ namespace SelvaRa.Services.Database
                     var reportDetails = string.Format(DsResources.Report_SignedByRequired, workflowStatus.Workflow.RequiredReviews, workflowStatus.Workflow.RequiredApprovals);
 
                     // create audit trail
-                    var auditTrail = DsAuditTrail.Create(DsAuditEvent.ReportMarkedAsComplete,
+                    var auditTrail = DsAuditTrail.Create(DsAuditEvent.CompleteWorkflowAuditReport,
                         ActiveSettings.Instance.CurrentUser, reportDetails, report.Name);
 
                     ctx.AppAudits.Add(auditTrail);
@@ -200,7 +200,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.MySql, true, true);
+                using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, true);
 
                 List<SampleResultReport> reports;
                 do
@@ -218,7 +218,7 @@ namespace SelvaRa.Services.Database
                         var reportDetails = string.Format(DsResources.Report_SignedByRequiredAuto, newConfig.RequiredReviewSignatures, newConfig.RequiredApproveSignatures);
 
                         // create audit trail
-                        var auditTrail = DsAuditTrail.Create(DsAuditEvent.ReportMarkedAsCompleteAutomatically, ActiveSettings.Instance.CurrentUser, reportDetails, report.Name);
+                        var auditTrail = DsAuditTrail.Create(DsAuditEvent.AutoCompleteWorkflowAuditReport, ActiveSettings.Instance.CurrentUser, reportDetails, report.Name);
                         ctx.AppAudits.Add(auditTrail);
                     }
 
@@ -246,7 +246,7 @@ namespace SelvaRa.Services.Database
         //  for 18A.8g2
         public static IEnumerable<SampleResultReport> FindNewSampleReports(IEnumerable<SampleResultReport> importRecords)
         {
-            using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.MySql, noTracking:true);
+            using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, noTracking:true);
 
             // Imports are keyed by creation time plus name; reports matching either on its own are
             // still new.

@@ -146,7 +146,7 @@ public bool IsCrcIntegrityValid()
         {
             // Integrity fails when either a failing table or a failing row is recorded. Having no
             // table info at all counts as valid.
-            var crcInfo = new TableInfoDataService(DataSourceType.Primary).FetchTableInfo();
+            var crcInfo = new TableInfoDataService(DataSourceType.HvdsDb).FetchTableInfo();
             if (crcInfo?.CrcFailureTable != null)
             {
                 return false;

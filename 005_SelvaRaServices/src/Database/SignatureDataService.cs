@@ -4,7 +4,6 @@ using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Events;
 using SelvaRa.Objects.Formatting;
 using SelvaRa.Services.Export;
-using SelvaRa.Services.Settings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -120,7 +119,7 @@ namespace SelvaRa.Services.Database
                 Action = (int)action,
                 Reason = reason,
                 Comment = comment,
-                SourceType = (int) SignatureSource.Ds,
+                SourceType = (int) SignatureSource.SelvaRa,
                 ImageId = signer.ImageId
             };
         }
@@ -132,7 +131,7 @@ namespace SelvaRa.Services.Database
                 // The audit entry and the signature are saved by one SaveChanges call, so they are
                 // written together; adding a second save would let a signature exist without its
                 // audit record.
-                using (var hvCtx = DataServiceUtil.CreateHvContext(DataSourceType.Hv, true, true, true))
+                using (var hvCtx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, true, true))
                 {
                     hvCtx.AppAudits.Add(audit);
                     hvCtx.Signatures.Add(signature);
@@ -158,7 +157,7 @@ namespace SelvaRa.Services.Database
             if (protocol == null) throw new ArgumentNullException(nameof(protocol));
             var signature = CreateSignature(signer, action, reason, comment);
             signature.ProtocolResultId = protocol.ProtocolResultId;
-            var dsAudit = DsAuditTrail.Create(DsAuditEvent.ProtocolReportSigned, signer, protocol.Name, null, null, signature.Comment,
+            var dsAudit = DsAuditTrail.Create(DsAuditEvent.SignProtocol, signer, protocol.Name, null, null, signature.Comment,
                 executionTimestamp: signature.Timestamp);
             return SaveSignature(signature, dsAudit);
         }
@@ -170,7 +169,7 @@ namespace SelvaRa.Services.Database
             signature.SampleResultReportId = report.SampleResultReportId;
             var timestamp = DateFormatter.ToTimestamp(report.CreatedOn);
             // The audit subject is the report's creation time plus its name, separated by " - ".
-            var dsAudit = DsAuditTrail.Create(DsAuditEvent.SampleResultsReportSigned, signer, timestamp + " - " + report.Name, null, null, signature.Comment,
+            var dsAudit = DsAuditTrail.Create(DsAuditEvent.SignSampleReport, signer, timestamp + " - " + report.Name, null, null, signature.Comment,
                 executionTimestamp: signature.Timestamp);
             return SaveSignature(signature, dsAudit);
         }
@@ -181,7 +180,7 @@ namespace SelvaRa.Services.Database
             var signature = CreateSignature(signer, action, reason, comment);
             signature.AuditTrailReportId = report.AuditTrailReportId;
             var timestamp = DateFormatter.ToTimestamp(report.CreatedOn);
-            var dsAudit = DsAuditTrail.Create(DsAuditEvent.AuditTrailReportSigned, signer, timestamp + " - " + report.Name, null, null, signature.Comment,
+            var dsAudit = DsAuditTrail.Create(DsAuditEvent.SignAuditReport, signer, timestamp + " - " + report.Name, null, null, signature.Comment,
                 executionTimestamp: signature.Timestamp);
             return SaveSignature(signature, dsAudit);
         }

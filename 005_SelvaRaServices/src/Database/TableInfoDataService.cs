@@ -17,7 +17,7 @@ namespace SelvaRa.Services.Database
     /// </summary>
     public class TableInfoDataService : DataServiceBase
     {
-        public TableInfoDataService(DataSourceType dataSource = DataSourceType.HVDSDB) : base(dataSource) { }
+        public TableInfoDataService(DataSourceType dataSource = DataSourceType.HvdsDb) : base(dataSource) { }
 
         private static readonly Version MinCrcVersion = new Version(0, 33, 0);
 
@@ -133,7 +133,7 @@ namespace SelvaRa.Services.Database
                         // when the schema's major.minor matches the running app. For example,
                         // schema 0.33.x with app 0.33.y writes them, but app 0.34 does not. The
                         // CRC result is still returned in every case.
-                        if (DataSourceType == DataSourceType.HVDSDB && schemaVersion.Major == currVersion.Major && schemaVersion.Minor == currVersion.Minor)
+                        if (DataSourceType == DataSourceType.HvdsDb && schemaVersion.Major == currVersion.Major && schemaVersion.Minor == currVersion.Minor)
                         {
                             var hvCtx = (HVDSContext) ctx;
 

@@ -37,7 +37,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Local))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
                     // Ids of zero or below are excluded here and in the count, so any such rows
                     // are never listed.
@@ -64,7 +64,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Local))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
                     return context.Set<User>()
                         .Where(p => p.UserId > 0).Count();
@@ -88,7 +88,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Local))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
                     IQueryable<User> query = context.Users;
                     query = query.Include(p => p.UserAccessLevelItems.Select(x => x.Region));
@@ -122,7 +122,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Local))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
                     // AsNoTracking returns detached users, so edits to them are not saved by this
                     // context.
@@ -156,7 +156,7 @@ namespace SelvaRa.Services.Database
                 string samAccountName = expectedPrincipal?.SamAccountName;
                 try
                 {
-                    using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Local))
+                    using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                     {
                         IQueryable<User> query = context.Users.AsNoTracking();
                         if (includePermissions)
@@ -204,7 +204,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Local))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
                     return context.Users.Select(p => new ValidationUser
                     {
@@ -233,7 +233,7 @@ namespace SelvaRa.Services.Database
             List<UserRolePermission> permissions = null;
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Local))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
                     var u = context.Users.Include("UserRole.UserRolePermissions")
                         .FirstOrDefault(p => p.UserId == userId);
@@ -263,7 +263,7 @@ namespace SelvaRa.Services.Database
                 // preventAudits keeps the context from writing its own audit entries, because
                 // SaveUser adds its audits itself; both saves inside SaveUser share one
                 // transaction.
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Local, true, preventAudits: true))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, preventAudits: true))
                 using (var transaction = context.Database.BeginTransaction())
                 {
                     // A false result from validation is not checked here; the transaction is still
@@ -470,7 +470,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Local, true, preventAudits: true))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, preventAudits: true))
                 {
                     var saveUser = context.Users.FirstOrDefault(p => p.UserId == editUserId);
                     if (saveUser != null)
@@ -487,7 +487,7 @@ namespace SelvaRa.Services.Database
                     // The audit carries the user's full name and the signer, not the password
                     // hash.
                     var audit = DsAuditTrail.Create(
-                        DsAuditEvent.User_PasswordChanged, signer, saveUser.FullName,
+                        DsAuditEvent.ChangeUserPassword, signer, saveUser.FullName,
                         comments: comments);
 
                     context.AppAudits.Add(audit);
@@ -520,7 +520,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Local, true, preventAudits: true))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, preventAudits: true))
                 {
                     User saveUser = context.Users.SingleOrDefault(p => p.UserId == user.UserId);
                     if (saveUser == null)
@@ -583,7 +583,7 @@ namespace SelvaRa.Services.Database
         /// <returns>   True if unique password, false if not. </returns>
         public static bool IsUniquePassword(int userId, SecureString plainTextPassword, IHashService hashService)
         {
-            using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Local))
+            using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
             {
                 // Single requires exactly one config row; none or several throws, and this method
                 // does not catch it.
@@ -606,7 +606,7 @@ namespace SelvaRa.Services.Database
         /// <returns>   True if it matches, false if not. </returns>
         public static bool MatchesUserPassword(int userId, SecureString plainTextPassword, IHashService hashService)
         {
-            using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Local))
+            using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
             {
                 var userPasswordHistory = context.UserPasswordHistories.Where(p => p.UserId == userId).OrderByDescending(p => p.CreatedDate).FirstOrDefault();
                 // With no history, the password is checked against an empty hash string.
@@ -669,7 +669,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Local))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
                     // ignoreUserId lets an edited user keep its own name. With null, the
                     // comparison p.UserId != null is translated to SQL and may not match every
@@ -695,7 +695,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Local))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
                     var compare = StringComparison.InvariantCultureIgnoreCase;
                     // A name match needs all three parts equal, ignoring case; null parts compare

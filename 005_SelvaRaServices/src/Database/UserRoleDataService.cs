@@ -20,7 +20,7 @@ namespace SelvaRa.Services.Database
 		{
 			try
 			{
-				using (var c = DataServiceUtil.CreateHvContext(DataSourceType.Database))
+				using (var c = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
 				{
 					// Roles with an id of zero or less are left out of the list, and the result is
 					// sorted by description. On any error an empty list is returned, never null.
@@ -29,7 +29,7 @@ namespace SelvaRa.Services.Database
 			}
 			catch (Exception ex)
 			{
-				AppErrorDataService.LogFetchListError(nameof(UserRole), DataSourceType.Database);
+				AppErrorDataService.LogFetchListError(nameof(UserRole), DataSourceType.HvdsDb);
 				Log.Error(null, "Error fetching user roles", ex);
 				return new List<UserRole>();
 			}
@@ -39,7 +39,7 @@ namespace SelvaRa.Services.Database
 		{
 			try
 			{
-				using (var c = DataServiceUtil.CreateHvContext(DataSourceType.Database))
+				using (var c = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
 				{
 					// Returns null both when no role has this id and when the query fails, so
 					// callers cannot tell the two cases apart.
@@ -48,7 +48,7 @@ namespace SelvaRa.Services.Database
 			}
 			catch (Exception ex)
 			{
-				AppErrorDataService.LogFetchItemError(nameof(UserRole), DataSourceType.Database);
+				AppErrorDataService.LogFetchItemError(nameof(UserRole), DataSourceType.HvdsDb);
 				Log.Error(null, "Error fetching user roles", ex);
 				return null;
 			}
@@ -58,7 +58,7 @@ namespace SelvaRa.Services.Database
 		{
 			try
 			{
-				using (var c = DataServiceUtil.CreateHvContext(DataSourceType.Database))
+				using (var c = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
 				{
 					// On error this returns null rather than an empty list, unlike
 					// FetchAllUserRoles.
@@ -67,7 +67,7 @@ namespace SelvaRa.Services.Database
 			}
 			catch (Exception ex)
 			{
-				AppErrorDataService.LogFetchListError(nameof(UserRolePermission), DataSourceType.Database);
+				AppErrorDataService.LogFetchListError(nameof(UserRolePermission), DataSourceType.HvdsDb);
 				Log.Error(null, "Error fetching user roles", ex);
 				return null;
 			}
@@ -77,7 +77,7 @@ namespace SelvaRa.Services.Database
 		{
 			try
 			{
-				using (var c = DataServiceUtil.CreateHvContext(DataSourceType.Database, true, true))
+				using (var c = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, true))
 				{
 					// The role is marked deleted before the audits are built, so the audit factory
 					// sees the entry in its Deleted state.
@@ -110,7 +110,7 @@ namespace SelvaRa.Services.Database
 		{
 			try
 			{
-				using (var c = DataServiceUtil.CreateHvContext(DataSourceType.Database))
+				using (var c = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
 				{
 					c.UserRoles.Attach(role);
 
@@ -121,7 +121,7 @@ namespace SelvaRa.Services.Database
 			}
 			catch (Exception)
 			{
-				AppErrorDataService.LogFetchListError(nameof(UserRole), DataSourceType.Database);
+				AppErrorDataService.LogFetchListError(nameof(UserRole), DataSourceType.HvdsDb);
 				throw;
 			}
 		}
@@ -130,7 +130,7 @@ namespace SelvaRa.Services.Database
 		{
 			try
 			{
-				using (var c = DataServiceUtil.CreateHvContext(DataSourceType.Database))
+				using (var c = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
 				{
 					// A null ignoreUserRoleId compares unequal to every id, so no role is
 					// excluded. The case-insensitive comparison is translated to SQL, so the
@@ -140,7 +140,7 @@ namespace SelvaRa.Services.Database
 			}
 			catch (Exception)
 			{
-				AppErrorDataService.LogFetchListError(nameof(UserRole), DataSourceType.Database);
+				AppErrorDataService.LogFetchListError(nameof(UserRole), DataSourceType.HvdsDb);
 				throw;
 			}
 		}
@@ -149,7 +149,7 @@ namespace SelvaRa.Services.Database
 		{
 			try
 			{
-				using (var c = DataServiceUtil.CreateHvContext(DataSourceType.Database, true, true))
+				using (var c = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, true))
 				{
 					// Lazy loading is off so that building the audits does not pull in related
 					// entities that were never loaded.
@@ -173,7 +173,7 @@ namespace SelvaRa.Services.Database
 
 					// Events are raised only after SaveChanges succeeds. The action is always
 					// Update, even for a new role.
-					EventBus.OnUserRoleUpdated(null, userRole, DbAction.Update);
+					EventBus.OnUserRoleUpdated(null, userRole, DbAction.Modify);
 					if (audits.Any()) EventBus.OnDsAuditTrailUpdated(null);
 
 					return true;

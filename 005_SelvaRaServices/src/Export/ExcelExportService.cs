@@ -24,7 +24,7 @@ namespace SelvaRa.Services.Export
         /// <summary>
         /// A null or empty password leaves the workbook neither protected nor encrypted when saved.
         /// </summary>
-        public ExcelExportService(string filename, string workbookTitle, string companyName, string worksheetName, SecureString password = null, EncryptionMode encryptionMode = EncryptionMode.Default)
+        public ExcelExportService(string filename, string workbookTitle, string companyName, string worksheetName, SecureString password = null, EncryptionMode encryptionMode = EncryptionMode.ReadOnly)
         {
             _password = password;
             _encryptionMode = encryptionMode;
@@ -59,7 +59,7 @@ namespace SelvaRa.Services.Export
         /// Disposing the service is what saves the file, so the using block must end for any output
         /// to exist.
         /// </summary>
-        public static void WriteFile(RowProvider rowProvider, string filename, string workbookTitle, string companyName, string worksheetName, SecureString password = null, EncryptionMode encryptionMode = EncryptionMode.Default)
+        public static void WriteFile(RowProvider rowProvider, string filename, string workbookTitle, string companyName, string worksheetName, SecureString password = null, EncryptionMode encryptionMode = EncryptionMode.ReadOnly)
         {
             using (var excelExportService = new ExcelExportService(filename, workbookTitle, companyName, worksheetName, password, encryptionMode))
             {
@@ -184,7 +184,7 @@ namespace SelvaRa.Services.Export
                     }
                     break;
 
-                case CellDataType.Decimal:
+                case CellDataType.Double:
                     // Only string values are parsed; a boxed number gives null for "as string",
                     // fails the parse and is written unchanged by the fallback.
                     if (double.TryParse(val as string, out double parsedDouble))
@@ -197,7 +197,7 @@ namespace SelvaRa.Services.Export
                     }
                     break;
 
-                case CellDataType.Int:
+                case CellDataType.Integer:
                     if (int.TryParse(val as string, out int parsedInt))
                     {
                         worksheetCell.Value = parsedInt;
@@ -247,7 +247,7 @@ namespace SelvaRa.Services.Export
             {
                 switch (_encryptionMode)
                 {
-                    case EncryptionMode.Default:
+                    case EncryptionMode.ReadOnly:
                         // Default mode locks only the active worksheet plus the workbook
                         // structure; the file stays readable without the password.
                         var protection = _activeWorksheet.Protection;
@@ -278,7 +278,7 @@ namespace SelvaRa.Services.Export
                         wbProtection.SetPassword(pinnedPassword.Value);
                         break;
 
-                    case EncryptionMode.Encrypted:
+                    case EncryptionMode.Full:
                         _package.Encryption.Password = pinnedPassword.Value;
                         // The file itself is encrypted, so it cannot be opened at all without the
                         // password.

@@ -32,7 +32,7 @@ namespace SelvaRa.Services.Export
         #region Fields
 
         private const string CompanyName = "Galvirex";
-        private const ExportFormat PdfFormats = ExportFormat.Pdf | ExportFormat.EncryptedPdf;
+        private const ExportFormat PdfFormats = ExportFormat.Pdf | ExportFormat.PdfEncrypted;
 
         #endregion
 
@@ -78,7 +78,7 @@ namespace SelvaRa.Services.Export
 
                 // Runs even when every format failed, so failures are cleaned up, logged and
                 // reported.
-                CompleteExport(results, DsAuditEvent.ExportSampleHistory, signer, comments);
+                CompleteExport(results, DsAuditEvent.ExportSampleResults, signer, comments);
             }
         }
 
@@ -104,7 +104,7 @@ namespace SelvaRa.Services.Export
                     ExportPdf(options, results, pdfCriteria, exportTime);
                 }
 
-                CompleteExport(results, DsAuditEvent.ExportSampleResultReport, signer, comments);
+                CompleteExport(results, DsAuditEvent.ExportSampleReport, signer, comments);
             }
         }
 
@@ -128,7 +128,7 @@ namespace SelvaRa.Services.Export
                     ExportPdf(options, results, pdfCriteria, exportTime);
                 }
 
-                CompleteExport(results, DsAuditEvent.ExportAuditTrailReport, signer, comments);
+                CompleteExport(results, DsAuditEvent.ExportAuditReport, signer, comments);
             }
         }
 
@@ -138,24 +138,24 @@ namespace SelvaRa.Services.Export
             var options = new ExportOptionDialogEventArgs(DsResources.Export_ExportProtocolResults);
             // Stays the generic protocol event unless the protocol type below selects a more
             // specific one.
-            var auditEvent = DsAuditEvent.ExportProtocolResult;
+            var auditEvent = DsAuditEvent.ExportProtocolResults;
 
             //get prefix specific to protocol type
             switch (protocol.ProtocolTypeEnum)
             {
                 case ProtocolType.Validation:
                     options.Prefix = ActiveSettings.Instance.ValidationsPrefix;
-                    auditEvent = DsAuditEvent.ExportValidationResult;
+                    auditEvent = DsAuditEvent.ExportValidationResults;
                     break;
 
                 case ProtocolType.Verification:
                     options.Prefix = ActiveSettings.Instance.VerificationsPrefix;
-                    auditEvent = DsAuditEvent.ExportVerificationResult;
+                    auditEvent = DsAuditEvent.ExportVerificationResults;
                     break;
 
                 case ProtocolType.Calibration:
                     options.Prefix = ActiveSettings.Instance.CalibrationsPrefix;
-                    auditEvent = DsAuditEvent.ExportCalibrationResult;
+                    auditEvent = DsAuditEvent.ExportCalibrationResults;
                     break;
 
                 // Protocol types not listed fall back to the generic protocol prefix and audit
@@ -228,7 +228,7 @@ namespace SelvaRa.Services.Export
                     ExportPdf(options, results, pdfCriteria, exportTime);
                 }
 
-                CompleteExport(results, DsAuditEvent.ExportAnalyzerAudit, signer, comments);
+                CompleteExport(results, DsAuditEvent.ExportAnalyzerAuditTrail, signer, comments);
             }
         }
 
@@ -237,17 +237,17 @@ namespace SelvaRa.Services.Export
             //open options
             var options = new ExportOptionDialogEventArgs(string.Format(DsResources.Export_ExportAppAuditTrail, appType.GetName()));
             // Unlisted app types keep this event and share the DataPro prefix.
-            var auditEvent = DsAuditEvent.ExportAnalyzerAudit;
+            var auditEvent = DsAuditEvent.ExportAnalyzerAuditTrail;
             switch (appType)
             {
-                case AppType.DataPro:
+                case AppType.DataPro2:
                     options.Prefix = ActiveSettings.Instance.DataProAuditsPrefix;
-                    auditEvent = DsAuditEvent.ExportAnalyzerAudit;
+                    auditEvent = DsAuditEvent.ExportAnalyzerAuditTrail;
                     break;
 
                 case AppType.SelvaRa:
                     options.Prefix = ActiveSettings.Instance.SelvaRaAuditsPrefix;
-                    auditEvent = DsAuditEvent.ExportAppAudit;
+                    auditEvent = DsAuditEvent.ExportSelvaRaAuditTrail;
                     break;
 
                 default:
@@ -280,14 +280,14 @@ namespace SelvaRa.Services.Export
             var auditEvent = DsAuditEvent.ExportAnalyzerErrors;
             switch (appType)
             {
-                case AppType.DataPro:
+                case AppType.DataPro2:
                     options.Prefix = ActiveSettings.Instance.AnalyzerErrorsPrefix;
                     auditEvent = DsAuditEvent.ExportAnalyzerErrors;
                     break;
 
                 case AppType.SelvaRa:
                     options.Prefix = ActiveSettings.Instance.SelvaRaErrorsPrefix;
-                    auditEvent = DsAuditEvent.ExportAppErrors;
+                    auditEvent = DsAuditEvent.ExportSelvaRaErrors;
                     break;
 
                 default:
@@ -423,7 +423,7 @@ namespace SelvaRa.Services.Export
                 //create filename
                 var outputFolder = options.ExcelPath;
                 var result = new ExportResult() { Success = true };
-                result.Filename = GetFilePath(outputFolder, filePrefix, ExportFormat.Excel, exportTime);
+                result.Filename = GetFilePath(outputFolder, filePrefix, ExportFormat.Xlsx, exportTime);
                 excelService = CreateService(filename => new ExcelExportService(filename, WorkbookName, CompanyName, filePrefix), result);
 
                 //store result
@@ -438,7 +438,7 @@ namespace SelvaRa.Services.Export
                 //create filename
                 var outputFolder = options.EncryptedExcelPath;
                 var result = new ExportResult() { Success = true };
-                result.Filename = GetFilePath(outputFolder, filePrefix, ExportFormat.EncryptedExcel, exportTime);
+                result.Filename = GetFilePath(outputFolder, filePrefix, ExportFormat.XlsxEncrypted, exportTime);
                 encExcelService = CreateService(filename => new ExcelExportService(filename, WorkbookName, CompanyName, filePrefix, options.ExcelPassword, options.ExcelEncryptionMode), result);
 
                 //store result
@@ -634,13 +634,13 @@ namespace SelvaRa.Services.Export
         /// A null password writes a plain workbook. Any other password selects the encrypted file
         /// name and encryption mode.
         /// </summary>
-        private static ExportResult ExportExcelFile(RowProvider document, string prefix, string path, DateTime exportTime, SecureString password = null, EncryptionMode encryptionMode = EncryptionMode.Default)
+        private static ExportResult ExportExcelFile(RowProvider document, string prefix, string path, DateTime exportTime, SecureString password = null, EncryptionMode encryptionMode = EncryptionMode.ReadOnly)
         {
             var result = new ExportResult();
 
             try
             {
-                var format = password == null ? ExportFormat.Excel : ExportFormat.EncryptedExcel;
+                var format = password == null ? ExportFormat.Xlsx : ExportFormat.XlsxEncrypted;
                 result.Filename = GetFilePath(path, prefix, format, exportTime);
                 ExcelExportService.WriteFile(document, result.TempName, WorkbookName, CompanyName, prefix, password, encryptionMode);
                 result.Success = true;
@@ -656,7 +656,7 @@ namespace SelvaRa.Services.Export
 
         private static bool HasPdfExportOption(ExportOptionDialogEventArgs options)
         {
-            return options.SelectedFormat.HasAnyFlag(ExportFormat.Pdf | ExportFormat.EncryptedPdf);
+            return options.SelectedFormat.HasAnyFlag(ExportFormat.Pdf | ExportFormat.PdfEncrypted);
         }
 
         /// <summary>
@@ -667,7 +667,7 @@ namespace SelvaRa.Services.Export
         private static void ExportPdf(ExportOptionDialogEventArgs options, ExportResults results, ReportCriteria config, DateTime exportTime)
         {
             var saveUnencPdf = options.SelectedFormat.HasFlag(ExportFormat.Pdf);
-            var saveEncPdf = options.SelectedFormat.HasFlag(ExportFormat.EncryptedPdf);
+            var saveEncPdf = options.SelectedFormat.HasFlag(ExportFormat.PdfEncrypted);
 
             //pdf not supported by worker pattern
             if (saveUnencPdf || saveEncPdf)
@@ -684,7 +684,7 @@ namespace SelvaRa.Services.Export
                 }
 
                 //create encrypted filename
-                var encPdfFilename = GetFilePath(options.EncryptedPdfPath, options.Prefix, ExportFormat.EncryptedPdf, exportTime);
+                var encPdfFilename = GetFilePath(options.EncryptedPdfPath, options.Prefix, ExportFormat.PdfEncrypted, exportTime);
                 var encPdfResult = new ExportResult { Filename = encPdfFilename };
                 if (saveEncPdf)
                 {
@@ -759,12 +759,12 @@ namespace SelvaRa.Services.Export
                     break;
 
                 case ExportFormat.Pdf:
-                case ExportFormat.EncryptedPdf:
+                case ExportFormat.PdfEncrypted:
                     extension = "pdf";
                     break;
 
-                case ExportFormat.Excel:
-                case ExportFormat.EncryptedExcel:
+                case ExportFormat.Xlsx:
+                case ExportFormat.XlsxEncrypted:
                     extension = "xlsx";
                     break;
 
@@ -775,8 +775,8 @@ namespace SelvaRa.Services.Export
                     break;
             }
 
-            if (format == ExportFormat.EncryptedPdf ||
-                format == ExportFormat.EncryptedExcel)
+            if (format == ExportFormat.PdfEncrypted ||
+                format == ExportFormat.XlsxEncrypted)
             {
                 secondary = "_enc";
             }

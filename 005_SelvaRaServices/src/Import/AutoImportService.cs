@@ -25,7 +25,7 @@ namespace SelvaRa.Services.Import
         {
             var imported = false;
             var importFiles = new List<ImportAnalyzer>();
-            var data = new AnalyzerDataService(DataSourceType.Database);
+            var data = new AnalyzerDataService(DataSourceType.HvdsDb);
             var analyzers = data.FetchAllAnalyzers().Where(p => p.AutoImportEnabled);
 
             foreach (var analyzer in analyzers)

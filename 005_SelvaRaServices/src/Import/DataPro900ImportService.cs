@@ -33,7 +33,7 @@ namespace SelvaRa.Services.Import
 
             // Only DP900 and viscosity files are accepted; any other analyzer type fails the whole
             // call before a single file is imported.
-            var dpImportFiles = importFiles.Where(x => x.AnalyzerType == AnalyzerType.Dp900 || x.AnalyzerType == AnalyzerType.Viscosity).ToList();
+            var dpImportFiles = importFiles.Where(x => x.AnalyzerType == AnalyzerType._900 || x.AnalyzerType == AnalyzerType._5310C).ToList();
             var otherImportFiles = importFiles.Except(dpImportFiles);
             if (otherImportFiles.Any())
             {
@@ -57,7 +57,7 @@ namespace SelvaRa.Services.Import
         private void ImportResultFile(ImportFile importFile, ImportDataType selectedDataTypes)
         {
             var success = false;
-            var action = ImportAction.None;
+            var action = ImportAction.NotExecuted;
             string importError = null;
 
             var fileLoaded = false;
@@ -148,7 +148,7 @@ namespace SelvaRa.Services.Import
                 var protocolRecord = DP900Parser.CreateProtocolRecord(fileLines, _timeZone);
 
                 // A null record is treated as Unknown and so is never selected.
-                var protocolType = protocolRecord?.ProtocolTypeId ?? ProtocolType.Unknown;
+                var protocolType = protocolRecord?.ProtocolTypeId ?? ProtocolType.None;
 
                 // A file contributes at most one protocol record, and only when its type matches
                 // the selected data types.
@@ -193,7 +193,7 @@ namespace SelvaRa.Services.Import
             }
 
             var results = new List<ProtocolResult>();
-            action = ImportAction.None;
+            action = ImportAction.NotExecuted;
 
             try
             {
@@ -302,7 +302,7 @@ namespace SelvaRa.Services.Import
                 }
 
                 // find matches to update with new signatures
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Primary, false, false, true))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, false, false, true))
                 {
                     foreach (var runProtocol in runProtocolRecords)
                     {
@@ -338,10 +338,10 @@ namespace SelvaRa.Services.Import
                                 // signatures are written.
                                 results.Add(rp);
 
-                                action |= ImportAction.SignaturesAdded;
+                                action |= ImportAction.Added;
 
                                 // One audit entry per run records how many signatures were added.
-                                DsAuditTrail.Add(DsAuditEvent.SignaturesAdded, ActiveSettings.Instance.CurrentUser, string.Format(DsResources.Audit_SignaturesAdded, num, "DataPro900"));
+                                DsAuditTrail.Add(DsAuditEvent.SignProtocol, ActiveSettings.Instance.CurrentUser, string.Format(DsResources.Audit_SignaturesAdded, num, "DataPro900"));
                             }
                         }
                     }
@@ -486,14 +486,14 @@ namespace SelvaRa.Services.Import
             }
         }
 
-        private bool IsSelectedType(ProtocolType protocolType, ImportDataType selectedDataTypes)
+        private bool IsSelectedType(Objects.Data.Constants.ProtocolType protocolType, ImportDataType selectedDataTypes)
         {
             // Only these four protocol types can be imported, each under its own data-type flag;
             // every other type is skipped.
-            if ((protocolType == ProtocolType.M1Calibration && selectedDataTypes.HasFlag(ImportDataType.Calibration)) ||
-                (protocolType == ProtocolType.Linearity && selectedDataTypes.HasFlag(ImportDataType.Suitability)) ||
-                (protocolType == ProtocolType.AccuracyPrecision && selectedDataTypes.HasFlag(ImportDataType.DataFile)) ||
-                (protocolType == ProtocolType.Verification && selectedDataTypes.HasFlag(ImportDataType.Trend)))
+            if ((protocolType == ProtocolType.Calibration && selectedDataTypes.HasFlag(ImportDataType.Calibration_History)) ||
+                (protocolType == ProtocolType.Validation && selectedDataTypes.HasFlag(ImportDataType.Validation_History)) ||
+                (protocolType == ProtocolType.Verification && selectedDataTypes.HasFlag(ImportDataType.Validation_History)) ||
+                (protocolType == ProtocolType.Verification && selectedDataTypes.HasFlag(ImportDataType.Verification_History)))
             {
                 return true;
             }

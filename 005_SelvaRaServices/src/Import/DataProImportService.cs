@@ -23,6 +23,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
+using static MoreLinq.Extensions.BatchExtension;
 using System.Text.RegularExpressions;
 using ProtocolType = SelvaRa.Objects.DataPro.ProtocolType;
 using DpSignature = SelvaRa.Objects.DataPro.Signature;
@@ -50,7 +51,7 @@ namespace SelvaRa.Services.Import
 
             // A file is accepted only when its analyzer type is valid for either DataPro source
             // kind. One invalid file rejects the whole batch before anything is imported.
-            var validTypes = ImportSourceType.DataProDatabase.AnalyzerTypes().Union(ImportSourceType.DataProArchive.AnalyzerTypes());
+            var validTypes = ImportSourceType.DP2_DB.AnalyzerTypes().Union(ImportSourceType.DP2_Archive.AnalyzerTypes());
 
             var invalidTypeFiles = importFiles.Where(x => !validTypes.Contains(x.AnalyzerType));
 
@@ -66,11 +67,11 @@ namespace SelvaRa.Services.Import
             {
                 switch (importFile.SourceType)
                 {
-                    case ImportSourceType.DataProDatabase:
+                    case ImportSourceType.DP2_DB:
                         ImportFromDB(importFile, importFile.AnalyzerType, selectedDataTypes);
                         break;
 
-                    case ImportSourceType.DataProArchive:
+                    case ImportSourceType.DP2_Archive:
                         ImportFromArchive(importFile, importFile.AnalyzerType, selectedDataTypes);
                         break;
                 }
@@ -96,12 +97,12 @@ namespace SelvaRa.Services.Import
             }
 
             bool result = true;
-            ImportAction action = ImportAction.None;
+            ImportAction action = ImportAction.NotExecuted;
             string errorMsg = null;
             bool loading = false;
-            var importProtocols = selectedDataTypes.HasAnyFlag(ImportDataType.AnalyticalData | ImportDataType.AnalyzerFiles);
-            var importAudits = selectedDataTypes.HasAnyFlag(ImportDataType.SystemAudits | ImportDataType.AnalyzerFiles);
-            var importErrors = selectedDataTypes.HasAnyFlag(ImportDataType.ErrorLog | ImportDataType.AnalyzerFiles);
+            var importProtocols = selectedDataTypes.HasAnyFlag(ImportDataType.Data_History | ImportDataType.All);
+            var importAudits = selectedDataTypes.HasAnyFlag(ImportDataType.Audit_Trail | ImportDataType.All);
+            var importErrors = selectedDataTypes.HasAnyFlag(ImportDataType.Error_History | ImportDataType.All);
             // Two fixed steps cover the restore and the final clean-up, plus a load and a save
             // step for each selected kind. Protocols and errors together give 2 + 2 + 2 = 6.
             var totalSteps = 2;
@@ -129,16 +130,16 @@ namespace SelvaRa.Services.Import
                     importFile.ImportResult = new ImportResult(false, action, !restored ? DsResources.ImportResult_DpRestoreFailed : DsResources.ImportResult_DpInvalidSchema);
                     return;
                 }
-                ImportAction protocolAction = ImportAction.None;
-                ImportAction auditAction = ImportAction.None;
-                ImportAction errorAction = ImportAction.None;
+                ImportAction protocolAction = ImportAction.NotExecuted;
+                ImportAction auditAction = ImportAction.NotExecuted;
+                ImportAction errorAction = ImportAction.NotExecuted;
 
                 // Analyzers must be registered before any protocol or error is converted, because
                 // conversion looks them up by serial number and throws when one is missing.
                 if (importProtocols || importErrors)
                 {
                     List<Dp2AnalyzerInfo> dpAnalyzerInfo = new List<Dp2AnalyzerInfo>();
-                    using (DataProContext ctx = DataServiceUtil.CreateContext(DataSourceType.DataPro2, false, false, true) as DataProContext)
+                    using (DataProContext ctx = DataServiceUtil.CreateContext(DataSourceType.Dpldb, false, false, true) as DataProContext)
                     {
                         if (importProtocols)
                         {
@@ -172,7 +173,7 @@ namespace SelvaRa.Services.Import
                     List<ProtocolResult> dbResults = LoadProtocolResultsFromDB(filteredTypeIds, ref protocolAction, out skipped);
                     // The skipped list is only audited when the Skipped flag was raised. Its lazy
                     // query is enumerated once more while the audit is written.
-                    if (protocolAction.HasFlag(ImportAction.Skipped))
+                    if (protocolAction.HasFlag(ImportAction.Duplicates))
                     {
                         AddSkippedUnsynchronizedAudit(importFile, skipped);
                     }
@@ -230,16 +231,16 @@ namespace SelvaRa.Services.Import
                 result = false;
                 // PartialFail is added only when something was already inserted or updated before
                 // the exception, so an import that wrote nothing stays a plain failure.
-                if (action.HasAnyFlag(ImportAction.Insert | ImportAction.Update))
+                if (action.HasAnyFlag(ImportAction.Added | ImportAction.Updated))
                 {
-                    action |= ImportAction.PartialFail;
+                    action |= ImportAction.PartialAddOrUpdate;
                 }
             }
             finally
             {
                 _progress?.StartStep(string.Format(DsResources.Progress_CleanUpfiles, DeviceType.DataPro2));
                 // Always clean-up
-                DseDatabaseService.ClearDB(DataSourceType.DataPro2);
+                DseDatabaseService.ClearDB(DataSourceType.Dpldb);
                 _progress?.StepComplete();
             }
 
@@ -255,7 +256,7 @@ namespace SelvaRa.Services.Import
             }
 
             bool result = false;
-            ImportAction action = ImportAction.None;
+            ImportAction action = ImportAction.NotExecuted;
             string errorMsg = null;
             DataProArchive archive = new DataProArchive();
 
@@ -263,9 +264,9 @@ namespace SelvaRa.Services.Import
             Log.Info("Importing DP2 archive from: " + filePath);
             try
             {
-                var importProtocols = selectedDataTypes.HasAnyFlag(ImportDataType.AnalyticalData | ImportDataType.AnalyzerFiles);
-                var importAudits = selectedDataTypes.HasAnyFlag(ImportDataType.SystemAudits | ImportDataType.AnalyzerFiles);
-                var importErrors = selectedDataTypes.HasAnyFlag(ImportDataType.ErrorLog | ImportDataType.AnalyzerFiles);
+                var importProtocols = selectedDataTypes.HasAnyFlag(ImportDataType.Data_History | ImportDataType.All);
+                var importAudits = selectedDataTypes.HasAnyFlag(ImportDataType.Audit_Trail | ImportDataType.All);
+                var importErrors = selectedDataTypes.HasAnyFlag(ImportDataType.Error_History | ImportDataType.All);
                 // One fixed step covers loading the archive, plus one per selected kind. Protocols
                 // only gives 1 + 1 = 2.
                 var totalSteps = 1;
@@ -314,9 +315,9 @@ namespace SelvaRa.Services.Import
 
                         _progress?.StartStep(string.Format(DsResources.Progress_ImportingDeviceProtocols, DeviceType.DataPro2));
                         IEnumerable<RunProtocol> skipped = null;
-                        ImportAction temp = ImportAction.None;
+                        ImportAction temp = ImportAction.NotExecuted;
                         List<ProtocolResult> newResults = CreateProtocolResults(filteredProtocols, ref temp, out skipped);
-                        if (temp.HasFlag(ImportAction.Skipped))
+                        if (temp.HasFlag(ImportAction.Duplicates))
                         {
                             AddSkippedUnsynchronizedAudit(importFile, skipped);
                         }
@@ -488,7 +489,7 @@ namespace SelvaRa.Services.Import
                 };
                 analyzers.Add(newAnalyzer);
             }
-            using (HVDSContext hvdsContext = DataServiceUtil.CreateHvContext(DataSourceType.HVDS, true, true, true))
+            using (HVDSContext hvdsContext = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, true, true))
             {
                 SaveAnalyzers(hvdsContext, analyzers);
             }
@@ -502,7 +503,7 @@ namespace SelvaRa.Services.Import
             skipped = runProtocols.Where(p => !p.Synchronized.GetValueOrDefault() == true);
             if (skipped.Any())
             {
-                action |= ImportAction.Skipped;
+                action |= ImportAction.Duplicates;
             }
             // From here on only protocols with Synchronized true take part in the new, update and
             // signature checks.
@@ -534,8 +535,8 @@ namespace SelvaRa.Services.Import
             if (numberUpdatableProtocols > 0)
             {
                 Log.Info($"DP2 Import - Found: {updatableProtocols.Count} records to update.");
-                action |= ImportAction.Update;
-                DsAuditTrail.Add(DsAuditEvent.ApplicationTableUpdated, ActiveSettings.Instance.CurrentUser, string.Format(DsResources.Audit_ProtocolRecordsUpdated, numberUpdatableProtocols, dbMSeriesAnalyzers.ElementAt(0).AnalyzerTypeEnum.ToString()));
+                action |= ImportAction.Updated;
+                DsAuditTrail.Add(DsAuditEvent.ImportFiles, ActiveSettings.Instance.CurrentUser, string.Format(DsResources.Audit_ProtocolRecordsUpdated, numberUpdatableProtocols, dbMSeriesAnalyzers.ElementAt(0).AnalyzerTypeEnum.ToString()));
             }
             // From here updatable protocols go through the same conversion as new ones. They are
             // told apart only by ExistingDbProtocolResultIds, which become
@@ -613,8 +614,8 @@ namespace SelvaRa.Services.Import
                 var numberUpdatableVials = importKeys.Count();
                 if (numberUpdatableVials > 0)
                 {
-                    action |= ImportAction.Update;
-                    DsAuditTrail.Add(DsAuditEvent.ApplicationTableUpdated, ActiveSettings.Instance.CurrentUser, string.Format(DsResources.Audit_VialRecordsUpdated, numberUpdatableVials, dbMSeriesAnalyzers.ElementAt(0).AnalyzerTypeEnum.ToString()));
+                    action |= ImportAction.Updated;
+                    DsAuditTrail.Add(DsAuditEvent.ImportFiles, ActiveSettings.Instance.CurrentUser, string.Format(DsResources.Audit_VialRecordsUpdated, numberUpdatableVials, dbMSeriesAnalyzers.ElementAt(0).AnalyzerTypeEnum.ToString()));
 
                     // We must update an existing record
                     foreach (VialResult dbVial in dbVialResults)
@@ -688,7 +689,7 @@ namespace SelvaRa.Services.Import
                 };
             }
 
-            using (HVDSContext hvContext = DataServiceUtil.CreateHvContext(DataSourceType.HVDS))
+            using (HVDSContext hvContext = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
             {
                 foreach (var runProtocol in protocolIdsWithoutResults)
                 {
@@ -721,8 +722,8 @@ namespace SelvaRa.Services.Import
                             // The stored entity itself is returned with the results, so the save
                             // step treats it as an update.
                             results.Add(dbProtocolResult);
-                            action |= ImportAction.Update;
-                            DsAuditTrail.Add(DsAuditEvent.ApplicationTableUpdated, ActiveSettings.Instance.CurrentUser, string.Format(DsResources.Audit_SignaturesAdded, addedCount, "DataPro 2"));
+                            action |= ImportAction.Updated;
+                            DsAuditTrail.Add(DsAuditEvent.ImportFiles, ActiveSettings.Instance.CurrentUser, string.Format(DsResources.Audit_SignaturesAdded, addedCount, "DataPro 2"));
                         }
                     }
                 }
@@ -790,7 +791,7 @@ namespace SelvaRa.Services.Import
 
                 if (updateCount > 0)
                 {
-                    DsAuditTrail.Add(DsAuditEvent.ApplicationTableUpdated, ActiveSettings.Instance.CurrentUser, string.Format(DsResources.Audit_ErrorRecordsUpdated, updateCount, analyzer.AnalyzerType + "(" + analyzer.SerialNumber + ")"));
+                    DsAuditTrail.Add(DsAuditEvent.ImportFiles, ActiveSettings.Instance.CurrentUser, string.Format(DsResources.Audit_ErrorRecordsUpdated, updateCount, analyzer.AnalyzerType + "(" + analyzer.SerialNumber + ")"));
                 }
             }
 
@@ -894,7 +895,7 @@ namespace SelvaRa.Services.Import
                 // The lookup runs only for a positive analyzer id. A null or zero id returns null.
                 if (analyzerId > 0)
                 {
-                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HVDS))
+                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                     {
                         var importKeys = items.Select(x => x.StartedDate.ToUnixTimeSeconds()).ToList();
                         // Stored vials are found by analyzer and by the Unix-seconds start keys of
@@ -907,7 +908,7 @@ namespace SelvaRa.Services.Import
             catch
             {
                 // The fetch failure is logged before the exception is rethrown unchanged.
-                AppErrorDataService.LogFetchListError("RunVial", DataSourceType.HVDS);
+                AppErrorDataService.LogFetchListError("RunVial", DataSourceType.HvdsDb);
                 throw;
             }
         }
@@ -944,7 +945,7 @@ namespace SelvaRa.Services.Import
                 var protocols = skipped.Select(p => $"{DateFormatter.ToTimestamp(p.StartedDate, "---")} [{p.AnalyzerSerialNumber}] {p.ProtocolName}");
                 var msg = importFile.FilePath + "\n" + string.Join("\n", protocols);
                 // The audit is written with no user.
-                DsAuditTrail.Add(DsAuditEvent.FileRestored, null, msg);
+                DsAuditTrail.Add(DsAuditEvent.DatabaseFullRestore, null, msg);
             }
         }
 
@@ -961,24 +962,24 @@ namespace SelvaRa.Services.Import
             List<int> filteredTypeIds = new List<int>();
 
             // AnalyzerFiles selects every protocol type. An empty list filters out every protocol.
-            if (selectedDataTypes.HasAnyFlag(ImportDataType.ParticulateAnalysis | ImportDataType.AnalyzerFiles))
+            if (selectedDataTypes.HasAnyFlag(ImportDataType.Data_History | ImportDataType.All))
             {
-                filteredTypeIds.Add((int)ProtocolType.ParticulateId);
+                filteredTypeIds.Add((int)Objects.Data.Constants.ProtocolType.User);
             }
 
-            if (selectedDataTypes.HasAnyFlag(ImportDataType.ColorAnalysis | ImportDataType.AnalyzerFiles))
+            if (selectedDataTypes.HasAnyFlag(ImportDataType.Calibration_History | ImportDataType.All))
             {
-                filteredTypeIds.Add((int)ProtocolType.Membrane_VC);
+                filteredTypeIds.Add((int)Objects.Data.Constants.ProtocolType.Calibration);
             }
 
-            if (selectedDataTypes.HasAnyFlag(ImportDataType.RdeCleanlinessAnalysis | ImportDataType.AnalyzerFiles))
+            if (selectedDataTypes.HasAnyFlag(ImportDataType.Verification_History | ImportDataType.All))
             {
-                filteredTypeIds.Add((int)ProtocolType.MembraneRDE);
+                filteredTypeIds.Add((int)Objects.Data.Constants.ProtocolType.Verification);
             }
 
-            if (selectedDataTypes.HasAnyFlag(ImportDataType.ContaminationAnalysis | ImportDataType.AnalyzerFiles))
+            if (selectedDataTypes.HasAnyFlag(ImportDataType.Validation_History | ImportDataType.All))
             {
-                filteredTypeIds.Add((int)ProtocolType.ContaminationId);
+                filteredTypeIds.Add((int)Objects.Data.Constants.ProtocolType.Validation);
             }
 
             return filteredTypeIds;
@@ -996,15 +997,15 @@ namespace SelvaRa.Services.Import
                 // X" still maps to BigBear.
                 if (Regex.IsMatch(typeString, @"^(M|m)9$"))
                 {
-                    value = AnalyzerType.MSeries;
+                    value = AnalyzerType.M9;
                 }
                 else if (Regex.IsMatch(typeString, @"^(M|m)9(E|e)$"))
                 {
-                    value = AnalyzerType.MiniMSeries;
+                    value = AnalyzerType.M9e;
                 }
                 else if (Regex.IsMatch(typeString, @"^(M|m)5310"))
                 {
-                    value = AnalyzerType.BigBear;
+                    value = AnalyzerType.M5310C;
                 }
             }
 

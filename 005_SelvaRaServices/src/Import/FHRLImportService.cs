@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using static MoreLinq.Extensions.BatchExtension;
 
 using SelvaRa.Library.Data.Format;
 using SelvaRa.Library.Extensions;
@@ -43,7 +44,7 @@ namespace SelvaRa.Services.Import
 
             // Every file must come from one of the two supported analyzer models. A single other
             // file makes the whole call return false before any file is imported.
-            var filesToImport = importFiles.Where(x => x.AnalyzerType == AnalyzerType.TOC_500RL || x.AnalyzerType == AnalyzerType.TOC_500RLe).ToList();
+            var filesToImport = importFiles.Where(x => x.AnalyzerType == AnalyzerType.FHRL || x.AnalyzerType == AnalyzerType.FHRLe).ToList();
             var skippedFiles = importFiles.Except(filesToImport);
 
             if (skippedFiles.Any())
@@ -57,9 +58,9 @@ namespace SelvaRa.Services.Import
             // DeviceData means "select all". Otherwise history files are kept only when VialResult
             // is selected, and calibration files only when at least one of the three protocol
             // types is selected.
-            if (!selectedDataTypes.HasFlag(ImportDataType.DeviceData)) // Not selecting all, so find only matching files
-                validFiles.AddRange(importFiles.Where(x => (x.SourceType == ImportSourceType.DataHistory && selectedDataTypes.HasFlag(ImportDataType.VialResult)) ||
-                    (x.SourceType == ImportSourceType.CalHistory && selectedDataTypes.HasAnyFlag(ImportDataType.SysSuitProtocol | ImportDataType.LongTermStabilityProtocol | ImportDataType.MultiPointCalibrationProtocol)))); //Match ChemSet Data Type from UI
+            if (!selectedDataTypes.HasFlag(ImportDataType.All)) // Not selecting all, so find only matching files
+                validFiles.AddRange(importFiles.Where(x => (x.SourceType == ImportSourceType.FHRL_Data_History && selectedDataTypes.HasFlag(ImportDataType.Data_History)) ||
+                    (x.SourceType == ImportSourceType.FHRL_Calibration_History && selectedDataTypes.HasAnyFlag(ImportDataType.Validation_History | ImportDataType.Validation_History | ImportDataType.Calibration_History)))); //Match ChemSet Data Type from UI
             else validFiles.AddRange(importFiles); //Select All
 
             // Each file is imported on its own, and its outcome is recorded on the file by
@@ -76,7 +77,7 @@ namespace SelvaRa.Services.Import
         public void ImportResultFile(ImportFile importFile, ImportDataType selectedDataTypes)
         {
             var success = false;
-            var result = ImportAction.None;
+            var result = ImportAction.NotExecuted;
             string error = null;
             var loadingFile = false;
 
@@ -101,10 +102,10 @@ namespace SelvaRa.Services.Import
                 {
                     switch (importFile.SourceType)
                     {
-                        case ImportSourceType.DataHistory:
+                        case ImportSourceType.FHRL_Data_History:
                             result = SaveHistoryData(importContainer.DataHistory, importFile.AnalyzerType);
                             break;
-                        case ImportSourceType.CalHistory:
+                        case ImportSourceType.FHRL_Calibration_History:
                             result = SaveCalibrationData(importContainer.CalHistory, importFile.AnalyzerType);
                             break;
                     }
@@ -150,13 +151,13 @@ namespace SelvaRa.Services.Import
 
                 switch (importFile.SourceType)
                 {
-                    case ImportSourceType.DataHistory:
+                    case ImportSourceType.FHRL_Data_History:
                         // The data history is parsed only when vial results or all data are
                         // selected. Otherwise the container stays empty.
-                        if (selectedDataTypes.HasAnyFlag(ImportDataType.DeviceData | ImportDataType.VialResult))
+                        if (selectedDataTypes.HasAnyFlag(ImportDataType.All | ImportDataType.Data_History))
                             FillDataHistory(container.DataHistory, rows, importFile.AnalyzerType);
                         break;
-                    case ImportSourceType.CalHistory:
+                    case ImportSourceType.FHRL_Calibration_History:
                         FillCalibrationHistory(container.CalHistory, rows, selectedDataTypes);
                         break;
                     default:
@@ -196,7 +197,7 @@ namespace SelvaRa.Services.Import
             var splitRows = rows.Skip(8); //Data Rows (actual historic data readings)
             data.Records.AddRange(ImportUtilities.GetRecords<FHRLDataHistoryRecord>(splitRows, _timeZone, true));
             // Any analyzer type other than TOC_500RL is labelled 500RLe.
-            string analzyerStr = analyzerType == AnalyzerType.TOC_500RL ? "500RL" : "500RLe";
+            string analzyerStr = analyzerType == AnalyzerType.FHRL ? "500RL" : "500RLe";
             data.Records.ForEach(x => x.SampleName = analzyerStr + " Sample");
         }
         private void FillCalibrationHistory(FHRLCalHistory data, List<string> rows, ImportDataType selectedDataTypes)
@@ -213,10 +214,10 @@ namespace SelvaRa.Services.Import
             // Protocols are filtered by type against the selected flags, and DeviceData keeps
             // every protocol type.
             var protocolRecords = parser.ParseProtocols(rows).Where(
-                g => (g.ProtocolTypeId == ProtocolType.SST && selectedDataTypes.HasFlag(ImportDataType.SysSuitProtocol)) ||
-                     (g.ProtocolTypeId == ProtocolType.LTS && selectedDataTypes.HasFlag(ImportDataType.LongTermStabilityProtocol)) ||
-                     (g.ProtocolTypeId == ProtocolType.MPC && selectedDataTypes.HasFlag(ImportDataType.MultiPointCalibrationProtocol)) ||
-                     selectedDataTypes.HasAnyFlag(ImportDataType.DeviceData));
+                g => (g.ProtocolTypeId == ProtocolType.Validation && selectedDataTypes.HasFlag(ImportDataType.Validation_History)) ||
+                     (g.ProtocolTypeId == ProtocolType.Validation && selectedDataTypes.HasFlag(ImportDataType.Validation_History)) ||
+                     (g.ProtocolTypeId == ProtocolType.Calibration && selectedDataTypes.HasFlag(ImportDataType.Calibration_History)) ||
+                     selectedDataTypes.HasAnyFlag(ImportDataType.All));
 
             foreach (var record in protocolRecords)
             {
@@ -432,20 +433,20 @@ namespace SelvaRa.Services.Import
             return result;
         }
 
-        private SampleType GetSampleType(string mode)
+        private Objects.Data.Constants.SampleType GetSampleType(string mode)
         {
             // Matching ignores case and surrounding spaces. A null mode throws here.
             switch (mode.Trim().ToLower())
             {
                 case "toc cal":
-                    return SampleType.Calibration;
+                    return SampleType.TOC_Calibration;
                 case "toc ver":
-                    return SampleType.Verification;
+                    return SampleType.TOC_Verification;
                 case "sys suit":
                     // Sys suit maps to the same value as an unrecognized mode.
                     return SampleType.Unknown;
                 case "linearity":
-                    return SampleType.Injection;
+                    return SampleType.Linearity;
                 default:
                     return SampleType.Unknown;
             }
@@ -456,7 +457,7 @@ namespace SelvaRa.Services.Import
             {
                 case "on-line":
                 case "online":
-                    return VialModeType.OnlineSample;
+                    return VialModeType.Online;
                 case "grab":
                 case "jp protocol":
                 case "robustness":
@@ -465,15 +466,15 @@ namespace SelvaRa.Services.Import
                 case "toc ver":
                 case "sys suit":
                 case "linearity":
-                    return VialModeType.NormalSample;
+                    return VialModeType.Grab;
                 case "timed":
-                    return VialModeType.TimedSample;
+                    return VialModeType.Timed;
                 case "averaged":
-                    return VialModeType.AveragedSample;
+                    return VialModeType.Averaged;
                 default:
                     // An unrecognized mode becomes Failed, never null, even though the return type
                     // allows null.
-                    return VialModeType.Failed;
+                    return VialModeType.Unknown;
             }
         }
         #endregion

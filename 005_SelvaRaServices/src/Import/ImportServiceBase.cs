@@ -93,34 +93,34 @@ namespace SelvaRa.Services.Import
             var updateAttempt = saveCount - newCount;
 
             updateCount = updateAttempt;
-            ImportAction result = ImportAction.NoData;
+            ImportAction result = ImportAction.Empty;
             // No imported records always gives NoData even if some are queued for saving; none
             // queued gives NotSaved.
             if (importCount == 0)
             {
-                result = ImportAction.NoData;
+                result = ImportAction.Empty;
             }
             else if (saveCount == 0)
             {
-                result = ImportAction.NotSaved;
+                result = ImportAction.Duplicates;
             }
             else
             {
                 if (newCount > 0)
                 {
-                    result = result.SetFlags(ImportAction.Create);
+                    result = result.SetFlags(ImportAction.Added);
                 }
 
                 if (updateAttempt > 0)
                 {
-                    result = result.SetFlags(ImportAction.Update);
+                    result = result.SetFlags(ImportAction.Updated);
                 }
 
                 // NotSaved is added beside Create or Update when some imported records were not
                 // queued.
                 if (saveCount < importCount)
                 {
-                    result = result.SetFlags(ImportAction.NotSaved);
+                    result = result.SetFlags(ImportAction.Duplicates);
                 }
             }
 
@@ -142,32 +142,32 @@ namespace SelvaRa.Services.Import
             var updateAttempt = saveCount - newCount;
 
             // Unlike the other overload, this one reports no update count.
-            ImportAction result = ImportAction.NoData;
+            ImportAction result = ImportAction.Empty;
             if (importCount == 0)
             {
-                result = ImportAction.NoData;
+                result = ImportAction.Empty;
             }
             else if (saveCount == 0)
             {
-                result = ImportAction.NotSaved;
+                result = ImportAction.Duplicates;
             }
             else
             {
                 if (newCount > 0)
                 {
-                    result = result.SetFlags(ImportAction.Create);
+                    result = result.SetFlags(ImportAction.Added);
                 }
 
                 if (updateAttempt > 0)
                 {
-                    result = result.SetFlags(ImportAction.Update);
+                    result = result.SetFlags(ImportAction.Updated);
                 }
 
                 // Skipped records count as handled, so 5 imported, 3 saved and 2 skipped adds no
                 // NotSaved flag, while 1 skipped would add it.
                 if (saveCount + skipCount < importCount)
                 {
-                    result = result.SetFlags(ImportAction.NotSaved);
+                    result = result.SetFlags(ImportAction.Duplicates);
                 }
             }
 
@@ -185,7 +185,7 @@ namespace SelvaRa.Services.Import
             bool isCancelled = _token.IsCancellationRequested;
             if (isCancelled)
             {
-                action = action | ImportAction.Failure;
+                action = action | ImportAction.Canceled;
                 success = false;
             }
             return !isCancelled;
@@ -218,9 +218,9 @@ namespace SelvaRa.Services.Import
             {
                 // Unknown and Any are not concrete types, so no analyzer is saved and null is
                 // returned for them.
-                if (type != AnalyzerType.Unknown && type != AnalyzerType.Any)
+                if (type != AnalyzerType.None && type != AnalyzerType.Dynamic)
                 {
-                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.TandemMobile, preventImportRestriction: true))
+                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, preventImportRestriction: true))
                     {
                         var newOrModified = new Analyzer()
                         {
@@ -231,7 +231,7 @@ namespace SelvaRa.Services.Import
 
                         SaveAnalyzers(ctx, new List<Analyzer>() { newOrModified });
                         // The fetch reuses the same context so it sees the row just saved.
-                        return new AnalyzerDataService(DataSourceType.TandemMobile).FetchAnalyzer(ctx, serialNumber, type);
+                        return new AnalyzerDataService(DataSourceType.HvdsDb).FetchAnalyzer(ctx, serialNumber, type);
                     }
                 }
             }
@@ -242,7 +242,7 @@ namespace SelvaRa.Services.Import
             }
             catch (Exception ex)
             {
-                AppErrorDataService.LogFetchItemError(nameof(Analyzer), DataSourceType.TandemMobile);
+                AppErrorDataService.LogFetchItemError(nameof(Analyzer), DataSourceType.HvdsDb);
                 Log.Error($"Failed to fetch analyzer by id.", ex);
             }
             return null;
@@ -275,7 +275,7 @@ namespace SelvaRa.Services.Import
                     {
                         // old = which is it out of 3 davo types
                         // new = what was evaluated from import
-                        var audit = DsAuditTrail.Create(DsAuditEvent.DavoUpdated, null, null, davoTypeEnum.GetName(), analyzerTypeEnum.GetName());
+                        var audit = DsAuditTrail.Create(DsAuditEvent.CorrectedAnalyzerType, null, null, davoTypeEnum.GetName(), analyzerTypeEnum.GetName());
                         ctx.AppAudits.Add(audit);
                     }
                     item.AnalyzerTypeId = analyzer.AnalyzerTypeId; 

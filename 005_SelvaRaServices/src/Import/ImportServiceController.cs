@@ -49,8 +49,8 @@ namespace SelvaRa.Services.Import
             string error = "Need more licenses";
             int additionalLicensesRequired = 0;
 
-            bool importedDatabases = importFiles.Any(p => p.SourceType == ImportSourceType.ImportDbS5);
-            bool importedExperiments = (importFiles.Any(p => p.SourceType == ImportSourceType.ImportDbExperiment) || importFiles.Any(p => p.SourceType == ImportSourceType.ImportDbSmrt));
+            bool importedDatabases = importFiles.Any(p => p.SourceType == ImportSourceType.DP2_DB);
+            bool importedExperiments = (importFiles.Any(p => p.SourceType == ImportSourceType.DP2_Archive) || importFiles.Any(p => p.SourceType == ImportSourceType.M9_DB));
             // Compaction counts as one extra progress step after the per-file steps. For example,
             // 3 files with a database import give totalSteps 4.
             bool shrinkDb = importedDatabases || importedExperiments;
@@ -150,16 +150,16 @@ namespace SelvaRa.Services.Import
                     {
                         // The View database is shrunk only if at least one database file was not
                         // cancelled. A file with no result yet counts as not cancelled.
-                        if (importFiles.Any(p => p.SourceType == ImportSourceType.ImportDbS5 && p.ImportResult?.Action != ImportAction.Canceled))
+                        if (importFiles.Any(p => p.SourceType == ImportSourceType.DP2_DB && p.ImportResult?.Action != ImportAction.Canceled))
                         {
-                            DseDatabaseService.ShrinkDB(DataSourceType.View);
+                            DseDatabaseService.ShrinkDB(DataSourceType.HvdsArchiveViewDb);
                         }                        
                     }
                     if (importedExperiments)
                     {
-                        if (importFiles.Any(p => (p.SourceType == ImportSourceType.ImportDbExperiment || p.SourceType == ImportSourceType.ImportDbSmrt) && p.ImportResult?.Action != ImportAction.Canceled))
+                        if (importFiles.Any(p => (p.SourceType == ImportSourceType.DP2_Archive || p.SourceType == ImportSourceType.M9_DB) && p.ImportResult?.Action != ImportAction.Canceled))
                         {
-                            DseDatabaseService.ShrinkDB(DataSourceType.Cache);
+                            DseDatabaseService.ShrinkDB(DataSourceType.HvdsStageDb);
                         }
                     }
                     // The timer is stopped before the completion report, so a late tick cannot
@@ -188,14 +188,14 @@ namespace SelvaRa.Services.Import
             // WPC backup files always count as processed, whatever their result. These queries are
             // lazy and are re-evaluated each time they are enumerated, so they see the result
             // changes made below.
-            var processedFiles = importFiles.Where(p => p.ImportResult?.Action.HasFlag(ImportAction.Complete) == true 
-                                                        || p.ImportResult?.Action.HasFlag(ImportAction.PartialComplete) == true 
-                                                        || p.ImportFileType == M500ImportFileType.WpcBackup);
+            var processedFiles = importFiles.Where(p => p.ImportResult?.Action.HasFlag(ImportAction.Added) == true 
+                                                        || p.ImportResult?.Action.HasFlag(ImportAction.PartialAddOrUpdate) == true 
+                                                        || p.ImportFileType == M500ImportFileType.ONLINE_DATA_HISTORY);
             var ignoredFiles = importFiles.Except(processedFiles);
             
             var filePaths = string.Join(Environment.NewLine, importFiles.Select(p => p.FilePath));
             // All submitted paths are audited even when nothing was imported.
-            DsAuditTrail.Add(DsAuditEvent.ImportFile, signer, filePaths);
+            DsAuditTrail.Add(DsAuditEvent.ImportFiles, signer, filePaths);
             try
             {
                 // The skipped-file entry is written only when at least one file succeeded. If
@@ -207,7 +207,7 @@ namespace SelvaRa.Services.Import
                     var ignoredFileResults = new List<string>();
                     foreach (var file in ignoredFiles)
                     {
-                        var action = file.ImportResult?.Action ?? ImportAction.None;
+                        var action = file.ImportResult?.Action ?? ImportAction.NotExecuted;
                         // A licence shortage overrides each skipped file's error text but keeps
                         // its action, so the checks below still branch on the original action.
                         if (needMoreLicenses)
@@ -215,17 +215,17 @@ namespace SelvaRa.Services.Import
                             string resultError = string.Format(DsResources.Import_ErrorAnalyzerLicenses, additionalLicensesRequired);
                             file.ImportResult = new ImportResult(false, action, resultError);
                         }
-                        if (!action.HasFlag(ImportAction.Complete) && !action.HasFlag(ImportAction.PartialComplete))
+                        if (!action.HasFlag(ImportAction.Added) && !action.HasFlag(ImportAction.PartialAddOrUpdate))
                         {
                             var result = file.FilePath;
                             // The order sets precedence. Duplicate or no-new-records wins over a
                             // missing protocol, which wins over cancelled, and anything else falls
                             // back to the stored error.
-                            if (action.HasFlag(ImportAction.Duplicate) || action.HasFlag(ImportAction.NoNewRecords))
+                            if (action.HasFlag(ImportAction.Duplicates) || action.HasFlag(ImportAction.Duplicates))
                             {
                                 result += " : " + DsResources.ImportResult_NoNewRecords;
                             }
-                            else if (action.HasFlag(ImportAction.MissingRelatedProtocol))
+                            else if (action.HasFlag(ImportAction.MissingRelatedProtocols))
                             {
                                 result += " : " + DsResources.ImportResult_MissingRelatedProtocol;
                             }
@@ -242,7 +242,7 @@ namespace SelvaRa.Services.Import
                     }
                     var ignoredFilePaths = string.Join(Environment.NewLine, ignoredFileResults);
 
-                    DsAuditTrail.Add(DsAuditEvent.ImportFileComplete, signer, ignoredFilePaths);
+                    DsAuditTrail.Add(DsAuditEvent.ImportFiles, signer, ignoredFilePaths);
                 }
 
                 EventBus.OnDataUpdated(this);
@@ -334,14 +334,14 @@ namespace SelvaRa.Services.Import
                 }
             }
 
-            var processedIntegrations = analyzers.Where(p => p.ImportResult?.Action.HasFlag(ImportAction.Complete) == true ||
-                                                              p.ImportResult?.Action.HasFlag(ImportAction.PartialComplete) == true);
+            var processedIntegrations = analyzers.Where(p => p.ImportResult?.Action.HasFlag(ImportAction.Added) == true ||
+                                                              p.ImportResult?.Action.HasFlag(ImportAction.PartialAddOrUpdate) == true);
             var skippedIntegrations = analyzers.Except(processedIntegrations);
             
             // The first audit entry uses names with IP addresses, while the skipped list below
             // uses plain names.
             var analyzerNames = string.Join(Environment.NewLine, analyzers.Select(p => p.NameWithIP));
-            DsAuditTrail.Add(DsAuditEvent.ImportFile, signer, analyzerNames);
+            DsAuditTrail.Add(DsAuditEvent.ImportFiles, signer, analyzerNames);
             try
             {
                 // As with files, skipped analyzers are audited only when at least one analyzer
@@ -353,17 +353,17 @@ namespace SelvaRa.Services.Import
                     var skippedIntegrationResults = new List<string>();
                     foreach (var integration in skippedIntegrations)
                     {
-                        var action = integration.ImportResult?.Action ?? ImportAction.None;
-                        if (!action.HasFlag(ImportAction.Complete) && !action.HasFlag(ImportAction.PartialComplete))
+                        var action = integration.ImportResult?.Action ?? ImportAction.NotExecuted;
+                        if (!action.HasFlag(ImportAction.Added) && !action.HasFlag(ImportAction.PartialAddOrUpdate))
                         {
                             var result = integration.Name;
                             // The precedence is the same as for files: no new records, then
                             // missing protocol, then cancelled, then the stored error.
-                            if (action.HasFlag(ImportAction.Duplicate) || action.HasFlag(ImportAction.NoNewRecords))
+                            if (action.HasFlag(ImportAction.Duplicates) || action.HasFlag(ImportAction.Duplicates))
                             {
                                 result += " : " + DsResources.ImportResult_NoNewRecords;
                             }
-                            else if (action.HasFlag(ImportAction.MissingRelatedProtocol))
+                            else if (action.HasFlag(ImportAction.MissingRelatedProtocols))
                             {
                                 result += " : " + DsResources.ImportResult_MissingRelatedProtocol;
                             }
@@ -380,7 +380,7 @@ namespace SelvaRa.Services.Import
                     }
                     var skippedIntegrationNames = string.Join(Environment.NewLine, skippedIntegrationResults);
 
-                    DsAuditTrail.Add(DsAuditEvent.ImportFileComplete, signer, skippedIntegrationNames);
+                    DsAuditTrail.Add(DsAuditEvent.ImportFiles, signer, skippedIntegrationNames);
                 }
 
                 EventBus.OnDataUpdated(this);

@@ -16,7 +16,6 @@ using SelvaRa.Objects.Import.Extensions;
 using SelvaRa.Objects.Import.M500;
 using SelvaRa.Objects.Parsing;
 using SelvaRa.Services.Database;
-using SelvaRa.Services.Extensions;
 using SelvaRa.Services.Import.Factory.M500;
 using SelvaRa.Services.Import.Utilities;
 using Renci.SshNet;
@@ -25,6 +24,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using static MoreLinq.Extensions.BatchExtension;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -62,7 +62,7 @@ namespace SelvaRa.Services.Import
             // The time zone is reset, so record builders receive null instead of the caller's
             // zone.
             _timeZone = null;
-            var invalidAnalyzerFiles = importFiles.Where(x => x.AnalyzerType != AnalyzerType.M500Hv && x.AnalyzerType != AnalyzerType.M500HvLegacy).ToList();
+            var invalidAnalyzerFiles = importFiles.Where(x => x.AnalyzerType != AnalyzerType.M500 && x.AnalyzerType != AnalyzerType.M500e).ToList();
 
             if (invalidAnalyzerFiles.Any())
             {
@@ -73,20 +73,20 @@ namespace SelvaRa.Services.Import
 
             // Methods files are captured before ordering, so each data-history file can use the
             // methods from the same analyzer serial.
-            var methodFiles = importFiles.Where(x => x.ImportFileType == M500ImportFileType.Methods).ToList();
+            var methodFiles = importFiles.Where(x => x.ImportFileType == M500ImportFileType.METHOD_LIST).ToList();
             importFiles = OrderFilesForImport(importFiles);
 
             ForEachImportFile(importFiles, _token, delegate (ImportFile importFile)
             {
                 Log.Info("Importing file: " + importFile.FilePath);
-                if (importFile.SourceType == ImportSourceType.HVZipFile)
+                if (importFile.SourceType == ImportSourceType.M500_Zip)
                 {
                     ImportZipFile(importFile, selectedDataTypes);
                 }
                 else if (_hvUtils.IsSelectedType(importFile.ImportFileType.Value, selectedDataTypes))
                 {
                     List<ImportFile> methods = null;
-                    if (importFile.ImportFileType?.DataGroupType() == ImportDataType.DataHistory)
+                    if (importFile.ImportFileType?.DataGroupType() == ImportDataType.Data_History)
                     {
                         methods = methodFiles.Where(x => x.AnalyzerType == importFile.AnalyzerType && x.AnalyzerSerialNumber == importFile.AnalyzerSerialNumber).ToList();
                     }
@@ -105,7 +105,7 @@ namespace SelvaRa.Services.Import
             M500ImportContainer container = new M500ImportContainer();
             try
             {
-                M500RecordBuilderFactory.Create(M500ImportFileType.Methods, @fileVersion, _timeZone).FillContainer(methodData, container, out int badRecords);
+                M500RecordBuilderFactory.Create(M500ImportFileType.METHOD_LIST, @fileVersion, _timeZone).FillContainer(methodData, container, out int badRecords);
             }
             catch (NotSupportedException ex)
             {
@@ -125,19 +125,19 @@ namespace SelvaRa.Services.Import
             {
                 switch (p.ImportFileType?.DataGroupType())
                 {
-                    case ImportDataType.DataHistory:
+                    case ImportDataType.Data_History:
                         return 1;
-                    case ImportDataType.Calibration:
+                    case ImportDataType.Calibration_History:
                         return 2;
-                    case ImportDataType.Verification:
+                    case ImportDataType.Verification_History:
                         return 3;
-                    case ImportDataType.Validation:
+                    case ImportDataType.Validation_History:
                         return 4;
-                    case ImportDataType.Error:
+                    case ImportDataType.Error_History:
                         return 6;
-                    case ImportDataType.AuditTrails:
+                    case ImportDataType.Audit_Trail:
                         return 5;
-                    case ImportDataType.VialSet:
+                    case ImportDataType.None:
                         return 7;
                     case ImportDataType.Signatures:
                         return 8;
@@ -152,28 +152,28 @@ namespace SelvaRa.Services.Import
             var name = string.Empty;
             switch (file.ImportFileType?.DataGroupType())
             {
-                case ImportDataType.DataHistory:
+                case ImportDataType.Data_History:
                     name = DsResources.Import_AnalyzerDataHistory;
                     break;
-                case ImportDataType.Calibration:
+                case ImportDataType.Calibration_History:
                     name = DsResources.Import_AnalyzerCalibrations;
                     break;
-                case ImportDataType.Verification:
+                case ImportDataType.Verification_History:
                     name = DsResources.Import_AnalyzerVerifications;
                     break;
-                case ImportDataType.Validation:
+                case ImportDataType.Validation_History:
                     name = DsResources.Import_AnalyzerValidations;
                     break;
-                case ImportDataType.Error:
+                case ImportDataType.Error_History:
                     name = DsResources.Import_AnalyzerErrorHistory;
                     break;
-                case ImportDataType.AuditTrails:
+                case ImportDataType.Audit_Trail:
                     name = DsResources.Import_AnalyzerAuditTrails;
                     break;
                 case ImportDataType.Signatures:
                     name = DsResources.Import_AnalyzerSignatures;
                     break;
-                case ImportDataType.VialSet:
+                case ImportDataType.None:
                     name = DsResources.Import_AnalyzerVialSets;
                     break;
                 default:
@@ -199,7 +199,7 @@ namespace SelvaRa.Services.Import
             _progress?.StartFileImport(importFile, extractedFiles.Count + 1, name);
             _progress?.StartStep(string.Format(DsResources.Import_AnalyzerMethodData, EnumNames.GetName(importFile.AnalyzerType)));
             // If the archive holds several methods files, the last name listed wins.
-            var methodsFile = filenames.LastOrDefault(file => file.StartsWith(M500ImportFileType.Methods.PrefixFileName(), StringComparison.OrdinalIgnoreCase));
+            var methodsFile = filenames.LastOrDefault(file => file.StartsWith(M500ImportFileType.METHOD_LIST.PrefixFileName(), StringComparison.OrdinalIgnoreCase));
             List<M500MethodRecord> methods = null;
             if (!string.IsNullOrEmpty(methodsFile))
             {
@@ -220,7 +220,7 @@ namespace SelvaRa.Services.Import
                     CultureInfo = importFile.CultureInfo,
                     AnalyzerSerialNumber = importFile.AnalyzerSerialNumber,
                     FileVersion = version,
-                    SourceType = ImportSourceType.HVZipFile_Extracted,
+                    SourceType = ImportSourceType.M500_Single_File,
                     FirmwareVersion = importFile.FirmwareVersion
                 };
             });
@@ -236,7 +236,7 @@ namespace SelvaRa.Services.Import
                 }
                 else
                 {
-                    SetResult(file, false, ImportAction.None, DsResources.Import_ErrorExtracting);
+                    SetResult(file, false, ImportAction.NotExecuted, DsResources.Import_ErrorExtracting);
                 }
 
                 _progress?.StepComplete();
@@ -245,11 +245,11 @@ namespace SelvaRa.Services.Import
             var success = dataFiles.All(p => p.ImportResult.Success);
             // If a file saves nothing after an earlier file saved everything, the combined action
             // gains FileError, so the archive is not reported as fully saved.
-            var action = dataFiles.Aggregate(ImportAction.None, (prev, curr) =>
+            var action = dataFiles.Aggregate(ImportAction.NotExecuted, (prev, curr) =>
             {
-                if (prev.HasFlag(ImportAction.AllSaved) && curr.ImportResult?.Action == ImportAction.None)
+                if (prev.HasFlag(ImportAction.Added) && curr.ImportResult?.Action == ImportAction.NotExecuted)
                 {
-                    return prev | ImportAction.FileError;
+                    return prev | ImportAction.PartialAddOrUpdate;
                 }
                 return prev | curr.ImportResult.Action;
             });
@@ -288,7 +288,7 @@ namespace SelvaRa.Services.Import
         private void ImportResults(ImportFile importFile, byte[] fileData, List<M500MethodRecord> methods, ImportProgress progress)
         {
             var success = false;
-            var action = ImportAction.None;
+            var action = ImportAction.NotExecuted;
             string error = null;
             bool loaded = false;
 
@@ -311,7 +311,7 @@ namespace SelvaRa.Services.Import
                     if (!container.IsEmpty)
                     {
                         error = DsResources.Import_ErrorBadRecords;
-                        action |= ImportAction.FileError;
+                        action |= ImportAction.PartialAddOrUpdate;
                     }
                 }
                 // The loaded flag tells a later exception whether parsing or saving failed.
@@ -324,7 +324,7 @@ namespace SelvaRa.Services.Import
 
                 if (_token.IsCancellationRequested && !success)
                 {
-                    action |= ImportAction.Cancelled;
+                    action |= ImportAction.Canceled;
                 }
             }
             catch (NotSupportedException ex)
@@ -342,9 +342,9 @@ namespace SelvaRa.Services.Import
                 Log.Error(this, "Exception in ImportResultFile()", ex);
 
                 error = loaded ? DsResources.Import_ErrorSaving : DsResources.Import_ErrorLoading;
-                if (action.HasFlag(ImportAction.AllSaved))
+                if (action.HasFlag(ImportAction.Added))
                 {
-                    action |= ImportAction.FileError;
+                    action |= ImportAction.PartialAddOrUpdate;
                 }
             }
 
@@ -393,12 +393,12 @@ namespace SelvaRa.Services.Import
                             var instrumentType = GetParts(ti.Last()).Last();
                             // Instrument type "2" means the legacy model. Any other value, or no
                             // reply to GIT, is treated as the standard HV.
-                            analyzer = new ImportAnalyzer(analyzerEP.Address, serial, instrumentType == "0" ? AnalyzerType.M500Hv :
-                                instrumentType == "2" ? AnalyzerType.M500HvLegacy : AnalyzerType.M500Hv);
+                            analyzer = new ImportAnalyzer(analyzerEP.Address, serial, instrumentType == "0" ? AnalyzerType.M500 :
+                                instrumentType == "2" ? AnalyzerType.M500e : AnalyzerType.M500);
                         }
                         else
                         {
-                            analyzer = new ImportAnalyzer(analyzerEP.Address, serial, AnalyzerType.M500Hv);
+                            analyzer = new ImportAnalyzer(analyzerEP.Address, serial, AnalyzerType.M500);
                         }
 
                         reader.Dispose();
@@ -461,7 +461,7 @@ namespace SelvaRa.Services.Import
             // from colliding.
             string filename = $"vault_{analyzer.SerialNumber}_{DateTime.Now:yyyy_MM_dd_HH_mm_ss}.bak";
             string zipPath = $"{zipDir}/{filename}";
-            var archiveFile = new ImportFile(zipPath) { AnalyzerSerialNumber = analyzer.SerialNumber, AnalyzerType = analyzer.Type, SourceType = ImportSourceType.HVZipFile };
+            var archiveFile = new ImportFile(zipPath) { AnalyzerSerialNumber = analyzer.SerialNumber, AnalyzerType = analyzer.Type, SourceType = ImportSourceType.M500_Zip };
 
             _progress?.StartFileDownload(analyzer, 8);
 
@@ -538,7 +538,7 @@ namespace SelvaRa.Services.Import
             
             if (!successful && analyzer.ImportResult == null)
             {
-                analyzer.ImportResult = new ImportResult(false, ImportAction.None, DsResources.ImportResult_FailedToRetrieveData);
+                analyzer.ImportResult = new ImportResult(false, ImportAction.NotExecuted, DsResources.ImportResult_FailedToRetrieveData);
             }
         }
 
@@ -609,25 +609,25 @@ namespace SelvaRa.Services.Import
                         completedDate = record.Vials.Last().CompletedDate.Value;
                         switch (record.FileType)
                         {
-                            case M500ImportFileType.Verification:
-                            case M500ImportFileType.Validation:
-                            case M500ImportFileType.EventVerification:
+                            case M500ImportFileType.SAMPLE_CONDUCTIVITY_VERIFICATION:
+                            case M500ImportFileType.TOC_LINEARITY:
+                            case M500ImportFileType.RESISTANCE_VERIFICATION:
                                 //subtract from the first rep time so that the HV count is correct
                                 startTime = startTime.AddSeconds(-8 * 65);
                                 break;
-                            case M500ImportFileType.Calibration:
-                            case M500ImportFileType.EventCalibration:
+                            case M500ImportFileType.MULTI_POINT_TOC_CALIBRATION:
+                            case M500ImportFileType.SINGLE_POINT_TOC_CALIBRATION:
                                 //subtract from the first rep time so that the HV count is correct
                                 //also skip adding extra normal flush time, since we're subtracting 220 seconds twice
                                 startTime = startTime.AddSeconds(-220);
                                 slowFlushTime = 0;
                                 break;
-                            case M500ImportFileType.ProtocolChart:
-                            case M500ImportFileType.ProtocolProfile:
+                            case M500ImportFileType.SYSTEM_SUITABILITY:
+                            case M500ImportFileType.ROBUSTNESS:
                                 completedDate = record.TimeStamp.Value;
                                 startTime = completedDate.AddMinutes(-30);
                                 break;
-                            case M500ImportFileType.ProtocolMeasurement:
+                            case M500ImportFileType.SPECIFICITY:
                                 completedDate = record.TimeStamp.Value;
                                 startTime = completedDate.AddMinutes(-30);
                                 break;
@@ -641,16 +641,16 @@ namespace SelvaRa.Services.Import
                         completedDate = record.TimeStamp.Value;
                         switch (record.FileType)
                         {
-                            case M500ImportFileType.ProtocolChart:
+                            case M500ImportFileType.SYSTEM_SUITABILITY:
                                 startTime = completedDate.AddMinutes(-90);
                                 break;
-                            case M500ImportFileType.ProtocolProfile:
+                            case M500ImportFileType.ROBUSTNESS:
                                 startTime = completedDate.AddMinutes(-70);
                                 break;
-                            case M500ImportFileType.ProtocolMeasurement:
+                            case M500ImportFileType.SPECIFICITY:
                                 startTime = completedDate.AddMinutes(-50);
                                 break;
-                            case M500ImportFileType.ProtocolCalibration:
+                            case M500ImportFileType.TOC_AUTOZERO:
                                 startTime = completedDate.AddSeconds(-30);
                                 break;
                             default:
@@ -859,7 +859,7 @@ namespace SelvaRa.Services.Import
                 {
                     // An IC error code of 0 means the error is attributed to the IC module.
                     // Otherwise Mid is cast to the module id.
-                    var moduleId = record.IcErrorCode == 0 ? M500ModuleID.IC : (M500ModuleID)record.Mid;
+                    var moduleId = record.IcErrorCode == 0 ? M500ModuleID.IC_MODULE : (M500ModuleID)record.Mid;
                     var errorCode = ((IErrorImportRecord)record).ErrorCode;
 
                     var result = new DeviceErrorHistory
@@ -906,70 +906,70 @@ namespace SelvaRa.Services.Import
 
             switch (pType)
             {
-                case M500SystemProtocolResultType.TOCLiquid:
+                case M500SystemProtocolResultType.MpTocCalibration:
                     {
-                        valid = vType == M500VialSetType.TOCLiquidCalibration;
+                        valid = vType == M500VialSetType.MP_TOC_CALIBRATION_VIAL_SET_2;
                         break;
                     }
-                case M500SystemProtocolResultType.CondPair:
+                case M500SystemProtocolResultType.MpConductivityCalibration:
                     {
-                        valid = vType == M500VialSetType.CondPair;
+                        valid = vType == M500VialSetType.MP_COND_CALIBRATION_VIAL_SET;
                         break;
                     }
-                case M500SystemProtocolResultType.CondCalibration:
+                case M500SystemProtocolResultType.CellCalibrationVerification:
                     {
-                        valid = vType == M500VialSetType.CondPair;
+                        valid = vType == M500VialSetType.MP_COND_CALIBRATION_VIAL_SET;
                         break;
                     }
-                case M500SystemProtocolResultType.CondSingle:
+                case M500SystemProtocolResultType.SpSampleConductivityCalibration:
                     {
-                        valid = vType == M500VialSetType.CondSingle || vType == M500VialSetType.CondMultiPoint;
+                        valid = vType == M500VialSetType.SP_COND_CALIBRATION_VIAL_SET || vType == M500VialSetType.COND_LINEARITY_VIAL_SET_1;
                         break;
                     }
-                case M500SystemProtocolResultType.ECR:
+                case M500SystemProtocolResultType.ResistanceVerification:
                     {
-                        valid = vType == M500VialSetType.ECR;
+                        valid = vType == M500VialSetType.VERIFY_ACCURACY_VIAL_SET;
                         break;
                     }
-                case M500SystemProtocolResultType.CellConstant:
+                case M500SystemProtocolResultType.SampleConductivityVerification:
                     {
-                        valid = vType == M500VialSetType.CellConstant || vType == M500VialSetType.Cell;
+                        valid = vType == M500VialSetType.CELL_CAL_VER_VIAL_SET || vType == M500VialSetType.COND_LINEARITY_VIAL_SET_2;
                         break;
                     }
-                case M500SystemProtocolResultType.EnhancedVerification:
+                case M500SystemProtocolResultType.AccuracyPrecision:
                     {
-                        valid = vType == M500VialSetType.EnhancedVerification;
+                        valid = vType == M500VialSetType.VERIFY_ACCURACY_TOC_ONLY_VIAL_SET;
                         break;
                     }
-                case M500SystemProtocolResultType.TOCSolids:
+                case M500SystemProtocolResultType.SpTocCalibration:
                     {
-                        valid = vType == M500VialSetType.TOCSolidsSampleMod || vType == M500VialSetType.TOCSolidsStandard;
+                        valid = vType == M500VialSetType.CALIBRATION_TOC_ONLY_VIAL_SET_1 || vType == M500VialSetType.CALIBRATION_VIAL_SET_1;
                         break;
                     }
-                case M500SystemProtocolResultType.TOTNH4N:
-                case M500SystemProtocolResultType.NH4NCalibration:
+                case M500SystemProtocolResultType.SdbsSuitability:
+                case M500SystemProtocolResultType.SdbsSuitabilityWithConductivity:
                     {
-                        valid = vType == M500VialSetType.NH4N;
+                        valid = vType == M500VialSetType.SDBS_VIAL_SET;
                         break;
                     }
-                case M500SystemProtocolResultType.pH:
+                case M500SystemProtocolResultType.Specificity:
                     {
-                        valid = vType == M500VialSetType.pH;
+                        valid = vType == M500VialSetType.SPECIFICITY_VIAL_SET;
                         break;
                     }
-                case M500SystemProtocolResultType.TOCSampleModSolids:
+                case M500SystemProtocolResultType.LowLevelSpTocCalibration:
                     {
-                        valid = vType == M500VialSetType.TOCSolidsSampleMod;
+                        valid = vType == M500VialSetType.CALIBRATION_TOC_ONLY_VIAL_SET_1;
                         break;
                     }
-                case M500SystemProtocolResultType.TOCSampleModLiquid:
+                case M500SystemProtocolResultType.LowLevelAccuracyPrecision:
                     {
-                        valid = vType == M500VialSetType.TOCLiquidSampleMod;
+                        valid = vType == M500VialSetType.TOC_LINEARITY_VIAL_SET_1;
                         break;
                     }
                 case M500SystemProtocolResultType.SystemSuitability:
                     {
-                        valid = vType == M500VialSetType.SystemSuitability;
+                        valid = vType == M500VialSetType.SYSTEM_SUITABILITY_VIAL_SET;
                         break;
                     }
             }
@@ -1016,12 +1016,12 @@ namespace SelvaRa.Services.Import
                             int offset;
                             switch ((M500VialSetType)record.SetTypeId)
                             {
-                                case M500VialSetType.TOCSolidsStandard:
-                                case M500VialSetType.CondMultiPoint:
+                                case M500VialSetType.CALIBRATION_VIAL_SET_1:
+                                case M500VialSetType.COND_LINEARITY_VIAL_SET_1:
                                     order = 2;
                                     offset = 3;
                                     break;
-                                case M500VialSetType.Cell:
+                                case M500VialSetType.COND_LINEARITY_VIAL_SET_2:
                                     order = 2;
                                     offset = 4;
                                     break;
@@ -1087,7 +1087,7 @@ namespace SelvaRa.Services.Import
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.Application))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
                     // Vials and vial sets are committed together in one transaction, so a failure
                     // leaves neither saved.
@@ -1151,8 +1151,8 @@ namespace SelvaRa.Services.Import
                     DeviceErrorDataService.SaveDeviceErrors(errorHistory, progress?.StartAggregateSubProgress());
 
                     //Audit updated errors
-                    if ((action & ImportAction.SomeSaved) > 0)
-                        DsAuditTrail.Add(DsAuditEvent.DataImported,
+                    if ((action & ImportAction.PartialAddOrUpdate) > 0)
+                        DsAuditTrail.Add(DsAuditEvent.ImportFiles,
                             ActiveSettings.Instance.CurrentUser,
                             string.Format(DsResources.Audit_ErrorRecordsUpdated, updates, analyzerType),
                             null, null, null, null
@@ -1177,9 +1177,9 @@ namespace SelvaRa.Services.Import
                         // lacked one, the flag is added to the others. The count is per record,
                         // because setsMissingProtocols adds the size of each group.
                         if (setsMissingProtocols == container.ButtonRecords.Count)
-                            setAction = ImportAction.FileMissingProtocol;
+                            setAction = ImportAction.MissingRelatedProtocols;
                         else
-                            setAction |= ImportAction.FileMissingProtocol;
+                            setAction |= ImportAction.MissingRelatedProtocols;
                     }
 
                     action |= setAction;
@@ -1201,14 +1201,14 @@ namespace SelvaRa.Services.Import
                         // protocol, the result is FileMissingProtocol alone. Otherwise the flag is
                         // added.
                         if (missingProtocols == container.Signatures.Count)
-                            signatureAction = ImportAction.FileMissingProtocol;
+                            signatureAction = ImportAction.MissingRelatedProtocols;
                         else
-                            signatureAction |= ImportAction.FileMissingProtocol;
+                            signatureAction |= ImportAction.MissingRelatedProtocols;
                     }
                     action |= signatureAction;
                     if (added > 0)
                     {
-                        DsAuditTrail.Add(DsAuditEvent.DataImported,
+                        DsAuditTrail.Add(DsAuditEvent.ImportFiles,
                             ActiveSettings.Instance.CurrentUser,
                             string.Format(DsResources.Audit_SignaturesAdded, added, analyzerType),
                             null, null, null, null
@@ -1218,9 +1218,9 @@ namespace SelvaRa.Services.Import
                     SignatureDataService.SaveSignatures(signatures);
                 }
             }
-            else if (action == ImportAction.None)
+            else if (action == ImportAction.NotExecuted)
             {
-                action = ImportAction.NoData;
+                action = ImportAction.Empty;
             }
 
             // This returns true even if a section threw inside its Create method, because those

@@ -210,7 +210,7 @@ namespace SelvaRa.Services.Import
         {
             string protocolName = protocol.Name;
             ResultSummaryCollection collection = new ResultSummaryCollection();
-            protocol.ResultType = (int)M9SystemProtocolResultType.PointCalibration;
+            protocol.ResultType = (int)M9SystemProtocolResultType.Calibration;
             bool? isPassed,
                 isApplied;
             if (protocolName.Contains("Multi"))
@@ -294,11 +294,11 @@ namespace SelvaRa.Services.Import
         private ResultSummaryCollection HandleConductivityCalResults(ProtocolResult protocol, ResultSummaryInfo resultItems)
         {
             ResultSummaryCollection resultCollection = new ResultSummaryCollection();
-            protocol.ResultType = (int)M9SystemProtocolResultType.ConductivityCalibration;
+            protocol.ResultType = (int)M9SystemProtocolResultType.ConductivityCal;
 
             var cellTitle = "SampleConductivity";
 
-            ProtocolResultSummary sampleCond = new ProtocolResultSummary("SystemResult_" + cellTitle + "Calibration", string.Empty, M9CalculationType.Generic);
+            ProtocolResultSummary sampleCond = new ProtocolResultSummary("SystemResult_" + cellTitle + "Calibration", string.Empty, M9CalculationType.None);
             sampleCond.AddCalculation("SystemResult_calcAverageMeasuredConductivity", GetValue(resultItems, "SAMPLE CELL COND MEASURED"));
             sampleCond.AddCalculation("SystemResult_calcAverageAdjustedConductivity", GetValue(resultItems, "SAMPLE CELL COND ADJUSTED"));
 
@@ -371,7 +371,7 @@ namespace SelvaRa.Services.Import
                 ? "TURBO " : "";
 
             ResultSummaryCollection resultCollection = new ResultSummaryCollection();
-            protocol.ResultType = (int)M9SystemProtocolResultType.TocAutozero;
+            protocol.ResultType = (int)M9SystemProtocolResultType.TocAutoZero;
 
             // These are exact, case-sensitive string comparisons against the raw stored values. A
             // missing tag yields the not-found key, which compares unequal, so that flag is false.
@@ -380,7 +380,7 @@ namespace SelvaRa.Services.Import
             bool isUnchanged = GetValue(resultItems, turbo + "TOC AUTOZERO UNCHANGED") == "Unchanged";
             bool isUnstable = GetValue(resultItems, turbo + "TOC AUTOZERO UNSTABLE") == "Unstable";
 
-            ProtocolResultSummary summary = new ProtocolResultSummary("SystemResult_TocAutozero", string.Empty, M9CalculationType.Generic);
+            ProtocolResultSummary summary = new ProtocolResultSummary("SystemResult_TocAutozero", string.Empty, M9CalculationType.None);
             summary.AddOverallResult("SystemResult_ZeroResult", ConvertToChangedUnchangedUnstable(isChanged, isUnchanged, isUnstable, UndefinedValue));
             resultCollection.Add(summary);
 
@@ -396,7 +396,7 @@ namespace SelvaRa.Services.Import
             string newOffset = GetValue(resultItems, "SAMPLE COND AUTOZERO NEW OFFSET");
             string oldOffset = GetValue(resultItems, "SAMPLE COND AUTOZERO OLD OFFSET");
 
-            ProtocolResultSummary summary = new ProtocolResultSummary("SystemResult_SampleConductivityAutozero", string.Empty, M9CalculationType.Generic);
+            ProtocolResultSummary summary = new ProtocolResultSummary("SystemResult_SampleConductivityAutozero", string.Empty, M9CalculationType.None);
             summary.AddCalculation("SystemResult_calcOldOffset", oldOffset);
             summary.AddCalculation("SystemResult_calcNewOffset", newOffset);
             resultCollection.Add(summary);
@@ -409,7 +409,7 @@ namespace SelvaRa.Services.Import
         private ResultSummaryCollection HandleTcIcCellCondAutozeroResults(ProtocolResult protocol, ResultSummaryInfo resultItems)
         {
             ResultSummaryCollection resultCollection = new ResultSummaryCollection();
-            protocol.ResultType = (int)M9SystemProtocolResultType.TcIcAutozero;
+            protocol.ResultType = (int)M9SystemProtocolResultType.TcIcConductivityAutoZero;
             string turbo = protocol.Name.StartsWith("Turbo") ? "TURBO " : string.Empty;
 
             bool result = GetBooleanResult(resultItems, turbo + "TC/IC CELL COND AUTOZERO PASSED").GetValueOrDefault();
@@ -420,7 +420,7 @@ namespace SelvaRa.Services.Import
             string icNewOffset = GetValue(resultItems, turbo + "TC/IC CELL COND AUTOZERO IC NEW OFFSET");
             string icOldOffset = GetValue(resultItems, turbo + "TC/IC CELL COND AUTOZERO IC OLD OFFSET");
 
-            ProtocolResultSummary summary = new ProtocolResultSummary("SystemResult_TcIcCondAutozero", string.Empty, M9CalculationType.Generic);
+            ProtocolResultSummary summary = new ProtocolResultSummary("SystemResult_TcIcCondAutozero", string.Empty, M9CalculationType.None);
 
             summary.AddCalculation("SystemResult_calcOldTcOffset", tcOldOffset);
             summary.AddCalculation("SystemResult_calcNewTcOffset", tcNewOffset);
@@ -439,7 +439,7 @@ namespace SelvaRa.Services.Import
         private ResultSummaryCollection HandleConductivityVerResults(ProtocolResult protocol, ResultSummaryInfo resultItems)
         {
             ResultSummaryCollection resultCollection = new ResultSummaryCollection();
-            protocol.ResultType = (int)M9SystemProtocolResultType.ConductivityVerification;
+            protocol.ResultType = (int)M9SystemProtocolResultType.SampleConductivityVerification;
 
             // Passing null as the fallback makes presence of the tag the test, whatever its value.
             // Any resistance measure-error record forces the meter-error branch and selects the
@@ -451,7 +451,7 @@ namespace SelvaRa.Services.Import
             // ArgumentOutOfRangeException. Index 1 is taken as the dilution vial whose
             // conductivity settings are reported.
             VialResult vial = protocol.VialResults.ElementAt(1); // dilution vial (second across all results)
-            ProtocolResultSummary summary = new ProtocolResultSummary("SystemResult_SampleConductivityVerification", "SystemResult_ConductivityPercentDifference", M9CalculationType.PercentDifference);
+            ProtocolResultSummary summary = new ProtocolResultSummary("SystemResult_SampleConductivityVerification", "SystemResult_ConductivityPercentDifference", M9CalculationType.Accuracy);
 
             bool isPassed = GetBooleanResult(resultItems, "SAMPLE CELL COND VER PASSED").GetValueOrDefault();
             if (!condMeterError)
@@ -460,7 +460,7 @@ namespace SelvaRa.Services.Import
                 string tempComp = VialCondAlgorithm.ToString();
 
                 summary.AddCalculation("SystemResult_TempCompensation", tempComp);
-                if (VialCondAlgorithm == VialCondAlgorithm.USPLINEARITY)
+                if (VialCondAlgorithm == VialCondAlgorithm.Linear)
                 {
                     // CondLinearCoefficient must have a value when the algorithm is USPLINEARITY,
                     // or .Value throws. It is stored as a fraction and shown as a percentage:
@@ -501,7 +501,7 @@ namespace SelvaRa.Services.Import
             // do not remove this
             // pharmacopia measurements for conductivity verification protocols
             // this object is what writes the results to the pharma lists
-            summary = new ProtocolResultSummary("SystemResult_PharmacopoeiaAcceptance", "SystemResult_AcceptanceCriteria", M9CalculationType.PharmaTests);
+            summary = new ProtocolResultSummary("SystemResult_PharmacopoeiaAcceptance", "SystemResult_AcceptanceCriteria", M9CalculationType.SCPharma);
 
             // A missing tag for a pharmacopoeia test shows as NotEnabled rather than Undefined, so
             // tests the record does not mention read as not enabled.
@@ -524,7 +524,7 @@ namespace SelvaRa.Services.Import
                 var prefix = resistanceMeterError ? "RESISTANCE " : "SAMPLE CELL COND ";
                 var meterType = resistanceMeterError ? "MEASURE" : "METER";
 
-                summary = new ProtocolResultSummary("SystemResult_ConductivityMeter", "SystemResult_MeterError", M9CalculationType.MeterError);
+                summary = new ProtocolResultSummary("SystemResult_ConductivityMeter", "SystemResult_MeterError", M9CalculationType.SCMeter);
 
                 summary.AddCalculation("SystemResult_calcCellSlope", GetValue(resultItems, prefix + "VER CELL SLOPE"));
                 summary.AddCalculation("SystemResult_calcTheoreticalResponse", GetValue(resultItems, prefix + "VER THEORETICAL RESPONSE"));
@@ -551,7 +551,7 @@ namespace SelvaRa.Services.Import
             ResultSummaryCollection resultCollection = new ResultSummaryCollection();
             protocol.ResultType = (int)M9SystemProtocolResultType.ResistanceVerification;
 
-            ProtocolResultSummary summary = new ProtocolResultSummary("SystemResult_ConductivityMeter", "SystemResult_MeterError", M9CalculationType.MeterError);
+            ProtocolResultSummary summary = new ProtocolResultSummary("SystemResult_ConductivityMeter", "SystemResult_MeterError", M9CalculationType.SCMeter);
 
             summary.AddCalculation("SystemResult_calcCellSlope", GetValue(resultItems, "RESISTANCE VER CELL SLOPE"));
             summary.AddCalculation("SystemResult_calcTheoreticalResponse", GetValue(resultItems, "RESISTANCE VER THEORETICAL RESPONSE"));
@@ -573,7 +573,7 @@ namespace SelvaRa.Services.Import
             ResultSummaryCollection resultCollection = new ResultSummaryCollection();
             protocol.ResultType = (int)M9SystemProtocolResultType.AutoreagentVerification;
 
-            ProtocolResultSummary summary = new ProtocolResultSummary("SystemResult_AutoreagentVerification", "SystemResult_AcceptableTOCRange", M9CalculationType.AcceptanceRange);
+            ProtocolResultSummary summary = new ProtocolResultSummary("SystemResult_AutoreagentVerification", "SystemResult_AcceptableTOCRange", M9CalculationType.SystemSuitability);
             summary.AddCalculation("SystemResult_calc10ppmTOCOxidizerFlowRate", GetValue(resultItems, "AUTOREAGENT VER 10 OXID RATE"));
             summary.AddCalculation("SystemResult_calc25ppmTOCOxidizerFlowRate", GetValue(resultItems, "AUTOREAGENT VER 25 OXID RATE"));
 
@@ -635,7 +635,7 @@ namespace SelvaRa.Services.Import
 
             if (isTurbo)
             {
-                summary = new ProtocolResultSummary("SystemResult_4ppmTurboSinglePointVerification", "SystemResult_PercentDifference", M9CalculationType.PercentDifference);
+                summary = new ProtocolResultSummary("SystemResult_4ppmTurboSinglePointVerification", "SystemResult_PercentDifference", M9CalculationType.Accuracy);
 
                 // The key format is "name,analyte,percent,rsd". For Turbo this gives
                 // "SystemResult_XPercentDifferenceWithinYAndRSDLeqZ,SystemResult_TOC,15,5".
@@ -677,7 +677,7 @@ namespace SelvaRa.Services.Import
                         break;
                 }
 
-                summary = new ProtocolResultSummary(resultName, "SystemResult_PercentDifference", M9CalculationType.PercentDifference);
+                summary = new ProtocolResultSummary(resultName, "SystemResult_PercentDifference", M9CalculationType.Accuracy);
 
                 string protocolName = protocol.Name.ToUpper();
 
@@ -746,7 +746,7 @@ namespace SelvaRa.Services.Import
                 percentBlankKey = "SystemResult_calcTOCLevelInBlankVial100ppb";
             }
 
-            ProtocolResultSummary summary = new ProtocolResultSummary(resultTypeKey, "SystemResult_ResponseEfficiency", M9CalculationType.ResponseEfficiency);
+            ProtocolResultSummary summary = new ProtocolResultSummary(resultTypeKey, "SystemResult_ResponseEfficiency", M9CalculationType.SDBS);
             summary.AddCalculation("SystemResult_calcPharmacopoeias", pharmaList);
             // GetLimitResult shows NotFound when the blank tag is missing or holds an unrecognized
             // word, Acceptable on a pass word, and ExceededLimit on a fail word.
@@ -776,7 +776,7 @@ namespace SelvaRa.Services.Import
             int TurboFourPPM2PPMThreshold = 1000; // Vials are TOC ppb.
             string protocolName = protocol.Name;
             ResultSummaryCollection resultCollection = new ResultSummaryCollection();
-            protocol.ResultType = (int)M9SystemProtocolResultType.AccuracyVerification;
+            protocol.ResultType = (int)M9SystemProtocolResultType.AccuracyPrecision;
 
             string[] nameElements = protocolName.Split(' ');
             bool isTurbo = protocolName.Contains("Turbo");
@@ -786,7 +786,7 @@ namespace SelvaRa.Services.Import
             // contains it.
             string resultTypeNameKey = "SystemResult_" + nameElements[0] + nameElements[1] + (isTurbo ? "Turbo" : string.Empty);
 
-            ProtocolResultSummary summary = new ProtocolResultSummary(resultTypeNameKey + "Accuracy", "SystemResult_PercentageDifference", M9CalculationType.PercentDifference);
+            ProtocolResultSummary summary = new ProtocolResultSummary(resultTypeNameKey + "Accuracy", "SystemResult_PercentageDifference", M9CalculationType.Accuracy);
             summary.AddCalculation("SystemResult_Accuracy", GetValue(resultItems, prefix + "ACCURACY/PRECISION PERCENT DIFF"));
 
             bool isAccuracyPassed = GetBooleanResult(resultItems, prefix + "ACCURACY RESULT").GetValueOrDefault();
@@ -816,7 +816,7 @@ namespace SelvaRa.Services.Import
             summary.AddOverallResult(accuracyKeyType, ConvertToPassFail(isAccuracyPassed, UndefinedValue));
             resultCollection.Add(summary);
 
-            summary = new ProtocolResultSummary(resultTypeNameKey + "Precision", "SystemResult_RelativeStandardDeviation", M9CalculationType.RelativeStdDev);
+            summary = new ProtocolResultSummary(resultTypeNameKey + "Precision", "SystemResult_RelativeStandardDeviation", M9CalculationType.Precision);
             summary.AddCalculation("SystemResult_RelativeStandardDeviation", GetValue(resultItems, prefix + "ACCURACY/PRECISION RSD"));
 
             bool isPrecisionPassed = GetBooleanResult(resultItems, prefix + "PRECISION RESULT").GetValueOrDefault();
@@ -839,9 +839,9 @@ namespace SelvaRa.Services.Import
             string prefix = isTurbo ? "TURBO " : string.Empty;
             string resultTypeKey = "SystemResult_" + (isTurbo ? "Turbo" : string.Empty);
 
-            protocol.ResultType = (int)M9SystemProtocolResultType.SdbsVerification;
+            protocol.ResultType = (int)M9SystemProtocolResultType.SdbsSuitability;
 
-            ProtocolResultSummary summary = new ProtocolResultSummary(resultTypeKey + "SDBSSuitability", "SystemResult_RelativeRecovery", M9CalculationType.RelativeRecovery);
+            ProtocolResultSummary summary = new ProtocolResultSummary(resultTypeKey + "SDBSSuitability", "SystemResult_RelativeRecovery", M9CalculationType.Robustness);
 
             summary.AddCalculation("SystemResult_calcTOCBlankAverage", GetValue(resultItems, prefix + "SDBS SUITABILITY BLANK TOC"));
             summary.AddCalculation("SystemResult_calcBlankCorrectedAverage", GetValue(resultItems, prefix + "SDBS SUITABILITY BLANK CORRECTED SDBS"));
@@ -881,7 +881,7 @@ namespace SelvaRa.Services.Import
         private ResultSummaryCollection HandleCondLinearityResults(ProtocolResult protocol, ResultSummaryInfo resultItems)
         {
             ResultSummaryCollection resultCollection = new ResultSummaryCollection();
-            protocol.ResultType = (int)M9SystemProtocolResultType.CondLinearityValidation;
+            protocol.ResultType = (int)M9SystemProtocolResultType.SampleCondLinearity;
 
             VialResult vial = protocol.VialResults.ElementAt(1); // dilution vial (second across all results)
             ProtocolResultSummary summary = new ProtocolResultSummary("SystemResult_Cond_Linearity", "SystemResult_SquareofCorrelationCoefficient", M9CalculationType.Linearity);
@@ -890,7 +890,7 @@ namespace SelvaRa.Services.Import
             string tempComp = VialCondAlgorithm.ToString();
 
             summary.AddCalculation("SystemResult_TempCompensation", tempComp);
-            if (VialCondAlgorithm == VialCondAlgorithm.USPLINEARITY)
+            if (VialCondAlgorithm == VialCondAlgorithm.Linear)
             {
                 var linCoef = (double)vial.CondLinearCoefficient.Value * 100;
                 string linCoefFormatted = string.Format("{0:N2} %", linCoef);
@@ -905,7 +905,7 @@ namespace SelvaRa.Services.Import
             summary.AddOverallResult("SystemResult_SquareofCorrelationCoefficientGreaterThan999", ConvertToPassFail(isRSQPassed, UndefinedValue));
             resultCollection.Add(summary);
 
-            summary = new ProtocolResultSummary("SystemResult_Intercept", "SystemResult_YIntercept", M9CalculationType.YIntercept);
+            summary = new ProtocolResultSummary("SystemResult_Intercept", "SystemResult_YIntercept", M9CalculationType.Intercept);
             summary.AddCalculation("SystemResult_YSlope", GetValue(resultItems, "LINEARITY Y SLOPE"));
             summary.AddCalculation("SystemResult_calcYIntercept", GetValue(resultItems, "LINEARITY Y INTERCEPT"));
             summary.AddCalculation("SystemResult_SumOfSquares", GetValue(resultItems, "LINEARITY RESIDUAL SUM OF SQUARES"));
@@ -923,7 +923,7 @@ namespace SelvaRa.Services.Import
         private ResultSummaryCollection HandleLinearityResults(ProtocolResult protocol, ResultSummaryInfo resultItems)
         {
             ResultSummaryCollection resultCollection = new ResultSummaryCollection();
-            protocol.ResultType = (int)M9SystemProtocolResultType.LinearityVerification;
+            protocol.ResultType = (int)M9SystemProtocolResultType.Linearity;
 
             string protocolName = protocol.Name;
             bool isTurbo = protocolName.Contains("Turbo");
@@ -945,11 +945,11 @@ namespace SelvaRa.Services.Import
                     protocol.VialResults.FirstOrDefault()?.VialResultExt?.LODByRepMeasurements == true)
             {
                 summary = new ProtocolResultSummary("SystemResult_RMeasurements", "SystemResult_RMeasurements",
-                    M9CalculationType.RMeasurements);
+                    M9CalculationType.RepetitiveMeasurements);
             }
             else
             {
-                summary = new ProtocolResultSummary("SystemResult_Intercept", "SystemResult_YIntercept", M9CalculationType.YIntercept);
+                summary = new ProtocolResultSummary("SystemResult_Intercept", "SystemResult_YIntercept", M9CalculationType.Intercept);
                 summary.AddCalculation("SystemResult_calcYIntercept", GetValue(resultItems, prefix + "LINEARITY Y INTERCEPT"));
             }
 
@@ -966,13 +966,13 @@ namespace SelvaRa.Services.Import
         private ResultSummaryCollection HandleSpecificityResults(ProtocolResult protocol, ResultSummaryInfo resultItems)
         {
             ResultSummaryCollection resultCollection = new ResultSummaryCollection();
-            protocol.ResultType = (int)M9SystemProtocolResultType.SpecificityVerification;
+            protocol.ResultType = (int)M9SystemProtocolResultType.Specificity;
 
             bool isTurbo = protocol.Name.Contains("Turbo");
             string prefix = isTurbo ? "TURBO " : string.Empty;
             string resultTypeKey = "SystemResult_500ppb" + (isTurbo ? "Turbo" : string.Empty);
 
-            ProtocolResultSummary summary = new ProtocolResultSummary(resultTypeKey + "Specificity", "SystemResult_PercentRecovery", M9CalculationType.PercentRecovery);
+            ProtocolResultSummary summary = new ProtocolResultSummary(resultTypeKey + "Specificity", "SystemResult_PercentRecovery", M9CalculationType.Robustness);
 
             summary.AddCalculation("SystemResult_MethanolStandard", GetValue(resultItems, prefix + "SPECIFICITY METHANOL RELATIVE RECOVERY"));
             summary.AddCalculation("SystemResult_NicotinamideStandard", GetValue(resultItems, prefix + "SPECIFICITY NICOTINAMIDE RELATIVE RECOVERY"));
@@ -995,13 +995,13 @@ namespace SelvaRa.Services.Import
         private ResultSummaryCollection HandleRobustnessResults(ProtocolResult protocol, ResultSummaryInfo resultItems)
         {
             ResultSummaryCollection resultCollection = new ResultSummaryCollection();
-            protocol.ResultType = (int)M9SystemProtocolResultType.RobustnessVerification;
+            protocol.ResultType = (int)M9SystemProtocolResultType.Robustness;
 
             bool isTurbo = protocol.Name.Contains("Turbo");
             string prefix = isTurbo ? "TURBO " : string.Empty;
             string resultTypeKey = "SystemResult_500ppb" + (isTurbo ? "Turbo" : string.Empty);
 
-            ProtocolResultSummary summary = new ProtocolResultSummary(resultTypeKey + "Robustness", "SystemResult_RelativeRecovery", M9CalculationType.RelativeRecovery);
+            ProtocolResultSummary summary = new ProtocolResultSummary(resultTypeKey + "Robustness", "SystemResult_RelativeRecovery", M9CalculationType.Robustness);
             string valueType = GetValue(resultItems, prefix + "ROBUSTNESS RELATIVE RECOVERY");
             summary.AddCalculation("SystemResult_calcRelativeRecovery", valueType);
 
@@ -1041,7 +1041,7 @@ namespace SelvaRa.Services.Import
 
         private void PopulateInfluentEffluentResults(ProtocolResult protocol, ResultSummaryInfo resultItems, ResultSummaryCollection resultData)
         {
-            ProtocolResultSummary summary = new ProtocolResultSummary("SystemResult_TocRemovalPercentDiff", "SystemResult_TocRemovalPercentDiff", M9CalculationType.TocRemovalPercentDiff);
+            ProtocolResultSummary summary = new ProtocolResultSummary("SystemResult_TocRemovalPercentDiff", "SystemResult_TocRemovalPercentDiff", M9CalculationType.TocRemoval);
 
             foreach (ResultSummaryItem item in resultItems.GetResultSummaryItemsFromKey("TOC REMOVAL PERCENT DIFF"))
             {

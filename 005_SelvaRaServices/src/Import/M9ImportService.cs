@@ -29,6 +29,7 @@ using System.Data.SQLite;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using static MoreLinq.Extensions.BatchExtension;
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -97,16 +98,16 @@ namespace SelvaRa.Services.Import
             // Exported history files are kept only when their data type is selected. Archive and
             // DB files are always kept because they hold several data types, and those are
             // filtered later inside FillFromArchive and FillFromDB.
-            if (!selectedDataTypes.HasFlag(ImportDataType.AllData))
+            if (!selectedDataTypes.HasFlag(ImportDataType.All))
             {
-                DataTypesToImport.AddRange(importFiles.Where(x => x.SourceType == ImportSourceType.M9iDataProHistory && selectedDataTypes.HasFlag(ImportDataType.SampleHistory)
-                                                       || x.SourceType == ImportSourceType.M9iDataProErrorHistory && selectedDataTypes.HasFlag(ImportDataType.DeviceError)
-                                                       || x.SourceType == ImportSourceType.M9iDataProAuditHistory && selectedDataTypes.HasFlag(ImportDataType.DeviceAudit)
-                                                       || x.SourceType == ImportSourceType.M9iDataProProtProtHistory && selectedDataTypes.HasFlag(ImportDataType.ProtocolOnly)
-                                                       || x.SourceType == ImportSourceType.M9iDataProPerformProtHistory && selectedDataTypes.HasFlag(ImportDataType.PerformanceOnly)
-                                                       || x.SourceType == ImportSourceType.M9iDataProConductProtHistory && selectedDataTypes.HasFlag(ImportDataType.ConductOnly)
-                                                       || x.SourceType == ImportSourceType.M9iDataProArchive
-                                                       || x.SourceType == ImportSourceType.M9iDataProDB));
+                DataTypesToImport.AddRange(importFiles.Where(x => x.SourceType == ImportSourceType.M9_Data_History && selectedDataTypes.HasFlag(ImportDataType.Data_History)
+                                                       || x.SourceType == ImportSourceType.M9_Error_History && selectedDataTypes.HasFlag(ImportDataType.Error_History)
+                                                       || x.SourceType == ImportSourceType.M9_Audit_History && selectedDataTypes.HasFlag(ImportDataType.Audit_Trail)
+                                                       || x.SourceType == ImportSourceType.M9_Calibration_History && selectedDataTypes.HasFlag(ImportDataType.Calibration_History)
+                                                       || x.SourceType == ImportSourceType.M9_Verification_History && selectedDataTypes.HasFlag(ImportDataType.Verification_History)
+                                                       || x.SourceType == ImportSourceType.M9_Validation_History && selectedDataTypes.HasFlag(ImportDataType.Validation_History)
+                                                       || x.SourceType == ImportSourceType.M9_Archive
+                                                       || x.SourceType == ImportSourceType.M9_DB));
             }
             else
             {
@@ -136,8 +137,8 @@ namespace SelvaRa.Services.Import
 
             // Plain history files use one step for loading and one for saving. Archive and DB
             // files use one for loading plus up to three save steps (protocols, errors, audits).
-            var batchSize = importFile.SourceType == ImportSourceType.M9iDataProArchive ||
-                            importFile.SourceType == ImportSourceType.M9iDataProDB ?
+            var batchSize = importFile.SourceType == ImportSourceType.M9_Archive ||
+                            importFile.SourceType == ImportSourceType.M9_DB ?
                             4 : // archive and DB get 3 progress steps, so need to give the file 4 total
                             2;
 
@@ -165,24 +166,24 @@ namespace SelvaRa.Services.Import
                 {
                     switch (importFile.SourceType)
                     {
-                        case ImportSourceType.M9iDataProHistory:
+                        case ImportSourceType.M9_Data_History:
                             action = SaveHistoryData(importContainer, importFile.AnalyzerType);
                             break;
-                        case ImportSourceType.M9iDataProErrorHistory:
+                        case ImportSourceType.M9_Error_History:
                             action = SaveDeviceErrorData(importContainer, importFile.AnalyzerType);
                             break;
-                        case ImportSourceType.M9iDataProAuditHistory:
+                        case ImportSourceType.M9_Audit_History:
                             action = SaveAuditData(importContainer, importFile.AnalyzerType);
                             break;
-                        case ImportSourceType.M9iDataProProtProtHistory:
-                        case ImportSourceType.M9iDataProConductProtHistory:
-                        case ImportSourceType.M9iDataProPerformProtHistory:
+                        case ImportSourceType.M9_Calibration_History:
+                        case ImportSourceType.M9_Validation_History:
+                        case ImportSourceType.M9_Verification_History:
                             action = SaveProtocolHistory(importContainer, importFile.AnalyzerType);
                             break;
-                        case ImportSourceType.M9iDataProArchive:
+                        case ImportSourceType.M9_Archive:
                             action = SaveArchiveContainer(importContainer, importFile.AnalyzerSerialNumber, importFile.AnalyzerType);
                             break;
-                        case ImportSourceType.M9iDataProDB:
+                        case ImportSourceType.M9_DB:
                             action = SaveDBContainer(importContainer, importFile.AnalyzerSerialNumber, importFile.AnalyzerType);
                             break;
                     }
@@ -220,7 +221,7 @@ namespace SelvaRa.Services.Import
             {
                 var rows = new List<string>();
 
-                if (importFile.SourceType != ImportSourceType.M9iDataProDB)
+                if (importFile.SourceType != ImportSourceType.M9_DB)
                 {
                     // The whole file is read into memory because the decrypt routine advances a
                     // shared position through the byte array.
@@ -255,28 +256,28 @@ namespace SelvaRa.Services.Import
 
                 switch (importFile.SourceType)
                 {
-                    case ImportSourceType.M9iDataProHistory:
+                    case ImportSourceType.M9_Data_History:
                         FillDataHistory(importContainer, rows);
                         break;
-                    case ImportSourceType.M9iDataProErrorHistory:
+                    case ImportSourceType.M9_Error_History:
                         FillErrorHistory(importContainer, rows);
                         break;
-                    case ImportSourceType.M9iDataProAuditHistory:
+                    case ImportSourceType.M9_Audit_History:
                         FillAuditHistory(importContainer, rows);
                         break;
-                    case ImportSourceType.M9iDataProProtProtHistory:
-                        FillProtocolHistory(importContainer, rows, ProtocolType.M9Prot);
+                    case ImportSourceType.M9_Calibration_History:
+                        FillProtocolHistory(importContainer, rows, ProtocolType.User);
                         break;
-                    case ImportSourceType.M9iDataProConductProtHistory:
-                        FillProtocolHistory(importContainer, rows, ProtocolType.M9Cond);
+                    case ImportSourceType.M9_Validation_History:
+                        FillProtocolHistory(importContainer, rows, ProtocolType.Calibration);
                         break;
-                    case ImportSourceType.M9iDataProPerformProtHistory:
-                        FillProtocolHistory(importContainer, rows, ProtocolType.M9Perf);
+                    case ImportSourceType.M9_Verification_History:
+                        FillProtocolHistory(importContainer, rows, ProtocolType.Verification);
                         break;
-                    case ImportSourceType.M9iDataProArchive:
+                    case ImportSourceType.M9_Archive:
                         FillFromArchive(importContainer, rows, selectedDataTypes);
                         break;
-                    case ImportSourceType.M9iDataProDB:
+                    case ImportSourceType.M9_DB:
                         FillFromDB(importContainer, importFile, selectedDataTypes);
                         break;
                 }
@@ -296,7 +297,7 @@ namespace SelvaRa.Services.Import
         /// CRLF-separated lines, and it is split into those lines before parsing. Rows that parse
         /// to null are dropped.
         /// </summary>
-        private void FillProtocolHistory(M9ImportContainer container, List<string> rows, ProtocolType protocolType)
+        private void FillProtocolHistory(M9ImportContainer container, List<string> rows, Objects.Data.Constants.ProtocolType protocolType)
         {
             // The header must be read first, and the parse needs at least five rows, or FillHeader
             // throws.
@@ -397,21 +398,21 @@ namespace SelvaRa.Services.Import
                         // Audit actions from zh.Hans (if not M9AuditAction enum) duplicated here if not present inside the m9AuditActions
                         switch (record.Action.Trim())
                         {
-                            case "开始单点验证": record.ActionId = (int)M9AuditAction.StartedSinglePointVerefication; break;
-                            case "单点验证完成": record.ActionId = (int)M9AuditAction.SinglePointVereficationCompleted; break;
-                            case "撤消单点验证": record.ActionId = (int)M9AuditAction.SinglePointVereficationAborted; break;
-                            case "开始Turbo单点验证": record.ActionId = (int)M9AuditAction.StartedTurboSinglePointVerefication; break;
-                            case "Turbo单点验证完成": record.ActionId = (int)M9AuditAction.TurboSinglePointVereficationCompleted; break;
-                            case "撤消Turbo单点验证": record.ActionId = (int)M9AuditAction.TurboSinglePointVereficationAborted; break;
-                            case "开始样品电导率验证": record.ActionId = (int)M9AuditAction.StartedSampleConductivityVerification; break;
-                            case "样品电导率验证完成": record.ActionId = (int)M9AuditAction.SampleConductivityVereficationCompleted; break;
-                            case "撤消样品电导率验证": record.ActionId = (int)M9AuditAction.SampleConductivityVereficationAborted; break;
-                            case "开始多点验证": record.ActionId = (int)M9AuditAction.StartedMultiPointVerification; break;
-                            case "多点验证完成": record.ActionId = (int)M9AuditAction.MultiPointVerificationCompleted; break;
-                            case "撤消多点验证": record.ActionId = (int)M9AuditAction.MultiPointVerificationAborted; break;
-                            case "开始自动加试剂验证": record.ActionId = (int)M9AuditAction.StartedAutoReagentVerification; break;
-                            case "自动加试剂验证完成": record.ActionId = (int)M9AuditAction.AutoReagentVerificationCompleted; break;
-                            case "撤消自动加试剂验证": record.ActionId = (int)M9AuditAction.AutoReagentVerificationAborted; break;
+                            case "开始单点验证": record.ActionId = (int)M9AuditAction.START_SINGLE_POINT_VER_ACTION; break;
+                            case "单点验证完成": record.ActionId = (int)M9AuditAction.SINGLE_POINT_VER_COMPLETE_ACTION; break;
+                            case "撤消单点验证": record.ActionId = (int)M9AuditAction.CANCEL_SINGLE_POINT_VER_ACTION; break;
+                            case "开始Turbo单点验证": record.ActionId = (int)M9AuditAction.START_TURBO_SINGLE_POINT_VER_ACTION; break;
+                            case "Turbo单点验证完成": record.ActionId = (int)M9AuditAction.TURBO_SINGLE_POINT_VER_COMPLETE_ACTION; break;
+                            case "撤消Turbo单点验证": record.ActionId = (int)M9AuditAction.CANCEL_TURBO_SINGLE_POINT_VER_ACTION; break;
+                            case "开始样品电导率验证": record.ActionId = (int)M9AuditAction.START_SAMPLE_COND_VER_ACTION; break;
+                            case "样品电导率验证完成": record.ActionId = (int)M9AuditAction.SAMPLE_COND_VER_COMPLETE_ACTION; break;
+                            case "撤消样品电导率验证": record.ActionId = (int)M9AuditAction.CANCEL_SAMPLE_COND_VER_ACTION; break;
+                            case "开始多点验证": record.ActionId = (int)M9AuditAction.START_MULTI_POINT_VER_ACTION; break;
+                            case "多点验证完成": record.ActionId = (int)M9AuditAction.MULTI_POINT_VER_COMPLETE_ACTION; break;
+                            case "撤消多点验证": record.ActionId = (int)M9AuditAction.CANCEL_MULTI_POINT_VER_ACTION; break;
+                            case "开始自动加试剂验证": record.ActionId = (int)M9AuditAction.START_AUTOREAGENT_VERIFICATION_ACTION; break;
+                            case "自动加试剂验证完成": record.ActionId = (int)M9AuditAction.AUTOREAGENT_VERIFICATION_COMPLETE_ACTION; break;
+                            case "撤消自动加试剂验证": record.ActionId = (int)M9AuditAction.CANCEL_AUTOREAGENT_VERIFICATION_ACTION; break;
                         }
                     }
                 }
@@ -496,14 +497,14 @@ namespace SelvaRa.Services.Import
 
             if (tableData.Keys.Count > 0)
             {
-                if (selectedDataTypes.HasAnyFlag(ImportDataType.AllData | ImportDataType.DeviceAudit))
+                if (selectedDataTypes.HasAnyFlag(ImportDataType.All | ImportDataType.Audit_Trail))
                 {
                     // This indexer requires an "audit" table once any table exists. The same holds
                     // for "error" and "run_protocol" below, while the other tables are optional
                     // and checked with ContainsKey.
                     archive.AuditRecords.AddRange(ImportUtilities.GetRecords<M9ArchiveDeviceAuditRecord>(tableData["audit"], _timeZone));
                 }
-                if (selectedDataTypes.HasAnyFlag(ImportDataType.AllData | ImportDataType.DeviceError))
+                if (selectedDataTypes.HasAnyFlag(ImportDataType.All | ImportDataType.Error_History))
                 {
                     archive.ErrorRecords.AddRange(ImportUtilities.GetRecords<M9ArchiveErrorHistoryRecord>(tableData["error"], _timeZone));
                 }
@@ -514,15 +515,15 @@ namespace SelvaRa.Services.Import
                 archive.ProtocolRecords.ForEach(x => x.ProtocolTypeId = ImportUtilities.ConvertFromM9ProtocolId(x.OrigProtocolTypeId)); // Set DP2 ProtocolTypeId (from M9 ProtocolTypeId)
 
                 // Unselect import M9 SH files if user has not selected M9 SH.
-                if (!selectedDataTypes.HasAnyFlag(ImportDataType.AllData))
+                if (!selectedDataTypes.HasAnyFlag(ImportDataType.All))
                 {
                     // Removes protocol records whose type was not selected. Types not listed here
                     // are kept regardless of the selection.
                     archive.ProtocolRecords.RemoveAll(x =>
-                            x.ProtocolTypeId == ProtocolType.M9SampleHistory && !selectedDataTypes.HasFlag(ImportDataType.SampleHistory) ||
-                            x.ProtocolTypeId == ProtocolType.M9Prot && !selectedDataTypes.HasFlag(ImportDataType.ProtocolOnly) ||
-                            x.ProtocolTypeId == ProtocolType.M9Cond && !selectedDataTypes.HasFlag(ImportDataType.ConductOnly) ||
-                            x.ProtocolTypeId == ProtocolType.M9Perf && !selectedDataTypes.HasFlag(ImportDataType.PerformanceOnly));
+                            x.ProtocolTypeId == ProtocolType.None && !selectedDataTypes.HasFlag(ImportDataType.Data_History) ||
+                            x.ProtocolTypeId == ProtocolType.User && !selectedDataTypes.HasFlag(ImportDataType.Calibration_History) ||
+                            x.ProtocolTypeId == ProtocolType.Calibration && !selectedDataTypes.HasFlag(ImportDataType.Validation_History) ||
+                            x.ProtocolTypeId == ProtocolType.Verification && !selectedDataTypes.HasFlag(ImportDataType.Verification_History));
                 }
 
                 var summaryData = tableData.ContainsKey("prot_result") ? ImportUtilities.GetRecords<M9ArchiveProtocolSummaryRecord>(tableData["prot_result"], _timeZone) : new List<M9ArchiveProtocolSummaryRecord>();
@@ -588,11 +589,11 @@ namespace SelvaRa.Services.Import
                 };
                 var connectionString = builder.ConnectionString;
 
-                if (selectedDataTypes.HasAnyFlag(ImportDataType.AllData | ImportDataType.DeviceAudit))
+                if (selectedDataTypes.HasAnyFlag(ImportDataType.All | ImportDataType.Audit_Trail))
                 {
                     dbContainer.AuditRecords.AddRange(sqlService.FetchDeviceAudits(connectionString));
                 }
-                if (selectedDataTypes.HasAnyFlag(ImportDataType.AllData | ImportDataType.DeviceError))
+                if (selectedDataTypes.HasAnyFlag(ImportDataType.All | ImportDataType.Error_History))
                 {
                     dbContainer.ErrorRecords.AddRange(sqlService.FetchDeviceErrors(connectionString));
                 }
@@ -603,15 +604,15 @@ namespace SelvaRa.Services.Import
                 dbContainer.ProtocolRecords.ForEach(x => x.ProtocolTypeId = ImportUtilities.ConvertFromM9ProtocolId(x.OrigProtocolTypeId)); // Set DP2 ProtocolTypeId (from M9 ProtocolTypeId)
 
                 // Unselect import M9 SH files if user has not selected M9 SH.
-                if (!selectedDataTypes.HasAnyFlag(ImportDataType.AllData))
+                if (!selectedDataTypes.HasAnyFlag(ImportDataType.All))
                 {
                     // Removes protocol records whose type was not selected. Types not listed here
                     // are kept regardless of the selection.
                     dbContainer.ProtocolRecords.RemoveAll(x => 
-                            x.ProtocolTypeId == ProtocolType.M9SampleHistory && !selectedDataTypes.HasFlag(ImportDataType.SampleHistory) ||
-                            x.ProtocolTypeId == ProtocolType.M9Prot && !selectedDataTypes.HasFlag(ImportDataType.ProtocolOnly) ||
-                            x.ProtocolTypeId == ProtocolType.M9Cond && !selectedDataTypes.HasFlag(ImportDataType.ConductOnly) ||
-                            x.ProtocolTypeId == ProtocolType.M9Perf && !selectedDataTypes.HasFlag(ImportDataType.PerformanceOnly));
+                            x.ProtocolTypeId == ProtocolType.None && !selectedDataTypes.HasFlag(ImportDataType.Data_History) ||
+                            x.ProtocolTypeId == ProtocolType.User && !selectedDataTypes.HasFlag(ImportDataType.Calibration_History) ||
+                            x.ProtocolTypeId == ProtocolType.Calibration && !selectedDataTypes.HasFlag(ImportDataType.Validation_History) ||
+                            x.ProtocolTypeId == ProtocolType.Verification && !selectedDataTypes.HasFlag(ImportDataType.Verification_History));
                 }
 
                 var summaryData = sqlService.FetchDBProtocolSummaryRecords(connectionString);
@@ -980,7 +981,7 @@ namespace SelvaRa.Services.Import
                         ImportKey = record.ImportKey,
                         HasEstimatedTimestamps = true,
                         ProtocolResultExt = new ProtocolResultExt(),
-                        PrecedenceId = (short)ProtocolPrecedenceType.InstrumentHistory,
+                        PrecedenceId = (short)ProtocolPrecedenceType.M9_Result_Data,
                     };
 
                     var vialStartTimestamp = record.StartedDate;
@@ -1097,14 +1098,14 @@ namespace SelvaRa.Services.Import
 
                 // This runs over every input record, not the 1000-record batches. The returned
                 // records are appended to the new ones, so each one is rebuilt in full.
-                var updatableRecords = ProtocolDataService.FindUpdatableProtocolRecords(protocolRecords, analyzer?.AnalyzerId, ProtocolPrecedenceType.ArchiveFile);
+                var updatableRecords = ProtocolDataService.FindUpdatableProtocolRecords(protocolRecords, analyzer?.AnalyzerId, ProtocolPrecedenceType.M9_Backup_Or_Achive);
                 var dupCount = updatableRecords.Count();
                 if (dupCount > 0)
                 {
                     Log.Info($"DP2 Import - Found: {updatableRecords.Count()} records to update.");
 
                     action |= ImportAction.Updated;
-                    DsAuditTrail.Add(DsAuditEvent.ImportCompleted, ActiveSettings.Instance.CurrentUser, string.Format(DsResources.Audit_ProtocolRecordsUpdated, dupCount, analyzerType.ToString()));
+                    DsAuditTrail.Add(DsAuditEvent.ImportFiles, ActiveSettings.Instance.CurrentUser, string.Format(DsResources.Audit_ProtocolRecordsUpdated, dupCount, analyzerType.ToString()));
                 }
 
                 //3.0 Before 1.13 FW, M9 file import only imported verification protocols.
@@ -1124,7 +1125,7 @@ namespace SelvaRa.Services.Import
                         ImportKey = record.ImportKey,
                         OrigProtocolTypeId = record.OrigProtocolTypeId,
                         ProtocolResultExt = new ProtocolResultExt(),
-                        PrecedenceId = (short)ProtocolPrecedenceType.ArchiveFile,
+                        PrecedenceId = (short)ProtocolPrecedenceType.M9_Backup_Or_Achive,
                     };
 
                     // The stored protocol results replaced by this one are listed for deletion so
@@ -1185,7 +1186,7 @@ namespace SelvaRa.Services.Import
                     {
                         action |= ImportAction.Updated;
 
-                        DsAuditTrail.Add(DsAuditEvent.ImportCompleted, ActiveSettings.Instance.CurrentUser, string.Format(DsResources.Audit_VialRecordsUpdated, existingVialImportKeys.Count, analyzerType.ToString()));
+                        DsAuditTrail.Add(DsAuditEvent.ImportFiles, ActiveSettings.Instance.CurrentUser, string.Format(DsResources.Audit_VialRecordsUpdated, existingVialImportKeys.Count, analyzerType.ToString()));
                         foreach (var vialResult in existingVials)
                         {
                             //New Fields
@@ -1339,7 +1340,7 @@ namespace SelvaRa.Services.Import
 
             if (action.HasFlag(ImportAction.Updated))
             {
-                DsAuditTrail.Add(DsAuditEvent.ImportCompleted, ActiveSettings.Instance.CurrentUser, string.Format(DsResources.Audit_ErrorRecordsUpdated, updates, analyzerType.ToString()));
+                DsAuditTrail.Add(DsAuditEvent.ImportFiles, ActiveSettings.Instance.CurrentUser, string.Format(DsResources.Audit_ErrorRecordsUpdated, updates, analyzerType.ToString()));
             }
 
             _progress?.StepComplete();
@@ -1521,75 +1522,75 @@ namespace SelvaRa.Services.Import
 
             // Headings must match exactly, character for character. For any language or type not
             // listed, checkHeading stays false.
-            if (languageType == Language.en)
+            if (languageType == Language.English)
             {
                 switch (type)
                 {
-                    case ImportSourceType.M9iDataProHistory:
+                    case ImportSourceType.M9_Data_History:
                         checkHeading = titleRow == "Result ID\tSample Name\tRep Number\tDate Started\tDate Completed\tTOC(ppb)\tIC(ppb)\tTC(ppb)\trCond(uS/cm)\tTemp(C)\ttCond(uS/cm)\tAcid Flow Rate(uL/min)\tOxidizer Flow Rate(uL/min)\tFlush Time (seconds)\tICR\tCond Compensation\tLinear Coefficient\tReference Temperature\tMax Percent Difference\tProtocol ID\tDate Created\tProtocol Result Tag\tValue 1\tValue 2\tValue 3";
                         break;
-                    case ImportSourceType.M9iDataProAuditHistory:
+                    case ImportSourceType.M9_Audit_History:
                         checkHeading = titleRow == "User Name\tDate Created\tAudit Trail Action\tOld Value\tNew Value";
                         break;
-                    case ImportSourceType.M9iDataProErrorHistory:
+                    case ImportSourceType.M9_Error_History:
                         checkHeading = titleRow == "Entry Date\tError Level\tError Number\tError Description\tAcknowledged\tDate Acknowledged\tAcknowledged By\tModule ID\tTask Name\tFilename\tLine Number";
                         break;
-                    case ImportSourceType.M9iDataProProtProtHistory:
+                    case ImportSourceType.M9_Calibration_History:
                         checkHeading = titleRow == "Protocol Name\tETA\tTurbo\tDate Started\tDate Completed\tDate Stopped";
                         break;
-                    case ImportSourceType.M9iDataProConductProtHistory:
+                    case ImportSourceType.M9_Validation_History:
                         checkHeading = titleRow == "Protocol Name\tETA\tTurbo\tDate Started\tDate Completed\tDate Stopped";
                         break;
-                    case ImportSourceType.M9iDataProPerformProtHistory:
+                    case ImportSourceType.M9_Verification_History:
                         checkHeading = titleRow == "Protocol Name\tETA\tTurbo\tDate Started\tDate Completed\tDate Stopped";
                         break;
                 }
             }
 
-            if (languageType == Language.zhHans)
+            if (languageType == Language.Chinese_Simplified)
             {
                 switch (type)
                 {
-                    case ImportSourceType.M9iDataProHistory:
+                    case ImportSourceType.M9_Data_History:
                         checkHeading = titleRow == "结果ID\t样品名称\t重复号\t开始日期\t完成日期\tTOC(ppb)\tIC(ppb)\tTC(ppb)\trCond(uS/cm)\t温度(C)\ttCond(uS/cm)\t酸剂流量（uL/分钟）\t氧化剂流量（uL/分钟）\t冲洗时间（秒）\tICR\t电导率补偿\t线性系数\t参考温度\t最大百分比差值\t任务ID\t创建日期\t任务结果标签\t值1\t值2\t值3";
                         break;
-                    case ImportSourceType.M9iDataProAuditHistory:
+                    case ImportSourceType.M9_Audit_History:
                         checkHeading = titleRow == "用户名\t创建日期\t审计跟踪操作\t旧值\t新值";
                         break;
-                    case ImportSourceType.M9iDataProErrorHistory:
+                    case ImportSourceType.M9_Error_History:
                         checkHeading = titleRow == "输入日期\t错误级别\t错误号\t错误描述\t确认\t确认日期\t确认人\t模块ID\t任务名称\t文件名称\t行号";
                         break;
-                    case ImportSourceType.M9iDataProProtProtHistory:
+                    case ImportSourceType.M9_Calibration_History:
                         checkHeading = titleRow == "任务名称\tETA\tTurbo\t开始日期\t完成日期\t停止日期";
                         break;
-                    case ImportSourceType.M9iDataProConductProtHistory:
+                    case ImportSourceType.M9_Validation_History:
                         checkHeading = titleRow == "任务名称\tETA\tTurbo\t开始日期\t完成日期\t停止日期";
                         break;
-                    case ImportSourceType.M9iDataProPerformProtHistory:
+                    case ImportSourceType.M9_Verification_History:
                         checkHeading = titleRow == "任务名称\tETA\tTurbo\t开始日期\t完成日期\t停止日期";
                         break;
                 }
             }
-            if (languageType == Language.ja)
+            if (languageType == Language.Japanese)
             {
                 switch (type)
                 {
-                    case ImportSourceType.M9iDataProHistory:
+                    case ImportSourceType.M9_Data_History:
                         checkHeading = titleRow == "結果 ID\t\tサンプル名\t\t繰り返し回数\t開始日付\t記入日付\tTOC(ppb)\tIC(ppb)\tTC(ppb)\trCond(uS/cm)\t温度(C)\ttCond(uS/cm)\t酸流量 (uL/min)\t酸化剤流量 (uL/min)\tフラッシュ時間 (秒)\tICR\t導電率補正\t線形係数\t基準温度\t最大差異率\tプロトコル ID\t作成日付\tプロトコル結果タグ\t値 1\t値 2\t値 3";
                         break;
-                    case ImportSourceType.M9iDataProAuditHistory:
+                    case ImportSourceType.M9_Audit_History:
                         checkHeading = titleRow == "ユーザー名\t作成日付\t監査証跡作業\t古い値\t新しい値";
                         break;
-                    case ImportSourceType.M9iDataProErrorHistory:
+                    case ImportSourceType.M9_Error_History:
                         checkHeading = titleRow == "入力日付\tエラー レベル\tエラー番号\tエラー内容\t確認\t確認日付\t確認担当者\tモジュール ID\tタスク名\tファイル名\t行番号";
                         break;
-                    case ImportSourceType.M9iDataProProtProtHistory:
+                    case ImportSourceType.M9_Calibration_History:
                         checkHeading = titleRow == "プロトコル名\tETA\tターボ\t開始日付\t記入日付\t停止日付";
                         break;
-                    case ImportSourceType.M9iDataProConductProtHistory:
+                    case ImportSourceType.M9_Validation_History:
                         checkHeading = titleRow == "プロトコル名\tETA\tターボ\t開始日付\t記入日付\t停止日付";
                         break;
-                    case ImportSourceType.M9iDataProPerformProtHistory:
+                    case ImportSourceType.M9_Verification_History:
                         checkHeading = titleRow == "プロトコル名\tETA\tターボ\t開始日付\t記入日付\t停止日付";
                         break;
                 }

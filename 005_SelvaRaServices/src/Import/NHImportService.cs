@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using static MoreLinq.Extensions.BatchExtension;
 using System.Text.RegularExpressions;
 using SelvaRa.Library.Data.Format;
 using SelvaRa.Library.Extensions;
@@ -33,7 +34,7 @@ namespace SelvaRa.Services.Import
 
             // Only these two analyzer types are accepted. Any other file fails the whole call
             // before anything is imported.
-            var valid = importFiles.Where(x => x.AnalyzerType == AnalyzerType.Discovery900 || x.AnalyzerType == AnalyzerType.MultiN3100).ToList();
+            var valid = importFiles.Where(x => x.AnalyzerType == AnalyzerType._900 || x.AnalyzerType == AnalyzerType._5310C).ToList();
             var invalid = importFiles.Except(valid);
 
             if (invalid.Any())
@@ -49,9 +50,9 @@ namespace SelvaRa.Services.Import
             // FillProtocolHistory.
             if (!selectedDataTypes.HasFlag(ImportDataType.All))
             {
-                filesToImport.AddRange(importFiles.Where(x => x.SourceType == ImportSourceType.NH900ProtocolHistoryHTML && selectedDataTypes.HasAnyFlag(ImportDataType.Calibrations | ImportDataType.Verifications | ImportDataType.SystemSuitabilities)
-                                                              || x.SourceType == ImportSourceType.NH900HistoryHTML && selectedDataTypes.HasFlag(ImportDataType.Vials)
-                                                              || x.SourceType == ImportSourceType.NH900AuditTrailHTML && selectedDataTypes.HasFlag(ImportDataType.DeviceAudits)));
+                filesToImport.AddRange(importFiles.Where(x => x.SourceType == ImportSourceType.M900_Calibration_History && selectedDataTypes.HasAnyFlag(ImportDataType.Calibration_History | ImportDataType.Verification_History | ImportDataType.Validation_History)
+                                                              || x.SourceType == ImportSourceType.M900_Data_History && selectedDataTypes.HasFlag(ImportDataType.Data_History)
+                                                              || x.SourceType == ImportSourceType.M900_Audit_Trail && selectedDataTypes.HasFlag(ImportDataType.Audit_Trail)));
             }
             else
             {
@@ -68,7 +69,7 @@ namespace SelvaRa.Services.Import
         private void ImportResultFile(ImportFile importFile, ImportDataType selectedDataTypes)
         {
             var saveAttempted = false;
-            var importResultAction = ImportAction.New;
+            var importResultAction = ImportAction.Added;
             string userMessage = null;
             var loaded = false;
             NHImportContainer import = null;
@@ -99,13 +100,13 @@ namespace SelvaRa.Services.Import
                 {
                     switch (importFile.SourceType)
                     {
-                        case ImportSourceType.NH900HistoryHTML:
+                        case ImportSourceType.M900_Data_History:
                             importResultAction = SaveHistoryData(import, importFile.AnalyzerType);
                             break;
-                        case ImportSourceType.NH900ProtocolHistoryHTML:
+                        case ImportSourceType.M900_Calibration_History:
                             importResultAction = SaveProtocolHistory(import, importFile.AnalyzerType);
                             break;
-                        case ImportSourceType.NH900AuditTrailHTML:
+                        case ImportSourceType.M900_Audit_Trail:
                             importResultAction = SaveAuditData(import, importFile.AnalyzerType);
                             break;
                     }
@@ -150,13 +151,13 @@ namespace SelvaRa.Services.Import
 
                 switch (importFile.SourceType)
                 {
-                    case ImportSourceType.NH900HistoryHTML:
+                    case ImportSourceType.M900_Data_History:
                         FillDataHistory(import, rows, importFile.AnalyzerType);
                         break;
-                    case ImportSourceType.NH900ProtocolHistoryHTML:
+                    case ImportSourceType.M900_Calibration_History:
                         FillProtocolHistory(import, rows, selectedDataTypes);
                         break;
-                    case ImportSourceType.NH900AuditTrailHTML:
+                    case ImportSourceType.M900_Audit_Trail:
                         FillAuditTrail(import, rows);
                         break;
                 }
@@ -181,9 +182,9 @@ namespace SelvaRa.Services.Import
             var selectAll = selectedDataTypes.HasAnyFlag(ImportDataType.All);
 
             var recs = NHParser.ParseProtocols(rows, _timeZone).Where(g => selectAll || 
-                                                                             g.ProtocolTypeId == ProtocolType.Calibration && selectedDataTypes.HasFlag(ImportDataType.Calibrations) ||
-                                                                             g.ProtocolTypeId == ProtocolType.Verification && selectedDataTypes.HasFlag(ImportDataType.Verifications) ||
-                                                                             g.ProtocolTypeId == ProtocolType.SystemSuitability && selectedDataTypes.HasFlag(ImportDataType.SystemSuitabilities));
+                                                                             g.ProtocolTypeId == ProtocolType.Calibration && selectedDataTypes.HasFlag(ImportDataType.Calibration_History) ||
+                                                                             g.ProtocolTypeId == ProtocolType.Verification && selectedDataTypes.HasFlag(ImportDataType.Verification_History) ||
+                                                                             g.ProtocolTypeId == ProtocolType.Validation && selectedDataTypes.HasFlag(ImportDataType.Validation_History));
 
             container.ProtocolHistory.Records.AddRange(recs);
         }
@@ -387,16 +388,16 @@ namespace SelvaRa.Services.Import
         /// The mode string is trimmed and lower-cased, so "TOC Cal " matches. Anything other than
         /// the two standards counts as a regular sample. A null mode throws.
         /// </summary>
-        private SampleType GetSampleType(string mode)
+        private Objects.Data.Constants.SampleType GetSampleType(string mode)
         {
             switch (mode.Trim().ToLower())
             {
                 case "toc cal":
-                    return SampleType.InternalStandard;
+                    return SampleType.Standard;
                 case "toc ver":
-                    return SampleType.VerificationStandard;
+                    return SampleType.CheckStandard;
                 default:
-                    return SampleType.RegularSample;
+                    return SampleType.Sample;
             }
         }
 
@@ -409,7 +410,7 @@ namespace SelvaRa.Services.Import
             switch (mode.Trim().ToLower())
             {
                 case "online":
-                    return VialModeType.OnLine;
+                    return VialModeType.Online;
                 case "timed":
                     return VialModeType.Timed;
                 case "averaged":
@@ -426,7 +427,7 @@ namespace SelvaRa.Services.Import
                 case "tc ver":
                 case "ic ver":
                 case "autor ver":
-                    return VialModeType.OnLine;
+                    return VialModeType.Online;
                 default:
                     return VialModeType.Unknown;
             }

@@ -88,7 +88,7 @@ namespace SelvaRa.Services.Parsing
 				};
 
 				PopulateTimestampsFromVials(protocolRecord, vialRecords); // for system & validation protocols default to timestamps from file unless below overrides them
-				if (fi.ProtocolType == ProtocolType.MultiPointCalibration)
+				if (fi.ProtocolType == ProtocolType.Calibration)
 					PopulateCalibrationTimestamps(rows, protocolRecord, timeZone);
 				
 				// SampleTypes are assigned by position in the grouping's first-seen vial order;
@@ -113,7 +113,7 @@ namespace SelvaRa.Services.Parsing
 			// like "DataPro 900 Grab_20240131_142500"; empty when no vial has a timestamp.
 			var firstTimestamp = groups.FirstOrDefault(p => p.First().TimeStamp.HasValue)?.First().TimeStamp.Value.ToString("_yyyyMMdd_HHmmss") ?? string.Empty;
 
-			protocolRecord.ProtocolTypeId = ProtocolType.Isolated;
+			protocolRecord.ProtocolTypeId = ProtocolType.User;
 			protocolRecord.Name = fileType + " Grab" + firstTimestamp;
 
 			PopulateTimestampsFromVials(protocolRecord, vialRecords); // for user protocol default to timestamps from file
@@ -129,7 +129,7 @@ namespace SelvaRa.Services.Parsing
 						break;
 					case "W. Flush":
 					case "W.Flush":
-						sampleType = SampleType.WaterFlush;
+						sampleType = SampleType.WFlush;
 						break;
 					case "Blank":
 						sampleType = SampleType.Blank;
@@ -144,10 +144,10 @@ namespace SelvaRa.Services.Parsing
 						sampleType = SampleType.Linearity;
 						break;
 					case "Rs":
-						sampleType = SampleType.Spiked;
+						sampleType = SampleType.Accuracy;
 						break;
 					case "Rss":
-						sampleType = SampleType.DoubleSpikeRecovery;
+						sampleType = SampleType.Robustness;
 						break;
 					case "Accuracy":
 						sampleType = SampleType.Accuracy;
@@ -160,12 +160,12 @@ namespace SelvaRa.Services.Parsing
 						break;
                     case "JP":
                     case "JP Protocol":
-                        sampleType = SampleType.Judgment;
+                        sampleType = SampleType.Sample_Criteria;
                         break;
                     // Any group type not listed above, including an empty one, becomes
                     // CorrectiveAction.
                     default:
-						sampleType = SampleType.CorrectiveAction;
+						sampleType = SampleType.Cleanup;
 						break;
 				}
 				foreach (var vial in group)
@@ -213,9 +213,9 @@ namespace SelvaRa.Services.Parsing
 		private static bool? IsSystemProtocolPassed(DP900FileInfo fi, List<string> rows)
 		{
 			string summaryRow = null;
-			if (fi != null && fi.ProtocolType == ProtocolType.MultiPointCalibration)
+			if (fi != null && fi.ProtocolType == ProtocolType.Calibration)
 				summaryRow = rows.LastOrDefault(p => p.StartsWith("Calibration,"));
-			else if (fi != null && fi.ProtocolType == ProtocolType.SystemSuitability)
+			else if (fi != null && fi.ProtocolType == ProtocolType.Validation)
 				summaryRow = rows.LastOrDefault(p => p.StartsWith("Verification,"));
 
 			// Stays null for other protocol types, when no summary row exists, or when the row
@@ -506,14 +506,14 @@ namespace SelvaRa.Services.Parsing
 				case 0:
 					// A file with no vial rows is treated as a multi-point calibration, e.g. a
 					// file that holds only calibration summary lines.
-					return new DP900FileInfo(ProtocolType.MultiPointCalibration, "Multi-Point Calibration", new List<SampleType>());
+					return new DP900FileInfo(ProtocolType.Calibration, "Multi-Point Calibration", new List<SampleType>());
 				case 2:
 					if (Regex.IsMatch(groupNameList[0], @"^\s*Reagent\s+Water\s+Blank.*")
 						&& Regex.IsMatch(groupNameList[1], @"^\s*\d+\s+(?:ppb|ppm)\s+Sucrose\s+Standard.*"))
-						return new DP900FileInfo(ProtocolType.SystemSuitability, "Accuracy/Precision", new List<SampleType> { SampleType.Blank, SampleType.Accuracy });
+						return new DP900FileInfo(ProtocolType.Validation, "Accuracy/Precision", new List<SampleType> { SampleType.Blank, SampleType.Accuracy });
 					else if (Regex.IsMatch(groupNameList[0], @"^\s*Reagent\s+Water\s+Blank.*")
 						&& Regex.IsMatch(groupNameList[1], @"^\s*\d+\s*(?:ppb|ppm)C\s+SDBS.*"))
-						return new DP900FileInfo(ProtocolType.ValidationProtocol, "SDBS Suitability", new List<SampleType> { SampleType.Blank, SampleType.SurfactantSuitability });
+						return new DP900FileInfo(ProtocolType.Validation, "SDBS Suitability", new List<SampleType> { SampleType.Blank, SampleType.Rss });
 					break;
 				case 3:
 					// The Sucrose/Benzoquinone layout is shared by robustness validation and
@@ -524,45 +524,45 @@ namespace SelvaRa.Services.Parsing
 					if (Regex.IsMatch(groupNameList[0], @"^\s*Calibration\s+Blank.*")
 						&& groupName.Success
 						&& Regex.IsMatch(groupNameList[2], @"^\s*\d+\s+(?:ppb|ppm)\s+IC\s+Calibration.*"))
-						return new DP900FileInfo(ProtocolType.MultiPointCalibration, groupName.Groups[1].Value, new List<SampleType> { SampleType.Blank, SampleType.StepCalibratorTOC, SampleType.StepCalibratorIC });
+						return new DP900FileInfo(ProtocolType.Calibration, groupName.Groups[1].Value, new List<SampleType> { SampleType.Blank, SampleType.TOC_Calibration, SampleType.IC_Calibration });
 					else if (Regex.IsMatch(groupNameList[0], @"^\s*Reagent\s+Water\s+Blank.*")
 						&& Regex.IsMatch(groupNameList[1], @"^\s*\d+\s+(?:ppb|ppm)\s+Sucrose\s+Standard.*")
 						&& Regex.IsMatch(groupNameList[2], @"^\s*\d+\s+(?:ppb|ppm)\s+Benzoquinone\s+Standard.*"))
 					{
 						var protocolType = hasRobustness
-							? ProtocolType.ValidationProtocol
-							: ProtocolType.SystemSuitability;
+							? ProtocolType.Validation
+							: ProtocolType.Validation;
 						var name = hasRobustness
 							? "Robustness"
 							: "System Suitability";
-						return new DP900FileInfo(protocolType, name, new List<SampleType> { SampleType.Blank, SampleType.Spiked, SampleType.DoubleSpikeRecovery });
+						return new DP900FileInfo(protocolType, name, new List<SampleType> { SampleType.Blank, SampleType.Accuracy, SampleType.Robustness });
 					}
 
 					groupName = Regex.Match(groupNameList[1], @"^\s*(\d+\s+(?:ppb|ppm)\s+TOC\s+Verification).*");
 					if (Regex.IsMatch(groupNameList[0], @"^\s*Verification\s+Blank.*")
 						&& groupName.Success
 						&& Regex.IsMatch(groupNameList[2], @"^\s*\d+\s+(?:ppb|ppm)\s+IC\s+Verification.*"))
-						return new DP900FileInfo(ProtocolType.SystemSuitability, groupName.Groups[1].Value, new List<SampleType> { SampleType.Blank, SampleType.VerificationTOC, SampleType.VerificationIC });
+						return new DP900FileInfo(ProtocolType.Validation, groupName.Groups[1].Value, new List<SampleType> { SampleType.Blank, SampleType.TOC_Verification, SampleType.IC_Verification });
 					break;
 				case 4:
 					if (Regex.IsMatch(groupNameList[0], @"^\s*Linearity\s+Blank.*") &&
 						Regex.IsMatch(groupNameList[1], @"^\s*Low\s+Level\s+Linearity\s+Standard.*") &&
 						Regex.IsMatch(groupNameList[2], @"^\s*Mid\s+Level\s+Linearity\s+Standard.*") &&
 						Regex.IsMatch(groupNameList[3], @"^\s*High\s+Level\s+Linearity\s+Standard.*"))
-						return new DP900FileInfo(ProtocolType.ValidationProtocol, "Linearity", new List<SampleType> { SampleType.Blank, SampleType.Linearity, SampleType.Linearity, SampleType.Linearity });
+						return new DP900FileInfo(ProtocolType.Validation, "Linearity", new List<SampleType> { SampleType.Blank, SampleType.Linearity, SampleType.Linearity, SampleType.Linearity });
 					else if (Regex.IsMatch(groupNameList[0], @"^\s*Reagent\s+Water.*")
 						&& Regex.IsMatch(groupNameList[1], @"^\s*\d+\s+(?:ppb|ppm)\s+TOC\s+Autoreagent\s+Ver\s+Std.*")
 						&& Regex.IsMatch(groupNameList[2], @"^\s*\d+\s+(?:ppb|ppm)\s+TOC\s+Autoreagent\s+Ver\s+Std.*")
 						&& Regex.IsMatch(groupNameList[3], @"^\s*\d+\s+(?:ppb|ppm)\s+IC\s+Autoreagent\s+Ver\s+Std.*"))
-						return new DP900FileInfo(ProtocolType.SystemSuitability, "Autoreagent Verification", new List<SampleType> { SampleType.Blank, SampleType.VerificationTOC, SampleType.VerificationTOC, SampleType.VerificationIC });
+						return new DP900FileInfo(ProtocolType.Validation, "Autoreagent Verification", new List<SampleType> { SampleType.Blank, SampleType.TOC_Verification, SampleType.TOC_Verification, SampleType.IC_Verification });
 					else if (Regex.IsMatch(groupNameList[0], @"^\s*Reagent\s+Water\s+Blank.*")
 						&& Regex.IsMatch(groupNameList[1], @"^\s*\d*\s*\b(?:ppb|ppm)?\b\s*Methanol\s+Standard.*")
 						&& Regex.IsMatch(groupNameList[2], @"^\s*\d*\s*\b(?:ppb|ppm)?\b\s*Nicotinamide\s+Standard.*")
 						&& Regex.IsMatch(groupNameList[3], @"^\s*\d*\s*\b(?:ppb|ppm)?\b\s*KHP\s+Standard.*"))
-						return new DP900FileInfo(ProtocolType.ValidationProtocol, "Specificity", new List<SampleType> { SampleType.Blank, SampleType.Specificity, SampleType.Specificity, SampleType.Specificity });
+						return new DP900FileInfo(ProtocolType.Validation, "Specificity", new List<SampleType> { SampleType.Blank, SampleType.Specificity, SampleType.Specificity, SampleType.Specificity });
 					else if (Regex.IsMatch(groupNameList[0], @"^\s*Reagent\s+Water.*")
 						&& groupNameList.Skip(1).All(vialGroupName => Regex.IsMatch(vialGroupName, @"^\s*\d+\s+(?:ppb|ppm)\s+(?:TOC|IC)\s+Autoreagent\s+Cal\s+Std.*")))
-						return new DP900FileInfo(ProtocolType.MultiPointCalibration, "Autoreagent Calibration", new List<SampleType> { SampleType.Blank, SampleType.Sample, SampleType.Sample, SampleType.Sample });
+						return new DP900FileInfo(ProtocolType.Calibration, "Autoreagent Calibration", new List<SampleType> { SampleType.Blank, SampleType.Sample, SampleType.Sample, SampleType.Sample });
 					break;
 				case 11:
 					// V2 24-point
@@ -577,7 +577,7 @@ namespace SelvaRa.Services.Parsing
 						&& Regex.IsMatch(groupNameList[8], "IC Calibration Std")
 						&& Regex.IsMatch(groupNameList[9], "IC Calibration Std")
 						&& Regex.IsMatch(groupNameList[10], "IC Calibration Std"))
-						return new DP900FileInfo(ProtocolType.MultiPointCalibration, "Multi-Point Calibration", new List<SampleType> { SampleType.Blank, SampleType.StepCalibratorTOC, SampleType.StepCalibratorTOC, SampleType.StepCalibratorTOC, SampleType.StepCalibratorTOC, SampleType.StepCalibratorTOC, SampleType.StepCalibratorIC, SampleType.StepCalibratorIC, SampleType.StepCalibratorIC, SampleType.StepCalibratorIC, SampleType.StepCalibratorIC });
+						return new DP900FileInfo(ProtocolType.Calibration, "Multi-Point Calibration", new List<SampleType> { SampleType.Blank, SampleType.TOC_Calibration, SampleType.TOC_Calibration, SampleType.TOC_Calibration, SampleType.TOC_Calibration, SampleType.TOC_Calibration, SampleType.IC_Calibration, SampleType.IC_Calibration, SampleType.IC_Calibration, SampleType.IC_Calibration, SampleType.IC_Calibration });
 					break;
 				case 13:
 					if (Regex.IsMatch(groupNameList[0], @"^\s*Reagent\s+Water\s+Blank.*") &&
@@ -593,7 +593,7 @@ namespace SelvaRa.Services.Parsing
 						Regex.IsMatch(groupNameList[10], @"^\s*Low\s+Level\s+Linearity\s+Standard.*") &&
 						Regex.IsMatch(groupNameList[11], @"^\s*Mid\s+Level\s+Linearity\s+Standard.*") &&
 						Regex.IsMatch(groupNameList[12], @"^\s*High\s+Level\s+Linearity\s+Standard.*"))
-						return new DP900FileInfo(ProtocolType.ValidationProtocol, "Validation", new List<SampleType> {
+						return new DP900FileInfo(ProtocolType.Validation, "Validation", new List<SampleType> {
 							SampleType.Blank,
 							SampleType.Robustness,
 							SampleType.Robustness,

@@ -165,22 +165,22 @@ namespace SelvaRa.Services.Parsing
         {
             switch (group.DataType)
             {
-                case FHRLDataType.SinglePointCalibration:
+                case FHRLDataType.Single_Point_Cal:
                     ParseSinglePointCal(group);
                     break;
-                case FHRLDataType.MultipointCalibration:
+                case FHRLDataType.Multi_Point_Cal:
                     ParseMultiPointCal(group);
                     break;
-                case FHRLDataType.Linearity:
+                case FHRLDataType.TOC_Linearity:
                     ParseTocLinearity(group);
                     break;
-                case FHRLDataType.AccPrecVer:
+                case FHRLDataType.Acc_Prec_Ver:
                     ParseAccPrecVer(group);
                     break;
-                case FHRLDataType.SampleCellCalibration:
+                case FHRLDataType.Sample_Cell:
                     ParseSampleCell(group);
                     break;
-                case FHRLDataType.SystemSuitability:
+                case FHRLDataType.System_Suitability:
                     ParseSystemSuitability(group);
                     break;
                 case FHRLDataType.Specificity:
@@ -189,7 +189,7 @@ namespace SelvaRa.Services.Parsing
                 case FHRLDataType.Robustness:
                     ParseRobustness(group);
                     break;
-                case FHRLDataType.SDBSSuitability:
+                case FHRLDataType.SDBS_Suitability:
                     ParseSDBSSuitability(group);
                     break;
                 default:
@@ -219,9 +219,9 @@ namespace SelvaRa.Services.Parsing
             var vialList = allSamples.GroupBy(s => s.VialId).Select(g => new FHRLVialRecord { VialId = g.Key, SampleRecords = g.ToList() }).ToList();
             BindVialStats(vialList, stats);
 
-            BindVialProps(vialList[0], "Rw", 10, 7, SampleType.MediaWater);
-            BindVialProps(vialList[1], "Rw2", 4, 1, SampleType.MediaWater);
-            BindVialProps(vialList[2], "1.50 ppm TOC", 4, 1, SampleType.TOC_SingleCheck);
+            BindVialProps(vialList[0], "Rw", 10, 7, SampleType.Blank);
+            BindVialProps(vialList[1], "Rw2", 4, 1, SampleType.Blank);
+            BindVialProps(vialList[2], "1.50 ppm TOC", 4, 1, SampleType.CheckStandard);
 
             // condStandard has a value only when a conductivity table header held a number before
             // "(". Without it, no fourth vial is labelled.
@@ -229,7 +229,7 @@ namespace SelvaRa.Services.Parsing
             {
                 var condStats = FindCondStatRows(rows);
                 BindVialCondStats(vialList[3], condStats, condStandard);
-                BindVialProps(vialList[3], "Conductivity Standard", 4, 1, SampleType.Cond_SinglePointCellCalibration);
+                BindVialProps(vialList[3], "Conductivity Standard", 4, 1, SampleType.Cond_Calibration);
             }
 
             group.VialRecords.AddRange(vialList);
@@ -267,9 +267,9 @@ namespace SelvaRa.Services.Parsing
             BindVialStats(vialList, caStats);
 
             int index = 0;
-            BindVialProps(vialList[index++], "Rw", 10, 7, SampleType.MediaWater);
-            BindVialProps(vialList[index++], "Rw2", 4, 1, SampleType.MediaWater);
-            BindVialProps(vialList[index++], "1.50 ppm TOC", 4, 1, SampleType.TOC_SingleCheck);
+            BindVialProps(vialList[index++], "Rw", 10, 7, SampleType.Blank);
+            BindVialProps(vialList[index++], "Rw2", 4, 1, SampleType.Blank);
+            BindVialProps(vialList[index++], "1.50 ppm TOC", 4, 1, SampleType.CheckStandard);
 
             // When conductivity is present, index moves to 4 here, so Rw3 and the following vials
             // are labelled from vial 4. Otherwise they start at vial 3.
@@ -278,15 +278,15 @@ namespace SelvaRa.Services.Parsing
                 var condStats = FindCondStatRows(rows);
                 BindVialCondStats(vialList[3], condStats, condStandard);
                 BindVialStats(vialList, milliStats, 4);
-                BindVialProps(vialList[index++], "Conductivity Standard", 4, 1, SampleType.Cond_SinglePointCellCalibration);
+                BindVialProps(vialList[index++], "Conductivity Standard", 4, 1, SampleType.Cond_Calibration);
             }
             else
             {
                 BindVialStats(vialList, milliStats, 3);
             }
-            BindVialProps(vialList[index++], "Rw3", 4, 1, SampleType.MediaWater);
-            BindVialProps(vialList[index++], "1.0 ppm TOC", 4, 1, SampleType.TOC_SingleCheck);
-            BindVialProps(vialList[index++], "500 ppb TOC", 4, 1, SampleType.TOC_SingleCheck);
+            BindVialProps(vialList[index++], "Rw3", 4, 1, SampleType.Blank);
+            BindVialProps(vialList[index++], "1.0 ppm TOC", 4, 1, SampleType.CheckStandard);
+            BindVialProps(vialList[index++], "500 ppb TOC", 4, 1, SampleType.CheckStandard);
 
             group.SummaryData.Add(update);
             group.VialRecords.AddRange(vialList);
@@ -312,10 +312,10 @@ namespace SelvaRa.Services.Parsing
                 vial.TOCStd = stats[2][i];
             }
 
-            BindVialProps(vialList[0], "750 ppb TOC", 4, 1, SampleType.TOC_Linearity);
-            BindVialProps(vialList[1], "500 ppb TOC", 4, 1, SampleType.TOC_Linearity);
-            BindVialProps(vialList[2], "250 ppb TOC", 4, 1, SampleType.TOC_Linearity);
-            BindVialProps(vialList[3], "Rw", 4, 1, SampleType.MediaWater);
+            BindVialProps(vialList[0], "750 ppb TOC", 4, 1, SampleType.Linearity);
+            BindVialProps(vialList[1], "500 ppb TOC", 4, 1, SampleType.Linearity);
+            BindVialProps(vialList[2], "250 ppb TOC", 4, 1, SampleType.Linearity);
+            BindVialProps(vialList[3], "Rw", 4, 1, SampleType.Blank);
 
             group.SummaryData.Add(ParseSummaryResult(rows, @"^\s*R2\,(.*)\,\w+", SummaryResultType.Name_Value_Result));
             group.SummaryData.Add(ParseSummaryResult(rows, @"^\s*Slope\,(.*)", SummaryResultType.Name_Value));
@@ -346,8 +346,8 @@ namespace SelvaRa.Services.Parsing
 
             // Vial 0 is Rw and vial 1 is the 500 ppb standard, by first appearance in the TOC
             // table.
-            BindVialProps(vialList[0], "Rw", 10, 7, SampleType.MediaWater);
-            BindVialProps(vialList[1], "500 ppb", 4, 1, SampleType.LowStandard);
+            BindVialProps(vialList[0], "Rw", 10, 7, SampleType.Blank);
+            BindVialProps(vialList[1], "500 ppb", 4, 1, SampleType.Rs);
 
             FHRLResult description = null;
 
@@ -371,7 +371,7 @@ namespace SelvaRa.Services.Parsing
             group.SummaryData.Add(ParseSummaryResult(rows, @"^\s*TOC\s+Accuracy\,.*\,\w+", SummaryResultType.Name_Value_Result));
             if (includeCondPass)
             {
-                BindVialProps(vialList[2], "Conductivity Standard", 4, 1, SampleType.Cond_Ampoule);
+                BindVialProps(vialList[2], "Conductivity Standard", 4, 1, SampleType.Cond_Verification);
                 description = ParseSummaryResult(rows, @"^\s*Cond\s+Avg\(uS\/cm\)\,.*", SummaryResultType.Name_Value);
                 vialList[2].TCondAvg = description?.Value.ToNullableDecimal();
 
@@ -436,7 +436,7 @@ namespace SelvaRa.Services.Parsing
             var condStats = FindCondStatRows(rows);
             BindVialCondStats(vialList[0], condStats, condStandard);
 
-            BindVialProps(vialList[0], "Sample Cell", 4, 1, SampleType.Cond_SampleCell);
+            BindVialProps(vialList[0], "Sample Cell", 4, 1, SampleType.Cond_Validation);
 
             FHRLResult tRsd = null;
             tRsd = ParseSummaryResult(rows, @"^\s*Cond25\s+RSD\,.*\,\w+", SummaryResultType.Name_Value_Result);
@@ -473,9 +473,9 @@ namespace SelvaRa.Services.Parsing
                 vial.TOCAvg = description[i]?.Value.ToNullableDecimal();
             }
 
-            BindVialProps(vialList[0], "Rw", 10, 7, SampleType.MediaWater);
-            BindVialProps(vialList[1], "Rs", 4, 1, SampleType.LowStandard);
-            BindVialProps(vialList[2], "Rss", 4, 1, SampleType.ReducedStandard);
+            BindVialProps(vialList[0], "Rw", 10, 7, SampleType.Blank);
+            BindVialProps(vialList[1], "Rs", 4, 1, SampleType.Rs);
+            BindVialProps(vialList[2], "Rss", 4, 1, SampleType.Rss);
 
             group.SummaryData.Add(ParseSummaryResult(rows, @"^\s*Response\s+Efficiency\,.*\,\w+", SummaryResultType.Name_Value_Result));
             group.SummaryData.Add(ParseSummaryResult(rows, @"^\s*Response\s+Limit\(ppb\)\,.*", SummaryResultType.Name_Value));
@@ -496,10 +496,10 @@ namespace SelvaRa.Services.Parsing
             var update = ParseSummaryResult(rows, @"^\s*Specificity\s+Pass/Fail\,.*", SummaryResultType.Name_Result);
             var vialList = sampleData.GroupBy(s => s.VialId).Select(g => new FHRLVialRecord { VialId = g.Key, SampleRecords = g.ToList() }).ToList();
 
-            BindVialProps(vialList[0], "Rw", 10, 7, SampleType.MediaWater);
-            BindVialProps(vialList[1], "500 ppb Methanol", 4, 1, SampleType.ControlStandard_RuggednessSpecificity);
-            BindVialProps(vialList[2], "500 ppb Nicotinamide", 4, 1, SampleType.ControlStandard_RuggednessSpecificity);
-            BindVialProps(vialList[3], "500 ppb KHP", 4, 1, SampleType.ControlStandard_RuggednessSpecificity);
+            BindVialProps(vialList[0], "Rw", 10, 7, SampleType.Blank);
+            BindVialProps(vialList[1], "500 ppb Methanol", 4, 1, SampleType.Specificity);
+            BindVialProps(vialList[2], "500 ppb Nicotinamide", 4, 1, SampleType.Specificity);
+            BindVialProps(vialList[3], "500 ppb KHP", 4, 1, SampleType.Specificity);
 
             var description = ParseSummaryResult(rows, @"^\s*Blank\s*\(pp[bm]\)\,.*", SummaryResultType.Name_Value);
             vialList[0].TOCAvg = description?.Value.ToNullableDecimal();
@@ -551,9 +551,9 @@ namespace SelvaRa.Services.Parsing
 
             var vialList = sampleData.GroupBy(s => s.VialId).Select(g => new FHRLVialRecord { VialId = g.Key, SampleRecords = g.ToList() }).ToList();
 
-            BindVialProps(vialList[0], "Rw", 8, 5, SampleType.MediaWater);
-            BindVialProps(vialList[1], "Rs", 4, 1, SampleType.LowStandard);
-            BindVialProps(vialList[2], "Rss", 4, 1, SampleType.ReducedStandard);
+            BindVialProps(vialList[0], "Rw", 8, 5, SampleType.Blank);
+            BindVialProps(vialList[1], "Rs", 4, 1, SampleType.Rs);
+            BindVialProps(vialList[2], "Rss", 4, 1, SampleType.Rss);
 
             for (int i = 0; i < 3; i++)
             {
@@ -574,8 +574,8 @@ namespace SelvaRa.Services.Parsing
             // A fourth vial means the conductivity KCl standard was run. Only then is vial 2
             // labelled and filled.
             var hasCondStandard = vialList.Count == 4;
-            BindVialProps(vialList[0], "Rw", 8, 5, SampleType.MediaWater);
-            BindVialProps(vialList[1], "500 ppb SDBS", 6, 3, SampleType.TOC_Linearity);
+            BindVialProps(vialList[0], "Rw", 8, 5, SampleType.Blank);
+            BindVialProps(vialList[1], "500 ppb SDBS", 6, 3, SampleType.Linearity);
 
             FHRLResult readingResult = null;
             readingResult = ParseSummaryResult(rows, @"^\s*Blank\s*\,.*", SummaryResultType.Name_Value);
@@ -588,7 +588,7 @@ namespace SelvaRa.Services.Parsing
 
             if (hasCondStandard)
             {
-                BindVialProps(vialList[2], "KCl Standard", 4, 1, SampleType.Cond_KCl_Standard);
+                BindVialProps(vialList[2], "KCl Standard", 4, 1, SampleType.Standard);
                 string valuePattern = @"^\s*29\.4uS/cm\s*KCL\s*";
                 // The first row matching the KCl label gives the conductivity average.
                 readingResult = ParseSummaryResult(rows, $@"{valuePattern}\,.*", SummaryResultType.Name_Value);
@@ -902,25 +902,25 @@ namespace SelvaRa.Services.Parsing
             switch (name)
             {
                 case "Single Point Calibration":
-                    return FHRLDataType.SinglePointCalibration;
+                    return FHRLDataType.Single_Point_Cal;
                 case "Multipoint Calibration":
-                    return FHRLDataType.MultipointCalibration;
+                    return FHRLDataType.Multi_Point_Cal;
                 case "Linearity":
-                    return FHRLDataType.Linearity;
+                    return FHRLDataType.TOC_Linearity;
                 case "Acc/Prec/Ver":
-                    return FHRLDataType.AccPrecVer;
+                    return FHRLDataType.Acc_Prec_Ver;
                 case "Sample Cell Calibration":
-                    return FHRLDataType.SampleCellCalibration;
+                    return FHRLDataType.Sample_Cell;
                 case "System Suitability":
-                    return FHRLDataType.SystemSuitability;
+                    return FHRLDataType.System_Suitability;
                 case "Specificity":
                     return FHRLDataType.Specificity;
                 case "Robustness":
                     return FHRLDataType.Robustness;
                 case "SDBS Suitability":
-                    return FHRLDataType.SDBSSuitability;
+                    return FHRLDataType.SDBS_Suitability;
                 default:
-                    return FHRLDataType.Unknown;
+                    return FHRLDataType.None;
             }
         }
 
@@ -931,24 +931,24 @@ namespace SelvaRa.Services.Parsing
         {
             switch (dataType)
             {
-                case FHRLDataType.SinglePointCalibration:
+                case FHRLDataType.Single_Point_Cal:
                     return ProtocolType.Calibration;
-                case FHRLDataType.MultipointCalibration:
+                case FHRLDataType.Multi_Point_Cal:
                     return ProtocolType.Calibration;
-                case FHRLDataType.Linearity:
-                    return ProtocolType.Linearity;
-                case FHRLDataType.AccPrecVer:
-                    return ProtocolType.Accuracy;
-                case FHRLDataType.SampleCellCalibration:
+                case FHRLDataType.TOC_Linearity:
+                    return ProtocolType.Validation;
+                case FHRLDataType.Acc_Prec_Ver:
+                    return ProtocolType.Verification;
+                case FHRLDataType.Sample_Cell:
                     return ProtocolType.Calibration;
-                case FHRLDataType.SystemSuitability:
-                    return ProtocolType.Accuracy;
+                case FHRLDataType.System_Suitability:
+                    return ProtocolType.Verification;
                 case FHRLDataType.Specificity:
-                    return ProtocolType.Linearity;
+                    return ProtocolType.Validation;
                 case FHRLDataType.Robustness:
-                    return ProtocolType.Linearity;
-                case FHRLDataType.SDBSSuitability:
-                    return ProtocolType.Linearity;
+                    return ProtocolType.Validation;
+                case FHRLDataType.SDBS_Suitability:
+                    return ProtocolType.Validation;
                 default:
                     return default(ProtocolType);
             }

@@ -53,12 +53,12 @@ namespace SelvaRa.Services.Parsing
                 // no limits.
                 v.Fill(M500FieldType.RepTime, addFields(20, row, ref currIndex), null);
                 // Arguments run left to right, so the 20 readings are read before the 3 limits.
-                v.Fill(M500FieldType.UrineColor, addFields(20, row, ref currIndex), addFields(3, row, ref currIndex));
-                v.Fill(M500FieldType.GlucoseCorrected, addFields(20, row, ref currIndex), addFields(3, row, ref currIndex));
-                v.Fill(M500FieldType.Specgrav, addFields(20, row, ref currIndex), addFields(3, row, ref currIndex));
-                v.Fill(M500FieldType.pH, addFields(20, row, ref currIndex), addFields(3, row, ref currIndex));
-                v.Fill(M500FieldType.CondCorrected, addFields(20, row, ref currIndex), addFields(3, row, ref currIndex));
-                v.Fill(M500FieldType.Redox, addFields(20, row, ref currIndex), addFields(3, row, ref currIndex));
+                v.Fill(M500FieldType.TOC, addFields(20, row, ref currIndex), addFields(3, row, ref currIndex));
+                v.Fill(M500FieldType.IC, addFields(20, row, ref currIndex), addFields(3, row, ref currIndex));
+                v.Fill(M500FieldType.TC, addFields(20, row, ref currIndex), addFields(3, row, ref currIndex));
+                v.Fill(M500FieldType.RCond, addFields(20, row, ref currIndex), addFields(3, row, ref currIndex));
+                v.Fill(M500FieldType.Temp, addFields(20, row, ref currIndex), addFields(3, row, ref currIndex));
+                v.Fill(M500FieldType.TCond, addFields(20, row, ref currIndex), addFields(3, row, ref currIndex));
                 // After six 23-column blocks plus one 20-column block, position is read at index
                 // 2+5+20+6*23 = 165.
                 v.VialPosition = ParseUtil.ToIntOrThrow(row.GetField(currIndex++));
@@ -72,8 +72,8 @@ namespace SelvaRa.Services.Parsing
                 // This field is hexadecimal text, not decimal.
                 v.PharmaActive = (ushort)ParseUtil.FromHexToIntOrThrow(row.GetField(currIndex++));
                 // Percentage and volume blocks carry 20 readings each and no limits.
-                v.Fill(M500FieldType.Percentage, addFields(20, row, ref currIndex), null);
-                v.Fill(M500FieldType.Volume, addFields(20, row, ref currIndex), null);
+                v.Fill(M500FieldType.Percent_Diff, addFields(20, row, ref currIndex), null);
+                v.Fill(M500FieldType.Linearity_Standard, addFields(20, row, ref currIndex), null);
 
                 return v;
             });

@@ -47,14 +47,14 @@ namespace SelvaRa.Services.Parsing
                 v.Reps = 1;
                 v.Rejects = 0;
                 // A count of zero consumes no columns and yields an empty limits list.
-                v.Fill(M500FieldType.UrineColor, addFields(1, row, ref currIndex), addFields(0, row, ref currIndex));
-                v.Fill(M500FieldType.GlucoseCorrected, addFields(1, row, ref currIndex), addFields(0, row, ref currIndex));
-                v.Fill(M500FieldType.Specgrav, addFields(1, row, ref currIndex), addFields(0, row, ref currIndex));
-                v.Fill(M500FieldType.pH, addFields(1, row, ref currIndex), addFields(0, row, ref currIndex));
-                v.Fill(M500FieldType.CondCorrected, addFields(1, row, ref currIndex), addFields(0, row, ref currIndex));
-                v.Fill(M500FieldType.Redox, addFields(1, row, ref currIndex), addFields(0, row, ref currIndex));
+                v.Fill(M500FieldType.TOC, addFields(1, row, ref currIndex), addFields(0, row, ref currIndex));
+                v.Fill(M500FieldType.IC, addFields(1, row, ref currIndex), addFields(0, row, ref currIndex));
+                v.Fill(M500FieldType.TC, addFields(1, row, ref currIndex), addFields(0, row, ref currIndex));
+                v.Fill(M500FieldType.RCond, addFields(1, row, ref currIndex), addFields(0, row, ref currIndex));
+                v.Fill(M500FieldType.Temp, addFields(1, row, ref currIndex), addFields(0, row, ref currIndex));
+                v.Fill(M500FieldType.TCond, addFields(1, row, ref currIndex), addFields(0, row, ref currIndex));
                 // Turbidity appears only in this online layout, after redox.
-                v.Fill(M500FieldType.Turbidity, addFields(1, row, ref currIndex), addFields(0, row, ref currIndex));
+                v.Fill(M500FieldType.Cond_Standard, addFields(1, row, ref currIndex), addFields(0, row, ref currIndex));
                 // Position, sample type and algorithm are not in the row and are set to fixed
                 // values.
                 v.VialPosition = 0;
@@ -65,8 +65,8 @@ namespace SelvaRa.Services.Parsing
                 // field.
                 v.LinearityCoefficient = 0;
                 v.PharmaActive = (ushort)ParseUtil.FromHexToIntOrThrow(row.GetField(currIndex++));
-                v.Fill(M500FieldType.Percentage, addFields(1, row, ref currIndex), addFields(0, row, ref currIndex));
-                v.Fill(M500FieldType.Volume, addFields(1, row, ref currIndex), addFields(0, row, ref currIndex));
+                v.Fill(M500FieldType.Percent_Diff, addFields(1, row, ref currIndex), addFields(0, row, ref currIndex));
+                v.Fill(M500FieldType.Linearity_Standard, addFields(1, row, ref currIndex), addFields(0, row, ref currIndex));
 
                 return v;
             });

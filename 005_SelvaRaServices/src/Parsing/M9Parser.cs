@@ -38,24 +38,24 @@ namespace SelvaRa.Services.Parsing
         /// </summary>
         private static VialCondAlgorithm MapCondAlgorithmNameToEnum(string caName)
         {
-            var retVal = VialCondAlgorithm.None;
+            var retVal = VialCondAlgorithm.Unknown;
             var name = caName.ToUpper();
 
             if (name.Contains("KCL"))
             {
-                retVal = VialCondAlgorithm.ThreeM_KCl9720;
+                retVal = VialCondAlgorithm.KCl;
             }
             else if (name.Contains("HCL"))
             {
-                retVal = VialCondAlgorithm.ThreeM_TSP9191A;
+                retVal = VialCondAlgorithm.HCl;
             }
             else if (name.Contains("NACL"))
             {
-                retVal = VialCondAlgorithm.ThreeM_NaCl;
+                retVal = VialCondAlgorithm.NaCl;
             }
             else if (name.Contains("UPW"))
             {
-                retVal = VialCondAlgorithm.SP_12M;
+                retVal = VialCondAlgorithm.UPW;
             }
             else if (name.Contains("LINEAR"))
             {
@@ -99,7 +99,7 @@ namespace SelvaRa.Services.Parsing
             {
                 headers = line.Split('\t');
 
-                VialCondAlgorithm condAlgorithmEnum = VialCondAlgorithm.None;
+                VialCondAlgorithm condAlgorithmEnum = VialCondAlgorithm.Unknown;
                 decimal? linearCoefficient = null;
 
                 // The algorithm name and linear coefficient are only read when at least eleven
@@ -415,41 +415,41 @@ namespace SelvaRa.Services.Parsing
             switch (protocolTypeId)
             {
                 #region Online Step Mapping
-                case ProtocolType.OnlineSteps:
+                case ProtocolType.Verification:
                     {
                         if (Regex.IsMatch(sampleName, @"^\s*Rw\s*Blank")) //Rw Blank
                         {
-                            return SampleType.ReagentWaterBlank;
+                            return SampleType.Blank;
                         }
                         else if (Regex.IsMatch(sampleName, @"^\s*\d*\s*\w*\s*TOC")) //50 ppb TOC, [uW] TOC
                         {
-                            return SampleType.OnlineStepTOC;
+                            return SampleType.TOC_Validation;
                         }
                         else if (Regex.IsMatch(sampleName, @"^\s*\d*\s*\w*\s*IC")) //50 ppb IC
                         {
-                            return SampleType.OnlineStepIC;
+                            return SampleType.IC_Validation;
                         }
                         else if (Regex.IsMatch(sampleName, @"^\d*(?:.\d*)\s*\w*\s*S/cm")) //0.055 uS/cm, 18.000 MS/cm
                         {
-                            return SampleType.OnlineStepResistance;
+                            return SampleType.Cond_Validation;
                         }
                         else if (sampleName == "Online Water") //Online Water
                         {
-                            return SampleType.OnlineStep;
+                            return SampleType.Sample;
                         }
                         break;
                     }
                 #endregion
                 #region Online Stability Mapping
-                case ProtocolType.OnlineStepsStability:
+                case ProtocolType.Validation:
                     {
                         if (Regex.IsMatch(sampleName, @"^\s*Rw\s*Blank")) //Rw Blank
                         {
-                            return SampleType.ReagentWaterBlank;
+                            return SampleType.Blank;
                         }
                         else if (Regex.IsMatch(sampleName, @"^\s*\d*\s*\w*\s*IC")) //50 ppb IC
                         {
-                            return SampleType.OnlineStepStabilityIC;
+                            return SampleType.IC_Verification;
                         }
                         else if (Regex.IsMatch(sampleName, @"^\s*Rs\s*\d*\s*(?:ppm|ppb)")) //Rs 100 ppb, Rs 50 ppm
                         {
@@ -465,38 +465,38 @@ namespace SelvaRa.Services.Parsing
                         }
                         else if (sampleName == "SDBS") //SDBS
                         {
-                            return SampleType.SDBS;
+                            return SampleType.Rss;
                         }
                         else if (Regex.IsMatch(sampleName, @"^\s*(?:\d+|\d*.\d+)\s*[uµ]S\/cm\s*Standard")
                             || Regex.IsMatch(sampleName, @"^\s*(?:\d+|\d*.\d+)\s*(?:ppb|ppm)\s*TOC")) //1.000 uS/cm Standard, 30.0uS/cm Standard, 100.0 ppm TOC
                         {
-                            return SampleType.MFG_Standard_Independent_TOC;
+                            return SampleType.Standard;
                         }
                         break;
                     }
                 #endregion
                 #region Independent Step Mapping
-                case ProtocolType.LabStepsIndependent:
+                case ProtocolType.Calibration:
                     {
                         if (Regex.IsMatch(sampleName, @"^\s*Rinse")) //Rinse
                         {
-                            return SampleType.ReagentWaterBlank;
+                            return SampleType.Blank;
                         }
                         else if (Regex.IsMatch(sampleName, @"^\s*Rw\s*Blank")) //Rw Blank
                         {
-                            return SampleType.ReagentWaterBlank;
+                            return SampleType.Blank;
                         }
                         else if (Regex.IsMatch(sampleName, @"^\s*\d*\s*\w*\s*TOC")) //50 ppb TOC, [uW] TOC
                         {
-                            return SampleType.LabStepTOC;
+                            return SampleType.TOC_Verification;
                         }
                         else if (Regex.IsMatch(sampleName, @"^\s*\d*\s*\w*\s*IC")) //50 ppb IC
                         {
-                            return SampleType.LabStepIC;
+                            return SampleType.IC_Verification;
                         }
                         else if (Regex.IsMatch(sampleName, @"^\s*\d*\s*\w*\s*Cond")) //0.055 uS/cm, 18.000 MS/cm
                         {
-                            return SampleType.LabStepConductivity;
+                            return SampleType.Cond_Verification;
                         }
                         else if (Regex.IsMatch(sampleName, @"^\s*Rs\s*\d*\s*(?:ppm|ppb)")) //Rs 100 ppb, Rs 50 ppm
                         {
@@ -508,11 +508,11 @@ namespace SelvaRa.Services.Parsing
                         }
                         else if (Regex.IsMatch(sampleName, @"^\s*(?:\d+|\d*.\d+)\s*[uµ]S\/cm\s*Standard")) //1.000 uS/cm Standard, 30.0uS/cm Standard
                         {
-                            return SampleType.LabStepConductivity;
+                            return SampleType.Cond_Verification;
                         }
                         else if (sampleName == "NIST Resistor") //NIST Resistor
                         {
-                            return SampleType.LabInstrumentResistance;
+                            return SampleType.Nist_Resistor;
                         }
                         break;
                     }

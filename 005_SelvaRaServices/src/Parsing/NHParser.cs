@@ -151,7 +151,7 @@ namespace SelvaRa.Services.Parsing
             else if (name.Contains("JP Protocol")) { return ProtocolType.Validation; }
             else
             {
-                return ProtocolType.Unspecified;
+                return ProtocolType.None;
             }
         }
 

@@ -46,10 +46,10 @@ namespace SelvaRa.Services.Report
                 // file. Any other mode applies the flags with no password.
                 switch (encryptionMode)
                 {
-                    case EncryptionMode.ChangeAndOpen:
+                    case EncryptionMode.ReadOnly:
                         securitySettings.OwnerPassword = userPassword;
                         break;
-                    case EncryptionMode.Open:
+                    case EncryptionMode.Full:
                         securitySettings.UserPassword = userPassword;
                         break;
                 }

@@ -1,6 +1,6 @@
 using SelvaRa.Library.Logging;
 using SelvaRa.Localization;
-using SelvaRa.Objects.Application.Settings.ActiveSettings;
+using static SelvaRa.Objects.Application.Settings.ActiveSettings;
 using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Data.Extensions;
@@ -157,19 +157,19 @@ namespace SelvaRa.Services.Report
                         sample.Values.Add(NumberFormat.TC(sample.RawValues[VialDataType.TC][0]));
                     }
 
-                    if (sample.RawValues.ContainsKey(VialDataType.RawConductivity) && settings.RCond)
+                    if (sample.RawValues.ContainsKey(VialDataType.RCond) && settings.RCond)
                     {
-                        sample.Values.Add(NumberFormat.RCondLod(sample.RawValues[VialDataType.RawConductivity][0], analyzerType, (LodDataType)(short)sample.RawValues[VialDataType.RawConductivity][1].Value));
+                        sample.Values.Add(NumberFormat.RCondLod(sample.RawValues[VialDataType.RCond][0], analyzerType, (LodDataType)(short)sample.RawValues[VialDataType.RCond][1].Value));
                     }
 
-                    if (sample.RawValues.ContainsKey(VialDataType.Temperature) && settings.Temp)
+                    if (sample.RawValues.ContainsKey(VialDataType.Temp) && settings.Temp)
                     {
-                        sample.Values.Add(NumberFormat.Temperature(sample.RawValues[VialDataType.Temperature][0]));
+                        sample.Values.Add(NumberFormat.Temperature(sample.RawValues[VialDataType.Temp][0]));
                     }
 
-                    if (sample.RawValues.ContainsKey(VialDataType.TemperatureCompConductivity) && settings.TCond)
+                    if (sample.RawValues.ContainsKey(VialDataType.TCond) && settings.TCond)
                     {
-                        sample.Values.Add(NumberFormat.TCondLod(sample.RawValues[VialDataType.TemperatureCompConductivity][0], analyzerType, (LodDataType)(short)sample.RawValues[VialDataType.TemperatureCompConductivity][1].Value));
+                        sample.Values.Add(NumberFormat.TCondLod(sample.RawValues[VialDataType.TCond][0], analyzerType, (LodDataType)(short)sample.RawValues[VialDataType.TCond][1].Value));
                     }
 
                     // Padding with empty strings keeps every row the same width as the vial's
@@ -213,25 +213,25 @@ namespace SelvaRa.Services.Report
                 {
                     if (settings.RCond)
                     {
-                        vial.AvgValues.Add(NumberFormat.Conductivity(vial.RawValues[VialDataType.RawConductivity][0]));
-                        vial.StdValues.Add(NumberFormat.Conductivity(vial.RawValues[VialDataType.RawConductivity][1]));
-                        vial.RsdValues.Add(NumberFormat.Percent(vial.RawValues[VialDataType.RawConductivity][2]));
+                        vial.AvgValues.Add(NumberFormat.Conductivity(vial.RawValues[VialDataType.RCond][0]));
+                        vial.StdValues.Add(NumberFormat.Conductivity(vial.RawValues[VialDataType.RCond][1]));
+                        vial.RsdValues.Add(NumberFormat.Percent(vial.RawValues[VialDataType.RCond][2]));
                     }
 
                     if (settings.Temp)
                     {
-                        vial.AvgValues.Add(NumberFormat.Temperature(vial.RawValues[VialDataType.Temperature][0]));
+                        vial.AvgValues.Add(NumberFormat.Temperature(vial.RawValues[VialDataType.Temp][0]));
                         // Temperature standard deviation has its own formatter, separate from the
                         // temperature average.
-                        vial.StdValues.Add(NumberFormat.TemperatureStdDev(vial.RawValues[VialDataType.Temperature][1]));
-                        vial.RsdValues.Add(NumberFormat.Percent(vial.RawValues[VialDataType.Temperature][2]));
+                        vial.StdValues.Add(NumberFormat.TemperatureStdDev(vial.RawValues[VialDataType.Temp][1]));
+                        vial.RsdValues.Add(NumberFormat.Percent(vial.RawValues[VialDataType.Temp][2]));
                     }
 
                     if (settings.TCond)
                     {
-                        vial.AvgValues.Add(NumberFormat.Conductivity(vial.RawValues[VialDataType.TemperatureCompConductivity][0]));
-                        vial.StdValues.Add(NumberFormat.Conductivity(vial.RawValues[VialDataType.TemperatureCompConductivity][1]));
-                        vial.RsdValues.Add(NumberFormat.Percent(vial.RawValues[VialDataType.TemperatureCompConductivity][2]));
+                        vial.AvgValues.Add(NumberFormat.Conductivity(vial.RawValues[VialDataType.TCond][0]));
+                        vial.StdValues.Add(NumberFormat.Conductivity(vial.RawValues[VialDataType.TCond][1]));
+                        vial.RsdValues.Add(NumberFormat.Percent(vial.RawValues[VialDataType.TCond][2]));
                     }
                 }
 
@@ -264,7 +264,7 @@ namespace SelvaRa.Services.Report
 
                 // In Auto mode the sample list turns landscape only when more than 10 columns are
                 // shown. With 11 headers it is landscape, with 10 it is portrait.
-                data.IsLandscape = settings.PrintOrientation == PrintOrientation.Landscape || (settings.PrintOrientation == PrintOrientation.Auto && data.TableHeaders.Count > 10);
+                data.IsLandscape = settings.PrintOrientation == PrintOrientation.Landscape || (settings.PrintOrientation == PrintOrientation.BestFit && data.TableHeaders.Count > 10);
 
                 return SerializeToJson(data);
             }
@@ -285,9 +285,9 @@ namespace SelvaRa.Services.Report
         {
             try
             {
-                // The chart-only report uses ReportSettingsType.None settings that carry nothing
+                // The chart-only report uses ReportSettingsType.Print settings that carry nothing
                 // but the applied filters. The table-formatting path is skipped entirely.
-                SamplesReportData data = new SamplesReportData(new ReportSettings(ReportSettingsType.None) { AppliedFilters = filters });
+                SamplesReportData data = new SamplesReportData(new ReportSettings(ReportSettingsType.Print) { AppliedFilters = filters });
                 data.FillHeaderFooter(samples);
                 // Samples are attached after the charts are built, and the chart step does not
                 // read data.Samples.
@@ -649,7 +649,7 @@ namespace SelvaRa.Services.Report
 
                     // The linear coefficient is shown only for the LinearInterpolation algorithm,
                     // and it is formatted as a percent.
-                    if (record.SampleResult.VialResult?.CondAlgorithmEnum == VialCondAlgorithm.LinearInterpolation)
+                    if (record.SampleResult.VialResult?.CondAlgorithmEnum == VialCondAlgorithm.Linear)
                     {
                         string coef = NumberFormat.Percent(record.SampleResult.VialResult?.CondLinearCoefficient);
 
@@ -702,7 +702,7 @@ namespace SelvaRa.Services.Report
             // Repeat column 4, data columns 5 to 7, and Analyzer column 8.
             int startIndex = 2;
 
-            if (headers.Exists(x => x == SampleReportColumnType.Name))
+            if (headers.Exists(x => x == SampleReportColumnType.Sample))
             {
                 styles.Add($".table thead th:nth-child({startIndex}), .table tbody td:nth-child({startIndex}) {{ overflow-wrap: break-word; white-space: normal; max-width: 120px; width: 120px; min-width: 120px; }}");
                 styles.Add($".table tbody td:nth-child({startIndex}) {{ padding-left: 4px; padding-right: 4px; }}");
@@ -724,9 +724,9 @@ namespace SelvaRa.Services.Report
             startIndex++;
             List<SampleReportColumnType> dataTypes = new List<SampleReportColumnType>()
             {
-                SampleReportColumnType.Toc,
-                SampleReportColumnType.Ic,
-                SampleReportColumnType.Tc,
+                SampleReportColumnType.TOC,
+                SampleReportColumnType.IC,
+                SampleReportColumnType.TC,
                 SampleReportColumnType.RCond,
                 SampleReportColumnType.Res,
                 SampleReportColumnType.Temp,
@@ -768,31 +768,31 @@ namespace SelvaRa.Services.Report
         {
             List<SampleReportColumnType> headers = new List<SampleReportColumnType>();
 
-            headers.Add(SampleReportColumnType.DateTime);
+            headers.Add(SampleReportColumnType.TimeStamp);
             if (settings.Display.SampleName || settings.Display.SampleType)
             {
-                headers.Add(SampleReportColumnType.Name);
+                headers.Add(SampleReportColumnType.Sample);
             }
             if (settings.Display.LotNumber)
             {
                 headers.Add(SampleReportColumnType.LotNumber);
             }
 
-            headers.Add(SampleReportColumnType.Repeat);
+            headers.Add(SampleReportColumnType.RepNumber);
 
             if (settings.Display.Toc)
             {
-                headers.Add(SampleReportColumnType.Toc);
+                headers.Add(SampleReportColumnType.TOC);
             }
 
             if (settings.Display.Ic)
             {
-                headers.Add(SampleReportColumnType.Ic);
+                headers.Add(SampleReportColumnType.IC);
             }
 
             if (settings.Display.Tc)
             {
-                headers.Add(SampleReportColumnType.Tc);
+                headers.Add(SampleReportColumnType.TC);
             }
 
             if (settings.Display.RCond)
@@ -843,31 +843,31 @@ namespace SelvaRa.Services.Report
         {
             List<SampleReportColumnType> headers = new List<SampleReportColumnType>();
 
-            headers.Add(SampleReportColumnType.DateTime);
+            headers.Add(SampleReportColumnType.TimeStamp);
             if (settings.Display.SampleName || settings.Display.SampleType)
             {
-                headers.Add(SampleReportColumnType.Name);
+                headers.Add(SampleReportColumnType.Sample);
             }
             if (settings.Display.LotNumber)
             {
                 headers.Add(SampleReportColumnType.LotNumber);
             }
 
-            headers.Add(SampleReportColumnType.Repeat);
+            headers.Add(SampleReportColumnType.RepNumber);
 
             if (settings.Display.Toc)
             {
-                headers.Add(SampleReportColumnType.Toc);
+                headers.Add(SampleReportColumnType.TOC);
             }
 
             if (settings.Display.Ic)
             {
-                headers.Add(SampleReportColumnType.Ic);
+                headers.Add(SampleReportColumnType.IC);
             }
 
             if (settings.Display.Tc)
             {
-                headers.Add(SampleReportColumnType.Tc);
+                headers.Add(SampleReportColumnType.TC);
             }
 
             if (settings.Display.RCond)
@@ -907,7 +907,7 @@ namespace SelvaRa.Services.Report
 
             if (settings.Display.CondAlgorith)
             {
-                headers.Add(SampleReportColumnType.CondAlgorithm);
+                headers.Add(SampleReportColumnType.CondAlg);
             }
 
             if (settings.Display.FlushTime)
@@ -936,7 +936,7 @@ namespace SelvaRa.Services.Report
 
                 // Same Auto rule as the sample list: landscape only when more than 10 columns are
                 // shown.
-                data.IsLandscape = settings.PrintOrientation == PrintOrientation.Landscape || (settings.PrintOrientation == PrintOrientation.Auto && data.TableHeaders.Count > 10);
+                data.IsLandscape = settings.PrintOrientation == PrintOrientation.Landscape || (settings.PrintOrientation == PrintOrientation.BestFit && data.TableHeaders.Count > 10);
 
                 return SerializeToJson(data);
             }
@@ -1153,7 +1153,7 @@ namespace SelvaRa.Services.Report
         /// <param name="protocolResultId">Id of protocol to load.</param>
         /// <param name="sourceType">Data source to use. (Local or Backup)</param>
         /// <returns>A json string to load the chart, or an empty string if an error occurred.</returns>
-        public static string LoadStandardChartJson(int protocolResultId, GraphSettings settings, DataSourceType sourceType = DataSourceType.Local)
+        public static string LoadStandardChartJson(int protocolResultId, GraphSettings settings, DataSourceType sourceType = DataSourceType.HvdsDb)
         {
             try
             {
@@ -1216,7 +1216,7 @@ namespace SelvaRa.Services.Report
             {
                 // Analyzer mode replaces the per-measurement charts with one chart that has a data
                 // set per analyzer. Nothing below runs in that mode.
-                if(settings.SelectedGraphMode == GraphMode.Analyzers)
+                if(settings.SelectedGraphMode == GraphMode.AnalyzerComparison)
                 {
                     data.ChartData.AddRange(LoadMultiAnalyzerChartData(samples, settings));
                     return;
@@ -1507,9 +1507,9 @@ namespace SelvaRa.Services.Report
                     // Axis positions depend on which axes were added. Index 0 is the conductivity
                     // axis only when RCond or TCond is enabled; otherwise it is the temperature
                     // axis.
-                    if (settings.ChartTicks.ContainsKey(ChartYAxisType.RawCond))
+                    if (settings.ChartTicks.ContainsKey(ChartYAxisType.Conductivity))
                     {
-                        chartData.YAxes[0].Ticks = settings.ChartTicks[ChartYAxisType.RawCond];
+                        chartData.YAxes[0].Ticks = settings.ChartTicks[ChartYAxisType.Conductivity];
                     }
 
                     if (settings.ChartTicks.ContainsKey(ChartYAxisType.Temperature))
@@ -1604,9 +1604,9 @@ namespace SelvaRa.Services.Report
                         graphData.YAxes[0].Ticks = settings.ChartTicks[ChartYAxisType.TOC];
                     }
 
-                    if (settings.ChartTicks.ContainsKey(ChartYAxisType.RawCond))
+                    if (settings.ChartTicks.ContainsKey(ChartYAxisType.Conductivity))
                     {
-                        graphData.YAxes[1].Ticks = settings.ChartTicks[ChartYAxisType.RawCond];
+                        graphData.YAxes[1].Ticks = settings.ChartTicks[ChartYAxisType.Conductivity];
                     }
 
                     charts.Add(graphData);
@@ -1732,9 +1732,9 @@ namespace SelvaRa.Services.Report
                 {
                     chartData.YAxes[0].Ticks = settings.ChartTicks[ChartYAxisType.TOC];
                 }
-                else if (settings.ChartTicks.ContainsKey(ChartYAxisType.RawCond))
+                else if (settings.ChartTicks.ContainsKey(ChartYAxisType.Conductivity))
                 {
-                    chartData.YAxes[0].Ticks = settings.ChartTicks[ChartYAxisType.RawCond];
+                    chartData.YAxes[0].Ticks = settings.ChartTicks[ChartYAxisType.Conductivity];
                 }
                 else if (settings.ChartTicks.ContainsKey(ChartYAxisType.Temperature))
                 {
@@ -1788,7 +1788,7 @@ namespace SelvaRa.Services.Report
                 DeviceErrorReportData data = new DeviceErrorReportData(settings);
 
                 // Protocol Report  uses landscape for portrait, deviceEvent is using reverse.
-                data.IsLandscape = settings.PrintOrientation == PrintOrientation.Landscape || settings.PrintOrientation == PrintOrientation.Auto;
+                data.IsLandscape = settings.PrintOrientation == PrintOrientation.Landscape || settings.PrintOrientation == PrintOrientation.BestFit;
 
                 data.Fill(json);
 
@@ -1819,7 +1819,7 @@ namespace SelvaRa.Services.Report
 
                 // The audit report applies its orientation after loading, and Auto means landscape
                 // here as well.
-                data.IsLandscape = settings.PrintOrientation == PrintOrientation.Landscape || settings.PrintOrientation == PrintOrientation.Auto;
+                data.IsLandscape = settings.PrintOrientation == PrintOrientation.Landscape || settings.PrintOrientation == PrintOrientation.BestFit;
 
                 return SerializeToJson(data);
             }
@@ -1867,7 +1867,7 @@ namespace SelvaRa.Services.Report
             try
             {
                 AppAuditReportData data = LoadAppAuditReportData(json, settings, appType);
-                data.IsLandscape = settings.PrintOrientation == PrintOrientation.Landscape || settings.PrintOrientation == PrintOrientation.Auto;
+                data.IsLandscape = settings.PrintOrientation == PrintOrientation.Landscape || settings.PrintOrientation == PrintOrientation.BestFit;
                 return SerializeToJson(data);
             }
             catch (Exception e)
@@ -1916,7 +1916,7 @@ namespace SelvaRa.Services.Report
                 AppErrorReportData data = LoadAppErrorReportData(json, settings, appType);
 
                 // Protocol Report  uses landscape for portrait, appEvent is using reverse.
-                data.IsLandscape = settings.PrintOrientation == PrintOrientation.Landscape || settings.PrintOrientation == PrintOrientation.Auto;
+                data.IsLandscape = settings.PrintOrientation == PrintOrientation.Landscape || settings.PrintOrientation == PrintOrientation.BestFit;
 
                 return SerializeToJson(data);
             }
@@ -1988,7 +1988,7 @@ namespace SelvaRa.Services.Report
                 UserReportData data = new UserReportData(settings);
 
                 // Protocol Report  uses landscape for portrait, deviceEvent is using reverse.
-                data.IsLandscape = settings.PrintOrientation == PrintOrientation.Landscape || settings.PrintOrientation == PrintOrientation.Auto;
+                data.IsLandscape = settings.PrintOrientation == PrintOrientation.Landscape || settings.PrintOrientation == PrintOrientation.BestFit;
 
                 data.Fill(json, userRolesList);
 
@@ -2018,7 +2018,7 @@ namespace SelvaRa.Services.Report
                 AuditTrailReportData data = LoadAuditTrailReportData(auditTrailReport, settings);
 
                 // Protocol Report  uses landscape for portrait, deviceEvent is using reverse.
-                data.IsLandscape = settings.PrintOrientation == PrintOrientation.Landscape || settings.PrintOrientation == PrintOrientation.Auto;
+                data.IsLandscape = settings.PrintOrientation == PrintOrientation.Landscape || settings.PrintOrientation == PrintOrientation.BestFit;
 
                 return SerializeToJson(data);
             }
@@ -2102,7 +2102,7 @@ namespace SelvaRa.Services.Report
                 parsedJson["settings"]["headerFooterEnabled"] = headerFooterEnabled;
                 // Whatever orientation the report was built with, the printable view always gets
                 // Auto.
-                parsedJson["settings"]["printOrientation"] = (int)PrintOrientation.Auto;
+                parsedJson["settings"]["printOrientation"] = (int)PrintOrientation.BestFit;
 
                 return parsedJson.ToString();
             }
@@ -2145,25 +2145,25 @@ namespace SelvaRa.Services.Report
             // Intervals not listed here mean no paging.
             switch (type)
             {
-                case ChartIntervalType.HourToHalfHour:
+                case ChartIntervalType.One_Hour:
                     return (Type: ChartPeriodType.Hour, Count: 1);
-                case ChartIntervalType.HoursToHour:
+                case ChartIntervalType.Four_Hours:
                     return (Type: ChartPeriodType.Hour, Count: 4);
-                case ChartIntervalType.HoursToTwoHours:
+                case ChartIntervalType.Eight_Hours:
                     return (Type: ChartPeriodType.Hour, Count: 8);
-                case ChartIntervalType.HoursToThreeHours:
+                case ChartIntervalType.Twelve_Hours:
                     return (Type: ChartPeriodType.Hour, Count: 12);
-                case ChartIntervalType.DayToFourHours:
+                case ChartIntervalType.One_Day:
                     return (Type: ChartPeriodType.Day, Count: 1);
-                case ChartIntervalType.DayToEightHours:
+                case ChartIntervalType.One_Week:
                     return (Type: ChartPeriodType.Week, Count: 1);
-                case ChartIntervalType.DayToTwelveHours:
+                case ChartIntervalType.One_Month:
                     return (Type: ChartPeriodType.Month, Count: 1);
-                case ChartIntervalType.WeekToOneDay:
+                case ChartIntervalType.Three_Months:
                     return (Type: ChartPeriodType.Month, Count: 3);
-                case ChartIntervalType.WeekToTwoDays:
+                case ChartIntervalType.Six_Months:
                     return (Type: ChartPeriodType.Month, Count: 6);
-                case ChartIntervalType.MonthToThreeDays:
+                case ChartIntervalType.One_Year:
                     return (Type: ChartPeriodType.Year, Count: 1);
                 default:
                     return (Type: null, Count: null);
@@ -2180,15 +2180,15 @@ namespace SelvaRa.Services.Report
         {
             // When several flags are set, the first match in the order TOC, IC, TC, RCond, Temp,
             // TCond wins. With none set, the point's value is null.
-            if (type.HasFlag(GraphDataType.TOC))
+            if (type.HasFlag(GraphDataType.Toc))
             {
                 return result.TOC;
             }
-            if (type.HasFlag(GraphDataType.IC))
+            if (type.HasFlag(GraphDataType.Ic))
             {
                 return result.IC;
             }
-            if (type.HasFlag(GraphDataType.TC))
+            if (type.HasFlag(GraphDataType.Tc))
             {
                 return result.TC;
             }
@@ -2217,15 +2217,15 @@ namespace SelvaRa.Services.Report
         {
             // Uses the same flag priority as GetGraphDataValue, so the axis label always matches
             // the plotted value.
-            if (type.HasFlag(GraphDataType.TOC))
+            if (type.HasFlag(GraphDataType.Toc))
             {
                 return DsResources.TOC + " (ppb)";
             }
-            if (type.HasFlag(GraphDataType.IC))
+            if (type.HasFlag(GraphDataType.Ic))
             {
                 return DsResources.IC + " (ppb)";
             }
-            if (type.HasFlag(GraphDataType.TC))
+            if (type.HasFlag(GraphDataType.Tc))
             {
                 return DsResources.TC + " (ppb)";
             }

@@ -121,7 +121,7 @@ namespace SelvaRa.Services.Search
 			// The caller's filters are copied before the deleted-user filter is added, so the
 			// passed collection is not changed and deleted users never appear in results.
 			var filterList = filters?.ToList() ?? new List<SearchFilter>();
-			filterList.Add(new SearchFilter(Objects.Data.Search.Constants.UserPropertyType.IsDeleted, SelvaRa.Objects.Data.Search.Constants.SearchComparisonType.Equals, false));
+			filterList.Add(new SearchFilter(Objects.Data.Search.Constants.UserPropertyType.AccountStatus, SelvaRa.Objects.Data.Search.Constants.SearchComparisonType.Equals, false));
 
 			return new SearchData(pageIndex, pageSize, filterList, sortItems, navProps);
 		}
@@ -133,7 +133,7 @@ namespace SelvaRa.Services.Search
 
 			var filterList = filters?.ToList() ?? new List<SearchFilter>();
 			// Deleted roles are always excluded, whatever filters the caller supplies.
-			filterList.Add(new SearchFilter(Objects.Data.Search.Constants.UserRolePropertyType.IsDeleted, SelvaRa.Objects.Data.Search.Constants.SearchComparisonType.Equals, false));
+			filterList.Add(new SearchFilter(Objects.Data.Search.Constants.UserRolePropertyType.Description, SelvaRa.Objects.Data.Search.Constants.SearchComparisonType.Equals, false));
 
 			return new SearchData(pageIndex, pageSize, filterList, sortItems, navProps);
 		}

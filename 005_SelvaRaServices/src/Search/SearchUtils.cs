@@ -52,7 +52,7 @@ namespace SelvaRa.Services.Search
       Expression exp = null;
       switch (filter.ComparisonType)
       {
-        case SearchComparisonType.And:
+        case SearchComparisonType.AND:
           Expression filter1Exp = BuildQuery(parameter, filter.Value1 as SearchFilter);
           Expression filter2Exp = BuildQuery(parameter, filter.Value2 as SearchFilter);
 
@@ -64,7 +64,7 @@ namespace SelvaRa.Services.Search
           }
 
           break;
-        case SearchComparisonType.Or:
+        case SearchComparisonType.OR:
           Expression filter1Expression = BuildQuery(parameter, filter.Value1 as SearchFilter);
           Expression filter2Expression = BuildQuery(parameter, filter.Value2 as SearchFilter);
 
@@ -93,8 +93,8 @@ namespace SelvaRa.Services.Search
           
           if (property != null)
           {
-            if (comparisonType == SearchComparisonType.Contains ||
-              comparisonType == SearchComparisonType.NotContains)
+            if (comparisonType == SearchComparisonType.CONTAINS ||
+              comparisonType == SearchComparisonType.NOT_CONTAINS)
             {
               if (filter.Value1 is IEnumerable collection)
               {
@@ -102,7 +102,7 @@ namespace SelvaRa.Services.Search
 
                 // NotContains is the negation of Contains, so a row whose value is absent from the
                 // collection matches.
-                if (filter.ComparisonType == SearchComparisonType.NotContains)
+                if (filter.ComparisonType == SearchComparisonType.NOT_CONTAINS)
                 {
                   exp = Expression.Not(exp);
                 }
@@ -182,7 +182,7 @@ namespace SelvaRa.Services.Search
 
     private static Expression CreateExpression(Expression lhs,
       Expression rhs, SearchComparisonType test,
-      DateComparisonType dateComparisonType = DateComparisonType.Default)
+      DateComparisonType dateComparisonType = DateComparisonType.Day_Only)
     {
       var valueType = lhs.Type.IsNullableValueType() ? 
         Nullable.GetUnderlyingType(lhs.Type) : lhs.Type;
@@ -205,8 +205,8 @@ namespace SelvaRa.Services.Search
         return Expression.Call(anyMethod, convertCall, lambda);
       }
 
-      if (test == SearchComparisonType.Contains ||
-        test == SearchComparisonType.NotContains)
+      if (test == SearchComparisonType.CONTAINS ||
+        test == SearchComparisonType.NOT_CONTAINS)
       {
         throw new ArgumentException(
           "CreateExpression cannot be used for is contained comparisons");
@@ -227,29 +227,29 @@ namespace SelvaRa.Services.Search
           emptyCreated);
         switch (test)
         {
-          case SearchComparisonType.Like:
+          case SearchComparisonType.CONTAINS:
             expression = isContains;
             break;
-          case SearchComparisonType.NotLike:
+          case SearchComparisonType.NOT_CONTAINS:
             var notEmpty = Expression.AndAlso(
               Expression.NotEqual(rhs, Expression.Constant("")),
               Expression.Equal(lhs, Expression.Constant(null)));
             expression = Expression.OrElse(Expression.Not(isContains), notEmpty);
             break;
-          case SearchComparisonType.Equal:
+          case SearchComparisonType.EQU:
             expression = isEquals;
             break;
-          case SearchComparisonType.NotEqual:
+          case SearchComparisonType.NEQ:
             expression = Expression.Not(isEquals);
             break;
           // For strings, GreaterThanOrEqual is reused as "starts with" and LessThanOrEqual as
           // "ends with"; other tests return null.
-          case SearchComparisonType.GreaterThanOrEqual:
+          case SearchComparisonType.GEQ:
             expression = Expression.Call(lhs,
               typeof(string).GetMethod("StartsWith",
                 new[] {typeof(string)}), rhs);
             break;
-          case SearchComparisonType.LessThanOrEqual:
+          case SearchComparisonType.LEQ:
             expression = Expression.Call(lhs,
               typeof(string).GetMethod("EndsWith",
                 new[] {typeof(string)}), rhs);
@@ -269,7 +269,7 @@ namespace SelvaRa.Services.Search
           rhs = Expression.Convert(rhs, typeof(DateTimeOffset?));          
         }
 
-        if (dateComparisonType == DateComparisonType.Default)
+        if (dateComparisonType == DateComparisonType.Day_Only)
         {
           // The right-hand side is built from a constant, so it is compiled and run here to test
           // for a value; a null date makes the whole condition false instead of producing an
@@ -287,19 +287,19 @@ namespace SelvaRa.Services.Search
           var rhsPlus1Day = AddDay(rhs);
           switch (test)
           {
-            case SearchComparisonType.Equal:
+            case SearchComparisonType.EQU:
               var expression1 = Expression.GreaterThanOrEqual(lhs, rhs);
               var expression2 = Expression.LessThan(lhs, rhsPlus1Day);
               return Expression.AndAlso(expression1, expression2);
-            case SearchComparisonType.GreaterThanOrEqual:
+            case SearchComparisonType.GEQ:
               return Expression.GreaterThanOrEqual(lhs, rhs);
-            case SearchComparisonType.GreaterThan:
+            case SearchComparisonType.GRT:
               return Expression.GreaterThanOrEqual(lhs, rhsPlus1Day);
-            case SearchComparisonType.LessThanOrEqual:
+            case SearchComparisonType.LEQ:
               return Expression.LessThan(lhs, rhsPlus1Day);
-            case SearchComparisonType.LessThan:
+            case SearchComparisonType.LES:
               return Expression.LessThan(lhs, rhs);
-            case SearchComparisonType.NotEqual:
+            case SearchComparisonType.NEQ:
               var expression3 = Expression.LessThan(lhs, rhs);
               var expression4 = Expression.GreaterThanOrEqual(lhs, rhsPlus1Day);
               return Expression.OrElse(expression3, expression4);
@@ -313,17 +313,17 @@ namespace SelvaRa.Services.Search
       
       switch (test)
       {
-        case SearchComparisonType.Equal:
+        case SearchComparisonType.EQU:
           return Expression.Equal(lhs, rhs);
-        case SearchComparisonType.GreaterThanOrEqual:
+        case SearchComparisonType.GEQ:
           return Expression.GreaterThanOrEqual(lhs, rhs);
-        case SearchComparisonType.GreaterThan:
+        case SearchComparisonType.GRT:
           return Expression.GreaterThan(lhs, rhs);
-        case SearchComparisonType.LessThanOrEqual:
+        case SearchComparisonType.LEQ:
           return Expression.LessThanOrEqual(lhs, rhs);
-        case SearchComparisonType.LessThan:
+        case SearchComparisonType.LES:
           return Expression.LessThan(lhs, rhs);
-        case SearchComparisonType.NotEqual:
+        case SearchComparisonType.NEQ:
           return Expression.NotEqual(lhs, rhs);
       }
 
@@ -355,25 +355,25 @@ namespace SelvaRa.Services.Search
     {
       switch (filter?.ComparisonType)
       {
-        case SearchComparisonType.Between:
+        case SearchComparisonType.BETWEEN:
           var value1 = new SearchFilter(filter.Properties,
-            SearchComparisonType.GreaterThanOrEqual, filter.Value1);
+            SearchComparisonType.GEQ, filter.Value1);
           var value2 = new SearchFilter(filter.Properties,
-            SearchComparisonType.LessThanOrEqual, filter.Value2);
+            SearchComparisonType.LEQ, filter.Value2);
 
           filter = new SearchFilter(filter.Properties,
-            SearchComparisonType.And, value1, value2);
+            SearchComparisonType.AND, value1, value2);
           break;
         // NotBetween v1..v2 becomes value < v1 or value > v2; both bounds are excluded from the
         // complement of Between.
-        case SearchComparisonType.NotBetween:
+        case SearchComparisonType.OUTSIDE:
           var val1 = new SearchFilter(filter.Properties,
-            SearchComparisonType.LessThan, filter.Value1);
+            SearchComparisonType.LES, filter.Value1);
           var val2 = new SearchFilter(filter.Properties,
-            SearchComparisonType.GreaterThan, filter.Value2);
+            SearchComparisonType.GRT, filter.Value2);
 
           filter = new SearchFilter(filter.Properties,
-            SearchComparisonType.Or, val1, val2);
+            SearchComparisonType.OR, val1, val2);
           break;
       }
       

@@ -151,7 +151,7 @@ namespace SelvaRa.Services.Sql
         /// <returns>true if successful, otherwise false</returns>
         public static bool RestoreDP2DB(string backupFilePath)
         {
-            const DataSourceType dataSource = DataSourceType.Dp2Db;
+            const DataSourceType dataSource = DataSourceType.Dpldb;
             var destCatalog = DbConnectionUtil.GetCatalog(dataSource);
 
             //restore the archive
@@ -181,20 +181,20 @@ namespace SelvaRa.Services.Sql
                                          IProgress<ProgressData> progress = null,
                                          CancellationToken? token = null)
         {
-            const DataSourceType dataSource = DataSourceType.HvDb;
+            const DataSourceType dataSource = DataSourceType.HvdsDb;
             BackupResult backup = null;
 
             // Every restore except a factory restore first backs up the current database, so the
             // rollback below has a file to return to. A failed backup stops the restore before
             // anything is overwritten.
-            if (reason != DatabaseRestoreReason.FactoryRestore)
+            if (reason != DatabaseRestoreReason.ArchiveRecovery)
             {
-                backup = BackupHvdsDB(DatabaseBackupReason.RestoreOrImport, backupDir, signer, false, progress, token);
+                backup = BackupHvdsDB(DatabaseBackupReason.Restore, backupDir, signer, false, progress, token);
                 if (!backup.Success)
                 {
                     // A backup that failed without cancellation returns false without an audit
                     // entry. Only a canceled backup is audited here.
-                    if (backup.Canceled) DsAuditTrail.Add(DsAuditEvent.DatabaseRestoreError);
+                    if (backup.Canceled) DsAuditTrail.Add(DsAuditEvent.DatabaseRestoreAborted);
                     return false;
                 }
             }
@@ -262,8 +262,8 @@ namespace SelvaRa.Services.Sql
                     }
 
                     //log audit trail
-                    var note = reason == DatabaseRestoreReason.FactoryRestore ? DsResources.Audit_FailedArchiveRestore : restoreFilePath;
-                    DsAuditTrail.Add(DsAuditEvent.DatabaseRestore, signer, note);
+                    var note = reason == DatabaseRestoreReason.ArchiveRecovery ? DsResources.Audit_FailedArchiveRestore : restoreFilePath;
+                    DsAuditTrail.Add(DsAuditEvent.DatabaseFullRestore, signer, note);
                 }
                 else
                 {
@@ -318,7 +318,7 @@ namespace SelvaRa.Services.Sql
             var destCatalog = DbConnectionUtil.GetCatalog(dataSource);
             // The logical catalog name inside the backup defaults to the HV catalog, because stage
             // imports are HV backups restored under a different name.
-            var sourceCatalog = originalCatalogName ?? DbConnectionUtil.GetCatalog(DataSourceType.HvDb);
+            var sourceCatalog = originalCatalogName ?? DbConnectionUtil.GetCatalog(DataSourceType.HvdsDb);
 
             //restore the archive
             var success = RestoreDb(destCatalog, backupFilePath, sourceCatalog);
@@ -429,7 +429,7 @@ namespace SelvaRa.Services.Sql
             //Start with schema upgrades and incrementally run each script with a higher number
             IEnumerable<ScriptFile> scripts;
             Version targetVersion;
-            if (catalog == DbConnectionUtil.GetCatalog(DataSourceType.Dp2Db))
+            if (catalog == DbConnectionUtil.GetCatalog(DataSourceType.Dpldb))
             {
                 //The DataPro 2.0 HVDS DB has separate table for its versioning information that therefore requires its own scripts to handle it.
                 scripts = DataPro2Scripts.UpgradeScripts;
@@ -577,11 +577,11 @@ namespace SelvaRa.Services.Sql
         public static BackupResult BackupHvdsDB(DatabaseBackupReason reason, string backupDir, User signer, bool isCrcCheckAFailure,
                                                 IProgress<ProgressData> progress = null, CancellationToken? token = null)
         {
-            var lockDataOperations = reason == DatabaseBackupReason.ManualBackup || reason == DatabaseBackupReason.RestoreOrImport;
+            var lockDataOperations = reason == DatabaseBackupReason.Manual || reason == DatabaseBackupReason.Restore;
             // Manual backups take both locks. A restore or import holds only the data lock, and an
             // archive holds only the protocol lock.
-            var lockDataProtocols = reason == DatabaseBackupReason.ManualBackup || reason == DatabaseBackupReason.Archive;
-            const DataSourceType dataSource = DataSourceType.HvDb;
+            var lockDataProtocols = reason == DatabaseBackupReason.Manual || reason == DatabaseBackupReason.Archive;
+            const DataSourceType dataSource = DataSourceType.HvdsDb;
 
             var locked = false;
             try
@@ -594,7 +594,7 @@ namespace SelvaRa.Services.Sql
                     // With no token it retries until the lock is acquired.
                     do
                     {
-                        locked = DataProcessingService.SetDataProcessLock(DataProcessingType.Data, true);
+                        locked = DataProcessingService.SetDataProcessLock(DataProcessingType.Import, true);
                         if (locked) break;
                     } while (!token?.IsCancellationRequested ?? true);
                 }
@@ -629,8 +629,8 @@ namespace SelvaRa.Services.Sql
                 // Protocol archives keep Protocol activity alive, and scheduled-style backups that
                 // hold no data lock keep Data activity alive. A manual backup leaves this null.
                 DataProcessingType? activityToResetApiTimeout = null;
-                if (lockDataProtocols) activityToResetApiTimeout = DataProcessingType.Protocol;
-                else if (!lockDataOperations) activityToResetApiTimeout = DataProcessingType.Data;
+                if (lockDataProtocols) activityToResetApiTimeout = DataProcessingType.Import;
+                else if (!lockDataOperations) activityToResetApiTimeout = DataProcessingType.Import;
                 // -1 is an infinite wait, which happens only for a manual backup. That reason
                 // takes both locks, so neither activity needs a keep-alive.
                 var waitTimeout = activityToResetApiTimeout.HasValue ? 300000 : -1;
@@ -646,11 +646,11 @@ namespace SelvaRa.Services.Sql
                 //log audit trail
                 if (result.Success)
                 {
-                    var eventId = reason == DatabaseBackupReason.ManualBackup
-                        ? DsAuditEvent.DatabaseManualBackup
-                        : reason == DatabaseBackupReason.ProtocolArchive
-                            ? DsAuditEvent.ArchiveBackup
-                            : DsAuditEvent.ScheduledBackup;
+                    var eventId = reason == DatabaseBackupReason.Manual
+                        ? DsAuditEvent.DatabaseBackup
+                        : reason == DatabaseBackupReason.Archive
+                            ? DsAuditEvent.DatabaseBackupForArchive
+                            : DsAuditEvent.DatabaseAutoBackup;
                     DsAuditTrail.Add(eventId, signer, result.TargetFilePath);
 
                     //record last backup time in the database
@@ -667,7 +667,7 @@ namespace SelvaRa.Services.Sql
                 {
                     // A canceled backup is audited as an error only when it was waiting on the
                     // data lock, which covers manual and restore/import backups.
-                    DsAuditTrail.Add(DsAuditEvent.DatabaseBackupError);
+                    DsAuditTrail.Add(DsAuditEvent.DatabaseBackupAborted);
                 }
 
                 return resultCanceled;
@@ -681,7 +681,7 @@ namespace SelvaRa.Services.Sql
             finally
             {
                 //free data operation lock
-                if (locked) DataProcessingService.SetDataProcessLock(DataProcessingType.Data, false);
+                if (locked) DataProcessingService.SetDataProcessLock(DataProcessingType.Import, false);
             }
         }
 
@@ -953,7 +953,7 @@ namespace SelvaRa.Services.Sql
             {
                 using (var conn = DbConnectionUtil.OpenNewConnection(catalog))
                 {
-                    if (DbConnectionUtil.GetDataSourceType(catalog) == DataSourceType.Dp2Db)
+                    if (DbConnectionUtil.GetDataSourceType(catalog) == DataSourceType.Dpldb)
                     {
                         // Versions are ordered numerically by casting each part to int, so release
                         // 10 sorts above release 9 instead of below it as text would.
@@ -1065,7 +1065,7 @@ namespace SelvaRa.Services.Sql
         public static bool GetOldestHvRecordDate(out DateTimeOffset? recordDate)
         {
             recordDate = null;
-            using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvDb, tracked: false, track: false))
+            using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, tracked: false, track: false))
             {
                 try
                 {
@@ -1074,7 +1074,7 @@ namespace SelvaRa.Services.Sql
                     var lastDeviceAuditTime = ctx.DeviceAudits.OrderBy(p => p.TimeStamp).FirstOrDefault()?.TimeStamp;
                     // Installer audit entries are left out, so an install alone does not count as
                     // the oldest record.
-                    var lastAppRunAuditTime = ctx.AppAudits.Where(p => p.AppTypeId != (int)AppType.Installer).OrderBy(p => p.Timestamp).FirstOrDefault()?.Timestamp;
+                    var lastAppRunAuditTime = ctx.AppAudits.Where(p => p.AppTypeId != (int)AppType.SelvaRa).OrderBy(p => p.Timestamp).FirstOrDefault()?.Timestamp;
                     var lastErrorTime = ctx.DeviceErrorHistories.OrderBy(p => p.EventDate).FirstOrDefault()?.EventDate;
 
                     recordDate = lastSampleTime;
@@ -1106,11 +1106,11 @@ namespace SelvaRa.Services.Sql
             var cleanSecurityTable = true;
             var catalog = DbConnectionUtil.GetCatalog(dataSource);
             //First make sure we're not going to delete all data.
-            if (dataSource == DataSourceType.HvDb) return false;
+            if (dataSource == DataSourceType.HvdsDb) return false;
             var sqlClear = string.Empty;
             switch (dataSource)
             {
-                case DataSourceType.Dp2Db:
+                case DataSourceType.Dpldb:
                     // The deletes run in order so that rows are gone before the rows they point
                     // at. StackSignature is set to null before Signature is deleted so the
                     // signature rows have no references left.
@@ -1234,7 +1234,7 @@ namespace SelvaRa.Services.Sql
         {
             var catalog = DbConnectionUtil.GetCatalog(dataSource);
             //First make sure we're not going to shrink all data.
-            if (dataSource == DataSourceType.HvDb) return false;
+            if (dataSource == DataSourceType.HvdsDb) return false;
 
             DateTime clearedTime;
             if (!_dbClearTimestamp.TryGetValue(dataSource, out clearedTime)) clearedTime = DateTime.MinValue;
@@ -1283,7 +1283,7 @@ namespace SelvaRa.Services.Sql
             // One user is treated as empty, since the database is expected to hold one user.
             // Example: two users count as data.
             return ctx.Analyzers.Any() || ctx.VialResults.Any() || ctx.ProtocolResults.Any() || ctx.DeviceAudits.Any() || ctx.DeviceErrorHistories.Any()
-                || (ignoreInstallAudits ? ctx.AppAudits.Where(p => p.AppTypeId != (int)AppType.Installer || (p.AppTypeId == (int)AppType.Installer && p.ActionId != (int)AppAuditAction.Installed)).Any() : ctx.AppAudits.Any()) || ctx.AppErrors.Any()
+                || (ignoreInstallAudits ? ctx.AppAudits.Where(p => p.AppTypeId != (int)AppType.SelvaRa || (p.AppTypeId == (int)AppType.SelvaRa && p.ActionId != (int)AppAuditAction.Installed)).Any() : ctx.AppAudits.Any()) || ctx.AppErrors.Any()
                 || ctx.Users.Count() > 1;
         }
     }

@@ -175,10 +175,10 @@ namespace SelvaRa.Services.Validation
 
             switch (value)
             {
-                case AnalyzerType.Unknown:
+                case AnalyzerType.None:
                     error = DsResources.Validation_AnalyzerTypeNotSelected;
                     break;
-                case AnalyzerType.Brand:
+                case AnalyzerType.Dynamic:
                     error = DsResources.Validation_AnalyzerTypeInvalid;
                     break;
                 default:

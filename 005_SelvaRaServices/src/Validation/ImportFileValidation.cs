@@ -102,7 +102,7 @@ namespace SelvaRa.Services.Validation
             // selected and must be one the source type supports.
             if (!ImportFile.SourceHasEmbeddedAnalyzerType(sourceType))
             {
-                if (analyzerType == AnalyzerType.Unknown)
+                if (analyzerType == AnalyzerType.None)
                 {
                     error = string.Format(DsResources.Validation_ValueMustBeSelected, fieldName);
                 }
@@ -124,15 +124,15 @@ namespace SelvaRa.Services.Validation
             switch (sourceType)
             {
                 case ImportSourceType.Unknown:
-                case ImportSourceType.Unsupported:
-                case ImportSourceType.UntrustedMedware:
-                case ImportSourceType.UntrustedMetria:
+                case ImportSourceType.None:
+                case ImportSourceType.SelvaRa_DB:
+                case ImportSourceType.SelvaRa_Archive:
                     error = DsResources.Validation_InvalidImportFileType;
                     break;
                 
                 // A Native import is rejected only when there is neither a local database nor a
                 // server install.
-                case ImportSourceType.Native when !ActiveSettings.Instance.HasLocalDb
+                case ImportSourceType.DP2_DB when !ActiveSettings.Instance.HasLocalDb
                                                   && !ActiveSettings.Instance.IsServerInstall:
                     error = DsResources.Validation_LocalDbRequiredForImport;
                     break;

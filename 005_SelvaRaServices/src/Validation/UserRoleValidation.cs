@@ -99,65 +99,65 @@ namespace SelvaRa.Services.Validation
 			{
 				// Each pair means the second permission cannot be granted without the first; one
 				// message is added per missing pair, so several can appear at once.
-				CheckDependentPermission(Permission.WebConfiguration, Permission.WebSettings);
-				CheckDependentPermission(Permission.WebConfiguration, Permission.WebSecurity);
-				CheckDependentPermission(Permission.SiteManagement, Permission.Site);
-				CheckDependentPermission(Permission.SiteManagement, Permission.Region);
-				CheckDependentPermission(Permission.SiteManagement, Permission.Location);
-				CheckDependentPermission(Permission.SiteManagement, Permission.Analyzer);
-				CheckDependentPermission(Permission.SiteManagement, Permission.Protocol);
-				CheckDependentPermission(Permission.ViewArchivedData, Permission.ExportArchivedData);
-				CheckDependentPermission(Permission.ViewArchivedData, Permission.PrintArchivedData);
-				CheckDependentPermission(Permission.ViewSamples, Permission.ExportSamples);
-				CheckDependentPermission(Permission.ViewSamples, Permission.PrintSamples);
-				CheckDependentPermission(Permission.ViewSamples, Permission.SignSamples);
-				CheckDependentPermission(Permission.ViewProtocols, Permission.ExportProtocols);
-				CheckDependentPermission(Permission.ViewProtocols, Permission.PrintProtocols);
-				CheckDependentPermission(Permission.ViewProtocols, Permission.SignProtocols);
-				CheckDependentPermission(Permission.ViewResults, Permission.ExportResults);
-				CheckDependentPermission(Permission.ViewResults, Permission.PrintResults);
-				CheckDependentPermission(Permission.ViewResults, Permission.SignResults);
-				CheckDependentPermission(Permission.ViewVials, Permission.ExportVials);
-				CheckDependentPermission(Permission.ViewVials, Permission.PrintVials);
-				CheckDependentPermission(Permission.ViewVials, Permission.SignVials);
-				CheckDependentPermission(Permission.ViewArchived_Vials, Permission.ExportArchived_Vials);
-				CheckDependentPermission(Permission.ViewArchived_Vials, Permission.PrintArchived_Vials);
-				CheckDependentPermission(Permission.ViewArchived_Results, Permission.ExportArchived_Results);
-				CheckDependentPermission(Permission.ViewArchived_Results, Permission.PrintArchived_Results);
-				CheckDependentPermission(Permission.ViewArchived_Samples, Permission.ExportArchived_Samples);
-				CheckDependentPermission(Permission.ViewArchived_Samples, Permission.PrintArchived_Samples);
-				CheckDependentPermission(Permission.ViewArchived_Protocols, Permission.ExportArchived_Protocols);
-				CheckDependentPermission(Permission.ViewArchived_Protocols, Permission.PrintArchived_Protocols);
-				CheckDependentPermission(Permission.ViewDataHistory, Permission.ExportDataHistory);
-				CheckDependentPermission(Permission.ViewDataHistory, Permission.PrintDataHistory);
-				CheckDependentPermission(Permission.TestConnection, Permission.ConnectToDatabase);
+				CheckDependentPermission(Permission.ManageDataGuardSettings, Permission.SetDefaultLocale);
+				CheckDependentPermission(Permission.ManageDataGuardSettings, Permission.ChangeUserPassword);
+				CheckDependentPermission(Permission.ManageAnalyzerLocations, Permission.ManageAnalyzerLocations);
+				CheckDependentPermission(Permission.ManageAnalyzerLocations, Permission.ManageAnalyzerLocations);
+				CheckDependentPermission(Permission.ManageAnalyzerLocations, Permission.ManageAnalyzerLocations);
+				CheckDependentPermission(Permission.ManageAnalyzerLocations, Permission.ManageAnalyzerLocations);
+				CheckDependentPermission(Permission.ManageAnalyzerLocations, Permission.ManageAnalyzerLocations);
+				CheckDependentPermission(Permission.LoadArchiveFile, Permission.ExportArchiveData);
+				CheckDependentPermission(Permission.LoadArchiveFile, Permission.PrintArchiveData);
+				CheckDependentPermission(Permission.ViewUserResultHistory, Permission.ExportUserResultHistory);
+				CheckDependentPermission(Permission.ViewUserResultHistory, Permission.PrintUserResultHistory);
+				CheckDependentPermission(Permission.ViewUserResultHistory, Permission.SignUserProtocol);
+				CheckDependentPermission(Permission.ViewCalibrationHistory, Permission.ExportCalibrationHistory);
+				CheckDependentPermission(Permission.ViewCalibrationHistory, Permission.PrintCalibrationHistory);
+				CheckDependentPermission(Permission.ViewCalibrationHistory, Permission.SignCalibration);
+				CheckDependentPermission(Permission.ViewValidationHistory, Permission.ExportValidationHistory);
+				CheckDependentPermission(Permission.ViewValidationHistory, Permission.PrintValidationHistory);
+				CheckDependentPermission(Permission.ViewValidationHistory, Permission.SignValidation);
+				CheckDependentPermission(Permission.ViewVerificationHistory, Permission.ExportVerificationHistory);
+				CheckDependentPermission(Permission.ViewVerificationHistory, Permission.PrintVerificationHistory);
+				CheckDependentPermission(Permission.ViewVerificationHistory, Permission.SignVerification);
+				CheckDependentPermission(Permission.ViewVerificationHistory, Permission.ExportVerificationHistory);
+				CheckDependentPermission(Permission.ViewVerificationHistory, Permission.PrintVerificationHistory);
+				CheckDependentPermission(Permission.ViewValidationHistory, Permission.ExportValidationHistory);
+				CheckDependentPermission(Permission.ViewValidationHistory, Permission.PrintValidationHistory);
+				CheckDependentPermission(Permission.ViewUserResultHistory, Permission.ExportUserResultHistory);
+				CheckDependentPermission(Permission.ViewUserResultHistory, Permission.PrintUserResultHistory);
+				CheckDependentPermission(Permission.ViewCalibrationHistory, Permission.ExportCalibrationHistory);
+				CheckDependentPermission(Permission.ViewCalibrationHistory, Permission.PrintCalibrationHistory);
+				CheckDependentPermission(Permission.ViewUserResultHistory, Permission.ExportUserResultHistory);
+				CheckDependentPermission(Permission.ViewUserResultHistory, Permission.PrintUserResultHistory);
+				CheckDependentPermission(Permission.RestoreDatabase, Permission.RestoreDatabase);
 
 				// For the complex dependency permission view data, we don't need each collection of permissions to have a one to one match. Just 1 from the list is all it needs.
-				if (permissions.Contains(Permission.ViewDataHistory))
+				if (permissions.Contains(Permission.ViewUserResultHistory))
 				{
 					// Unlike the pairs above, view data history only needs one of these view
 					// permissions, not all of them.
-					var viewDataHistoryList = new List<Permission>() { Permission.ViewSamples, Permission.ViewProtocols, Permission.ViewVials, Permission.ViewResults };
+					var viewDataHistoryList = new List<Permission>() { Permission.ViewUserResultHistory, Permission.ViewCalibrationHistory, Permission.ViewVerificationHistory, Permission.ViewValidationHistory };
 					bool viewDataHistoryMatch = permissions.Any(p => viewDataHistoryList.Contains(p));
 
 					if (!viewDataHistoryMatch)
 					{
 						string dependentPermissions = string.Join(", ", viewDataHistoryList.Select(p => EnumNames.GetName(p)));
-						string requiredPermission = EnumNames.GetName(Permission.ViewDataHistory);
+						string requiredPermission = EnumNames.GetName(Permission.ViewUserResultHistory);
 						errorList.Add(string.Format(DsResources.Validation_DependentAnyPermission, requiredPermission, dependentPermissions));
 					}
 				}
 
 				// For the complex dependency permission view archived data, we don't need each collection of permissions to have a one to one match. Just 1 from the list is all it needs.
-				if (permissions.Contains(Permission.ViewArchivedData))
+				if (permissions.Contains(Permission.LoadArchiveFile))
 				{
 					// Any one of the live or archived view permissions is enough for view archived
 					// data.
 					var viewArchiveDataList = new List<Permission>()
 					{
-						Permission.ViewSamples, Permission.ViewProtocols, Permission.ViewVials, Permission.ViewResults,
-						Permission.ViewArchived_Samples, Permission.ViewArchived_Protocols,
-						Permission.ViewArchived_Vials, Permission.ViewArchived_Results
+						Permission.ViewUserResultHistory, Permission.ViewCalibrationHistory, Permission.ViewVerificationHistory, Permission.ViewValidationHistory,
+						Permission.ViewUserResultHistory, Permission.ViewCalibrationHistory,
+						Permission.ViewVerificationHistory, Permission.ViewValidationHistory
 					};
 
 					var viewArchiveDataMatch = permissions.Any(p => viewArchiveDataList.Contains(p));
@@ -165,7 +165,7 @@ namespace SelvaRa.Services.Validation
 					if (!viewArchiveDataMatch)
 					{
 						string dependentPermissions = string.Join(", ", viewArchiveDataList.Select(p => EnumNames.GetName(p)));
-						string requiredPermission = EnumNames.GetName(Permission.ViewArchivedData);
+						string requiredPermission = EnumNames.GetName(Permission.LoadArchiveFile);
 						errorList.Add(string.Format(DsResources.Validation_DependentAnyPermission, requiredPermission, dependentPermissions));
 					}
 				}

@@ -325,6 +325,24 @@ namespace SelvaRaDBInstaller
             }
         }
 
+        /// <summary>
+        /// Creates or updates the application role the programs switch to, and grants it the data
+        /// permissions on the default schema of the main catalog.
+        /// </summary>
+        protected void ConfigureAppRole(DbInstallerService dbService)
+        {
+            var credential = CredentialRepo.AppRole;
+
+            Log.Info("Configuring application role");
+            var passed = dbService.CreateOrUpdateApplicationRole(HvDbCatalog, DefaultSchema, credential)
+                && dbService.GrantSchemaPermissions(HvDbCatalog, DefaultSchema, credential, SqlPermissionAction.GRANT,
+                    SqlSchemaPermission.SELECT, SqlSchemaPermission.INSERT, SqlSchemaPermission.UPDATE,
+                    SqlSchemaPermission.DELETE, SqlSchemaPermission.EXECUTE);
+
+            if (!passed)
+                Terminate(ExitCode.FailedToCreateAppRole, "Failed to configure the application role.");
+        }
+
         public void Dispose()
         {
             _burn?.Dispose();

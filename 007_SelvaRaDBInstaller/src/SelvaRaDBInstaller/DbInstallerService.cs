@@ -45,13 +45,13 @@ namespace SelvaRaDBInstaller
             return passed;
         }
 
-        public bool TestCredentials(SqlCredential credential, int timeoutSec, string catalog = MasterCatalog)
+        public bool TestCredentials(SqlCredential credential, int timeout, string catalog = MasterCatalog)
         {
             bool passed = false;
 
             try
             {
-                using (GetAndOpenSqlConnection(catalog, timeoutSec, credential))
+                using (GetAndOpenSqlConnection(catalog, timeout, credential))
                 {
                     passed = true;
                 }
@@ -72,8 +72,7 @@ namespace SelvaRaDBInstaller
         {
             credential = credential ?? Credential;
             var connStr = SqlServerService.BuildConnectionString(InstancePath, catalog, timeout, !SqlServerService.IsValidCredential(credential),
-                credential,
-                encrypted: true);
+                credential);
             // The password is removed from a copy before logging, so the log never holds it.
             var logBuilder = new SqlConnectionStringBuilder(connStr);
             logBuilder.Remove("Password");
@@ -90,7 +89,7 @@ namespace SelvaRaDBInstaller
         {
             using (var connection = GetAndOpenSqlConnection(catalog))
             {
-                return SqlServerService.ExecuteNonQuery(sql, connection, parameters: parameters);
+                return SqlServerService.ExecuteNonQuery(sql, connection, null, parameters);
             }
         }
 
@@ -98,7 +97,7 @@ namespace SelvaRaDBInstaller
         {
             using (var connection = GetAndOpenSqlConnection(catalog))
             {
-                return SqlServerService.ExecuteScalar(sql, connection, parameters: parameters);
+                return SqlServerService.ExecuteScalar(sql, connection, null, parameters);
             }
         }
 

@@ -42,7 +42,7 @@ namespace SelvaRaDBInstaller
 
             if (installType == "0" || installLocal == "1")
             {
-                dbService.SetContainedAuthentication(enable: true);
+                dbService.SetContainedAuthentication(isContained: true);
 
                 CreateEmptyDatabase(dbService, DplDbCatalog);
                 CreateEmptyDatabase(dbService, HvDbStageCatalog);
@@ -128,7 +128,7 @@ namespace SelvaRaDBInstaller
                 
                 //Disable the SA and other user logins
                 Log.Debug(this, "Disabling accounts");
-                bool disabled = dbService.SetLogingStatus(saCredential.UserId, enable: false);
+                bool disabled = dbService.SetLogingStatus(saCredential.UserId, accountEnabled: false);
                 Log.Debug(this, "sa account disabled: " + disabled);
 
                 // Both domain and machine forms are tried, since the current user may be

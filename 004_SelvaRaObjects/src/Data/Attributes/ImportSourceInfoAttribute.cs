@@ -4,6 +4,8 @@ using SelvaRa.Objects.Data.Constants;
 
 namespace SelvaRa.Objects.Data.Attributes
 {
+    using AnalyzerType = Constants.AnalyzerType;
+
     /// <summary>
     /// Field-only attribute pairing an import source with the service type and the analyzers it is
     /// valid for.

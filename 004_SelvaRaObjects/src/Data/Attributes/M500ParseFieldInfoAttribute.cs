@@ -12,12 +12,13 @@ namespace SelvaRa.Objects.Data.Attributes
         #region Constructor
 
         /// <summary>
-        /// hasAuxData defaults to false, so existing single-argument usages keep that meaning.
+        /// M500FieldType names these isRequired (the field takes one column per rep) and
+        /// isToMapLocally (three aux columns follow); the second defaults to false.
         /// </summary>
-        public M500ParseFieldInfoAttribute(bool isMultiField, bool hasAuxData = false)
+        public M500ParseFieldInfoAttribute(bool isRequired, bool isToMapLocally = false)
         {
-            IsMultiField = isMultiField;
-            HasAuxData = hasAuxData;
+            IsMultiField = isRequired;
+            HasAuxData = isToMapLocally;
         }
 
         #endregion

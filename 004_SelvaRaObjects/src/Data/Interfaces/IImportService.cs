@@ -2,13 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using SelvaRa.Objects.Data.Constants;
-using SelvaRa.Objects.Event;
-using SelvaRa.Objects.Db;
 using SelvaRa.Objects.Events;
 using SelvaRa.Objects.Import.Common;
-using SelvaRa.Objects.Import.IEL;
 using SelvaRa.Objects.Import.M9;
-using SelvaRa.Objects.Utility;
 
 namespace SelvaRa.Objects.Data.Interfaces
 {

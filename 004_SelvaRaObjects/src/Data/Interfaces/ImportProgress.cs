@@ -51,7 +51,7 @@ namespace SelvaRa.Objects.Data.Interfaces
             _fileStepsCompleted = 0;
             // Each download or file gets a new sub-tracker, so a step count left over from the
             // previous file cannot carry into this one.
-            _subProgress = new AggregateProgressTracker();
+            _subProgress = new AggregateProgressTracker(null);
             _progress?.StartSubProgress(_subProgress);
             _subProgress?.Report(new ProgressData(_fileStepsCompleted, null, $"Downloading {analyzer.Name} Files", _fileStepsCount));
 
@@ -78,7 +78,7 @@ namespace SelvaRa.Objects.Data.Interfaces
 
             _fileStepsCount = fileSteps;
             _fileStepsCompleted = 0;
-            _subProgress = new AggregateProgressTracker();
+            _subProgress = new AggregateProgressTracker(null);
             _progress?.StartSubProgress(_subProgress);
             _subProgress?.Report(new ProgressData(_fileStepsCompleted, null, null, _fileStepsCount));
         }

@@ -3,9 +3,7 @@ using CsvHelper.Configuration.Attributes;
 using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Interfaces;
 using SelvaRa.Objects.Import.Converters;
-using SelvaRa.Objects.Import.Errors;
 using SelvaRa.Objects.Import.Extensions;
-using SelvaRa.Resources;
 
 namespace SelvaRa.Objects.Import.M9 {
 	/// <summary>

@@ -1,5 +1,4 @@
 using SelvaRa.Objects.Import.Extensions;
-using SelvaRa.Resources;
 
 namespace SelvaRa.Objects.Import.M9 {
 	public class M9SampleRecord {

@@ -76,7 +76,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                 AddIfNotEqual(oldLocale.DecimalSeparator, newLocale.DecimalSeparator, DsResources.DecimalSeparator, oldValues, newValues, p => EnumNames.GetName(p));
 
                 // add audit
-                AddPropertyListAudit(oldValues, newValues, DsAuditEvent.DefaultLocaleEdited, DsAuditEvent.CustomLocaleEdited);
+                AddPropertyListAudit(oldValues, newValues, DsAuditEvent.EditDefaultLocaleSettings, DsAuditEvent.EditCustomLocaleSettings);
             }
 
             // compare print options
@@ -92,7 +92,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                 AddIfNotEqual(oldPrintOptions.IncludeSignatureBlockInReport, newPrintOptions.IncludeSignatureBlockInReport, DsResources.Settings_IncludeSignatureBlock, oldValues, newValues);
 
                 // add audit
-                AddPropertyListAudit(oldValues, newValues, DsAuditEvent.DefaultPrintEdited, DsAuditEvent.CustomPrintEdited);
+                AddPropertyListAudit(oldValues, newValues, DsAuditEvent.EditDefaultPrintOptions, DsAuditEvent.EditCustomPrintOptions);
             }
 
             // compare report header
@@ -115,7 +115,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                 AddIfNotEqual(oldReportHeader.CompanyLogo, newReportHeader.CompanyLogo, DsResources.CompanyLogo, oldValues, newValues, p => (p != null && p.Length > 0) ? DsResources.Audit_Image : DsResources.None);
 
                 // add audit
-                AddPropertyListAudit(oldValues, newValues, DsAuditEvent.DefaultReportHeaderEdited, DsAuditEvent.CustomReportHeaderEdited);
+                AddPropertyListAudit(oldValues, newValues, DsAuditEvent.EditDefaultReportHeader, DsAuditEvent.EditCustomReportHeader);
             }
 
             // compare export paths
@@ -138,7 +138,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                 AddIfNotEqual(oldPaths.ExcelEncryptedExportPath, newPaths.ExcelEncryptedExportPath, DsResources.EncryptedExcel, oldValues, newValues);
 
                 // audit export paths
-                AddPropertyListAudit(oldValues, newValues, DsAuditEvent.DefaultExportPathEdited, DsAuditEvent.CustomExportPathEdited);
+                AddPropertyListAudit(oldValues, newValues, DsAuditEvent.EditDefaultExportLocations, DsAuditEvent.EditCustomExportLocations);
             }
 
             // compare export prefixes
@@ -164,7 +164,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                 AddIfNotEqual(oldPrefixes.SelvaRaAudits, newPrefixes.SelvaRaAudits, DsResources.Settings_SelvaRaAuditsPrefix, oldValues, newValues);
 
                 // audit export prefixes
-                AddPropertyListAudit(oldValues, newValues, DsAuditEvent.DefaultExportPrefixEdited, DsAuditEvent.CustomExportPrefixEdited);
+                AddPropertyListAudit(oldValues, newValues, DsAuditEvent.EditDefaultExportFileNames, DsAuditEvent.EditCustomExportFileNames);
             }
 
             // compare app display
@@ -176,7 +176,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                 GetEnumFlagChanges(oldAppSettings.AppDisplay, newAppSettings.AppDisplay, all, value => EnumNames.GetName((DisplayDataType)value), out string oldValueText, out string newValueText);
 
                 // add audit
-                AddAudit(oldValueText, newValueText, DsAuditEvent.DefaultAppDisplayEdited, DsAuditEvent.CustomAppDisplayEdited);
+                AddAudit(oldValueText, newValueText, DsAuditEvent.EditDefaultApplicationDisplay, DsAuditEvent.EditCustomApplicationDisplay);
             }
 
             // compare print display
@@ -186,7 +186,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                 GetEnumFlagChanges(oldAppSettings.PrintDisplay, newAppSettings.PrintDisplay, all, value => EnumNames.GetName((DisplayDataType)value), out string oldValueText, out string newValueText);
 
                 // add audit
-                AddAudit(oldValueText, newValueText, DsAuditEvent.DefaultPrintDisplayEdited, DsAuditEvent.CustomPrintDisplayEdited);
+                AddAudit(oldValueText, newValueText, DsAuditEvent.EditDefaultReportDisplay, DsAuditEvent.EditCustomReportDisplay);
             }
 
             // compare export display
@@ -196,7 +196,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                 GetEnumFlagChanges(oldAppSettings.ExportDisplay, newAppSettings.ExportDisplay, all, value => EnumNames.GetName((DisplayDataType)value), out string oldValueText, out string newValueText);
 
                 // add audit
-                AddAudit(oldValueText, newValueText, DsAuditEvent.DefaultExportDisplayEdited, DsAuditEvent.CustomExportDisplayEdited);
+                AddAudit(oldValueText, newValueText, DsAuditEvent.EditDefaultExportDisplay, DsAuditEvent.EditCustomExportDisplay);
             }
 
             // compare report graphs
@@ -206,7 +206,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                 GetEnumFlagChanges(oldAppSettings.DefaultReportGraphs, newAppSettings.DefaultReportGraphs, all, value => EnumNames.GetName((GraphDataType)value), out string oldValueText, out string newValueText);
 
                 // add audit
-                AddAudit(oldValueText, newValueText, DsAuditEvent.DefaultReportGraphsEdited, DsAuditEvent.CustomReportGraphsEdited);
+                AddAudit(oldValueText, newValueText, DsAuditEvent.EditDefaultGraphData, DsAuditEvent.EditCustomGraphData);
             }
 
             // compare export formats
@@ -216,7 +216,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                 GetEnumFlagChanges(oldAppSettings.EnabledExportTypes, newAppSettings.EnabledExportTypes, all, value => EnumNames.GetName((ExportFormat)value), out string oldValueText, out string newValueText);
 
                 // add audit
-                AddAudit(oldValueText, newValueText, DsAuditEvent.DefaultExportTypesEdited, DsAuditEvent.CustomExportTypesEdited);
+                AddAudit(oldValueText, newValueText, DsAuditEvent.EditDefaultExportTypes, DsAuditEvent.EditCustomExportTypes);
             }
 
             // compare import settings
@@ -230,7 +230,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                 // The time zone is the only import setting audited. If another ImportSettings
                 // field changes but the time zone does not, an entry is still written with
                 // identical before and after text.
-                AddAudit(oldTimeZone, newTimeZone, DsAuditEvent.DefaultImportSettingsEdited, DsAuditEvent.CustomImportSettingsEdited);
+                AddAudit(oldTimeZone, newTimeZone, DsAuditEvent.EditDefaultImportSettings, DsAuditEvent.EditCustomImportSettings);
             }
 
             return audits;

@@ -237,7 +237,7 @@ namespace SelvaRa.Services.DataGuard.Audit
         {
             // Every settings change, including a reset to defaults, is recorded under this single
             // event.
-            return DsAuditEvent.DataGuardSettings;
+            return DsAuditEvent.EditDataGuardSettings;
         }
 
         /// <summary>

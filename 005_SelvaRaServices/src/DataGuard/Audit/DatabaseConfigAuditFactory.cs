@@ -31,16 +31,16 @@ namespace SelvaRa.Services.DataGuard.Audit
             switch (mode)
             {
                 case EditMode.BackupSettings:
-                    _editAuditEvent = DsAuditEvent.BackupSettingsEdited;
+                    _editAuditEvent = DsAuditEvent.EditBackupSettings;
                     break;
                 case EditMode.ArchiveSettings:
-                    _editAuditEvent = DsAuditEvent.ArchiveSettingsEdited;
+                    _editAuditEvent = DsAuditEvent.EditArchiveSettings;
                     break;
                 case EditMode.DatabaseRestore:
-                    _editAuditEvent = DsAuditEvent.DatabaseRestored;
+                    _editAuditEvent = DsAuditEvent.PreserveDatabaseConfigThroughRestore;
                     break;
                 case EditMode.AutoImportSettings:
-                    _editAuditEvent = DsAuditEvent.AutoImportSettingsEdited;
+                    _editAuditEvent = DsAuditEvent.EditAutoImportSettings;
                     break;
             }
         }
@@ -61,6 +61,12 @@ namespace SelvaRa.Services.DataGuard.Audit
             return GetEditAudits(entry, signer, comments, timestamp).FirstOrDefault();
         }
 
+        // GetAddAudit above builds the add audit from the edits, so no add details are used.
+        protected override AddDetails GetAddDetails(DatabaseConfig entity)
+        {
+            return null;
+        }
+
         protected override string GetDeleteDetails(DatabaseConfig entity)
         {
             return null;
@@ -70,7 +76,7 @@ namespace SelvaRa.Services.DataGuard.Audit
         {
             string details = null;
 
-            if (_editAuditEvent == DsAuditEvent.DatabaseRestored)
+            if (_editAuditEvent == DsAuditEvent.PreserveDatabaseConfigThroughRestore)
             {
                 details = DsResources.Audit_SettingsPreservedThroughRestore;
             }
@@ -149,7 +155,7 @@ namespace SelvaRa.Services.DataGuard.Audit
             }
 
             // prefix with labels if a second header is shown
-            bool needsLabel = _editAuditEvent == DsAuditEvent.DatabaseRestored;
+            bool needsLabel = _editAuditEvent == DsAuditEvent.PreserveDatabaseConfigThroughRestore;
 
             string AddLabel(string label, string labelDetails)
             {

@@ -84,7 +84,7 @@ namespace SelvaRa.Services.DataGuard.Audit
 
                             var (_, details) = AuditUtil.FormatChanges(changes);
                             audit = DsAuditTrail.Create(
-                                auditEvent: DsAuditEvent.LocationAdded,
+                                auditEvent: DsAuditEvent.AddLocation,
                                 source: null,
                                 subject: name,
                                 object1: null,
@@ -107,7 +107,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                                 });
 
                                 audit = DsAuditTrail.Create(
-                                    auditEvent: DsAuditEvent.LocationModified,
+                                    auditEvent: DsAuditEvent.EditLocation,
                                     source: null,
                                     subject: oldName.ToString(),
                                     object1: oldDetails,
@@ -120,7 +120,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                     case EntityState.Deleted:
                         {
                             audit = DsAuditTrail.Create(
-                                auditEvent: DsAuditEvent.LocationRemoved,
+                                auditEvent: DsAuditEvent.DeleteLocation,
                                 source: null,
                                 subject: name
                             );
@@ -178,7 +178,7 @@ namespace SelvaRa.Services.DataGuard.Audit
 
                             var (_, details) = AuditUtil.FormatChanges(changes);
                             audit = DsAuditTrail.Create(
-                                auditEvent: DsAuditEvent.SiteAdded,
+                                auditEvent: DsAuditEvent.AddSite,
                                 source: null,
                                 subject: name,
                                 object1: null,
@@ -232,7 +232,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                             {
                                 var (oldDetails, newDetails) = AuditUtil.FormatChanges(changes);
                                 audit = DsAuditTrail.Create(
-                                    auditEvent: DsAuditEvent.SiteModified,
+                                    auditEvent: DsAuditEvent.EditSite,
                                     source: null,
                                     subject: oldName.ToString(),
                                     object1: oldDetails,
@@ -245,7 +245,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                     case EntityState.Deleted:
                         {
                             audit = DsAuditTrail.Create(
-                                auditEvent: DsAuditEvent.SiteRemoved,
+                                auditEvent: DsAuditEvent.DeleteSite,
                                 source: null,
                                 subject: name
                             );
@@ -295,7 +295,7 @@ namespace SelvaRa.Services.DataGuard.Audit
 
                             var (_, details) = AuditUtil.FormatChanges(changes);
                             audit = DsAuditTrail.Create(
-                                auditEvent: DsAuditEvent.RegionAdded,
+                                auditEvent: DsAuditEvent.AddRegion,
                                 source: null,
                                 subject: name,
                                 object1: null,
@@ -343,7 +343,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                             {
                                 var (oldDetails, newDetails) = AuditUtil.FormatChanges(changes);
                                 audit = DsAuditTrail.Create(
-                                    auditEvent: DsAuditEvent.RegionModified,
+                                    auditEvent: DsAuditEvent.EditRegion,
                                     source: null,
                                     subject: oldName.ToString(),
                                     object1: oldDetails,
@@ -356,7 +356,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                     case EntityState.Deleted:
                         {
                             audit = DsAuditTrail.Create(
-                                auditEvent: DsAuditEvent.RegionRemoved,
+                                auditEvent: DsAuditEvent.DeleteRegion,
                                 source: null,
                                 subject: name
                             );
@@ -409,12 +409,12 @@ namespace SelvaRa.Services.DataGuard.Audit
                 {
                     case EntityState.Added:
                         {
-                            auditEvent = DsAuditEvent.AnalyzerAdded;
+                            auditEvent = DsAuditEvent.AddAnalyzer;
                             break;
                         }
                     case EntityState.Modified:
                         {
-                            auditEvent = DsAuditEvent.AnalyzerModified;
+                            auditEvent = DsAuditEvent.EditAnalyzer;
 
                             if (IsChanged(entry, nameof(Analyzer.AnalyzerTypeId), out var oldType, out var newType))
                             {
@@ -454,7 +454,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                             // GetHistoryChanges returns nothing for a Deleted analyzer, so this
                             // removal audit is never replaced below.
                             audit = DsAuditTrail.Create(
-                                auditEvent: DsAuditEvent.AnalyzerRemoved,
+                                auditEvent: DsAuditEvent.DeleteAnalyzer,
                                 source: null,
                                 subject: name
                             );
@@ -471,7 +471,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                 {
                     var (oldDetails, newDetails) = AuditUtil.FormatChanges(changes);
                     audit = DsAuditTrail.Create(
-                        auditEvent: auditEvent ?? DsAuditEvent.AnalyzerModified,
+                        auditEvent: auditEvent ?? DsAuditEvent.EditAnalyzer,
                         source: null,
                         subject: name,
                         object1: oldDetails,

@@ -58,17 +58,17 @@ namespace SelvaRa.Services.DataGuard.Audit
 
         protected override DsAuditEvent GetAddEvent()
         {
-            return DsAuditEvent.AddUserRole;
+            return DsAuditEvent.AddRole;
         }
 
         protected override DsAuditEvent GetEditEvent()
         {
-            return DsAuditEvent.EditUserRole;
+            return DsAuditEvent.EditRole;
         }
 
         protected override DsAuditEvent GetDeleteEvent()
         {
-            return DsAuditEvent.DeleteUserRole;
+            return DsAuditEvent.DeleteRole;
         }
 
         /// <summary>

@@ -36,7 +36,7 @@ namespace SelvaRa.Services.Export.Providers
             string strAction = string.Empty;
             switch ((AppType)audit.AppTypeId)
             {
-                case AppType.DataPro:
+                case AppType.DataPro2:
                     strAction = EnumNames.GetName((DpAuditEvent)audit.ActionId);
                     break;
                 case AppType.SelvaRa:
@@ -54,7 +54,7 @@ namespace SelvaRa.Services.Export.Providers
             {
                 if (isHeader)
                 {
-                    row.Add(header, CellStyle.Header, CellDataType.String);
+                    row.Add(header, CellStyle.Header, CellDataType.Text);
                 }
                 else
                 {
@@ -66,16 +66,16 @@ namespace SelvaRa.Services.Export.Providers
             AddData(DsResources.Timestamp, DateFormatter.ToTimestamp(audit.Timestamp, "---"), CellDataType.DateTime);
             if (_showAnalyzer)
             {
-                AddData(DsResources.AnalyzerSerialNumber, StringFormat.FallbackIfNull(audit.AnalyzerSN, "---"), CellDataType.String);
+                AddData(DsResources.AnalyzerSerialNumber, StringFormat.FallbackIfNull(audit.AnalyzerSN, "---"), CellDataType.Text);
             }
 
-            AddData(DsResources.Audit_EventCode, audit.ActionId, CellDataType.String);
-            AddData(DsResources.Audit_Event, strAction, CellDataType.String);
-            AddData(DsResources.Details, StringFormat.FallbackIfNull(audit.Details, "---"), CellDataType.String);
-            AddData(DsResources.Audit_OldValue, StringFormat.FallbackIfNull(audit.OldValue, "---"), CellDataType.String);
-            AddData(DsResources.Audit_NewValue, StringFormat.FallbackIfNull(audit.NewValue, "---"), CellDataType.String);
-            AddData(DsResources.Signature, audit.FullName, CellDataType.String);
-            AddData(DsResources.Comments, StringFormat.FallbackIfNull(audit.Comments, "---"), CellDataType.String);
+            AddData(DsResources.Audit_EventCode, audit.ActionId, CellDataType.Text);
+            AddData(DsResources.Audit_Event, strAction, CellDataType.Text);
+            AddData(DsResources.Details, StringFormat.FallbackIfNull(audit.Details, "---"), CellDataType.Text);
+            AddData(DsResources.Audit_OldValue, StringFormat.FallbackIfNull(audit.OldValue, "---"), CellDataType.Text);
+            AddData(DsResources.Audit_NewValue, StringFormat.FallbackIfNull(audit.NewValue, "---"), CellDataType.Text);
+            AddData(DsResources.Signature, audit.FullName, CellDataType.Text);
+            AddData(DsResources.Comments, StringFormat.FallbackIfNull(audit.Comments, "---"), CellDataType.Text);
 
             return row;
         }

@@ -33,7 +33,7 @@ namespace SelvaRa.Services.Export.Providers
             {
                 if (isHeader)
                 {
-                    row.Add(header, CellStyle.Header, CellDataType.String);
+                    row.Add(header, CellStyle.Header, CellDataType.Text);
                 }
                 else
                 {
@@ -42,23 +42,23 @@ namespace SelvaRa.Services.Export.Providers
             }
 
             AddData(DsResources.Timestamp, DateFormatter.ToTimestamp(error.Timestamp, "---"), CellDataType.DateTime);
-            AddData(DsResources.ComputerName, StringFormat.FallbackIfNull(error.ComputerName, "---"), CellDataType.String);
+            AddData(DsResources.ComputerName, StringFormat.FallbackIfNull(error.ComputerName, "---"), CellDataType.Text);
             // The same setting is checked for the header and each data row, so it must not change
             // during an export or the columns misalign.
             if (ActiveSettings.Instance.IsDataGuardEnabled)
             {
-                AddData(DsResources.OperatorName, error.UserFullName, CellDataType.String);
+                AddData(DsResources.OperatorName, error.UserFullName, CellDataType.Text);
             }
             // Marked Int so the workbook writer stores the code as a number; "---" fails to parse
             // and stays text.
-            AddData(DsResources.ErrorCode, StringFormat.FallbackIfNull(error.ErrorCode, "---"), CellDataType.Int);
-            AddData(DsResources.ErrorMessage, StringFormat.AppErrorMessage(error, "---"), CellDataType.String);
+            AddData(DsResources.ErrorCode, StringFormat.FallbackIfNull(error.ErrorCode, "---"), CellDataType.Integer);
+            AddData(DsResources.ErrorMessage, StringFormat.AppErrorMessage(error, "---"), CellDataType.Text);
             // The acknowledged date is marked String, so unlike the main timestamp it stays
             // formatted text in the workbook.
-            AddData(DsResources.AcknowledgedDate, DateFormatter.ToTimestamp(error.AckDate, "---"), CellDataType.String);
+            AddData(DsResources.AcknowledgedDate, DateFormatter.ToTimestamp(error.AckDate, "---"), CellDataType.Text);
             if (ActiveSettings.Instance.IsDataGuardEnabled)
             {
-                AddData(DsResources.AcknowledgedBy, error.AckBy, CellDataType.String);
+                AddData(DsResources.AcknowledgedBy, error.AckBy, CellDataType.Text);
             }
             return row;
         }

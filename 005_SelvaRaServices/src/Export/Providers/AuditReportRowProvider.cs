@@ -30,14 +30,14 @@ namespace SelvaRa.Services.Export.Providers
 
             switch (_type)
             {
-                case AuditReportType.DeviceEvents:
+                case AuditReportType.Device:
                     // Select is lazy, so items are read from the report each time the rows are
                     // enumerated.
                     _deviceAudits = auditReport.AuditTrailReportItems.Select(p => p.DeviceAudit);
                     break;
 
-                case AuditReportType.AppEvents:
-                case AuditReportType.LimsConfiguration:
+                case AuditReportType.SelvaRa:
+                case AuditReportType.DataPro2:
                     _appAudits = auditReport.AuditTrailReportItems.Select(p => p.AppAudit);
                     break;
 
@@ -56,7 +56,7 @@ namespace SelvaRa.Services.Export.Providers
             string strAction = string.Empty;
             switch ((AppType)audit.AppTypeId)
             {
-                case AppType.DataPro:
+                case AppType.DataPro2:
                     strAction = EnumNames.GetName((DpAuditEvent)audit.ActionId);
                     break;
                 case AppType.SelvaRa:
@@ -75,7 +75,7 @@ namespace SelvaRa.Services.Export.Providers
             {
                 if (isHeader)
                 {
-                    row.Add(header, CellStyle.Header, CellDataType.String);
+                    row.Add(header, CellStyle.Header, CellDataType.Text);
                 }
                 else
                 {
@@ -85,13 +85,13 @@ namespace SelvaRa.Services.Export.Providers
             // The timestamp is passed as formatted text and marked DateTime so the workbook writer
             // can parse it back into a real date.
             AddData(DsResources.Timestamp, DateFormatter.ToTimestamp(audit.Timestamp, "---"), CellDataType.DateTime);
-            AddData(DsResources.Audit_EventCode, audit.ActionId, CellDataType.String);
-            AddData(DsResources.Audit_Event, strAction, CellDataType.String);
-            AddData(DsResources.Details, StringFormat.FallbackIfNull(audit.Details, "---"), CellDataType.String);
-            AddData(DsResources.Audit_OldValue, StringFormat.FallbackIfNull(audit.OldValue, "---"), CellDataType.String);
-            AddData(DsResources.Audit_NewValue, StringFormat.FallbackIfNull(audit.NewValue, "---"), CellDataType.String);
-            AddData(DsResources.Signature, audit.FullName, CellDataType.String);
-            AddData(DsResources.Comments, StringFormat.FallbackIfNull(audit.Comments, "---"), CellDataType.String);
+            AddData(DsResources.Audit_EventCode, audit.ActionId, CellDataType.Text);
+            AddData(DsResources.Audit_Event, strAction, CellDataType.Text);
+            AddData(DsResources.Details, StringFormat.FallbackIfNull(audit.Details, "---"), CellDataType.Text);
+            AddData(DsResources.Audit_OldValue, StringFormat.FallbackIfNull(audit.OldValue, "---"), CellDataType.Text);
+            AddData(DsResources.Audit_NewValue, StringFormat.FallbackIfNull(audit.NewValue, "---"), CellDataType.Text);
+            AddData(DsResources.Signature, audit.FullName, CellDataType.Text);
+            AddData(DsResources.Comments, StringFormat.FallbackIfNull(audit.Comments, "---"), CellDataType.Text);
 
             return row;
         }
@@ -114,7 +114,7 @@ namespace SelvaRa.Services.Export.Providers
             {
                 if (isHeader)
                 {
-                    row.Add(header, CellStyle.Header, CellDataType.String);
+                    row.Add(header, CellStyle.Header, CellDataType.Text);
                 }
                 else
                 {
@@ -122,33 +122,33 @@ namespace SelvaRa.Services.Export.Providers
                 }
             }
             AddData(DsResources.Timestamp, DateFormatter.ToTimestamp(audit.TimeStamp, "---"), CellDataType.DateTime);
-            AddData(DsResources.AnalyzerName, StringFormat.FallbackIfNull(audit.Analyzer?.AnalyzerName, "---"), CellDataType.String);
-            AddData(DsResources.AnalyzerType, EnumNames.GetName(analyzerType), CellDataType.String);
-            AddData(DsResources.AnalyzerSerialNumber, StringFormat.FallbackIfNull(audit.Analyzer?.SerialNumber, "---"), CellDataType.String);
+            AddData(DsResources.AnalyzerName, StringFormat.FallbackIfNull(audit.Analyzer?.AnalyzerName, "---"), CellDataType.Text);
+            AddData(DsResources.AnalyzerType, EnumNames.GetName(analyzerType), CellDataType.Text);
+            AddData(DsResources.AnalyzerSerialNumber, StringFormat.FallbackIfNull(audit.Analyzer?.SerialNumber, "---"), CellDataType.Text);
             
             string eventName = StringFormat.GetAuditName(analyzerType, audit.ActionId);
-            AddData(DsResources.EventId, audit.ActionId, CellDataType.String);
-            AddData(DsResources.Event, eventName, CellDataType.String);
-            AddData(DsResources.OperatorName, audit.FullName, CellDataType.String);
-            AddData(DsResources.Audit_OldValue, StringFormat.FallbackIfNull(audit.OldValue, "---"), CellDataType.String);
-            AddData(DsResources.Audit_NewValue, StringFormat.FallbackIfNull(audit.NewValue, "---"), CellDataType.String);
+            AddData(DsResources.EventId, audit.ActionId, CellDataType.Text);
+            AddData(DsResources.Event, eventName, CellDataType.Text);
+            AddData(DsResources.OperatorName, audit.FullName, CellDataType.Text);
+            AddData(DsResources.Audit_OldValue, StringFormat.FallbackIfNull(audit.OldValue, "---"), CellDataType.Text);
+            AddData(DsResources.Audit_NewValue, StringFormat.FallbackIfNull(audit.NewValue, "---"), CellDataType.Text);
 
             // Display Settings Items
             if (displaySettings.Location)
             {
                 // Location has no null check after history, so history with no location would
                 // throw here.
-                AddData(DsResources.Location, analyzerHistory?.Location.Description, CellDataType.String);
+                AddData(DsResources.Location, analyzerHistory?.Location.Description, CellDataType.Text);
             }
 
             if (displaySettings.Site)
             {
-                AddData(DsResources.Site, analyzerHistory?.Site?.Description, CellDataType.String);
+                AddData(DsResources.Site, analyzerHistory?.Site?.Description, CellDataType.Text);
             }
 
             if (displaySettings.Region)
             {
-                AddData(DsResources.Region, analyzerHistory?.Region?.Description, CellDataType.String);
+                AddData(DsResources.Region, analyzerHistory?.Region?.Description, CellDataType.Text);
             }
 
             return row;
@@ -160,7 +160,7 @@ namespace SelvaRa.Services.Export.Providers
             // signature.
             var rows = new List<Row>()
             {
-                new CustomRow() { new Cell(DsResources.Signatures, CellStyle.Header, CellDataType.String) },
+                new CustomRow() { new Cell(DsResources.Signatures, CellStyle.Header, CellDataType.Text) },
                 CreateSignatureRow()
             };
 
@@ -181,7 +181,7 @@ namespace SelvaRa.Services.Export.Providers
             {
                 if (isHeader)
                 {
-                    row.Add(header, CellStyle.Header, CellDataType.String);
+                    row.Add(header, CellStyle.Header, CellDataType.Text);
                 }
                 else
                 {
@@ -190,13 +190,13 @@ namespace SelvaRa.Services.Export.Providers
             }
 
             // The signature timestamp is written as text, so the workbook does not reformat it.
-            AddData(DsResources.Timestamp, item?.Timestamp, CellDataType.String);
-            AddData(DsResources.Signature, item?.FullName, CellDataType.String);
-            AddData(DsResources.Signature_Reason, item?.Reason, CellDataType.String);
+            AddData(DsResources.Timestamp, item?.Timestamp, CellDataType.Text);
+            AddData(DsResources.Signature, item?.FullName, CellDataType.Text);
+            AddData(DsResources.Signature_Reason, item?.Reason, CellDataType.Text);
             // With the setting on, an unsigned comment shows a placeholder text; otherwise the
             // cell is blank.
             string filler = ActiveSettings.Instance.FillBlankCommentLine ? DsResources.Export_NoComment : string.Empty;
-            AddData(DsResources.Comments, item?.Comment ?? filler, CellDataType.String);
+            AddData(DsResources.Comments, item?.Comment ?? filler, CellDataType.Text);
 
             return row;
         }
@@ -205,7 +205,7 @@ namespace SelvaRa.Services.Export.Providers
         {
             switch (_type)
             {
-                case AuditReportType.DeviceEvents:
+                case AuditReportType.Device:
                     yield return CreateDeviceAuditRow();
                     foreach (var audit in _deviceAudits)
                     {
@@ -216,8 +216,8 @@ namespace SelvaRa.Services.Export.Providers
 
                     break;
 
-                case AuditReportType.AppEvents:
-                case AuditReportType.LimsConfiguration:
+                case AuditReportType.SelvaRa:
+                case AuditReportType.DataPro2:
                     yield return CreateAppAuditRow();
                     foreach (var audit in _appAudits)
                     {

@@ -38,7 +38,7 @@ namespace SelvaRa.Services.Export.Providers
             var vial = sample.VialResult ?? new VialResult();
             var protocol = vial.ProtocolResult;
             var analyzer = vial.Analyzer;
-            var analyzerType = analyzer?.AnalyzerTypeEnum ?? AnalyzerType.NotDefined;
+            var analyzerType = analyzer?.AnalyzerTypeEnum ?? AnalyzerType.None;
             var analyzerHistory = analyzer?.GetHistoryAtEvent(sample.Timestamp);
 
             var row = new CustomRow();
@@ -50,7 +50,7 @@ namespace SelvaRa.Services.Export.Providers
                 if (isHeader)
                 {
                     // Header cells are always typed as strings, whatever the column's data type.
-                    row.Add(header, CellStyle.Header, CellDataType.String);
+                    row.Add(header, CellStyle.Header, CellDataType.Text);
                 }
                 else
                 {
@@ -60,136 +60,136 @@ namespace SelvaRa.Services.Export.Providers
 
             if (disp.SampleName)
             {
-                AddData(DsResources.SampleName, vial.SampleName, CellDataType.String);
+                AddData(DsResources.SampleName, vial.SampleName, CellDataType.Text);
             }
 
             if (disp.LotNumber)
             {
-                AddData(DsResources.LotNumber, vial.LotNumber.FallbackIfNull(), CellDataType.String);
+                AddData(DsResources.LotNumber, vial.LotNumber.FallbackIfNull(), CellDataType.Text);
             }
 
             if (disp.SampleType)
             {
-                AddData(DsResources.SampleType, vial.SampleTypeEnum.GetName(), CellDataType.String);
+                AddData(DsResources.SampleType, vial.SampleTypeEnum.GetName(), CellDataType.Text);
             }
 
             if (disp.SampleResultMode)
             {
-                AddData(DsResources.SampleMode, (sample.VialResult?.VialModeId).SampleMode(), CellDataType.String);
+                AddData(DsResources.SampleMode, (sample.VialResult?.VialModeId).SampleMode(), CellDataType.Text);
             }
 
             // Repeat number and timestamp have no display flag, so they are always exported.
-            AddData(DsResources.RepNumber, sample.RepeatNum.FallbackIfNull(), CellDataType.Int);
+            AddData(DsResources.RepNumber, sample.RepeatNum.FallbackIfNull(), CellDataType.Integer);
 
             if (disp.RejectedReps)
             {
-                AddData(DsResources.Rejected, sample.IsReject == true ? "X" : "", CellDataType.String);
+                AddData(DsResources.Rejected, sample.IsReject == true ? "X" : "", CellDataType.Text);
             }
 
-            AddData(DsResources.DataHistory_Timestamp, sample.Timestamp.ToTimestamp(), CellDataType.Date);
+            AddData(DsResources.DataHistory_Timestamp, sample.Timestamp.ToTimestamp(), CellDataType.DateTime);
 
             if (disp.Toc)
             {
                 // The analyzer type and limit flags decide how TOC is formatted; a sample without
                 // an analyzer is formatted as NotDefined.
-                AddData(DsResources.Export_Toc, NumberFormat.TocLod(sample.TOC, analyzerType, flags), CellDataType.Number);
+                AddData(DsResources.Export_Toc, NumberFormat.TocLod(sample.TOC, analyzerType, flags), CellDataType.Double);
             }
 
             if (disp.Ic)
             {
-                AddData(DsResources.Export_Ic, NumberFormat.IC(sample.IC), CellDataType.Number);
+                AddData(DsResources.Export_Ic, NumberFormat.IC(sample.IC), CellDataType.Double);
             }
 
             if (disp.Tc)
             {
-                AddData(DsResources.Export_Tc, NumberFormat.TC(sample.TC), CellDataType.Number);
+                AddData(DsResources.Export_Tc, NumberFormat.TC(sample.TC), CellDataType.Double);
             }
 
             if (disp.RCond)
             {
-                AddData(DsResources.Export_rCond, NumberFormat.RCondLod(sample.RCond, analyzerType, flags), CellDataType.Number);
+                AddData(DsResources.Export_rCond, NumberFormat.RCondLod(sample.RCond, analyzerType, flags), CellDataType.Double);
             }
 
             if (disp.Res)
             {
-                AddData(DsResources.Export_Res, NumberFormat.Res(sample.Res), CellDataType.Number);
+                AddData(DsResources.Export_Res, NumberFormat.Res(sample.Res), CellDataType.Double);
             }
 
             if (disp.Temp)
             {
-                AddData(DsResources.Export_Temp, NumberFormat.Temperature(sample.Temp), CellDataType.Number);
+                AddData(DsResources.Export_Temp, NumberFormat.Temperature(sample.Temp), CellDataType.Double);
             }
 
             if (disp.TCond)
             {
-                AddData(DsResources.Export_tCond, NumberFormat.TCondLod(sample.TCond, analyzerType, flags), CellDataType.Number);
+                AddData(DsResources.Export_tCond, NumberFormat.TCondLod(sample.TCond, analyzerType, flags), CellDataType.Double);
             }
 
             if (disp.TRes)
             {
-                AddData(DsResources.Export_tRes, NumberFormat.Res(sample.TRes), CellDataType.Number);
+                AddData(DsResources.Export_tRes, NumberFormat.Res(sample.TRes), CellDataType.Double);
             }
 
             if (disp.SampleResultProtocol)
             {
-                AddData(DsResources.ProtocolName, (protocol?.Name).FallbackIfNull(), CellDataType.String);
+                AddData(DsResources.ProtocolName, (protocol?.Name).FallbackIfNull(), CellDataType.Text);
             }
 
             if (disp.AnalyzerName)
             {
-                AddData(DsResources.AnalyzerName, (analyzer?.AnalyzerName).FallbackIfNull(), CellDataType.String);
+                AddData(DsResources.AnalyzerName, (analyzer?.AnalyzerName).FallbackIfNull(), CellDataType.Text);
             }
 
             if (disp.AnalyzerType)
             {
-                AddData(DsResources.AnalyzerType, (analyzer?.AnalyzerTypeEnum ?? AnalyzerType.NotDefined).GetName(), CellDataType.String);
+                AddData(DsResources.AnalyzerType, (analyzer?.AnalyzerTypeEnum ?? AnalyzerType.None).GetName(), CellDataType.Text);
             }
 
             if (disp.AnalyzerSN)
             {
-                AddData(DsResources.AnalyzerSerialNumber, analyzer?.SerialNumber, CellDataType.String);
+                AddData(DsResources.AnalyzerSerialNumber, analyzer?.SerialNumber, CellDataType.Text);
             }
 
             if (disp.Location)
             {
                 // Location is read without a null check, unlike Site and Region, so a history
                 // entry with no Location throws here.
-                AddData(DsResources.Location, analyzerHistory?.Location.Description, CellDataType.String);
+                AddData(DsResources.Location, analyzerHistory?.Location.Description, CellDataType.Text);
             }
 
             if (disp.Site)
             {
-                AddData(DsResources.Site, analyzerHistory?.Site?.Description, CellDataType.String);
+                AddData(DsResources.Site, analyzerHistory?.Site?.Description, CellDataType.Text);
             }
 
             if (disp.Region)
             {
-                AddData(DsResources.Region, analyzerHistory?.Region?.Description, CellDataType.String);
+                AddData(DsResources.Region, analyzerHistory?.Region?.Description, CellDataType.Text);
             }
 
             if (disp.AcidRate)
             {
-                AddData(DsResources.AcidRate, NumberFormat.FlowRate(vial.AcidFlowRate), CellDataType.Number);
+                AddData(DsResources.AcidRate, NumberFormat.FlowRate(vial.AcidFlowRate), CellDataType.Double);
             }
 
             if (disp.OxidRate)
             {
-                AddData(DsResources.OxidRate, NumberFormat.FlowRate(vial.OxidFlowRate), CellDataType.Number);
+                AddData(DsResources.OxidRate, NumberFormat.FlowRate(vial.OxidFlowRate), CellDataType.Double);
             }
 
             if (disp.CondAlgorith)
             {
                 // Only the TCondPhaseI algorithm adds its linear coefficient, e.g. "TCondPhaseI
                 // (linear coefficient 2%)".
-                if (vial.CondAlgorithmEnum == VialCondAlgorithm.TCondPhaseI)
+                if (vial.CondAlgorithmEnum == VialCondAlgorithm.UPW)
                 {
                     string linearCoef = NumberFormat.Percent(vial.CondLinearCoefficient, true);
                     string value = $"{vial.CondAlgorithmEnum.GetName()} ({DsResources.Export_LinearCoefficient} {linearCoef})";
-                    AddData(DsResources.CondAlgorithm, value, CellDataType.String);
+                    AddData(DsResources.CondAlgorithm, value, CellDataType.Text);
                 }
                 else
                 {
-                    AddData(DsResources.CondAlgorithm, vial.CondAlgorithmEnum.GetName(), CellDataType.String);
+                    AddData(DsResources.CondAlgorithm, vial.CondAlgorithmEnum.GetName(), CellDataType.Text);
                 }
             }
 
@@ -199,7 +199,7 @@ namespace SelvaRa.Services.Export.Providers
 
             if (disp.FlushTime)
             {
-                AddData(DsResources.FlushTime, NumberFormat.FlushTime(vial.FastFlushTime + slowTime, true), CellDataType.Int);
+                AddData(DsResources.FlushTime, NumberFormat.FlushTime(vial.FastFlushTime + slowTime, true), CellDataType.Integer);
             }
             return row;
         }

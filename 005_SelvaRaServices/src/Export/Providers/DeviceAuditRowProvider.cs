@@ -47,7 +47,7 @@ namespace SelvaRa.Services.Export.Providers
             {
                 if (isHeader)
                 {
-                    row.Add(header, CellStyle.Header, CellDataType.String);
+                    row.Add(header, CellStyle.Header, CellDataType.Text);
                 }
                 else
                 {
@@ -55,33 +55,33 @@ namespace SelvaRa.Services.Export.Providers
                 }
             }
 
-            var analyzerType = audit.Analyzer?.AnalyzerTypeEnum ?? AnalyzerType.NotDefined;
+            var analyzerType = audit.Analyzer?.AnalyzerTypeEnum ?? AnalyzerType.None;
             var name = StringFormat.GetAuditName(analyzerType, audit.ActionId);
 
-            AddData(DsResources.Timestamp, audit.TimeStamp.ToTimestamp(), CellDataType.Date);
-            AddData(DsResources.AnalyzerName, (audit.Analyzer?.AnalyzerName).FallbackIfNull(), CellDataType.String);
-            AddData(DsResources.AnalyzerType, analyzerType.GetName(), CellDataType.String);
-            AddData(DsResources.AnalyzerSerialNumber, (audit.Analyzer?.SerialNumber).FallbackIfNull(), CellDataType.String);
+            AddData(DsResources.Timestamp, audit.TimeStamp.ToTimestamp(), CellDataType.DateTime);
+            AddData(DsResources.AnalyzerName, (audit.Analyzer?.AnalyzerName).FallbackIfNull(), CellDataType.Text);
+            AddData(DsResources.AnalyzerType, analyzerType.GetName(), CellDataType.Text);
+            AddData(DsResources.AnalyzerSerialNumber, (audit.Analyzer?.SerialNumber).FallbackIfNull(), CellDataType.Text);
             // The event id is exported as text next to the name looked up for the same id.
-            AddData(DsResources.EventId, audit.ActionId, CellDataType.String);
-            AddData(DsResources.Event, name, CellDataType.String);
-            AddData(DsResources.OperatorName, audit.FullName, CellDataType.String);
-            AddData(DsResources.Audit_OldValue, audit.OldValue.FallbackIfNull(), CellDataType.String);
-            AddData(DsResources.Audit_NewValue, audit.NewValue.FallbackIfNull(), CellDataType.String);
+            AddData(DsResources.EventId, audit.ActionId, CellDataType.Text);
+            AddData(DsResources.Event, name, CellDataType.Text);
+            AddData(DsResources.OperatorName, audit.FullName, CellDataType.Text);
+            AddData(DsResources.Audit_OldValue, audit.OldValue.FallbackIfNull(), CellDataType.Text);
+            AddData(DsResources.Audit_NewValue, audit.NewValue.FallbackIfNull(), CellDataType.Text);
 
             if (disp.Location)
             {
-                AddData(DsResources.Location, analyzerHistory?.Location.Description, CellDataType.String);
+                AddData(DsResources.Location, analyzerHistory?.Location.Description, CellDataType.Text);
             }
 
             if (disp.Site)
             {
-                AddData(DsResources.Site, analyzerHistory?.Site?.Description, CellDataType.String);
+                AddData(DsResources.Site, analyzerHistory?.Site?.Description, CellDataType.Text);
             }
 
             if (disp.Region)
             {
-                AddData(DsResources.Region, analyzerHistory?.Region?.Description, CellDataType.String);
+                AddData(DsResources.Region, analyzerHistory?.Region?.Description, CellDataType.Text);
             }
 
             return row;

@@ -46,7 +46,7 @@ namespace SelvaRa.Services.Export.Providers
             {
                 if (isHeader)
                 {
-                    row.Add(header, CellStyle.Header, CellDataType.String);
+                    row.Add(header, CellStyle.Header, CellDataType.Text);
                 }
                 else
                 {
@@ -54,25 +54,25 @@ namespace SelvaRa.Services.Export.Providers
                 }
             }
 
-            AddData(DsResources.Timestamp, error.TimeStamp.ToTimestamp(), CellDataType.Date);
+            AddData(DsResources.Timestamp, error.TimeStamp.ToTimestamp(), CellDataType.DateTime);
 
             if (disp.AnalyzerName)
             {
-                AddData(DsResources.AnalyzerName, (analyzer?.AnalyzerName).FallbackIfNull(), CellDataType.String);
+                AddData(DsResources.AnalyzerName, (analyzer?.AnalyzerName).FallbackIfNull(), CellDataType.Text);
             }
 
             if (disp.AnalyzerType)
             {
                 // A missing analyzer type falls back to the enum's default value for display.
-                AddData(DsResources.AnalyzerType, analyzerType.GetValueOrDefault().GetName(), CellDataType.String);
+                AddData(DsResources.AnalyzerType, analyzerType.GetValueOrDefault().GetName(), CellDataType.Text);
             }
 
             if (disp.AnalyzerSN)
             {
-                AddData(DsResources.AnalyzerSerialNumber, (analyzer?.SerialNumber).FallbackIfNull(), CellDataType.String);
+                AddData(DsResources.AnalyzerSerialNumber, (analyzer?.SerialNumber).FallbackIfNull(), CellDataType.Text);
             }
 
-            AddData(DsResources.ErrorCode, error.ErrorCode, CellDataType.String);
+            AddData(DsResources.ErrorCode, error.ErrorCode, CellDataType.Text);
 
             // Every branch adds exactly one Module cell, which keeps the columns aligned.
             if (analyzerType.HasValue)
@@ -81,55 +81,55 @@ namespace SelvaRa.Services.Export.Providers
                 switch (analyzerType.Value)
                 {
                     case AnalyzerType.M500:
-                    case AnalyzerType.TIC:
+                    case AnalyzerType.M500e:
                         // For M500 and TIC analyzers, a null module shows the DUC module name;
                         // otherwise the module is localized.
                         module = error.Module == null ? M500Resources.ErrorModule_DUC : error.Module.ToLocalized();
-                        AddData(DsResources.Module, module, CellDataType.String);
+                        AddData(DsResources.Module, module, CellDataType.Text);
                         break;
                     default:
-                        AddData(DsResources.Module, error.Module.FallbackIfNull(), CellDataType.String);
+                        AddData(DsResources.Module, error.Module.FallbackIfNull(), CellDataType.Text);
                         break;
                 }
             }
             else
             {
-                AddData(DsResources.Module, error.Module.FallbackIfNull(), CellDataType.String);
+                AddData(DsResources.Module, error.Module.FallbackIfNull(), CellDataType.Text);
             }
 
-            AddData(DsResources.Severity, error.Severity.FallbackIfNull(), CellDataType.String);
-            AddData(DsResources.ProtocolMode, error.ProtocolMode.FallbackIfNull(), CellDataType.String);
-            AddData(DsResources.AcknowledgedDate, error.AcknowledgedDate.ToTimestamp(), CellDataType.Date);
+            AddData(DsResources.Severity, error.Severity.FallbackIfNull(), CellDataType.Text);
+            AddData(DsResources.ProtocolMode, error.ProtocolMode.FallbackIfNull(), CellDataType.Text);
+            AddData(DsResources.AcknowledgedDate, error.AcknowledgedDate.ToTimestamp(), CellDataType.DateTime);
 
             // The AcknowledgedBy column depends on the global DataGuard setting, not on the export
             // display settings.
             if (set.IsDataGuardEnabled)
             {
-                AddData(DsResources.AcknowledgedBy, error.AcknowledgedBy.FallbackIfNull(), CellDataType.String);
+                AddData(DsResources.AcknowledgedBy, error.AcknowledgedBy.FallbackIfNull(), CellDataType.Text);
             }
 
             if (disp.Location)
             {
-                AddData(DsResources.Location, analyzerHistory?.Location.Description, CellDataType.String);
+                AddData(DsResources.Location, analyzerHistory?.Location.Description, CellDataType.Text);
             }
 
             if (disp.Site)
             {
-                AddData(DsResources.Site, analyzerHistory?.Site?.Description, CellDataType.String);
+                AddData(DsResources.Site, analyzerHistory?.Site?.Description, CellDataType.Text);
             }
 
             if (disp.Region)
             {
-                AddData(DsResources.Region, analyzerHistory?.Region?.Description, CellDataType.String);
+                AddData(DsResources.Region, analyzerHistory?.Region?.Description, CellDataType.Text);
             }
 
             // The debug setting adds four columns at once: instance, task, file and line.
             if (disp.ErrorDebug)
             {
-                AddData(DsResources.InstanceId, error.InstanceId.FallbackIfNull(), CellDataType.String);
-                AddData(DsResources.Task, error.TaskName.FallbackIfNull(), CellDataType.String);
-                AddData(DsResources.File, error.FileName.FallbackIfNull(), CellDataType.String);
-                AddData(DsResources.Line, error.LineNumber.FallbackIfNull(), CellDataType.String);
+                AddData(DsResources.InstanceId, error.InstanceId.FallbackIfNull(), CellDataType.Text);
+                AddData(DsResources.Task, error.TaskName.FallbackIfNull(), CellDataType.Text);
+                AddData(DsResources.File, error.FileName.FallbackIfNull(), CellDataType.Text);
+                AddData(DsResources.Line, error.LineNumber.FallbackIfNull(), CellDataType.Text);
             }
 
             return row;

@@ -65,17 +65,17 @@ namespace SelvaRa.Services.Export.Providers
             }
 
             AddRow(DsResources.ProtocolName, protocol.Name, CellDataType.Default);
-            AddRow(DsResources.StartDate, DateFormatter.ToTimestamp(protocol.StartedDate, "---"), CellDataType.Timestamp);
+            AddRow(DsResources.StartDate, DateFormatter.ToTimestamp(protocol.StartedDate, "---"), CellDataType.DateTime);
             // With no recorded completion date, the last vial's completion date stands in as the
             // end date; with neither, no end date row is written.
             if (protocol.CompletedDate != null)
             {
-                AddRow(DsResources.EndDate, DateFormatter.ToTimestamp(protocol.CompletedDate, "---"), CellDataType.Timestamp);
+                AddRow(DsResources.EndDate, DateFormatter.ToTimestamp(protocol.CompletedDate, "---"), CellDataType.DateTime);
             }
             else if (protocol.VialResults.Count > 0)
             {
                 DateTimeOffset? dt = protocol.VialResults.Last().CompleteDate;
-                AddRow(DsResources.EndDate, DateFormatter.ToTimestamp(dt, "---"), CellDataType.Timestamp);
+                AddRow(DsResources.EndDate, DateFormatter.ToTimestamp(dt, "---"), CellDataType.DateTime);
             }
             AddRow(DsResources.ProtocolType, EnumNames.GetName(protocol.ProtocolTypeEnum), CellDataType.Default);
             // Operator name and comments are exported only when DataGuard is enabled.
@@ -106,7 +106,7 @@ namespace SelvaRa.Services.Export.Providers
 
                 if (settings.CondAlgorith)
                 {
-                    AddRow(DsResources.Export_CondReference, NumberFormat.Temperature(protocol.ProtocolResultExt?.CondCorrectionTemp, true, "---"), CellDataType.Temperature);
+                    AddRow(DsResources.Export_CondReference, NumberFormat.Temperature(protocol.ProtocolResultExt?.CondCorrectionTemp, true, "---"), CellDataType.Double);
                 }
             }
 

@@ -107,7 +107,7 @@ namespace SelvaRa.Services.Export.Providers
                 int slowFlushTime = vial.SlowFlushTime ?? 0;
                 if (settings.FlushTime)
                 {
-                    AddData(DsResources.Export_FlushTime, NumberFormat.FlushTime(slowFlushTime + vial.FastFlushTime, false, "---"), CellDataType.Numeric);
+                    AddData(DsResources.Export_FlushTime, NumberFormat.FlushTime(slowFlushTime + vial.FastFlushTime, false, "---"), CellDataType.Double);
                 }
             }
 
@@ -117,18 +117,18 @@ namespace SelvaRa.Services.Export.Providers
             {
                 if (settings.AcidRate)
                 {
-                    AddData(DsResources.Export_AcidRate, NumberFormat.FlowRate(vial.AcidFlowRate, false, "---"), CellDataType.Decimal);
+                    AddData(DsResources.Export_AcidRate, NumberFormat.FlowRate(vial.AcidFlowRate, false, "---"), CellDataType.Double);
                 }
 
                 if (settings.OxidRate)
                 {
-                    AddData(DsResources.Export_OxidRate, NumberFormat.FlowRate(vial.OxidFlowRate, false, "---"), CellDataType.Decimal);
+                    AddData(DsResources.Export_OxidRate, NumberFormat.FlowRate(vial.OxidFlowRate, false, "---"), CellDataType.Double);
                 }
             }
 
             // Shared by every column so a header cell and its data cell are always added under the
             // same conditions.
-            void AddData(string header, object value, CellDataType dataType = CellDataType.String)
+            void AddData(string header, object value, CellDataType dataType = CellDataType.Text)
             {
                 if (isHeader)
                 {
@@ -145,23 +145,23 @@ namespace SelvaRa.Services.Export.Providers
                 if (settings.Toc)
                 {
                     var analyzer = vial.AnalyzerType;
-                    AddData(DsResources.Export_TocAvg, NumberFormat.TocLod(vial.tocAvg, analyzer, false, "---"), CellDataType.Decimal);
-                    AddData(DsResources.Export_TocStdDev, NumberFormat.TocNoLod(vial.tocStd, false, "---"), CellDataType.Decimal);
-                    AddData(DsResources.Export_TocRsd, NumberFormat.Percent(vial.tocRsd, false, "---"), CellDataType.Decimal);
+                    AddData(DsResources.Export_TocAvg, NumberFormat.TocLod(vial.tocAvg, analyzer, false, "---"), CellDataType.Double);
+                    AddData(DsResources.Export_TocStdDev, NumberFormat.TocNoLod(vial.tocStd, false, "---"), CellDataType.Double);
+                    AddData(DsResources.Export_TocRsd, NumberFormat.Percent(vial.tocRsd, false, "---"), CellDataType.Double);
                 }
 
                 if (settings.Ic)
                 {
-                    AddData(DsResources.Export_IcAvg, NumberFormat.IC(vial.icAvg, false, "---"), CellDataType.Decimal);
-                    AddData(DsResources.Export_IcStdDev, NumberFormat.IC(vial.icStd, false, "---"), CellDataType.Decimal);
-                    AddData(DsResources.Export_IcRsd, NumberFormat.Percent(vial.icRsd, false, "---"), CellDataType.Decimal);
+                    AddData(DsResources.Export_IcAvg, NumberFormat.IC(vial.icAvg, false, "---"), CellDataType.Double);
+                    AddData(DsResources.Export_IcStdDev, NumberFormat.IC(vial.icStd, false, "---"), CellDataType.Double);
+                    AddData(DsResources.Export_IcRsd, NumberFormat.Percent(vial.icRsd, false, "---"), CellDataType.Double);
                 }
 
                 if (settings.Tc)
                 {
-                    AddData(DsResources.Export_TcAvg, NumberFormat.TC(vial.tcAvg, false, "---"), CellDataType.Decimal);
-                    AddData(DsResources.Export_TcStdDev, NumberFormat.TC(vial.tcStd, false, "---"), CellDataType.Decimal);
-                    AddData(DsResources.Export_TcRsd, NumberFormat.Percent(vial.tcRsd, false, "---"), CellDataType.Decimal);
+                    AddData(DsResources.Export_TcAvg, NumberFormat.TC(vial.tcAvg, false, "---"), CellDataType.Double);
+                    AddData(DsResources.Export_TcStdDev, NumberFormat.TC(vial.tcStd, false, "---"), CellDataType.Double);
+                    AddData(DsResources.Export_TcRsd, NumberFormat.Percent(vial.tcRsd, false, "---"), CellDataType.Double);
                 }
             }
 
@@ -169,29 +169,29 @@ namespace SelvaRa.Services.Export.Providers
             {
                 if (settings.RCond)
                 {
-                    AddData(DsResources.Export_rCondAvg, NumberFormat.Conductivity(vial.rCondAvg, false, decimals: 4, "---"), CellDataType.Decimal);
+                    AddData(DsResources.Export_rCondAvg, NumberFormat.Conductivity(vial.rCondAvg, false, decimals: 4, "---"), CellDataType.Double);
 
-                    AddData(DsResources.Export_rCondStdDev, NumberFormat.Conductivity(vial.rCondStd, false, decimals: 4, "---"), CellDataType.Decimal);
+                    AddData(DsResources.Export_rCondStdDev, NumberFormat.Conductivity(vial.rCondStd, false, decimals: 4, "---"), CellDataType.Double);
 
-                    AddData(DsResources.Export_rCondRsd, NumberFormat.Percent(vial.rCondRsd, false, "---"), CellDataType.Decimal);
+                    AddData(DsResources.Export_rCondRsd, NumberFormat.Percent(vial.rCondRsd, false, "---"), CellDataType.Double);
                 }
 
                 if (settings.Temp)
                 {
-                    AddData(DsResources.Export_TempAvg, NumberFormat.Temperature(vial.tempAvg, false, "---"), CellDataType.Decimal);
+                    AddData(DsResources.Export_TempAvg, NumberFormat.Temperature(vial.tempAvg, false, "---"), CellDataType.Double);
 
-                    AddData(DsResources.Export_TempStdDev, NumberFormat.TemperatureStdDev(vial.tempStd, false, "---"), CellDataType.Decimal);
+                    AddData(DsResources.Export_TempStdDev, NumberFormat.TemperatureStdDev(vial.tempStd, false, "---"), CellDataType.Double);
 
-                    AddData(DsResources.Export_TempRsd, NumberFormat.Percent(vial.tempRsd, false, "---"), CellDataType.Decimal);
+                    AddData(DsResources.Export_TempRsd, NumberFormat.Percent(vial.tempRsd, false, "---"), CellDataType.Double);
                 }
 
                 if (settings.TCond)
                 {
-                    AddData(DsResources.Export_tCondAvg, NumberFormat.Conductivity(vial.tCondAvg, false, decimals: 4, "---"), CellDataType.Decimal);
+                    AddData(DsResources.Export_tCondAvg, NumberFormat.Conductivity(vial.tCondAvg, false, decimals: 4, "---"), CellDataType.Double);
 
-                    AddData(DsResources.Export_tCondStdDev, NumberFormat.Conductivity(vial.tCondStd, false, decimals: 4, "---"), CellDataType.Decimal);
+                    AddData(DsResources.Export_tCondStdDev, NumberFormat.Conductivity(vial.tCondStd, false, decimals: 4, "---"), CellDataType.Double);
 
-                    AddData(DsResources.Export_tCondRsd, NumberFormat.Percent(vial.tCondRsd, false, "---"), CellDataType.Decimal);
+                    AddData(DsResources.Export_tCondRsd, NumberFormat.Percent(vial.tCondRsd, false, "---"), CellDataType.Double);
                 }
 
                 // Linear regression also shows its coefficient, for example "Name (Coefficient
@@ -243,7 +243,7 @@ namespace SelvaRa.Services.Export.Providers
 
             CustomRow row = new CustomRow();
 
-            void AddData(string header, object value, CellDataType dataType = CellDataType.String)
+            void AddData(string header, object value, CellDataType dataType = CellDataType.Text)
             {
                 if (isHeader)
                 {
@@ -256,7 +256,7 @@ namespace SelvaRa.Services.Export.Providers
             }
 
             {
-                AddData(DsResources.RepNumber, sample.RepeatNum.FallbackIfNull("---"), CellDataType.Numeric);
+                AddData(DsResources.RepNumber, sample.RepeatNum.FallbackIfNull("---"), CellDataType.Double);
             }
 
             if (settings.RejectedReps)
@@ -276,29 +276,29 @@ namespace SelvaRa.Services.Export.Providers
                 {
                     // With no owning vial the analyzer falls back to AAnalyzer for
                     // limit-of-detection formatting.
-                    var vialAnalyzer = sample.VialResult?.AnalyzerType ?? Constants.AnalyzerType.AAnalyzer;
+                    var vialAnalyzer = sample.VialResult?.AnalyzerType ?? Constants.AnalyzerType.None;
                     if (settings.Toc)
                     {
-                        AddData(DsResources.Export_Toc, NumberFormat.TocLod(sample.TOC, vialAnalyzer, limitFlags, false, "---"), CellDataType.Decimal);
+                        AddData(DsResources.Export_Toc, NumberFormat.TocLod(sample.TOC, vialAnalyzer, limitFlags, false, "---"), CellDataType.Double);
                     }
 
                     if (settings.Ic)
                     {
-                        AddData(DsResources.Export_Ic, NumberFormat.IC(sample.IC, false, "---"), CellDataType.Decimal);
+                        AddData(DsResources.Export_Ic, NumberFormat.IC(sample.IC, false, "---"), CellDataType.Double);
                     }
 
                     if (settings.Tc)
                     {
-                        AddData(DsResources.Export_Tc, NumberFormat.TC(sample.TC, false, "---"), CellDataType.Decimal);
+                        AddData(DsResources.Export_Tc, NumberFormat.TC(sample.TC, false, "---"), CellDataType.Double);
                     }
                 }
 
                 if (_hasCond)
                 {
-                    var vialAnalyzer = sample.VialResult?.AnalyzerType ?? Constants.AnalyzerType.AAnalyzer;
+                    var vialAnalyzer = sample.VialResult?.AnalyzerType ?? Constants.AnalyzerType.None;
                     if (settings.RCond)
                     {
-                        AddData(DsResources.Export_rCond, NumberFormat.RCondLod(sample.RCond, vialAnalyzer, limitFlags, false, "---"), CellDataType.Decimal);
+                        AddData(DsResources.Export_rCond, NumberFormat.RCondLod(sample.RCond, vialAnalyzer, limitFlags, false, "---"), CellDataType.Double);
                     }
 
                     if (settings.Temp)
@@ -308,7 +308,7 @@ namespace SelvaRa.Services.Export.Providers
 
                     if (settings.TCond)
                     {
-                        AddData(DsResources.Export_tCond, NumberFormat.TCondLod(sample.TCond, vialAnalyzer, limitFlags, false, "---"), CellDataType.Decimal);
+                        AddData(DsResources.Export_tCond, NumberFormat.TCondLod(sample.TCond, vialAnalyzer, limitFlags, false, "---"), CellDataType.Double);
                     }
                 }
             }

@@ -12,7 +12,7 @@ namespace SelvaRa.Services.Import.Factory
         {
             switch (serviceType)
             {
-                case ImportServiceType.DataPro:
+                case ImportServiceType.DP2:
                     return new DataProImportService();
                 case ImportServiceType.FHRL:
                     return new FHRLImportService();
@@ -24,7 +24,7 @@ namespace SelvaRa.Services.Import.Factory
                     return new NHImportService();
                 case ImportServiceType.CP:
                     return new CPImportService();
-                case ImportServiceType.DS:
+                case ImportServiceType.SelvaRa:
                     return new DSImportService();
                 case ImportServiceType.DP900:
                     return new DataPro900ImportService();

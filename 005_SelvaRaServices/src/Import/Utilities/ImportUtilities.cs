@@ -187,23 +187,23 @@ namespace SelvaRa.Services.Import.Utilities
         /// even when they have no defined value.
         /// </summary>
         public static ProtocolType ConvertFromDP2ProtocolId(int? dp2ProtocolId) =>
-            dp2ProtocolId > 4 ? (ProtocolType)dp2ProtocolId : ProtocolType.SCCO2;
+            dp2ProtocolId > 4 ? (ProtocolType)dp2ProtocolId : ProtocolType.User;
 
         public static ProtocolType ConvertFromM9ProtocolId(int? m9ProtocolTypeId)
         {
             switch (m9ProtocolTypeId.GetValueOrDefault())
             {
-                case (int)M9ImportProtocolType.SCCO2:
-                case (int)M9ImportProtocolType.Pulse:
-                case (int)M9ImportProtocolType.Extended:
-                case (int)M9ImportProtocolType.PostCombust:
-                    return ProtocolType.SCCO2;
-                case (int)M9ImportProtocolType.VialF:
-                    return ProtocolType.FARRD;
-                case (int)M9ImportProtocolType.VialF_Blank:
-                    return ProtocolType.BLANK;
-                case (int)M9ImportProtocolType.VialF_Verify:
-                    return ProtocolType.VERIFICATION;
+                case (int)M9ImportProtocolType.ONLINE_PROTOCOL:
+                case (int)M9ImportProtocolType.GRAB_PROTOCOL:
+                case (int)M9ImportProtocolType.AUTOSAMPLER_PROTOCOL:
+                case (int)M9ImportProtocolType.MULTI_GRAB_PROTOCOL:
+                    return ProtocolType.User;
+                case (int)M9ImportProtocolType.CALIBRATION_PROTOCOL:
+                    return ProtocolType.Calibration;
+                case (int)M9ImportProtocolType.VALIDATION_PROTOCOL:
+                    return ProtocolType.Validation;
+                case (int)M9ImportProtocolType.VERIFICATION_PROTOCOL:
+                    return ProtocolType.Verification;
                 default:
                     // Unknown or null ids give the enum's zero value rather than throwing an
                     // exception.
@@ -215,15 +215,15 @@ namespace SelvaRa.Services.Import.Utilities
         {
             switch (dp2ProtocolTypeId.GetValueOrDefault())
             {
-                case (int)M9ImportProtocolType.SCCO2: return VialModeType.LowTemperature;
-                case (int)M9ImportProtocolType.Pulse: return VialModeType.HighTemperature;
-                case (int)M9ImportProtocolType.Extended: return VialModeType.Uv;
-                case (int)M9ImportProtocolType.PostCombust: return VialModeType.HighSodium;
+                case (int)M9ImportProtocolType.ONLINE_PROTOCOL: return VialModeType.Online;
+                case (int)M9ImportProtocolType.GRAB_PROTOCOL: return VialModeType.Grab;
+                case (int)M9ImportProtocolType.AUTOSAMPLER_PROTOCOL: return VialModeType.Autosampler;
+                case (int)M9ImportProtocolType.MULTI_GRAB_PROTOCOL: return VialModeType.MultiGrab;
 
                 default:
                     // Any other type becomes Uv if a protocol id is present, and None only when
                     // the protocol id is null.
-                    return dp2ProtocolID == null ? VialModeType.None : VialModeType.Uv;
+                    return dp2ProtocolID == null ? VialModeType.Unknown : VialModeType.Autosampler;
             }
         }
 
@@ -243,34 +243,34 @@ namespace SelvaRa.Services.Import.Utilities
                 case 14:
                     switch (protocolTypeId)
                     {
-                        case (int)ProtocolType.BLANK:
-                            return (int)SampleType.NITROGEN_BLANK;
-                        case (int)ProtocolType.FARRD:
-                            return (int)SampleType.NITROGEN;
-                        case (int)ProtocolType.VERIFICATION:
-                            return (int)SampleType.NITROGEN_VER;
+                        case (int)ProtocolType.Validation:
+                            return (int)SampleType.IC_Validation;
+                        case (int)ProtocolType.Calibration:
+                            return (int)SampleType.IC_Calibration;
+                        case (int)ProtocolType.Verification:
+                            return (int)SampleType.IC_Verification;
                     }
                     break;
                 case 15:
                     switch (protocolTypeId)
                     {
-                        case (int)ProtocolType.BLANK:
-                            return (int)SampleType.ICLINEARITY_BLANK;
-                        case (int)ProtocolType.FARRD:
-                            return (int)SampleType.ICLINEARITY;
-                        case (int)ProtocolType.VERIFICATION:
-                            return (int)SampleType.ICLINEARITY_VER;
+                        case (int)ProtocolType.Validation:
+                            return (int)SampleType.TOC_Validation;
+                        case (int)ProtocolType.Calibration:
+                            return (int)SampleType.TOC_Calibration;
+                        case (int)ProtocolType.Verification:
+                            return (int)SampleType.TOC_Verification;
                     }
                     break;
                 case 16:
                     switch (protocolTypeId)
                     {
-                        case (int)ProtocolType.BLANK:
-                            return (int)SampleType.PHOSPHORUS_BLANK;
-                        case (int)ProtocolType.FARRD:
-                            return (int)SampleType.PHOSPHORUS;
-                        case (int)ProtocolType.VERIFICATION:
-                            return (int)SampleType.PHOSPHORUS_VER;
+                        case (int)ProtocolType.Validation:
+                            return (int)SampleType.Cond_Validation;
+                        case (int)ProtocolType.Calibration:
+                            return (int)SampleType.Cond_Calibration;
+                        case (int)ProtocolType.Verification:
+                            return (int)SampleType.Cond_Verification;
                     }
                     break;
             }
@@ -298,12 +298,12 @@ namespace SelvaRa.Services.Import.Utilities
 
             if (str.Contains("分析装置"))
             {
-                return Language.TraditionalChinese;
+                return Language.Chinese_Traditional;
             }
 
             if (str.Contains("分析仪"))
             {
-                return Language.SimplifiedChinese;
+                return Language.Chinese_Simplified;
             }
 
             return Language.English;

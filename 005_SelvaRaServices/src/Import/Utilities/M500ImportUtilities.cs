@@ -52,9 +52,9 @@ namespace SelvaRa.Services.Import.Utilities
             // A type is included when the selection overlaps its group, or whenever the selection
             // holds PostData. Types grouped as Tests or Results are always included, whatever was
             // selected. ResultSummary is never included, even if its group is selected.
-            return ((selectedDataTypes.HasAnyFlag(dataType | ImportDataType.PostData)) ||
-                (dataType.HasAnyFlag(ImportDataType.Tests | ImportDataType.Results))) &&
-                fileType != M500ImportFileType.ResultSummary;
+            return ((selectedDataTypes.HasAnyFlag(dataType | ImportDataType.Data_History)) ||
+                (dataType.HasAnyFlag(ImportDataType.Data_History | ImportDataType.Data_History))) &&
+                fileType != M500ImportFileType.ONLINE_DATA_HISTORY;
         }
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace SelvaRa.Services.Import.Utilities
         {
             // Decrypted API files always pass, whatever the selection. Other files pass only if a
             // file type was set on them.
-            return files.Where(p => p.SourceType == ImportSourceType.Api500Decrypted ||
+            return files.Where(p => p.SourceType == ImportSourceType.M500_Zip ||
                 (p.ImportFileType.HasValue && IsSelectedType(p.ImportFileType.Value, selectedDataTypes))).ToList();
         }
 
@@ -123,19 +123,19 @@ namespace SelvaRa.Services.Import.Utilities
         {
             // Unknown, and any group other than the three protocol groups, falls through to
             // System.
-            if (fileType != M500ImportFileType.Unknown)
+            if (fileType != M500ImportFileType.NONE)
             {
                 switch (fileType.DataGroupType())
                 {
-                    case ImportDataType.ProtocolVerse:
-                        return ProtocolType.FortyEight;
-                    case ImportDataType.ProtocolSpaced:
-                        return ProtocolType.Raw;
-                    case ImportDataType.ProtocolIf:
-                        return ProtocolType.Postprandial;
+                    case ImportDataType.Calibration_History:
+                        return ProtocolType.User;
+                    case ImportDataType.Verification_History:
+                        return ProtocolType.User;
+                    case ImportDataType.Validation_History:
+                        return ProtocolType.User;
                 }
             }
-            return ProtocolType.System;
+            return ProtocolType.User;
         }
 
         /// <summary>
@@ -148,70 +148,70 @@ namespace SelvaRa.Services.Import.Utilities
         {
             switch (fileType)
             {
-                case M500ImportFileType.ReqResult:
+                case M500ImportFileType.ACCURACY_PRECISION_VERIFICATION:
                     // A null mode counts as 0, so only mode 14 picks the midnight variant.
-                    return (mode ?? 0) == 14 ? M500SystemProtocolResultType.MidnightTest :
-                        M500SystemProtocolResultType.TrackingTest;
-                case M500ImportFileType.IfTest:
-                    return M500SystemProtocolResultType.IfTest;
+                    return (mode ?? 0) == 14 ? M500SystemProtocolResultType.LowLevelAccuracyPrecision :
+                        M500SystemProtocolResultType.AccuracyPrecision;
+                case M500ImportFileType.CELL_CALIBRATION_VERIFICATION:
+                    return M500SystemProtocolResultType.CellCalibrationVerification;
 
-                case M500ImportFileType.SpacedTest:
-                    return M500SystemProtocolResultType.SpacedTest;
+                case M500ImportFileType.CONDUCTIVITY_LINEARITY:
+                    return M500SystemProtocolResultType.ConductivityLinearity;
 
-                case M500ImportFileType.VerseTest:
-                    return M500SystemProtocolResultType.VerseTest;
+                case M500ImportFileType.MULTI_POINT_CONDUCTIVITY_CALIBRATION:
+                    return M500SystemProtocolResultType.MpConductivityCalibration;
 
-                case M500ImportFileType.FoodScoreResult:
-                    return M500SystemProtocolResultType.FoodScoreTest;
+                case M500ImportFileType.MULTI_POINT_TOC_CALIBRATION:
+                    return M500SystemProtocolResultType.MpTocCalibration;
 
-                case M500ImportFileType.IfScoreResult:
-                    return M500SystemProtocolResultType.IfScoreTest;
+                case M500ImportFileType.ONLINE_TOC_LOD_LOQ:
+                    return M500SystemProtocolResultType.OnlineTocLodLoq;
 
-                case M500ImportFileType.FoodIfResult:
-                    return M500SystemProtocolResultType.FoodIfTest;
+                case M500ImportFileType.RESISTANCE_VERIFICATION:
+                    return M500SystemProtocolResultType.ResistanceVerification;
 
-                case M500ImportFileType.IfDataResult:
-                    return M500SystemProtocolResultType.IfDataTest;
+                case M500ImportFileType.ROBUSTNESS:
+                    return M500SystemProtocolResultType.Robustness;
 
-                case M500ImportFileType.HeartRatePeriodResult:
-                    return M500SystemProtocolResultType.HeartRatePeriodTest;
+                case M500ImportFileType.SAMPLE_CONDUCTIVITY_VERIFICATION:
+                    return M500SystemProtocolResultType.SampleConductivityVerification;
 
-                case M500ImportFileType.DailyScoresResult:
+                case M500ImportFileType.SAMPLE_CONDUCTIVITY_AUTOZERO:
                     // Only mode 25 picks the extended daily score. A null mode counts as 0.
-                    return (mode ?? 0) == 25 ? M500SystemProtocolResultType.DailyScoreExtendedTest :
-                        M500SystemProtocolResultType.DailyScoreTest;
+                    return (mode ?? 0) == 25 ? M500SystemProtocolResultType.UpwSampleConductivityAutozero :
+                        M500SystemProtocolResultType.SampleConductivityAutozero;
 
-                case M500ImportFileType.ResultAnalysis:
-                    return M500SystemProtocolResultType.ResultAnalysisTest;
+                case M500ImportFileType.SDBS_SUITABILITY:
+                    return M500SystemProtocolResultType.SdbsSuitability;
 
-                case M500ImportFileType.HbA1cResult:
-                    return M500SystemProtocolResultType.HbA1cTest;
+                case M500ImportFileType.SDBS_SUITABILITY_WITH_CONDUCTIVITY:
+                    return M500SystemProtocolResultType.SdbsSuitabilityWithConductivity;
 
-                case M500ImportFileType.EventDataResult:
-                    return M500SystemProtocolResultType.EventDataTest;
+                case M500ImportFileType.SINGLE_POINT_SAMPLE_CONDUCTIVITY_CALIBRATION:
+                    return M500SystemProtocolResultType.SpSampleConductivityCalibration;
 
-                case M500ImportFileType.DiaryDataResult:
-                    return M500SystemProtocolResultType.DiaryDataTest;
+                case M500ImportFileType.SPECIFICITY:
+                    return M500SystemProtocolResultType.Specificity;
 
-                case M500ImportFileType.OstBackup:
+                case M500ImportFileType.SINGLE_POINT_TOC_CALIBRATION:
                     // Only mode 8 picks Eat7. Any other mode, including null, gives the snapshot.
-                    return (mode ?? 0) == 8 ? M500SystemProtocolResultType.Eat7 : M500SystemProtocolResultType.OstSnapshot;
+                    return (mode ?? 0) == 8 ? M500SystemProtocolResultType.LowLevelSpTocCalibration : M500SystemProtocolResultType.SpTocCalibration;
 
-                case M500ImportFileType.HistoricalMeanBackup:
-                    return M500SystemProtocolResultType.HistoricalMeanSnapshot;
+                case M500ImportFileType.SYSTEM_SUITABILITY:
+                    return M500SystemProtocolResultType.SystemSuitability;
 
-                case M500ImportFileType.EstimationBackup:
-                    return M500SystemProtocolResultType.EstimationSnapshot;
+                case M500ImportFileType.TC_IC_CONDUCTIVITY_AUTOZERO:
+                    return M500SystemProtocolResultType.TcIcConductivityAutozero;
 
-                case M500ImportFileType.HealthManagerBackup:
-                    return M500SystemProtocolResultType.HealthManagerSnapshot;
+                case M500ImportFileType.TOC_AUTOZERO:
+                    return M500SystemProtocolResultType.TocAutozero;
 
-                case M500ImportFileType.HrVariabilityResult:
-                    return M500SystemProtocolResultType.HrvTest;
+                case M500ImportFileType.TOC_LINEARITY:
+                    return M500SystemProtocolResultType.TocLinearity;
             }
             // File types not listed above, such as protocol or day-list files, fall back to
             // ResultSummary.
-            return M500SystemProtocolResultType.ResultSummary;
+            return M500SystemProtocolResultType.None;
         }
 
         /// <summary>
@@ -224,7 +224,7 @@ namespace SelvaRa.Services.Import.Utilities
             byte[] encryptedData = null;
             try
             {
-                if (importFile.SourceType == ImportSourceType.Api500EncryptedSingle)
+                if (importFile.SourceType == ImportSourceType.M500_Single_File)
                 {
                     var fileBytes = File.ReadAllBytes(importFile.FilePath);
                     int dataStart = ExportHeaderSize;
@@ -254,7 +254,7 @@ namespace SelvaRa.Services.Import.Utilities
 
                     // Files of version 1.2 may carry one byte less of header than expected; when the
                     // last header byte is zero, the data is taken to start one byte earlier.
-                    if (importFile.ImportFileType == M500ImportFileType.EventDataResult &&
+                    if (importFile.ImportFileType == M500ImportFileType.SINGLE_POINT_SAMPLE_CONDUCTIVITY_CALIBRATION &&
                         importFile.FileVersion == 102 &&
                         headerBytes.Last() == 0)
                     {
@@ -293,70 +293,70 @@ namespace SelvaRa.Services.Import.Utilities
             // counterpart and map to Unknown.
             switch (sourceType)
             {
-                case M500SingleFileType.VerseProtocol:
-                    return M500ImportFileType.VerseProtocol;
-                case M500SingleFileType.TrackingTest:
-                    return M500ImportFileType.ReqResult;
-                case M500SingleFileType.RawProtocol:
-                    return M500ImportFileType.SpacedProtocol;
-                case M500SingleFileType.Postprandial:
-                    return M500ImportFileType.IfTest;
-                case M500SingleFileType.Raw:
-                    return M500ImportFileType.SpacedTest;
-                case M500SingleFileType.PostprandialProtocol:
-                    return M500ImportFileType.IfProtocol;
-                case M500SingleFileType.DietDays:
-                    return M500ImportFileType.Unknown;
-                case M500SingleFileType.Summary:
-                    return M500ImportFileType.ResultSummary;
-                case M500SingleFileType.Verse:
-                    return M500ImportFileType.VerseTest;
-                case M500SingleFileType.VerseScore:
-                    return M500ImportFileType.FoodScoreResult;
-                case M500SingleFileType.RawScore:
-                    return M500ImportFileType.IfScoreResult;
-                case M500SingleFileType.PostprandialScore:
-                    return M500ImportFileType.FoodIfResult;
-                case M500SingleFileType.Diet:
-                    return M500ImportFileType.DietDayList;
-                case M500SingleFileType.PostprandialData:
-                    return M500ImportFileType.IfDataResult;
-                case M500SingleFileType.HeartRatePeriod:
-                    return M500ImportFileType.HeartRatePeriodResult;
-                case M500SingleFileType.DailyScores:
-                    return M500ImportFileType.DailyScoresResult;
-                case M500SingleFileType.ResultAnalysis:
-                    return M500ImportFileType.ResultAnalysis;
-                case M500SingleFileType.Hba1c:
-                    return M500ImportFileType.HbA1cResult;
-                case M500SingleFileType.Activity:
-                    return M500ImportFileType.ActivityDayList;
-                case M500SingleFileType.Event:
-                    return M500ImportFileType.EventDataResult;
-                case M500SingleFileType.Diary:
-                    return M500ImportFileType.DiaryDataResult;
-                case M500SingleFileType.OstSnapshot:
-                    return M500ImportFileType.OstBackup;
-                case M500SingleFileType.HistoricalMean:
-                    return M500ImportFileType.HistoricalMeanBackup;
-                case M500SingleFileType.RawCoefficients:
-                    return M500ImportFileType.Unknown;
-                case M500SingleFileType.Demographics:
-                    return M500ImportFileType.Unknown;
-                case M500SingleFileType.EstimationSnapshot:
-                    return M500ImportFileType.EstimationBackup;
-                case M500SingleFileType.HealthManager:
-                    return M500ImportFileType.HealthManagerBackup;
-                case M500SingleFileType.HeartRateVariability:
-                    return M500ImportFileType.HrVariabilityResult;
-                case M500SingleFileType.ActivityData:
-                    return M500ImportFileType.ActivityBlockDataList;
-                case M500SingleFileType.Duration:
-                    return M500ImportFileType.DurationActivityData;
-                case M500SingleFileType.HrAverages:
-                    return M500ImportFileType.HrAverageActivityData;
+                case M500SingleFileType.AUDIT_TRAIL_FILE:
+                    return M500ImportFileType.AUDIT_TRAIL;
+                case M500SingleFileType.ACCURACY_PRECISION_FILE:
+                    return M500ImportFileType.ACCURACY_PRECISION_VERIFICATION;
+                case M500SingleFileType.ERROR_FILE:
+                    return M500ImportFileType.ERROR_HISTORY;
+                case M500SingleFileType.CELL_CAL_VER_FILE:
+                    return M500ImportFileType.CELL_CALIBRATION_VERIFICATION;
+                case M500SingleFileType.COND_LINEARITY_FILE:
+                    return M500ImportFileType.CONDUCTIVITY_LINEARITY;
+                case M500SingleFileType.SIGNATURES_FILE:
+                    return M500ImportFileType.SIGNATURES;
+                case M500SingleFileType.LEVEL1_DATA_FILE:
+                    return M500ImportFileType.NONE;
+                case M500SingleFileType.ONLINE_RESULT_FILE:
+                    return M500ImportFileType.ONLINE_DATA_HISTORY;
+                case M500SingleFileType.MP_COND_CAL_FILE:
+                    return M500ImportFileType.MULTI_POINT_CONDUCTIVITY_CALIBRATION;
+                case M500SingleFileType.MP_TOC_CAL_FILE:
+                    return M500ImportFileType.MULTI_POINT_TOC_CALIBRATION;
+                case M500SingleFileType.ONLINE_TOC_LOD_LOQ_FILE:
+                    return M500ImportFileType.ONLINE_TOC_LOD_LOQ;
+                case M500SingleFileType.RESISTANCE_VER_FILE:
+                    return M500ImportFileType.RESISTANCE_VERIFICATION;
+                case M500SingleFileType.ACCESS_LEVEL_FILE:
+                    return M500ImportFileType.ACCESS_LEVEL_LIST;
+                case M500SingleFileType.ROBUSTNESS_FILE:
+                    return M500ImportFileType.ROBUSTNESS;
+                case M500SingleFileType.SAMPLE_COND_VER_FILE:
+                    return M500ImportFileType.SAMPLE_CONDUCTIVITY_VERIFICATION;
+                case M500SingleFileType.SAMPLE_COND_AUTOZERO_FILE:
+                    return M500ImportFileType.SAMPLE_CONDUCTIVITY_AUTOZERO;
+                case M500SingleFileType.SDBS_SUIT_TOC_FILE:
+                    return M500ImportFileType.SDBS_SUITABILITY;
+                case M500SingleFileType.SDBS_SUIT_COND_FILE:
+                    return M500ImportFileType.SDBS_SUITABILITY_WITH_CONDUCTIVITY;
+                case M500SingleFileType.USER_LIST_FILE:
+                    return M500ImportFileType.USER_LIST;
+                case M500SingleFileType.SP_COND_CAL_FILE:
+                    return M500ImportFileType.SINGLE_POINT_SAMPLE_CONDUCTIVITY_CALIBRATION;
+                case M500SingleFileType.SPECIFICITY_FILE:
+                    return M500ImportFileType.SPECIFICITY;
+                case M500SingleFileType.SP_TOC_CAL_FILE:
+                    return M500ImportFileType.SINGLE_POINT_TOC_CALIBRATION;
+                case M500SingleFileType.SYSTEM_SUIT_FILE:
+                    return M500ImportFileType.SYSTEM_SUITABILITY;
+                case M500SingleFileType.METHOD_LIST_FILE:
+                    return M500ImportFileType.NONE;
+                case M500SingleFileType.SYSTEM_CONSTANTS_FILE:
+                    return M500ImportFileType.NONE;
+                case M500SingleFileType.TCIC_COND_AUTOZERO_FILE:
+                    return M500ImportFileType.TC_IC_CONDUCTIVITY_AUTOZERO;
+                case M500SingleFileType.TOC_AUTOZERO_FILE:
+                    return M500ImportFileType.TOC_AUTOZERO;
+                case M500SingleFileType.TOC_LINEARITY:
+                    return M500ImportFileType.TOC_LINEARITY;
+                case M500SingleFileType.IBUTTON_HISTORY_FILE:
+                    return M500ImportFileType.IBUTTON_HISTORY;
+                case M500SingleFileType.SYSTEM_SETTINGS_FILE:
+                    return M500ImportFileType.UNIT_TEST;
+                case M500SingleFileType.GRAB_RESULT_FILE:
+                    return M500ImportFileType.GRAB_DATA_HISTORY;
                 default:
-                    return M500ImportFileType.Unknown;
+                    return M500ImportFileType.NONE;
             }
         }
 

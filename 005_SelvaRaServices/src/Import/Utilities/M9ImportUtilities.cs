@@ -11,10 +11,10 @@ namespace SelvaRa.Services.Import.Utilities {
         /// </summary>
         public static string GetTagIdName(int tagId) {
             switch ((M9ProtocolSummaryTag)tagId) {
-                case M9ProtocolSummaryTag.ACCURACY_PRECISION_RSD:
+                case M9ProtocolSummaryTag.ACCU_PREC_RSD:
                     return "ACCURACY/PRECISION RSD";
 
-                case M9ProtocolSummaryTag.ACCURACY_PRECISION_PERCENT_DIFF:
+                case M9ProtocolSummaryTag.ACCU_PREC_PERCENT_DIFF:
                     return "ACCURACY/PRECISION PERCENT DIFF";
 
                 case M9ProtocolSummaryTag.ACCURACY_RESULT:
@@ -23,10 +23,10 @@ namespace SelvaRa.Services.Import.Utilities {
                 case M9ProtocolSummaryTag.PRECISION_RESULT:
                     return "PRECISION RESULT";
 
-                case M9ProtocolSummaryTag.TURBO_ACCURACY_PRECISION_RSD:
+                case M9ProtocolSummaryTag.TURBO_ACCU_PREC_RSD:
                     return "TURBO ACCURACY/PRECISION RSD";
 
-                case M9ProtocolSummaryTag.TURBO_ACCURACY_PRECISION_PERCENT_DIFF:
+                case M9ProtocolSummaryTag.TURBO_ACCU_PREC_PERCENT_DIFF:
                     return "TURBO ACCURACY/PRECISION PERCENT DIFF";
 
                 case M9ProtocolSummaryTag.TURBO_ACCURACY_RESULT:
@@ -41,27 +41,27 @@ namespace SelvaRa.Services.Import.Utilities {
                 case M9ProtocolSummaryTag.ICR_VALIDATION_RESULT:
                     return "ICR VALIDATION RESULT";
 
-                case M9ProtocolSummaryTag.SDBS_SUITABILITY_BLANK_CORRECTED_SDBS:
+                case M9ProtocolSummaryTag.JP_BLANK_CORRECTED_SDBS:
                     return "SDBS SUITABILITY BLANK CORRECTED SDBS";
 
-                case M9ProtocolSummaryTag.SDBS_SUITABILITY_BLANK_TOC_RESULT:
+                case M9ProtocolSummaryTag.JP_BLANK_TOC_RESULT:
                     return "SDBS SUITABILITY BLANK TOC RESULT";
 
-                case M9ProtocolSummaryTag.SDBS_SUITABILITY_BLANK_CORRECTED_SDBS_RESULT:
+                case M9ProtocolSummaryTag.JP_BLANK_CORRECTED_SDBS_RESULT:
                     return "SDBS SUITABILITY BLANK CORRECTED SDBS RESULT";
 
-                case M9ProtocolSummaryTag.TURBO_SDBS_SUITABILITY_BLANK_CORRECTED_SDBS:
+                case M9ProtocolSummaryTag.TURBO_JP_BLANK_CORRECTED_SDBS:
                     return "TURBO SDBS SUITABILITY BLANK CORRECTED SDBS";
 
-                case M9ProtocolSummaryTag.TURBO_SDBS_SUITABILITY_BLANK_TOC_RESULT:
+                case M9ProtocolSummaryTag.TURBO_JP_BLANK_TOC_RESULT:
                     return "TURBO SDBS SUITABILITY BLANK TOC RESULT";
 
-                case M9ProtocolSummaryTag.TURBO_SDBS_SUITABILITY_BLANK_CORRECTED_SDBS_RESULT:
+                case M9ProtocolSummaryTag.TURBO_JP_BLANK_CORRECTED_SDBS_RESULT:
                     return "TURBO SDBS SUITABILITY BLANK CORRECTED SDBS RESULT";
 
                 case M9ProtocolSummaryTag.LINEARITY_R_SQUARED:
                 // Two tags share this label, so a label cannot be mapped back to a single tag.
-                case M9ProtocolSummaryTag.V3_LINEARITY_R2_ICR_NP:
+                case M9ProtocolSummaryTag.LINEARITY_R_SQUARED:
                     return "LINEARITY R SQUARED";
 
                 case M9ProtocolSummaryTag.LINEARITY_Y_INTERCEPT:
@@ -69,13 +69,13 @@ namespace SelvaRa.Services.Import.Utilities {
 
                 // The V3 labels use mixed case while the older ones are uppercase. Consumers
                 // comparing labels must match the text exactly.
-                case M9ProtocolSummaryTag.V3_LINEARITY_Y_SLOPE:
+                case M9ProtocolSummaryTag.LINEARITY_Y_SLOPE:
                     return "Linearity Y Slope";
 
-                case M9ProtocolSummaryTag.V3_LINEARITY_RESIDUAL_SUM_OF_SQUARES:
+                case M9ProtocolSummaryTag.LINEARITY_RSS:
                     return "Linearity Residual Sum of Squares";
 
-                case M9ProtocolSummaryTag.V3_LINEARITY_CORRELATION_COEFFICIENT:
+                case M9ProtocolSummaryTag.LINEARITY_CORRELATION_COEFFICIENT:
                     return "Linearity Correlation Coefficient";
 
                 case M9ProtocolSummaryTag.LINEARITY_RESULT:
@@ -114,7 +114,7 @@ namespace SelvaRa.Services.Import.Utilities {
                 case M9ProtocolSummaryTag.TURBO_ROBUSTNESS_RESULT:
                     return "TURBO ROBUSTNESS RESULT";
 
-                case M9ProtocolSummaryTag.SINGLE_POINT_CAL_APPLIED:
+                case M9ProtocolSummaryTag.SINGLE_POINT_APPLIED:
                     return "SINGLE POINT CAL APPLIED";
 
                 case M9ProtocolSummaryTag.SPECIFICITY_METHANOL_RELATIVE_RECOVERY:
@@ -153,37 +153,37 @@ namespace SelvaRa.Services.Import.Utilities {
                 case M9ProtocolSummaryTag.TURBO_SPECIFICITY_KHP_RESULT:
                     return "TURBO SPECIFICITY KHP RESULT";
 
-                case M9ProtocolSummaryTag.SYSTEM_SUITABILITY_RESPONSE_EFFICIENCY:
+                case M9ProtocolSummaryTag.SYSTEM_SUIT_RESPONSE_EFFICIENCY:
                     return "SYSTEM SUITABILITY RESPONSE EFFICIENCY";
 
-                case M9ProtocolSummaryTag.SYSTEM_SUITABILITY_RESULT:
+                case M9ProtocolSummaryTag.SYSTEM_SUIT_RESULT:
                     return "SYSTEM SUITABILITY RESULT";
 
-                case M9ProtocolSummaryTag.TURBO_SYSTEM_SUITABILITY_RESPONSE_EFFICIENCY:
+                case M9ProtocolSummaryTag.TURBO_SYSTEM_SUIT_RESPONSE_EFFICIENCY:
                     return "TURBO SYSTEM SUITABILITY RESPONSE EFFICIENCY";
 
-                case M9ProtocolSummaryTag.TURBO_SYSTEM_SUITABILITY_RESULT:
+                case M9ProtocolSummaryTag.TURBO_SYSTEM_SUIT_RESULT:
                     return "TURBO SYSTEM SUITABILITY RESULT";
 
-                case M9ProtocolSummaryTag.TCIC_CELL_COND_AUTOZERO_PASSED:
+                case M9ProtocolSummaryTag.TC_IC_CELL_COND_AUTOZERO_PASS:
                     return "TC/IC CELL COND AUTOZERO PASSED";
 
-                case M9ProtocolSummaryTag.TCIC_CELL_COND_AUTOZERO_TC_CHANGED:
+                case M9ProtocolSummaryTag.TC_IC_CELL_COND_AUTOZERO_TC_CHANGED:
                     return "TC/IC CELL COND AUTOZERO TC CHANGED";
 
-                case M9ProtocolSummaryTag.TCIC_CELL_COND_AUTOZERO_TC_NEW_OFFSET:
+                case M9ProtocolSummaryTag.TC_IC_CELL_COND_AUTOZERO_TC_NEW_OFFSET:
                     return "TC/IC CELL COND AUTOZERO TC NEW OFFSET";
 
-                case M9ProtocolSummaryTag.TCIC_CELL_COND_AUTOZERO_TC_OLD_OFFSET:
+                case M9ProtocolSummaryTag.TC_IC_CELL_COND_AUTOZERO_TC_OLD_OFFSET:
                     return "TC/IC CELL COND AUTOZERO TC OLD OFFSET";
 
-                case M9ProtocolSummaryTag.TCIC_CELL_COND_AUTOZERO_IC_CHANGED:
+                case M9ProtocolSummaryTag.TC_IC_CELL_COND_AUTOZERO_IC_CHANGED:
                     return "TC/IC CELL COND AUTOZERO IC CHANGED";
 
-                case M9ProtocolSummaryTag.TCIC_CELL_COND_AUTOZERO_IC_NEW_OFFSET:
+                case M9ProtocolSummaryTag.TC_IC_CELL_COND_AUTOZERO_IC_NEW_OFFSET:
                     return "TC/IC CELL COND AUTOZERO IC NEW OFFSET";
 
-                case M9ProtocolSummaryTag.TCIC_CELL_COND_AUTOZERO_IC_OLD_OFFSET:
+                case M9ProtocolSummaryTag.TC_IC_CELL_COND_AUTOZERO_IC_OLD_OFFSET:
                     return "TC/IC CELL COND AUTOZERO IC OLD OFFSET";
 
                 case M9ProtocolSummaryTag.TOC_AUTOZERO_CHANGED:
@@ -198,19 +198,19 @@ namespace SelvaRa.Services.Import.Utilities {
                 case M9ProtocolSummaryTag.TOC_REMOVAL_PERCENT_DIFF:
                     return "TOC REMOVAL PERCENT DIFF";
 
-                case M9ProtocolSummaryTag.SYSTEM_SUITABILITY_ACCEPTED:
+                case M9ProtocolSummaryTag.SYSTEM_SUIT_ACCEPTED:
                     return "SYSTEM SUITABILITY ACCEPTED";
 
-                case M9ProtocolSummaryTag.SYSTEM_SUITABILITY_BLANK_RESULT:
+                case M9ProtocolSummaryTag.SYSTEM_SUIT_BLANK_RESULT:
                     return "SYSTEM SUITABILITY BLANK RESULT";
 
-                case M9ProtocolSummaryTag.TURBO_SYSTEM_SUITABILITY_ACCEPTED:
+                case M9ProtocolSummaryTag.TURBO_SYSTEM_SUIT_ACCEPTED:
                     return "TURBO SYSTEM SUITABILITY ACCEPTED";
 
-                case M9ProtocolSummaryTag.TURBO_SYSTEM_SUITABILITY_BLANK_RESULT:
+                case M9ProtocolSummaryTag.TURBO_SYSTEM_SUIT_BLANK_RESULT:
                     return "TURBO SYSTEM SUITABILITY BLANK RESULT";
 
-                case M9ProtocolSummaryTag.TURBO_SINGLE_POINT_CAL_APPLIED:
+                case M9ProtocolSummaryTag.TURBO_SINGLE_POINT_APPLIED:
                     return "TURBO SINGLE POINT CAL APPLIED";
 
                 case M9ProtocolSummaryTag.TURBO_TOC_AUTOZERO_CHANGED:
@@ -279,67 +279,67 @@ namespace SelvaRa.Services.Import.Utilities {
                 case M9ProtocolSummaryTag.AUTOREAGENT_VER_25_TOC_PERCENT_DIFF:
                     return "AUTOREAGENT VER 25 TOC PERCENT DIFF";
 
-                case M9ProtocolSummaryTag.MULTI_POINT_CAL_APPLIED:
+                case M9ProtocolSummaryTag.MULTI_POINT_APPLIED:
                     return "MULTI POINT CAL APPLIED";
 
-                case M9ProtocolSummaryTag.STERILE_WATER_SUITABILITY_RESPONSE_EFFICIENCY:
+                case M9ProtocolSummaryTag.STERILE_WATER_SUIT_RESPONSE_EFFICIENCY:
                     return "STERILE WATER SUITABILITY RESPONSE EFFICIENCY";
 
-                case M9ProtocolSummaryTag.STERILE_WATER_SUITABILITY_RESULT:
+                case M9ProtocolSummaryTag.STERILE_WATER_SUIT_RESULT:
                     return "STERILE WATER SUITABILITY RESULT";
 
-                case M9ProtocolSummaryTag.STERILE_WATER_SUITABILITY_ACCEPTED:
+                case M9ProtocolSummaryTag.STERILE_WATER_SUIT_ACCEPTED:
                     return "STERILE WATER SUITABILITY ACCEPTED";
 
-                case M9ProtocolSummaryTag.STERILE_WATER_SUITABILITY_BLANK_RESULT:
+                case M9ProtocolSummaryTag.STERILE_WATER_SUIT_BLANK_RESULT:
                     return "STERILE WATER SUITABILITY BLANK RESULT";
 
-                case M9ProtocolSummaryTag.TURBO_STERILE_WATER_SUITABILITY_RESPONSE_EFFICIENCY:
+                case M9ProtocolSummaryTag.TURBO_STERILE_WATER_SUIT_RESPONSE_EFFICIENCY:
                     return "TURBO STERILE WATER SUITABILITY RESPONSE EFFICIENCY";
 
-                case M9ProtocolSummaryTag.TURBO_STERILE_WATER_SUITABILITY_RESULT:
+                case M9ProtocolSummaryTag.TURBO_STERILE_WATER_SUIT_RESULT:
                     return "TURBO STERILE WATER SUITABILITY RESULT";
 
-                case M9ProtocolSummaryTag.TURBO_STERILE_WATER_SUITABILITY_ACCEPTED:
+                case M9ProtocolSummaryTag.TURBO_STERILE_WATER_SUIT_ACCEPTED:
                     return "TURBO STERILE WATER SUITABILITY ACCEPTED";
 
-                case M9ProtocolSummaryTag.TURBO_STERILE_WATER_SUITABILITY_BLANK_RESULT:
+                case M9ProtocolSummaryTag.TURBO_STERILE_WATER_SUIT_BLANK_RESULT:
                     return "TURBO STERILE WATER SUITABILITY BLANK RESULT";
 
-                case M9ProtocolSummaryTag.TURBO_TCIC_CELL_COND_AUTOZERO_PASSED:
+                case M9ProtocolSummaryTag.TURBO_TC_IC_CELL_COND_AUTOZERO_PASS:
                     return "TURBO TC/IC CELL COND AUTOZERO PASSED";
 
-                case M9ProtocolSummaryTag.TURBO_TCIC_CELL_COND_AUTOZERO_TC_CHANGED:
+                case M9ProtocolSummaryTag.TURBO_TC_IC_CELL_COND_AUTOZERO_TC_CHANGED:
                     return "TURBO TC/IC CELL COND AUTOZERO TC CHANGED";
 
-                case M9ProtocolSummaryTag.TURBO_TCIC_CELL_COND_AUTOZERO_TC_NEW_OFFSET:
+                case M9ProtocolSummaryTag.TURBO_TC_IC_CELL_COND_AUTOZERO_TC_NEW_OFFSET:
                     return "TURBO TC/IC CELL COND AUTOZERO TC NEW OFFSET";
 
-                case M9ProtocolSummaryTag.TURBO_TCIC_CELL_COND_AUTOZERO_TC_OLD_OFFSET:
+                case M9ProtocolSummaryTag.TURBO_TC_IC_CELL_COND_AUTOZERO_TC_OLD_OFFSET:
                     return "TURBO TC/IC CELL COND AUTOZERO TC OLD OFFSET";
 
-                case M9ProtocolSummaryTag.TURBO_TCIC_CELL_COND_AUTOZERO_IC_CHANGED:
+                case M9ProtocolSummaryTag.TURBO_TC_IC_CELL_COND_AUTOZERO_IC_CHANGED:
                     return "TURBO TC/IC CELL COND AUTOZERO IC CHANGED";
 
-                case M9ProtocolSummaryTag.TURBO_TCIC_CELL_COND_AUTOZERO_IC_NEW_OFFSET:
+                case M9ProtocolSummaryTag.TURBO_TC_IC_CELL_COND_AUTOZERO_IC_NEW_OFFSET:
                     return "TURBO TC/IC CELL COND AUTOZERO IC NEW OFFSET";
 
-                case M9ProtocolSummaryTag.TURBO_TCIC_CELL_COND_AUTOZERO_IC_OLD_OFFSET:
+                case M9ProtocolSummaryTag.TURBO_TC_IC_CELL_COND_AUTOZERO_IC_OLD_OFFSET:
                     return "TURBO TC/IC CELL COND AUTOZERO IC OLD OFFSET";
 
-                case M9ProtocolSummaryTag.SINGLE_POINT_CAL_PASSED:
+                case M9ProtocolSummaryTag.SINGLE_POINT_PASSED:
                     return "SINGLE POINT CAL PASSED";
 
-                case M9ProtocolSummaryTag.TURBO_SINGLE_POINT_CAL_PASSED:
+                case M9ProtocolSummaryTag.TURBO_SINGLE_POINT_PASSED:
                     return "TURBO SINGLE POINT CAL PASSED";
 
-                case M9ProtocolSummaryTag.MULTI_POINT_CAL_PASSED:
+                case M9ProtocolSummaryTag.MULTI_POINT_PASSED:
                     return "MULTI POINT CAL PASSED";
 
-                case M9ProtocolSummaryTag.MULTI_POINT_R_SQUARED_RESULT:
+                case M9ProtocolSummaryTag.MULTI_POINT_R_SQUARED_PASSED:
                     return "MULTI POINT R-SQUARED RESULT";
 
-                case M9ProtocolSummaryTag.TURBO_MULTI_POINT_R_SQUARED_RESULT:
+                case M9ProtocolSummaryTag.TURBO_MULTI_POINT_R_SQUARED_PASSED:
                     return "TURBO MULTI POINT R-SQUARED RESULT";
 
                 case M9ProtocolSummaryTag.MULTI_POINT_R_SQUARED:
@@ -360,25 +360,25 @@ namespace SelvaRa.Services.Import.Utilities {
                 case M9ProtocolSummaryTag.ACID_TOC_OFFSET_RESULT:
                     return "ACID TOC OFFSET RESULT";
 
-                case M9ProtocolSummaryTag.ACID_TOC_OFFSET:
+                case M9ProtocolSummaryTag.ACID_TOC_OFFSET_RESULT:
                     return "ACID TOC OFFSET";
 
-                case M9ProtocolSummaryTag.SAMPLE_CELL_COND_NEW_CONSTANT:
+                case M9ProtocolSummaryTag.SAMPLE_CELL_COND_NEW_OFFSET:
                     return "SAMPLE CELL COND NEW CONSTANT";
 
-                case M9ProtocolSummaryTag.SAMPLE_CELL_COND_OLD_CONSTANT:
+                case M9ProtocolSummaryTag.SAMPLE_CELL_COND_OLD_OFFSET:
                     return "SAMPLE CELL COND OLD CONSTANT";
 
-                case M9ProtocolSummaryTag.SYSTEM_SUITABILITY_RESPONSE_LIMIT:
+                case M9ProtocolSummaryTag.SYSTEM_SUIT_RESPONSE_LIMIT:
                     return "SYSTEM SUITABILITY RESPONSE LIMIT";
 
-                case M9ProtocolSummaryTag.TURBO_SYSTEM_SUITABILITY_RESPONSE_LIMIT:
+                case M9ProtocolSummaryTag.TURBO_SYSTEM_SUIT_RESPONSE_LIMIT:
                     return "TURBO SYSTEM SUITABILITY RESPONSE LIMIT";
 
-                case M9ProtocolSummaryTag.STERILE_WATER_SUITABILITY_RESPONSE_LIMIT:
+                case M9ProtocolSummaryTag.STERILE_WATER_SUIT_RESPONSE_LIMIT:
                     return "STERILE WATER SUITABILITY RESPONSE LIMIT";
 
-                case M9ProtocolSummaryTag.TURBO_STERILE_WATER_SUITABILITY_RESPONSE_LIMIT:
+                case M9ProtocolSummaryTag.TURBO_STERILE_WATER_SUIT_RESPONSE_LIMIT:
                     return "TURBO STERILE WATER SUITABILITY RESPONSE LIMIT";
 
                 case M9ProtocolSummaryTag.SINGLE_VER_TOC_RSD:
@@ -393,25 +393,25 @@ namespace SelvaRa.Services.Import.Utilities {
                 case M9ProtocolSummaryTag.TURBO_SINGLE_VER_IC_RSD:
                     return "TURBO SINGLE VER IC RSD";
 
-                case M9ProtocolSummaryTag.SDBS_SUITABILITY_BLANK_TOC:
+                case M9ProtocolSummaryTag.JP_BLANK_TOC:
                     return "SDBS SUITABILITY BLANK TOC";
 
-                case M9ProtocolSummaryTag.TURBO_SDBS_SUITABILITY_BLANK_TOC:
+                case M9ProtocolSummaryTag.TURBO_JP_BLANK_TOC:
                     return "TURBO SDBS SUITABILITY BLANK TOC";
 
                 case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_TEMP_COND_RSD:
                     return "SAMPLE CELL COND VER TEMP COND RSD";
 
-                case M9ProtocolSummaryTag.V3_SAMPLE_CELL_COND_VER_MAX_COND:
+                case M9ProtocolSummaryTag.SAMPLE_CELL_VER_MAX_COND:
                     return "SAMPLE CELL COND VER MAX COND";
 
-                case M9ProtocolSummaryTag.V3_SAMPLE_CELL_COND_VER_MIN_COND:
+                case M9ProtocolSummaryTag.SAMPLE_CELL_VER_MIN_COND:
                     return "SAMPLE CELL COND VER MIN COND";
 
-                case M9ProtocolSummaryTag.V3_SAMPLE_CELL_COND_VER_MAX_PCT_DIFF:
+                case M9ProtocolSummaryTag.SAMPLE_CELL_VER_ALLOWED_PERCENT_DIFF:
                     return "SAMPLE CELL COND VER MAX PCT DIFF";
 
-                case M9ProtocolSummaryTag.SAMPLE_COND_AUTOZERO_PASSED:
+                case M9ProtocolSummaryTag.SAMPLE_COND_AUTOZERO_PASS:
                     return "SAMPLE COND AUTOZERO PASSED";
 
                 case M9ProtocolSummaryTag.SAMPLE_COND_AUTOZERO_NEW_OFFSET:
@@ -420,25 +420,25 @@ namespace SelvaRa.Services.Import.Utilities {
                 case M9ProtocolSummaryTag.SAMPLE_COND_AUTOZERO_OLD_OFFSET:
                     return "SAMPLE COND AUTOZERO OLD OFFSET";
 
-                case M9ProtocolSummaryTag.TURBO_MULTI_POINT_CAL_PASSED:
+                case M9ProtocolSummaryTag.TURBO_MULTI_POINT_PASSED:
                     return "TURBO MULTI POINT CAL PASSED";
 
-                case M9ProtocolSummaryTag.TURBO_MULTI_POINT_CAL_APPLIED:
+                case M9ProtocolSummaryTag.TURBO_MULTI_POINT_APPLIED:
                     return "TURBO MULTI POINT CAL APPLIED";
 
-                case M9ProtocolSummaryTag.RESISTANCE_VER_CELL_SLOPE:
+                case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_CELL_SLOPE:
                     return "RESISTANCE VER CELL SLOPE";
 
-                case M9ProtocolSummaryTag.RESISTANCE_VER_THEORETICAL_RESPONSE:
+                case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_THEORETICAL_RESPONSE:
                     return "RESISTANCE VER THEORETICAL RESPONSE";
 
-                case M9ProtocolSummaryTag.RESISTANCE_VER_MEASURED_RESPONSE:
+                case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_MEASURED_RESPONSE:
                     return "RESISTANCE VER MEASURED RESPONSE";
 
-                case M9ProtocolSummaryTag.RESISTANCE_VER_MEASURE_ERROR:
+                case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_METER_ERROR:
                     return "RESISTANCE VER MEASURE ERROR";
 
-                case M9ProtocolSummaryTag.RESISTANCE_VER_MEASURE_ERROR_RESULT:
+                case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_METER_ERROR_RESULT:
                     return "RESISTANCE VER MEASURE ERROR RESULT";
 
                 case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_USP_PASS:
@@ -453,40 +453,40 @@ namespace SelvaRa.Services.Import.Utilities {
                 case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_IP_PASS:
                     return "SAMPLE CELL COND VER IP PASS";
 
-                case M9ProtocolSummaryTag.PERFORMED_BY_CERTIFIED_FSE:
+                case M9ProtocolSummaryTag.CERTIFIED_FSE_REG_NUMBER:
                     return "PERFORMED BY CERTIFIED FSE";
 
                 case M9ProtocolSummaryTag.CERTIFIED_FSE_LICENSE_KEY:
                     return "CERTIFIED FSE LICENSE KEY";
 
-                case M9ProtocolSummaryTag.CUSTOM_MULTI_POINT_CAL_PASSED:
+                case M9ProtocolSummaryTag.CUSTOM_MULTI_POINT_PASSED:
                     return "CUSTOM MULTI POINT CAL PASSED";
 
-                case M9ProtocolSummaryTag.CUSTOM_MULTI_POINT_CAL_APPLIED:
+                case M9ProtocolSummaryTag.CUSTOM_MULTI_POINT_APPLIED:
                     return "CUSTOM MULTI POINT CAL APPLIED";
 
                 case M9ProtocolSummaryTag.CUSTOM_MULTI_POINT_R_SQUARED:
                     return "CUSTOM MULTI POINT R-SQUARED";
 
-                case M9ProtocolSummaryTag.CUSTOM_MULTI_POINT_R_SQUARED_RESULT:
+                case M9ProtocolSummaryTag.CUSTOM_MULTI_POINT_R_SQUARED_PASSED:
                     return "CUSTOM MULTI POINT R-SQUARED RESULT";
 
-                case M9ProtocolSummaryTag.SAMPLE_CELL_CALIBRATION_RSD:
+                case M9ProtocolSummaryTag.SAMPLE_CELL_CAL_RSD:
                     return "SAMPLE CELL CALIBRATION RSD";
 
-                case M9ProtocolSummaryTag.SAMPLE_CELL_CALIBRATION_RSD_RESULT:
+                case M9ProtocolSummaryTag.SAMPLE_CELL_CAL_RSD_PASSED:
                     return "SAMPLE CELL CALIBRATION RSD RESULT";
 
-                case M9ProtocolSummaryTag.SAMPLE_CELL_CALIBRATION_DIFF:
+                case M9ProtocolSummaryTag.SAMPLE_CELL_CAL_DIFF:
                     return "SAMPLE CELL CALIBRATION DIFF";
 
-                case M9ProtocolSummaryTag.SAMPLE_CELL_CALIBRATION_DIFF_RESULT:
+                case M9ProtocolSummaryTag.SAMPLE_CELL_CAL_DIFF_PASSED:
                     return "SAMPLE CELL CALIBRATION DIFF RESULT";
 
                 // All three empty-result tags share one label.
                 case M9ProtocolSummaryTag.NO_PROTOCOL_RESULT_TAG:
-                case M9ProtocolSummaryTag.NO_PROTOCOL_RESULT_TAG_1:
-                case M9ProtocolSummaryTag.V3_NO_EMPTY_TAG_14:
+                case M9ProtocolSummaryTag.NO_PROTOCOL_RESULT_TAG:
+                case M9ProtocolSummaryTag.NO_PROTOCOL_RESULT_TAG:
                     return "NO PROTOCOL RESULT TAG";
 
                 default:
@@ -535,7 +535,7 @@ namespace SelvaRa.Services.Import.Utilities {
                 switch (tag) {
                     // This tag also names the empty result in GetTagIdName. Its value is kept as
                     // the original string, so "5" stays "5" rather than "5.00".
-                    case M9ProtocolSummaryTag.V3_NO_EMPTY_TAG_14:
+                    case M9ProtocolSummaryTag.NO_PROTOCOL_RESULT_TAG:
                         // keep string - do nothing
                         break;
                     case M9ProtocolSummaryTag.AUTOREAGENT_VER_10_OXID_RATE:
@@ -546,73 +546,73 @@ namespace SelvaRa.Services.Import.Utilities {
                         return addUnit ? string.Format("{0} uL/min", consFlow) : consFlow;
 
                     // RSD values shown as absolute percent
-                    case M9ProtocolSummaryTag.ACCURACY_PRECISION_RSD:
+                    case M9ProtocolSummaryTag.ACCU_PREC_RSD:
                     case M9ProtocolSummaryTag.SINGLE_VER_TOC_RSD:
                     case M9ProtocolSummaryTag.SINGLE_VER_IC_RSD:
                     case M9ProtocolSummaryTag.TURBO_SINGLE_VER_TOC_RSD:
                     case M9ProtocolSummaryTag.TURBO_SINGLE_VER_IC_RSD:
                     case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_TEMP_COND_RSD:
-                    case M9ProtocolSummaryTag.TURBO_ACCURACY_PRECISION_RSD:
+                    case M9ProtocolSummaryTag.TURBO_ACCU_PREC_RSD:
                         // The absolute value is taken before formatting, so -1.234 and 1.234 both
                         // show as "1.23".
                         var strRsd = convertPercentToString(Math.Abs(doubleValue));
                         return addUnit ? string.Format("{0} %", strRsd) : strRsd;
 
                     // 2 Digits to 1 digit
-                    case M9ProtocolSummaryTag.ACCURACY_PRECISION_PERCENT_DIFF:
+                    case M9ProtocolSummaryTag.ACCU_PREC_PERCENT_DIFF:
                     case M9ProtocolSummaryTag.ICR_VALIDATION_PERCENT_DIFF:
                     case M9ProtocolSummaryTag.ROBUSTNESS_RELATIVE_RECOVERY:
                     case M9ProtocolSummaryTag.SPECIFICITY_METHANOL_RELATIVE_RECOVERY:
                     case M9ProtocolSummaryTag.SPECIFICITY_NICOTINAMIDE_RELATIVE_RECOVERY:
                     case M9ProtocolSummaryTag.SPECIFICITY_KHP_RELATIVE_RECOVERY:
-                    case M9ProtocolSummaryTag.SYSTEM_SUITABILITY_RESPONSE_EFFICIENCY:
+                    case M9ProtocolSummaryTag.SYSTEM_SUIT_RESPONSE_EFFICIENCY:
                     case M9ProtocolSummaryTag.TOC_REMOVAL_PERCENT_DIFF:
                     case M9ProtocolSummaryTag.SINGLE_VER_TOC_PERCENT_DIFF:
                     case M9ProtocolSummaryTag.SINGLE_VER_IC_PERCENT_DIFF:
                     case M9ProtocolSummaryTag.TURBO_SINGLE_VER_TOC_PERCENT_DIFF:
                     case M9ProtocolSummaryTag.TURBO_SINGLE_VER_IC_PERCENT_DIFF:
                     case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_PERCENT_DIFF:
-                    case M9ProtocolSummaryTag.STERILE_WATER_SUITABILITY_RESPONSE_EFFICIENCY:
-                    case M9ProtocolSummaryTag.NO_PROTOCOL_RESULT_TAG_1:
+                    case M9ProtocolSummaryTag.STERILE_WATER_SUIT_RESPONSE_EFFICIENCY:
+                    case M9ProtocolSummaryTag.NO_PROTOCOL_RESULT_TAG:
                     case M9ProtocolSummaryTag.AUTOREAGENT_VER_10_TOC_PERCENT_DIFF:
                     case M9ProtocolSummaryTag.AUTOREAGENT_VER_25_TOC_PERCENT_DIFF:
-                    case M9ProtocolSummaryTag.SAMPLE_CELL_CALIBRATION_RSD:
-                    case M9ProtocolSummaryTag.SAMPLE_CELL_CALIBRATION_DIFF:
-                    case M9ProtocolSummaryTag.TURBO_ACCURACY_PRECISION_PERCENT_DIFF:
+                    case M9ProtocolSummaryTag.SAMPLE_CELL_CAL_RSD:
+                    case M9ProtocolSummaryTag.SAMPLE_CELL_CAL_DIFF:
+                    case M9ProtocolSummaryTag.TURBO_ACCU_PREC_PERCENT_DIFF:
                     case M9ProtocolSummaryTag.TURBO_ROBUSTNESS_RELATIVE_RECOVERY:
                     case M9ProtocolSummaryTag.TURBO_SPECIFICITY_METHANOL_RELATIVE_RECOVERY:
                     case M9ProtocolSummaryTag.TURBO_SPECIFICITY_NICOTINAMIDE_RELATIVE_RECOVERY:
                     case M9ProtocolSummaryTag.TURBO_SPECIFICITY_KHP_RELATIVE_RECOVERY:
-                    case M9ProtocolSummaryTag.TURBO_SYSTEM_SUITABILITY_RESPONSE_EFFICIENCY:
-                    case M9ProtocolSummaryTag.TURBO_STERILE_WATER_SUITABILITY_RESPONSE_EFFICIENCY:
+                    case M9ProtocolSummaryTag.TURBO_SYSTEM_SUIT_RESPONSE_EFFICIENCY:
+                    case M9ProtocolSummaryTag.TURBO_STERILE_WATER_SUIT_RESPONSE_EFFICIENCY:
                         // The sign is kept here, unlike the RSD tags above; -0.003 still shows as
                         // "0.00" because tiny negatives are clamped.
                         var strPercent = convertPercentToString(doubleValue);
                         return addUnit ? string.Format("{0} %", strPercent) : strPercent;
 
                     // weird outputs
-                    case M9ProtocolSummaryTag.TCIC_CELL_COND_AUTOZERO_TC_NEW_OFFSET:
-                    case M9ProtocolSummaryTag.TCIC_CELL_COND_AUTOZERO_TC_OLD_OFFSET:
-                    case M9ProtocolSummaryTag.TCIC_CELL_COND_AUTOZERO_IC_NEW_OFFSET:
-                    case M9ProtocolSummaryTag.TCIC_CELL_COND_AUTOZERO_IC_OLD_OFFSET:
-                    case M9ProtocolSummaryTag.TURBO_TCIC_CELL_COND_AUTOZERO_TC_NEW_OFFSET:
-                    case M9ProtocolSummaryTag.TURBO_TCIC_CELL_COND_AUTOZERO_TC_OLD_OFFSET:
-                    case M9ProtocolSummaryTag.TURBO_TCIC_CELL_COND_AUTOZERO_IC_NEW_OFFSET:
-                    case M9ProtocolSummaryTag.TURBO_TCIC_CELL_COND_AUTOZERO_IC_OLD_OFFSET:
-                    case M9ProtocolSummaryTag.SAMPLE_CELL_COND_NEW_CONSTANT:
-                    case M9ProtocolSummaryTag.SAMPLE_CELL_COND_OLD_CONSTANT:
+                    case M9ProtocolSummaryTag.TC_IC_CELL_COND_AUTOZERO_TC_NEW_OFFSET:
+                    case M9ProtocolSummaryTag.TC_IC_CELL_COND_AUTOZERO_TC_OLD_OFFSET:
+                    case M9ProtocolSummaryTag.TC_IC_CELL_COND_AUTOZERO_IC_NEW_OFFSET:
+                    case M9ProtocolSummaryTag.TC_IC_CELL_COND_AUTOZERO_IC_OLD_OFFSET:
+                    case M9ProtocolSummaryTag.TURBO_TC_IC_CELL_COND_AUTOZERO_TC_NEW_OFFSET:
+                    case M9ProtocolSummaryTag.TURBO_TC_IC_CELL_COND_AUTOZERO_TC_OLD_OFFSET:
+                    case M9ProtocolSummaryTag.TURBO_TC_IC_CELL_COND_AUTOZERO_IC_NEW_OFFSET:
+                    case M9ProtocolSummaryTag.TURBO_TC_IC_CELL_COND_AUTOZERO_IC_OLD_OFFSET:
+                    case M9ProtocolSummaryTag.SAMPLE_CELL_COND_NEW_OFFSET:
+                    case M9ProtocolSummaryTag.SAMPLE_CELL_COND_OLD_OFFSET:
                         // return as double string with 5 precision
                         return convertDoubleToString(doubleValue, 5);
 
                     // LOD TOC unit conversion
-                    case M9ProtocolSummaryTag.SDBS_SUITABILITY_BLANK_CORRECTED_SDBS:
-                    case M9ProtocolSummaryTag.SYSTEM_SUITABILITY_RESPONSE_LIMIT:
-                    case M9ProtocolSummaryTag.STERILE_WATER_SUITABILITY_RESPONSE_LIMIT:
-                    case M9ProtocolSummaryTag.SDBS_SUITABILITY_BLANK_TOC:
-                    case M9ProtocolSummaryTag.TURBO_SDBS_SUITABILITY_BLANK_CORRECTED_SDBS:
-                    case M9ProtocolSummaryTag.TURBO_SYSTEM_SUITABILITY_RESPONSE_LIMIT:
-                    case M9ProtocolSummaryTag.TURBO_STERILE_WATER_SUITABILITY_RESPONSE_LIMIT:
-                    case M9ProtocolSummaryTag.TURBO_SDBS_SUITABILITY_BLANK_TOC:
+                    case M9ProtocolSummaryTag.JP_BLANK_CORRECTED_SDBS:
+                    case M9ProtocolSummaryTag.SYSTEM_SUIT_RESPONSE_LIMIT:
+                    case M9ProtocolSummaryTag.STERILE_WATER_SUIT_RESPONSE_LIMIT:
+                    case M9ProtocolSummaryTag.JP_BLANK_TOC:
+                    case M9ProtocolSummaryTag.TURBO_JP_BLANK_CORRECTED_SDBS:
+                    case M9ProtocolSummaryTag.TURBO_SYSTEM_SUIT_RESPONSE_LIMIT:
+                    case M9ProtocolSummaryTag.TURBO_STERILE_WATER_SUIT_RESPONSE_LIMIT:
+                    case M9ProtocolSummaryTag.TURBO_JP_BLANK_TOC:
                         // lod is in the same ppb scale as the value. A negative lod turns off the
                         // "<" substitution. For example, a value of 50 with lod 200 gives "<200",
                         // and 1500 with lod 200 gives "1.50".
@@ -627,9 +627,9 @@ namespace SelvaRa.Services.Import.Utilities {
                     case M9ProtocolSummaryTag.SAMPLE_CELL_COND_ADJUSTED:
                     case M9ProtocolSummaryTag.SAMPLE_COND_AUTOZERO_NEW_OFFSET:
                     case M9ProtocolSummaryTag.SAMPLE_COND_AUTOZERO_OLD_OFFSET:
-                    case M9ProtocolSummaryTag.RESISTANCE_VER_THEORETICAL_RESPONSE:
-                    case M9ProtocolSummaryTag.RESISTANCE_VER_MEASURED_RESPONSE:
-                    case M9ProtocolSummaryTag.RESISTANCE_VER_MEASURE_ERROR:
+                    case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_THEORETICAL_RESPONSE:
+                    case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_MEASURED_RESPONSE:
+                    case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_METER_ERROR:
                         // Conductivity keeps three significant figures up to 1000: 5.4321 gives
                         // "5.432", 54.321 gives "54.32", and 543.21 gives "543.2".
                         var condStr = convertCondToString(doubleValue);
@@ -652,15 +652,15 @@ namespace SelvaRa.Services.Import.Utilities {
                     case M9ProtocolSummaryTag.TURBO_LINEARITY_R_SQUARED:
                     case M9ProtocolSummaryTag.TURBO_LINEARITY_LOD:
                     case M9ProtocolSummaryTag.TURBO_LINEARITY_LOQ:
-                    case M9ProtocolSummaryTag.V3_LINEARITY_Y_SLOPE:
-                    case M9ProtocolSummaryTag.V3_LINEARITY_RESIDUAL_SUM_OF_SQUARES:
-                    case M9ProtocolSummaryTag.V3_LINEARITY_CORRELATION_COEFFICIENT:
+                    case M9ProtocolSummaryTag.LINEARITY_Y_SLOPE:
+                    case M9ProtocolSummaryTag.LINEARITY_RSS:
+                    case M9ProtocolSummaryTag.LINEARITY_CORRELATION_COEFFICIENT:
                         // return as double string with 3 precision
                         return convertDoubleToString(doubleValue, 3);
 
                     // 4 position double conversion
-                    case M9ProtocolSummaryTag.RESISTANCE_VER_CELL_SLOPE:
-                    case M9ProtocolSummaryTag.V3_LINEARITY_R2_ICR_NP:
+                    case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_CELL_SLOPE:
+                    case M9ProtocolSummaryTag.LINEARITY_R_SQUARED:
                         // return as double string with 4 precision
                         return convertDoubleToString(doubleValue, 4);
 
@@ -676,86 +676,86 @@ namespace SelvaRa.Services.Import.Utilities {
                     case M9ProtocolSummaryTag.ACCURACY_RESULT:
                     case M9ProtocolSummaryTag.PRECISION_RESULT:
                     case M9ProtocolSummaryTag.ICR_VALIDATION_RESULT:
-                    case M9ProtocolSummaryTag.SDBS_SUITABILITY_BLANK_CORRECTED_SDBS_RESULT:
-                    case M9ProtocolSummaryTag.SDBS_SUITABILITY_BLANK_TOC_RESULT:
+                    case M9ProtocolSummaryTag.JP_BLANK_CORRECTED_SDBS_RESULT:
+                    case M9ProtocolSummaryTag.JP_BLANK_TOC_RESULT:
                     case M9ProtocolSummaryTag.LINEARITY_RESULT:
                     case M9ProtocolSummaryTag.ROBUSTNESS_RESULT:
                     case M9ProtocolSummaryTag.SPECIFICITY_METHANOL_RESULT:
                     case M9ProtocolSummaryTag.SPECIFICITY_NICOTINAMIDE_RESULT:
                     case M9ProtocolSummaryTag.SPECIFICITY_KHP_RESULT:
-                    case M9ProtocolSummaryTag.SYSTEM_SUITABILITY_RESULT:
-                    case M9ProtocolSummaryTag.SYSTEM_SUITABILITY_BLANK_RESULT:
+                    case M9ProtocolSummaryTag.SYSTEM_SUIT_RESULT:
+                    case M9ProtocolSummaryTag.SYSTEM_SUIT_BLANK_RESULT:
                     case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_PASSED:
                     case M9ProtocolSummaryTag.SINGLE_VER_TOC_PASSED:
                     case M9ProtocolSummaryTag.SINGLE_VER_IC_PASSED:
                     case M9ProtocolSummaryTag.AUTOREAGENT_VER_10_PASSED:
                     case M9ProtocolSummaryTag.AUTOREAGENT_VER_25_PASSED:
-                    case M9ProtocolSummaryTag.STERILE_WATER_SUITABILITY_RESULT:
-                    case M9ProtocolSummaryTag.STERILE_WATER_SUITABILITY_BLANK_RESULT:
-                    case M9ProtocolSummaryTag.RESISTANCE_VER_MEASURE_ERROR_RESULT:
+                    case M9ProtocolSummaryTag.STERILE_WATER_SUIT_RESULT:
+                    case M9ProtocolSummaryTag.STERILE_WATER_SUIT_BLANK_RESULT:
+                    case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_METER_ERROR_RESULT:
                     case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_USP_PASS:
                     case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_EP_PASS:
                     case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_CP_PASS:
                     case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_IP_PASS:
                     case M9ProtocolSummaryTag.ACID_TOC_OFFSET_RESULT:
-                    case M9ProtocolSummaryTag.SAMPLE_CELL_CALIBRATION_RSD_RESULT:
-                    case M9ProtocolSummaryTag.SAMPLE_CELL_CALIBRATION_DIFF_RESULT:
+                    case M9ProtocolSummaryTag.SAMPLE_CELL_CAL_RSD_PASSED:
+                    case M9ProtocolSummaryTag.SAMPLE_CELL_CAL_DIFF_PASSED:
                     case M9ProtocolSummaryTag.TURBO_ACCURACY_RESULT:
                     case M9ProtocolSummaryTag.TURBO_PRECISION_RESULT:
-                    case M9ProtocolSummaryTag.TURBO_SDBS_SUITABILITY_BLANK_TOC_RESULT:
-                    case M9ProtocolSummaryTag.TURBO_SDBS_SUITABILITY_BLANK_CORRECTED_SDBS_RESULT:
+                    case M9ProtocolSummaryTag.TURBO_JP_BLANK_TOC_RESULT:
+                    case M9ProtocolSummaryTag.TURBO_JP_BLANK_CORRECTED_SDBS_RESULT:
                     case M9ProtocolSummaryTag.TURBO_LINEARITY_RESULT:
                     case M9ProtocolSummaryTag.TURBO_ROBUSTNESS_RESULT:
                     case M9ProtocolSummaryTag.TURBO_SPECIFICITY_METHANOL_RESULT:
                     case M9ProtocolSummaryTag.TURBO_SPECIFICITY_NICOTINAMIDE_RESULT:
                     case M9ProtocolSummaryTag.TURBO_SPECIFICITY_KHP_RESULT:
-                    case M9ProtocolSummaryTag.TURBO_SYSTEM_SUITABILITY_RESULT:
-                    case M9ProtocolSummaryTag.TURBO_SYSTEM_SUITABILITY_BLANK_RESULT:
+                    case M9ProtocolSummaryTag.TURBO_SYSTEM_SUIT_RESULT:
+                    case M9ProtocolSummaryTag.TURBO_SYSTEM_SUIT_BLANK_RESULT:
                     case M9ProtocolSummaryTag.TURBO_SINGLE_VER_TOC_PASSED:
                     case M9ProtocolSummaryTag.TURBO_SINGLE_VER_IC_PASSED:
-                    case M9ProtocolSummaryTag.TURBO_STERILE_WATER_SUITABILITY_RESULT:
-                    case M9ProtocolSummaryTag.TURBO_STERILE_WATER_SUITABILITY_BLANK_RESULT:
-                    case M9ProtocolSummaryTag.TCIC_CELL_COND_AUTOZERO_PASSED:
-                    case M9ProtocolSummaryTag.TURBO_TCIC_CELL_COND_AUTOZERO_PASSED:
-                    case M9ProtocolSummaryTag.SINGLE_POINT_CAL_PASSED:
-                    case M9ProtocolSummaryTag.TURBO_SINGLE_POINT_CAL_PASSED:
-                    case M9ProtocolSummaryTag.MULTI_POINT_CAL_PASSED:
-                    case M9ProtocolSummaryTag.SAMPLE_COND_AUTOZERO_PASSED:
-                    case M9ProtocolSummaryTag.TURBO_MULTI_POINT_CAL_PASSED:
+                    case M9ProtocolSummaryTag.TURBO_STERILE_WATER_SUIT_RESULT:
+                    case M9ProtocolSummaryTag.TURBO_STERILE_WATER_SUIT_BLANK_RESULT:
+                    case M9ProtocolSummaryTag.TC_IC_CELL_COND_AUTOZERO_PASS:
+                    case M9ProtocolSummaryTag.TURBO_TC_IC_CELL_COND_AUTOZERO_PASS:
+                    case M9ProtocolSummaryTag.SINGLE_POINT_PASSED:
+                    case M9ProtocolSummaryTag.TURBO_SINGLE_POINT_PASSED:
+                    case M9ProtocolSummaryTag.MULTI_POINT_PASSED:
+                    case M9ProtocolSummaryTag.SAMPLE_COND_AUTOZERO_PASS:
+                    case M9ProtocolSummaryTag.TURBO_MULTI_POINT_PASSED:
                     case M9ProtocolSummaryTag.NO_PROTOCOL_RESULT_TAG:
-                    case M9ProtocolSummaryTag.MULTI_POINT_R_SQUARED_RESULT:
-                    case M9ProtocolSummaryTag.TURBO_MULTI_POINT_R_SQUARED_RESULT:
-                    case M9ProtocolSummaryTag.CUSTOM_MULTI_POINT_CAL_PASSED:
-                    case M9ProtocolSummaryTag.CUSTOM_MULTI_POINT_R_SQUARED_RESULT:
+                    case M9ProtocolSummaryTag.MULTI_POINT_R_SQUARED_PASSED:
+                    case M9ProtocolSummaryTag.TURBO_MULTI_POINT_R_SQUARED_PASSED:
+                    case M9ProtocolSummaryTag.CUSTOM_MULTI_POINT_PASSED:
+                    case M9ProtocolSummaryTag.CUSTOM_MULTI_POINT_R_SQUARED_PASSED:
                         // The word depends only on boolValue. Any parsed number, including 1,
                         // gives "Failed", because only the literal "true" sets it.
                         return string.Format("{0}", boolValue ? "Passed" : "Failed");
 
                     // Rejected - Applied Fields
-                    case M9ProtocolSummaryTag.SINGLE_POINT_CAL_APPLIED:
+                    case M9ProtocolSummaryTag.SINGLE_POINT_APPLIED:
                     case M9ProtocolSummaryTag.SAMPLE_CELL_COND_APPLIED:
-                    case M9ProtocolSummaryTag.MULTI_POINT_CAL_APPLIED:
-                    case M9ProtocolSummaryTag.ACID_TOC_OFFSET:
-                    case M9ProtocolSummaryTag.CUSTOM_MULTI_POINT_CAL_APPLIED:
-                    case M9ProtocolSummaryTag.TURBO_MULTI_POINT_CAL_APPLIED:
-                    case M9ProtocolSummaryTag.TURBO_SINGLE_POINT_CAL_APPLIED:
+                    case M9ProtocolSummaryTag.MULTI_POINT_APPLIED:
+                    case M9ProtocolSummaryTag.ACID_TOC_OFFSET_RESULT:
+                    case M9ProtocolSummaryTag.CUSTOM_MULTI_POINT_APPLIED:
+                    case M9ProtocolSummaryTag.TURBO_MULTI_POINT_APPLIED:
+                    case M9ProtocolSummaryTag.TURBO_SINGLE_POINT_APPLIED:
                         // ACID_TOC_OFFSET is named like a value but is treated as an
                         // applied/rejected flag here.
                         return string.Format("{0}", boolValue ? "Applied" : "Rejected");
 
                     // Accepted - Rejected Fields
-                    case M9ProtocolSummaryTag.SYSTEM_SUITABILITY_ACCEPTED:
-                    case M9ProtocolSummaryTag.STERILE_WATER_SUITABILITY_ACCEPTED:
-                    case M9ProtocolSummaryTag.TURBO_SYSTEM_SUITABILITY_ACCEPTED:
-                    case M9ProtocolSummaryTag.TURBO_STERILE_WATER_SUITABILITY_ACCEPTED:
+                    case M9ProtocolSummaryTag.SYSTEM_SUIT_ACCEPTED:
+                    case M9ProtocolSummaryTag.STERILE_WATER_SUIT_ACCEPTED:
+                    case M9ProtocolSummaryTag.TURBO_SYSTEM_SUIT_ACCEPTED:
+                    case M9ProtocolSummaryTag.TURBO_STERILE_WATER_SUIT_ACCEPTED:
                         return string.Format("{0}", boolValue ? "Accepted" : "Rejected");
 
                     // Changed Fields
-                    case M9ProtocolSummaryTag.TCIC_CELL_COND_AUTOZERO_TC_CHANGED:
+                    case M9ProtocolSummaryTag.TC_IC_CELL_COND_AUTOZERO_TC_CHANGED:
                     case M9ProtocolSummaryTag.TOC_AUTOZERO_CHANGED:
-                    case M9ProtocolSummaryTag.TURBO_TCIC_CELL_COND_AUTOZERO_TC_CHANGED:
-                    case M9ProtocolSummaryTag.TCIC_CELL_COND_AUTOZERO_IC_CHANGED:
-                    case M9ProtocolSummaryTag.TURBO_TCIC_CELL_COND_AUTOZERO_IC_CHANGED:
+                    case M9ProtocolSummaryTag.TURBO_TC_IC_CELL_COND_AUTOZERO_TC_CHANGED:
+                    case M9ProtocolSummaryTag.TC_IC_CELL_COND_AUTOZERO_IC_CHANGED:
+                    case M9ProtocolSummaryTag.TURBO_TC_IC_CELL_COND_AUTOZERO_IC_CHANGED:
                     case M9ProtocolSummaryTag.TURBO_TOC_AUTOZERO_CHANGED:
                         // These tags ignore the value entirely. The tag itself already says which
                         // outcome happened, so "false" still yields "Changed".
@@ -772,12 +772,12 @@ namespace SelvaRa.Services.Import.Utilities {
                         return "Unstable";
 
                     // interesting cond fields
-                    case M9ProtocolSummaryTag.V3_SAMPLE_CELL_COND_VER_MAX_COND:
-                    case M9ProtocolSummaryTag.V3_SAMPLE_CELL_COND_VER_MIN_COND:
+                    case M9ProtocolSummaryTag.SAMPLE_CELL_VER_MAX_COND:
+                    case M9ProtocolSummaryTag.SAMPLE_CELL_VER_MIN_COND:
                         return convertDoubleToString(doubleValue, 3);
 
                     // cond percent diff with 1 decimal
-                    case M9ProtocolSummaryTag.V3_SAMPLE_CELL_COND_VER_MAX_PCT_DIFF:
+                    case M9ProtocolSummaryTag.SAMPLE_CELL_VER_ALLOWED_PERCENT_DIFF:
                         return convertDoubleToString(doubleValue, 1);
                 }
             }

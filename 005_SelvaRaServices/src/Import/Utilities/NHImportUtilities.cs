@@ -483,7 +483,7 @@ namespace SelvaRa.Services.Import.Utilities
             int row = 1;
             foreach (DP900Summary data in summaryData)
             {
-                var result = new ProtocolResultSummary(GetTestNameLocalizationKey(data.TestName), string.Empty, M9CalculationType.Normal);
+                var result = new ProtocolResultSummary(GetTestNameLocalizationKey(data.TestName), string.Empty, M9CalculationType.None);
 
                 foreach (DP900SummaryItem summaryItem in data.Items)
                 {
@@ -491,8 +491,8 @@ namespace SelvaRa.Services.Import.Utilities
                     // the text, is marked as a pass/fail result. For example, "Failed" and "PASS
                     // (95%)" both match.
                     TestResultType resultType = Regex.IsMatch(summaryItem.Value, "(Pass|Fail)", RegexOptions.IgnoreCase)
-                        ? TestResultType.PassFail
-                        : TestResultType.Normal;
+                        ? TestResultType.Calculation
+                        : TestResultType.Result;
 
                     string key = GetDescriptionLocalizationKey(data.TestName, summaryItem.Description);
                     result.AddItem(key, summaryItem.Value, resultType, row++);
@@ -510,7 +510,7 @@ namespace SelvaRa.Services.Import.Utilities
                     // The table rows are stored as one newline-joined text, with the translated
                     // header used as the item key.
                     string rows = string.Join("\n", data.TableData.Rows);
-                    result.AddItem(header, rows, TestResultType.File, row++);
+                    result.AddItem(header, rows, TestResultType.Table, row++);
                 }
 
                 list.Add(result);

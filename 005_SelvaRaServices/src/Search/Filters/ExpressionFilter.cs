@@ -12,7 +12,7 @@ namespace SelvaRa.Services.Search.Filters
         public ExpressionFilter(LambdaExpression propertyExpression,
             SearchComparisonType comparisonType,
             object value,
-            OperatorType continuation = OperatorType.And)
+            OperatorType continuation = OperatorType.AND)
             : base(continuation)
         {
             PropertyExpression = propertyExpression;

@@ -13,7 +13,7 @@ namespace SelvaRa.Services.Search.Filters
     {
         public ExpressionInFilter(LambdaExpression propertyExpression,
             IEnumerable<U> value,
-            OperatorType continuation = OperatorType.And)
+            OperatorType continuation = OperatorType.AND)
             : base(continuation)
         {
             PropertyExpression = propertyExpression;

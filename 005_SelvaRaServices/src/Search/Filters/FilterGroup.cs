@@ -12,7 +12,7 @@ namespace SelvaRa.Services.Search.Filters
     public class FilterGroup<T> : Filter<T>
     {
         public FilterGroup(IEnumerable<IQueryableFilter<T>> filters,
-            OperatorType continuation = OperatorType.And)
+            OperatorType continuation = OperatorType.AND)
             : base(continuation)
         {
             Filters = filters;

@@ -75,10 +75,10 @@ namespace SelvaRa.Services.Search.Filters
                     // chain.
                     switch (item.Continuation)
                     {
-                        case OperatorType.And:
+                        case OperatorType.AND:
                             left = Expression.AndAlso(left, right);
                             break;
-                        case OperatorType.Or:
+                        case OperatorType.OR:
                             left = Expression.OrElse(left, right);
                             break;
                     }
@@ -95,7 +95,7 @@ namespace SelvaRa.Services.Search.Filters
             Expression lhs,
             Expression rhs,
             SearchComparisonType test,
-            DateComparisonType dateComparisonType = DateComparisonType.Exact)
+            DateComparisonType dateComparisonType = DateComparisonType.Day_Only)
         {
             // Nullable members are dispatched on their underlying type, so a DateTime? member
             // takes the date branch.
@@ -112,7 +112,7 @@ namespace SelvaRa.Services.Search.Filters
             {
                 // Dates with any non-Exact comparison mode fall through to the plain operator
                 // comparison.
-                if (dateComparisonType == DateComparisonType.Exact)
+                if (dateComparisonType == DateComparisonType.Day_Only)
                 {
                     return CreateDateComparison(lhs, rhs, test);
                 }
@@ -204,32 +204,32 @@ namespace SelvaRa.Services.Search.Filters
 
             switch (test)
             {
-                case SearchComparisonType.Contains:
+                case SearchComparisonType.CONTAINS:
                     filterExpression = Expression.Call(lhs, typeof(string).GetMethod("Contains"), rhs);
                     break;
-                case SearchComparisonType.DoesNotContain:
+                case SearchComparisonType.NOT_CONTAINS:
                     filterExpression = Expression.NotEqual(
                             Expression.Call(lhs, typeof(string).GetMethod("Contains"), rhs),
                             Expression.Constant(true));
                     break;
-                case SearchComparisonType.Equal:
+                case SearchComparisonType.EQU:
                     filterExpression = Expression.Call(lhs,
                             typeof(string).GetMethod("Equals", new[] { typeof(string) }),
                             rhs);
                     break;
-                case SearchComparisonType.NotEqual:
+                case SearchComparisonType.NEQ:
                     filterExpression = Expression.NotEqual(
                             Expression.Call(lhs,
                             typeof(string).GetMethod("Equals", new[] { typeof(string) }),
                             rhs),
                             Expression.Constant(true));
                     break;
-                case SearchComparisonType.GreaterThanOrEqual:
+                case SearchComparisonType.GEQ:
                     filterExpression = Expression.Call(lhs,
                             typeof(string).GetMethod("StartsWith", new[] { typeof(string) }),
                             rhs);
                     break;
-                case SearchComparisonType.LessThanOrEqual:
+                case SearchComparisonType.LEQ:
                     filterExpression = Expression.Call(lhs,
                             typeof(string).GetMethod("EndsWith", new[] { typeof(string) }),
                             rhs);
@@ -285,22 +285,22 @@ namespace SelvaRa.Services.Search.Filters
 
             switch (test)
             {
-                case SearchComparisonType.Equal:
+                case SearchComparisonType.EQU:
                     {
                         var lhs1 = Expression.GreaterThanOrEqual(lhs, rhs);
                         var lhs2 = Expression.LessThan(lhs, rhs2);
 
                         return Expression.AndAlso(lhs1, lhs2);
                     }
-                case SearchComparisonType.GreaterThanOrEqual:
+                case SearchComparisonType.GEQ:
                     return NotNullOrFalse(rhs, Expression.GreaterThanOrEqual(lhs, rhs));
-                case SearchComparisonType.GreaterThan:
+                case SearchComparisonType.GRT:
                     return NotNullOrFalse(rhs, Expression.GreaterThanOrEqual(lhs, rhs2));
-                case SearchComparisonType.LessThanOrEqual:
+                case SearchComparisonType.LEQ:
                     return NotNullOrFalse(rhs, Expression.LessThan(lhs, rhs2));
-                case SearchComparisonType.LessThan:
+                case SearchComparisonType.LES:
                     return NotNullOrFalse(rhs, Expression.LessThan(lhs, rhs));
-                case SearchComparisonType.NotEqual:
+                case SearchComparisonType.NEQ:
                     {
                         var lhs1 = Expression.LessThan(lhs, rhs);
                         var lhs2 = Expression.GreaterThanOrEqual(lhs, rhs2);
@@ -319,17 +319,17 @@ namespace SelvaRa.Services.Search.Filters
         {
             switch (test)
             {
-                case SearchComparisonType.Equal:
+                case SearchComparisonType.EQU:
                     return Expression.Equal(lhs, rhs);
-                case SearchComparisonType.GreaterThanOrEqual:
+                case SearchComparisonType.GEQ:
                     return Expression.GreaterThanOrEqual(lhs, rhs);
-                case SearchComparisonType.GreaterThan:
+                case SearchComparisonType.GRT:
                     return Expression.GreaterThan(lhs, rhs);
-                case SearchComparisonType.LessThanOrEqual:
+                case SearchComparisonType.LEQ:
                     return Expression.LessThanOrEqual(lhs, rhs);
-                case SearchComparisonType.LessThan:
+                case SearchComparisonType.LES:
                     return Expression.LessThan(lhs, rhs);
-                case SearchComparisonType.NotEqual:
+                case SearchComparisonType.NEQ:
                     return Expression.NotEqual(lhs, rhs);
             }
 

@@ -13,7 +13,7 @@ namespace SelvaRa.Services.Search.Filters
         public PropertyFilter(Enum propertyType,
             SearchComparisonType test,
             object value,
-            OperatorType continuation = OperatorType.And)
+            OperatorType continuation = OperatorType.AND)
             : base(continuation)
         {
             PropertyType = propertyType;
@@ -29,7 +29,7 @@ namespace SelvaRa.Services.Search.Filters
         public PropertyFilter(string entityPath,
             SearchComparisonType test,
             object value,
-            OperatorType continuation = OperatorType.And)
+            OperatorType continuation = OperatorType.AND)
             : base(continuation)
         {
             PropertyType = null;

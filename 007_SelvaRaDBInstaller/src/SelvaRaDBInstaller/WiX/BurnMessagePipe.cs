@@ -134,7 +134,7 @@ namespace SelvaRaDBInstaller.WiX
         /// <param name="errorCode">Error code.</param>
         /// <param name="message">Error message.</param>
         /// <param name="allowedResults">What results are allowed (as <see cref="UIHint"/> flags).</param>
-        public PipeMessage SendError(int errorCode, string message, int allowedResults)
+        public PipeMessage SendError(int errorCode, string message, int allowedResults = (int)UIHint.MB_OK)
         {
             byte[] errorCodeBytes = BitConverter.GetBytes(errorCode);
             // This is a character count while the body is UTF-16, so the body is twice as long:

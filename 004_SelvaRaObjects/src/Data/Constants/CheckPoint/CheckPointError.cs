@@ -1,4 +1,3 @@
-using SelvaRa.Library.ExtensionMethods;
 using SelvaRa.Localization;
 
 namespace SelvaRa.Objects.Data.Constants.CheckPoint

@@ -5,9 +5,7 @@ using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Data.Interfaces;
 using SelvaRa.Objects.Import.Converters;
-using SelvaRa.Objects.Import.Errors;
 using SelvaRa.Objects.Import.Extensions;
-using SelvaRa.Resources;
 
 namespace SelvaRa.Objects.Import.M9.Archive {
 	/// <summary>

@@ -4,7 +4,6 @@ using System.Linq;
 using CsvHelper.Configuration.Attributes;
 using SelvaRa.Objects.Data.Interfaces;
 using SelvaRa.Objects.Import.Converters;
-using SelvaRa.Resources;
 
 namespace SelvaRa.Objects.Import.M9.Archive {
 	/// <summary>

@@ -3,7 +3,6 @@ using CsvHelper.Configuration.Attributes;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Data.Interfaces;
 using SelvaRa.Objects.Import.Converters;
-using SelvaRa.Resources;
 
 namespace SelvaRa.Objects.Import.M9.Archive {
 	/// <summary>

@@ -46,10 +46,10 @@ namespace SelvaRa.Services.Import.Factory.M500
 
                 var pr = new M500ProtocolRecord
                 {
-                    FileType = M500ImportFileType.UserMethodRecord,
+                    FileType = M500ImportFileType.METHOD_LIST,
                     Guid = r.ResultKey,
                     Name = methodRecord?.MethodName ?? DsResources.User_Protocol,
-                    ProtocolTypeId = ProtocolType.Grab,
+                    ProtocolTypeId = ProtocolType.User,
                     TimeStamp = r.Vial.StartedDate,
                     Vials = new List<M500VialRecord>(),
                     ProtocolModeId = 3

@@ -83,7 +83,7 @@ namespace SelvaRa.Services.Import.Factory.M500
             {
                 default:
                     return;
-                case M500ImportFileType.ScanTOCAccuracyRptFileType:
+                case M500ImportFileType.ACCURACY_PRECISION_VERIFICATION:
                     if (r.HeaderData.Count >= 2)
                     {
                         short? scanType;
@@ -122,7 +122,7 @@ namespace SelvaRa.Services.Import.Factory.M500
                     }
 
                     return;
-                case M500ImportFileType.HardwareQualRWSampleAutoZeroRptFileType:
+                case M500ImportFileType.SINGLE_POINT_TOC_CALIBRATION:
                     if (r.HeaderData.Count >= 2)
                     {
                         short? scanType;
@@ -159,7 +159,7 @@ namespace SelvaRa.Services.Import.Factory.M500
                     }
 
                     return;
-                case M500ImportFileType.ScanHardwareQualRptFileType:
+                case M500ImportFileType.MULTI_POINT_TOC_CALIBRATION:
                     if (r.Vials.Count >= 3)
                     {
                         // This report carries no standard in its header, so 1500 is used, which
@@ -169,7 +169,7 @@ namespace SelvaRa.Services.Import.Factory.M500
                     }
 
                     return;
-                case M500ImportFileType.UpwRWCellConstant:
+                case M500ImportFileType.SAMPLE_CONDUCTIVITY_AUTOZERO:
                     if (r.HeaderData.Count >= 2)
                     {
                         short? scanType;
@@ -208,7 +208,7 @@ namespace SelvaRa.Services.Import.Factory.M500
                     }
 
                     return;
-                case M500ImportFileType.ScanCondSingleLinearityHardwareQualMethod:
+                case M500ImportFileType.TOC_LINEARITY:
                     if (r.HeaderData.Count >= 3)
                     {
                         // Flags read in order: RW enabled, use standard deviation, five standards;
@@ -251,26 +251,26 @@ namespace SelvaRa.Services.Import.Factory.M500
 
                     return;
 
-                case M500ImportFileType.ScanHardwareQTimestamp:
-                case M500ImportFileType.ScanSinglePointHQTimestmap:
+                case M500ImportFileType.MULTI_POINT_CONDUCTIVITY_CALIBRATION:
+                case M500ImportFileType.SINGLE_POINT_SAMPLE_CONDUCTIVITY_CALIBRATION:
                     PopulateUserMethodCondAlgorithm(r);
                     PopulateCondSampleName(r.Vials, false);
 
                     break;
-                case M500ImportFileType.ScanCondLinLvlRptFileType:
+                case M500ImportFileType.CONDUCTIVITY_LINEARITY:
                     PopulateUserMethodCondAlgorithm(r);
                     PopulateCondSampleName(r.Vials, true);
 
                     break;
-                case M500ImportFileType.ScanCondAccuracyRptFileType:
-                case M500ImportFileType.ScanUpwRWAccuracyRptFileType:
+                case M500ImportFileType.SAMPLE_CONDUCTIVITY_VERIFICATION:
+                case M500ImportFileType.CELL_CALIBRATION_VERIFICATION:
                     PopulateUserMethodCondAlgorithm(r);
                     // The first vial gets the conductivity algorithm but not a conductivity sample
                     // name.
                     PopulateCondSampleName(r.Vials.Skip(1), false);
 
                     break;
-                case M500ImportFileType.ScanCondSingleTimestamp:
+                case M500ImportFileType.SDBS_SUITABILITY_WITH_CONDUCTIVITY:
                     // The first two vials are left out of both the algorithm settings and the
                     // sample names.
                     PopulateUserMethodCondAlgorithm(r, 2);
@@ -287,24 +287,24 @@ namespace SelvaRa.Services.Import.Factory.M500
         {
             switch (fileType)
             {
-                case M500ImportFileType.ScanTOCAccuracyRptFileType:
+                case M500ImportFileType.ACCURACY_PRECISION_VERIFICATION:
                     return new List<string>
                     {
                         "percentDiff", "percentDiffPassFail", "tocRSD", "tocRSDPassFail"
                     };
-                case M500ImportFileType.ScanCondAccuracyRptFileType:
+                case M500ImportFileType.SAMPLE_CONDUCTIVITY_VERIFICATION:
                     return new List<string>
                     {
                         "condDiff", "condDiffPassFail", "condRSD", "condRSDPassFail"
                     };
-                case M500ImportFileType.ScanCondLinLvlRptFileType:
+                case M500ImportFileType.CONDUCTIVITY_LINEARITY:
                     return new List<string>
                     {
                         "correlationCoeff", "sqCorrelationCoeff", "sqCorrelationCoeffPassFail", "regressionSlope",
                         "regressionSlopeYIntercept", "residualSumSquares"
                     };
                 //return hardware qual report headers compiled in the hardware qual
-                case M500ImportFileType.ScanHardwareQTimestamp:
+                case M500ImportFileType.MULTI_POINT_CONDUCTIVITY_CALIBRATION:
                     return new List<string>
                     {
                         "condStd1RSD", "condStd1RSDLimit", "condStd1RSDPassFail", "condStd2RSD", "condStd2RSDLimit",
@@ -312,7 +312,7 @@ namespace SelvaRa.Services.Import.Factory.M500
                         "cellConstDiff", "cellConstDiffLimit", "cellConstDiffPassFail", "regressionSlope", "rSquared",
                         "rSquaredLimit", "rSquaredPassFail", "oldSampleCellConst", "newSampleCellConst"
                     };
-                case M500ImportFileType.ScanHardwareQualRptFileType:
+                case M500ImportFileType.MULTI_POINT_TOC_CALIBRATION:
                     return new List<string>
                     {
                         "Blank1ICRSD", "Blank1ICRSDLimit", "Blank1ICRSDPassFail", "Blank1TCRSD",
@@ -322,55 +322,55 @@ namespace SelvaRa.Services.Import.Factory.M500
                         "deltaTCSlope", "deltaTCSlopeLimit", "deltaTCSlopePassFail", "regressionSlope", "rSquared",
                         "rSquaredLimit", "rSquaredPassFail"
                     };
-                case M500ImportFileType.BlankChallenge:
+                case M500ImportFileType.ONLINE_TOC_LOD_LOQ:
                     return new List<string>
                     {
                         "LOD", "LOQ"
                     };
-                case M500ImportFileType.UpwChallenge:
+                case M500ImportFileType.RESISTANCE_VERIFICATION:
                     return new List<string>
                     {
                         "resistanceValue", "cellConstant", "theoreticalResponse", "measuredResponse", "resistanceError", "resistanceErrorPassFail"
                     };
-                case M500ImportFileType.ScanUpwRWChallenge:
+                case M500ImportFileType.ROBUSTNESS:
                     return new List<string>
                     {
                         "relativeRecovery", "relativeRecoveryPassFail"
                     };
-                case M500ImportFileType.ScanUpwRWAccuracyRptFileType:
+                case M500ImportFileType.CELL_CALIBRATION_VERIFICATION:
                     return new List<string>
                     {
                         "condDiff", "condDiffLimit", "condDiffPassFail", "condRSD", "condRSDPassFail"
                     };
-                case M500ImportFileType.UpwRWCellConstant:
+                case M500ImportFileType.SAMPLE_CONDUCTIVITY_AUTOZERO:
                     return new List<string>
                     {
                         "newSampleCellOffset", "oldSampleCellOffset"
                     };
-                case M500ImportFileType.ScanCondSingleTimestamp:
+                case M500ImportFileType.SDBS_SUITABILITY_WITH_CONDUCTIVITY:
                     return new List<string>
                     {
                         "blankTOC", "blankTOCPassFail", "SDBSBlankCorrTOC", "SDBSBlankCorrTOCPassFail", "sampleTemp", "sampleTempPassFail",
                         "condDiff", "condDiffPassFail", "condRSD", "condRSDPassFail"
                     };
-                case M500ImportFileType.ScanCondSingleTimestampBlankRW:
+                case M500ImportFileType.SDBS_SUITABILITY:
                     return new List<string>
                     {
                         "blankTOC", "blankTOCPassFail", "SDBSBlankCorrTOC", "SDBSBlankCorrTOCPassFail"
                     };
                 //return single point hardware qual report headers compiled in the hardware qual
-                case M500ImportFileType.ScanSinglePointHQTimestmap:
+                case M500ImportFileType.SINGLE_POINT_SAMPLE_CONDUCTIVITY_CALIBRATION:
                     return new List<string>
                     {
                         "condStd3RSD", "condStd3RSDLimit", "condStd3RSDPassFail",
                         "cellConstDiff", "cellConstDiffLimit", "cellConstDiffPassFail", "newSampleCellConst", "oldSampleCellConst"
                     };
-                case M500ImportFileType.ScanUpwRWSampleCondAutoZeroChallenge:
+                case M500ImportFileType.SPECIFICITY:
                     return new List<string>
                     {
                         "MethanolRecovery", "MethanolPassFail", "NicotinamideRecovery", "NicotinamideDPassFail", "KHPRecovery", "KHPPassFail"
                     };
-                case M500ImportFileType.HardwareQualRWSampleAutoZeroRptFileType:
+                case M500ImportFileType.SINGLE_POINT_TOC_CALIBRATION:
                     return new List<string>
                     {
                         "Blank1ICRSD", "Blank1ICRSDLimit", "Blank1ICRSDPassFail", "Blank1TCRSD",
@@ -378,22 +378,22 @@ namespace SelvaRa.Services.Import.Factory.M500
                         "TOC1500PassFail", "deltaICSlope", "deltaICSlopeLimit", "deltaICSlopePassFail",
                         "deltaTCSlope", "deltaTCSlopeLimit", "deltaTCSlopePassFail", "rwTOC", "rwTOCLimit", "rwTOCPassFail"
                     };
-                case M500ImportFileType.ScanUpwUvUvFlagChallenge:
+                case M500ImportFileType.SYSTEM_SUITABILITY:
                     return new List<string>
                     {
                         "RWControl", "RWControlPassFail", "LimitResponse", "ResponseEfficiency", "ResponseEffPassFail"
                     };
-                case M500ImportFileType.HardwareQualTCUVCellOffsetRptFileType:
+                case M500ImportFileType.TC_IC_CONDUCTIVITY_AUTOZERO:
                     return new List<string>
                     {
                         "newTCCellOffset", "oldTCCellOffset", "newICCellOffset", "oldTICellOffset"
                     };
-                case M500ImportFileType.HardwareQualSampleTocCellOffsetRptFileType:
+                case M500ImportFileType.TOC_AUTOZERO:
                     return new List<string>
                     {
                         "newTOCOffset", "oldTOCOffset"
                     };
-                case M500ImportFileType.ScanCondSingleLinearityHardwareQualMethod:
+                case M500ImportFileType.TOC_LINEARITY:
                     return new List<string>
                     {
                         "correlationCoeff", "sqCorrelationCoeff", "sqCorrelationCoeffPassFail", "regressionSlope",

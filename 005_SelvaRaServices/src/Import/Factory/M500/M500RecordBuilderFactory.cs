@@ -30,13 +30,13 @@ namespace SelvaRa.Services.Import.Factory.M500
 
             switch (fileType.DataGroupType())
             {
-                case ImportDataType.DataHistory:
+                case ImportDataType.Data_History:
                 {
                     switch (fileType)
                     {
                         // Method files in the data history group use the default builder rather
                         // than the history builders the other data history types share.
-                        case M500ImportFileType.Method:
+                        case M500ImportFileType.METHOD_LIST:
                         {
                             builder = BuildDefaultBuilder(
                                 (container, rows) => container.MethodRecords.AddRange(rows.GetRecords<M500MethodRecord>(timeZone)));
@@ -44,7 +44,7 @@ namespace SelvaRa.Services.Import.Factory.M500
                             break;
                         }
 
-                        case M500ImportFileType.GrabHistory:
+                        case M500ImportFileType.GRAB_DATA_HISTORY:
                         {
                             builder = new M500GrabHistoryBuilder(fileType, fileVersion);
 
@@ -62,14 +62,14 @@ namespace SelvaRa.Services.Import.Factory.M500
                     break;
                 }
 
-                case ImportDataType.AuditTrail:
+                case ImportDataType.Audit_Trail:
                 {
                     builder = new M500AuditTrailBuilder(fileVersion, timeZone);
 
                     break;
                 }
 
-                case ImportDataType.Signature:
+                case ImportDataType.Signatures:
                 {
                     builder = BuildDefaultBuilder(
                         (container, rows) => container.Signatures.AddRange(rows.GetRecords<M500SignatureRecord>(timeZone)));
@@ -77,14 +77,14 @@ namespace SelvaRa.Services.Import.Factory.M500
                     break;
                 }
 
-                case ImportDataType.Error:
+                case ImportDataType.Error_History:
                 {
                     builder = new M500ErrorHistoryBuilder(fileVersion, timeZone);
 
                     break;
                 }
 
-                case ImportDataType.ButtonPress:
+                case ImportDataType.IButton_History:
                 {
                     builder = BuildDefaultBuilder(
                         (container, rows) => container.ButtonRecords.AddRange(rows.GetRecords<M500ButtonRecord>(timeZone)));
@@ -94,9 +94,9 @@ namespace SelvaRa.Services.Import.Factory.M500
 
                 // All three protocol groups share one builder, which is given the file type so it
                 // can tell them apart.
-                case ImportDataType.Protocol:
-                case ImportDataType.ProtocolErrorHistory:
-                case ImportDataType.ProtocolAuditTrail:
+                case ImportDataType.Calibration_History:
+                case ImportDataType.Error_History:
+                case ImportDataType.Audit_Trail:
                 {
                     builder = new M500ProtocolHistoryBuilder(fileType, fileVersion);
 
@@ -104,13 +104,13 @@ namespace SelvaRa.Services.Import.Factory.M500
                 }
 
                 // Only two Generic file types have a builder; any other leaves builder null.
-                case ImportDataType.Generic:
+                case ImportDataType.None:
                 {
-                    if (fileType == M500ImportFileType.SystemConstants)
+                    if (fileType == M500ImportFileType.SYSTEM_CONSTANTS)
                     {
                         builder = new M500SystemConstantsBuilder(fileVersion);
                     }
-                    else if (fileType == M500ImportFileType.SystemSettings)
+                    else if (fileType == M500ImportFileType.SYSTEM_SETTINGS)
                     {
                         builder = new M500SystemSettingsBuilder(fileVersion);
                     }

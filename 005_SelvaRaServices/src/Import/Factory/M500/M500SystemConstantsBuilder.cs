@@ -18,7 +18,7 @@ namespace SelvaRa.Services.Import.Factory.M500
         /// version.
         /// </summary>
         public M500SystemConstantsBuilder(int fileVersion)
-            : base(M500ImportFileType.SystemConstants, 0, "\t")
+            : base(M500ImportFileType.SYSTEM_CONSTANTS, 0, "\t")
         {
             _version = fileVersion;
 
@@ -72,7 +72,7 @@ namespace SelvaRa.Services.Import.Factory.M500
             if (hasSerialNumber && hasAnalyzerType)
             {
                 // Only the value "1" maps to M510; any other non-blank value maps to M500.
-                var record = new M500SystemConstants(analyzerType == "1" ? AnalyzerType.M510 : AnalyzerType.M500, serialNumber, settings);
+                var record = new M500SystemConstants(analyzerType == "1" ? AnalyzerType.M500e : AnalyzerType.M500, serialNumber, settings);
 
                 container.SystemConstants.Add(record);
             }

@@ -17,7 +17,7 @@ namespace SelvaRa.Services.Import.Factory.M500
         /// otherwise 1056 with tabs.
         /// </summary>
         public M500SystemSettingsBuilder(int fileVersion)
-            : base(M500ImportFileType.SystemSettings, 0, "\t")
+            : base(M500ImportFileType.SYSTEM_SETTINGS, 0, "\t")
         {
             _version = fileVersion;
 

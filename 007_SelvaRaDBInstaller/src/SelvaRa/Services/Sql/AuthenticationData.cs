@@ -2,6 +2,7 @@
 
 using SelvaRa.Library.Logging;
 using SelvaRa.Library.Security;
+using SelvaRa.Library.Sql;
 using System;
 using System.Data.SqlClient;
 using System.IO;

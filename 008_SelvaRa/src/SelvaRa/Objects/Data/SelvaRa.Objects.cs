@@ -1,3 +1,4 @@
+#if !SELVARA_OBJECTS // built from the fuller copies in 004_SelvaRaObjects/src/Data
 namespace SelvaRa.Objects.Data
 {
     using System;
@@ -311,6 +312,7 @@ namespace SelvaRa.Objects.Data
         public Nullable<int> Crc { get; set; }
     }
 }
+#endif
 namespace SelvaRa.Objects.Data
 {
     using System;
@@ -356,6 +358,7 @@ namespace SelvaRa.Objects.Data
         public Nullable<int> Crc { get; set; }
     }
 }
+#if !SELVARA_OBJECTS // built from the fuller copies in 004_SelvaRaObjects/src/Data
 namespace SelvaRa.Objects.Data
 {
     using System;
@@ -400,6 +403,7 @@ namespace SelvaRa.Objects.Data
         public Nullable<int> Crc { get; set; }
     }
 }
+#endif
 namespace SelvaRa.Objects.Data
 {
     using System;
@@ -429,6 +433,7 @@ namespace SelvaRa.Objects.Data
         public Nullable<System.DateTimeOffset> LastImportActivity { get; set; }
     }
 }
+#if !SELVARA_OBJECTS // built from the fuller copies in 004_SelvaRaObjects/src/Data
 namespace SelvaRa.Objects.Data
 {
     using System;
@@ -484,6 +489,7 @@ namespace SelvaRa.Objects.Data
         public System.DateTime DateApplied { get; set; }
     }
 }
+#endif
 namespace SelvaRa.Objects.Data
 {
     using System;
@@ -521,6 +527,7 @@ namespace SelvaRa.Objects.Data
         public virtual Image CompanyLogo { get; set; }
     }
 }
+#if !SELVARA_OBJECTS // built from the fuller copies in 004_SelvaRaObjects/src/Data
 namespace SelvaRa.Objects.Data
 {
     using System;
@@ -563,3 +570,4 @@ namespace SelvaRa.Objects.Data
         public virtual ICollection<AuditTrailReportItem> AuditTrailReportItems { get; set; }
     }
 }
+#endif

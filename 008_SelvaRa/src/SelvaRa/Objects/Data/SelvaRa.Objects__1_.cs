@@ -1,3 +1,4 @@
+#if !SELVARA_OBJECTS // built from the fuller copies in 004_SelvaRaObjects/src/Data
 namespace SelvaRa.Objects.Data
 {
     using System;
@@ -40,6 +41,7 @@ namespace SelvaRa.Objects.Data
         public virtual Analyzer Analyzer { get; set; }
     }
 }
+#endif
 namespace SelvaRa.Objects.Data
 {
     using System;
@@ -84,6 +86,7 @@ namespace SelvaRa.Objects.Data
         public virtual ICollection<User> Users { get; set; }
     }
 }
+#if !SELVARA_OBJECTS // built from the fuller copies in 004_SelvaRaObjects/src/Data
 namespace SelvaRa.Objects.Data
 {
     using System;
@@ -572,3 +575,4 @@ namespace SelvaRa.Objects.Data
         public virtual ICollection<SampleResultReport> SampleResultReports { get; set; }
     }
 }
+#endif

@@ -315,6 +315,7 @@ namespace SelvaRaSetupUI.StateMachine.States
             if (e.Status < 0 || _isRollingBack)
             {
                 Data.Result = SelvaRaSetupUI.Common.EngineExitCode.Failure;
+                OnComplete(e.Status);
                 return;
             }
 

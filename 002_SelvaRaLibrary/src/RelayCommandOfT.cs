@@ -1,0 +1,45 @@
+using System;
+using System.Windows.Input;
+
+namespace SelvaRa.Library
+{
+	/// <summary>
+	/// A command that runs a delegate. CanExecuteChanged follows the WPF requery, and
+	/// SignalCanExecuteChanged raises it at once for this command.
+	/// </summary>
+	public class RelayCommand<T> : ICommand, IRequeryableCommand
+	{
+		private readonly Action<T> _execute;
+		private readonly Predicate<T> _canExecute;
+		private EventHandler _canExecuteChanged;
+
+		public RelayCommand(Action<T> execute) : this(execute, null) { }
+
+		public RelayCommand(Action<T> execute, Predicate<T> canExecute)
+		{
+			_execute = execute ?? throw new ArgumentNullException(nameof(execute));
+			_canExecute = canExecute;
+		}
+
+		public event EventHandler CanExecuteChanged
+		{
+			add { CommandManager.RequerySuggested += value; _canExecuteChanged += value; }
+			remove { CommandManager.RequerySuggested -= value; _canExecuteChanged -= value; }
+		}
+
+		public bool CanExecute(object parameter)
+		{
+			return _canExecute == null || _canExecute(parameter is T value ? value : default(T));
+		}
+
+		public void Execute(object parameter)
+		{
+			_execute(parameter is T value ? value : default(T));
+		}
+
+		public void SignalCanExecuteChanged()
+		{
+			_canExecuteChanged?.Invoke(this, EventArgs.Empty);
+		}
+	}
+}

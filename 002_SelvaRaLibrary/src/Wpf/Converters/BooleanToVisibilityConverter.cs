@@ -1,0 +1,23 @@
+using System;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Data;
+
+namespace SelvaRa.Library.Wpf.Converters
+{
+	/// <summary>
+	/// Shows an element for true and collapses it otherwise.
+	/// </summary>
+	public class BooleanToVisibilityConverter : IValueConverter
+	{
+		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			return value is bool b && b ? Visibility.Visible : Visibility.Collapsed;
+		}
+
+		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			return value is Visibility v && v == Visibility.Visible;
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace SelvaRa.Library.Wpf.Dialogs
+{
+	/// <summary>
+	/// Event arguments that carry one value.
+	/// </summary>
+	public class EventArgs<T> : EventArgs
+	{
+		public EventArgs(T value)
+		{
+			Value = value;
+		}
+
+		public T Value { get; }
+	}
+}

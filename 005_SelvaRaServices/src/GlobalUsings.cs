@@ -1,0 +1,4 @@
+// SelvaRa.Objects holds both the lookup entities (SelvaRa.Objects.Data.AnalyzerType, AppType) and the enums of the same
+// names (SelvaRa.Objects.Data.Constants); the Services code means the enums, as in SelvaRa.Objects itself.
+global using AnalyzerType = SelvaRa.Objects.Data.Constants.AnalyzerType;
+global using AppType = SelvaRa.Objects.Data.Constants.AppType;
