@@ -3,3 +3,4 @@
 global using AnalyzerType = SelvaRa.Objects.Data.Constants.AnalyzerType;
 global using ProtocolType = SelvaRa.Objects.Data.Constants.ProtocolType;
 global using SampleType = SelvaRa.Objects.Data.Constants.SampleType;
+global using AppType = SelvaRa.Objects.Data.Constants.AppType;

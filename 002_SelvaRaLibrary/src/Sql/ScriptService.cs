@@ -18,7 +18,7 @@ namespace SelvaRa.Library.Sql
 	public class ScriptService
 	{
 		private const string SqlCmdFileName = "sqlcmd.exe";
-		private static readonly Regex DatabaseNameVariable = new Regex(@"^\s*:setvar\s+DatabaseName\s+.*$",
+		private static readonly Regex DatabaseNameVariable = new Regex(@"^[ \t]*:setvar[ \t]+DatabaseName[ \t][^\r\n]*",
 			RegexOptions.IgnoreCase | RegexOptions.Multiline);
 
 		public ScriptService(string sqlCmdPath, string instancePath, SqlCredential credential)
@@ -131,7 +131,7 @@ namespace SelvaRa.Library.Sql
 			var text = File.ReadAllText(scriptFile);
 			if (alterScript != null) text = alterScript(text);
 			var tempFile = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".sql");
-			File.WriteAllText(tempFile, text, Encoding.UTF8);
+			File.WriteAllText(tempFile, text, new UTF8Encoding(false));
 
 			try
 			{

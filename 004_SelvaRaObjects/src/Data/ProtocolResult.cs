@@ -32,7 +32,7 @@ namespace SelvaRa.Objects.Data
             // Null collections count as empty, so unloaded navigations give false rather than
             // throwing.
             var hasSummaryItems = (summaries?.Any() ?? false) || (summaryItems?.Any() ?? false);
-            var hasVials = vials?.Any(p => p.SampleTypeId == (int)SampleType.Sample_Criteria) ?? false;
+            var hasVials = vials?.Any(p => p.SampleTypeId == (int)Constants.SampleType.Sample_Criteria) ?? false;
 
             return hasSummaryItems || hasVials ||  hasPharma;
         }
@@ -52,11 +52,11 @@ namespace SelvaRa.Objects.Data
 
             foreach (var vial in orderedVials)
             {
-                if (vial.SampleTypeEnum == SampleType.Blank)
+                if (vial.SampleTypeEnum == Constants.SampleType.Blank)
                 {
                     blank = true;
                 }
-                else if (blank && vial.SampleTypeEnum == SampleType.Standard)
+                else if (blank && vial.SampleTypeEnum == Constants.SampleType.Standard)
                 {
                     result.Add(vial);
                 }
@@ -105,8 +105,8 @@ namespace SelvaRa.Objects.Data
         {
             get
             {
-                var hasInfluentVials = this.VialResults.Any(p => p.SampleTypeId.Value == (int)SampleType.Influent);
-                var hasEffluentVials = this.VialResults.Any(p => p.SampleTypeId.Value == (int)SampleType.Effluent);
+                var hasInfluentVials = this.VialResults.Any(p => p.SampleTypeId.Value == (int)Constants.SampleType.Influent);
+                var hasEffluentVials = this.VialResults.Any(p => p.SampleTypeId.Value == (int)Constants.SampleType.Effluent);
                 return hasInfluentVials && hasEffluentVials;
             }
         }
@@ -116,7 +116,7 @@ namespace SelvaRa.Objects.Data
             get
             {
                 // Uses .Value, so a vial with no sample type throws here.
-                return this.VialResults.Any(p => p.SampleTypeId.Value == (int) SampleType.UserCriteria);
+                return this.VialResults.Any(p => p.SampleTypeId.Value == (int) Constants.SampleType.Sample_Criteria);
             }
         }
         /// <summary>

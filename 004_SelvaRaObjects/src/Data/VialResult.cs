@@ -22,7 +22,7 @@ namespace SelvaRa.Objects.Data
         /// <summary>
         /// With no Analyzer loaded this reports None rather than throwing.
         /// </summary>
-        public AnalyzerType AnalyzerType => Analyzer?.AnalyzerTypeEnum ?? Constants.AnalyzerType.None;
+        public Constants.AnalyzerType AnalyzerType => Analyzer?.AnalyzerTypeEnum ?? Constants.AnalyzerType.None;
 
         /// <summary>
         /// A null SampleTypeId maps to enum value 0.
@@ -34,7 +34,7 @@ namespace SelvaRa.Objects.Data
         /// Needs VialResultExt set beforehand, since its fields are written without a null check;
         /// SampleResults are appended, so calling this twice duplicates them.
         /// </summary>
-        public void Fill(AnalyzerType analyzerType, M500VialRecord vr, TimeZoneInfo timeZone)
+        public void Fill(Constants.AnalyzerType analyzerType, M500VialRecord vr, TimeZoneInfo timeZone)
         {
             SampleName = vr.SampleName;
             StartedDate = vr.StartedDate;
@@ -105,7 +105,7 @@ namespace SelvaRa.Objects.Data
                     PharmaTocPF = x.PharmaTocPF,
                     PharmaCondPF = x.PharmaCondPF,
                     IsResistivity = x.IsResistivity ?? false, 
-                    Timestamp = x.Timestamp.RebuildTimestampWithOffset(timeZone) ?? DateTimeOffset.MinValue
+                    Timestamp = UtcParser.RebuildTimestampWithOffset(x.Timestamp, timeZone) ?? DateTimeOffset.MinValue
                 };
                 // TOC and conductivity values go through the limit-of-detection conversion, which
                 // depends on analyzer type, instead of being copied directly.
@@ -299,7 +299,7 @@ namespace SelvaRa.Objects.Data
         /// </summary>
         public void Fill(RunVial runVial)
         {
-            VialModeId = (int)VialModeType.Normal;
+            VialModeId = (int)VialModeType.Grab;
             SampleName = runVial.SampleName;
             StepNumber = runVial.StepNumber;
             RepetitionCount = runVial.NumberOfRepititions;

@@ -77,7 +77,7 @@ namespace SelvaRa.Objects.Events
         public static void ShowInfo(object caller, string message, string caption = null, bool isModal = true)
         {
             MessageRequested?.Invoke(caller,
-                new MessageDialogEventArgs(message, caption, DialogMessageType.Info, DialogButtons.Accept,
+                new MessageDialogEventArgs(message, caption, DialogMessageType.Information, DialogButtons.Accept,
                     isModal));
         }
 

@@ -31,7 +31,7 @@ namespace SelvaRa.Objects.Formatting
         /// Gets the name of an enum value to be displayed to the user.
         /// </summary>
         /// <param name="value">The enum value to display a name for.</param>
-        public static string GetName(Enum value)
+        public static string GetName(this Enum value)
         {
             // Each "is" pattern unboxes to the concrete enum, and the call then binds to that
             // enum's overload at compile time. An enum type that has its own overload below but no
@@ -79,7 +79,7 @@ namespace SelvaRa.Objects.Formatting
         /// ChangePassword and the review or approve actions each draw on their own resource keys,
         /// so renaming one of those keys changes only that label.
         /// </summary>
-        public static string GetName(SignatureActionType value)
+        public static string GetName(this SignatureActionType value)
         {
             switch (value)
             {
@@ -115,7 +115,7 @@ namespace SelvaRa.Objects.Formatting
         /// "500RLe" and "500RL", and _900 and _5310C lose their leading underscore, which C# needs
         /// only because an identifier cannot start with a digit.
         /// </summary>
-        public static string GetName(AnalyzerType value)
+        public static string GetName(this AnalyzerType value)
         {
             switch (value)
             {
@@ -150,7 +150,7 @@ namespace SelvaRa.Objects.Formatting
         /// <summary>
         /// User protocols are labelled with the Custom resource text and not with a "User" label.
         /// </summary>
-        public static string GetName(ProtocolType value)
+        public static string GetName(this ProtocolType value)
         {
             switch (value)
             {
@@ -169,7 +169,7 @@ namespace SelvaRa.Objects.Formatting
             }
         }
 
-        public static string GetName(AccountStatus value)
+        public static string GetName(this AccountStatus value)
         {
             switch (value)
             {
@@ -190,7 +190,7 @@ namespace SelvaRa.Objects.Formatting
         /// Permission_Undefined is returned for any unlisted value, so a newly added permission
         /// with no case here shows that label rather than raising an error.
         /// </summary>
-        public static string GetName(Permission value)
+        public static string GetName(this Permission value)
         {
             switch (value)
             {
@@ -374,7 +374,7 @@ namespace SelvaRa.Objects.Formatting
         /// DpResourcesExt, and every other value uses DpResources. A new sample type has to be
         /// added to whichever set holds its key.
         /// </summary>
-        public static string GetName(SampleType value)
+        public static string GetName(this SampleType value)
         {
             switch (value)
             {
@@ -453,7 +453,7 @@ namespace SelvaRa.Objects.Formatting
         /// Both None and Unknown are valid inputs with their own labels. Only values outside the
         /// enum reach the throw.
         /// </summary>
-        public static string GetName(ImportSourceType value)
+        public static string GetName(this ImportSourceType value)
         {
             switch (value)
             {
@@ -517,17 +517,17 @@ namespace SelvaRa.Objects.Formatting
         /// fixed on purpose, so a user can recognise their own language whatever the current UI
         /// culture is.
         /// </summary>
-        public static string GetName(Language value)
+        public static string GetName(this Language value)
         {
             switch (value)
             {
-                case Language.None:
+                case Language.Undefined:
                     return DsResources.None;
-                case Language.En:
+                case Language.English:
                     return "English (en-US)";
-                case Language.Ja:
+                case Language.Japanese:
                     return "日本語 (ja-JP)";
-                case Language.Zh:
+                case Language.Chinese_Simplified:
                     return "中文 (zh-Hans)";
                 default:
                     return ThrowArgumentException(value);
@@ -538,7 +538,7 @@ namespace SelvaRa.Objects.Formatting
         /// Undefined is shown with the None label and does not throw, so an unset preference still
         /// renders.
         /// </summary>
-        public static string GetName(DateFormatType value)
+        public static string GetName(this DateFormatType value)
         {
             switch (value)
             {
@@ -569,7 +569,7 @@ namespace SelvaRa.Objects.Formatting
         /// Like the date format, Undefined shows the None label. Only values outside the enum
         /// throw.
         /// </summary>
-        public static string GetName(TimeFormatType value)
+        public static string GetName(this TimeFormatType value)
         {
             switch (value)
             {
@@ -589,7 +589,7 @@ namespace SelvaRa.Objects.Formatting
         /// example, Period renders as "&lt;Period text&gt; (3.50)" and Comma as "&lt;Comma text&gt;
         /// (3,50)". The number is a literal and is not formatted by the current culture.
         /// </summary>
-        public static string GetName(DecimalSeparatorType value)
+        public static string GetName(this DecimalSeparatorType value)
         {
             switch(value)
             {
@@ -608,7 +608,7 @@ namespace SelvaRa.Objects.Formatting
         /// Values that are not listed return CondAlgorithm_Unknown and do not throw. UPW maps to
         /// the UltraPureWater key.
         /// </summary>
-        public static string GetName(VialCondAlgorithm value)
+        public static string GetName(this VialCondAlgorithm value)
         {
             switch (value)
             {
@@ -631,7 +631,7 @@ namespace SelvaRa.Objects.Formatting
         /// The SelvaRa mode is shown under the fixed product name "SelvaRa Elite", not a
         /// resource string, so it is not translated. Active Directory is localized.
         /// </summary>
-        public static string GetName(AuthenticationMode value)
+        public static string GetName(this AuthenticationMode value)
         {
             switch (value)
             {
@@ -649,7 +649,7 @@ namespace SelvaRa.Objects.Formatting
         /// names differ only in letter case from their siblings (Res, tRes, rCond, tCond), so the
         /// resource class has to keep exactly those property names.
         /// </summary>
-        public static string GetName(DisplayDataType value)
+        public static string GetName(this DisplayDataType value)
         {
             switch(value)
             {
@@ -719,7 +719,7 @@ namespace SelvaRa.Objects.Formatting
         /// keys as the matching DisplayDataType entries, so a graph axis and a table column show
         /// the same text.
         /// </summary>
-        public static string GetName(GraphDataType value)
+        public static string GetName(this GraphDataType value)
         {
             switch(value)
             {
@@ -746,7 +746,7 @@ namespace SelvaRa.Objects.Formatting
         /// Encrypted PDF and Excel get their own labels, separate from the plain formats. Xlsx is
         /// shown with the Excel resource, not the file extension.
         /// </summary>
-        public static string GetName(ExportFormat value)
+        public static string GetName(this ExportFormat value)
         {
             switch (value)
             {
@@ -777,7 +777,7 @@ namespace SelvaRa.Objects.Formatting
         /// Unlisted events return DsResources.Undefined and do not throw. An audit trail that holds
         /// an event code with no case here therefore still renders.
         /// </summary>
-        public static string GetName(DsAuditEvent value)
+        public static string GetName(this DsAuditEvent value)
         {
             switch (value)
             {
@@ -1044,7 +1044,7 @@ namespace SelvaRa.Objects.Formatting
         /// <summary>
         /// Only the live database and the archive view have labels. Any other source throws.
         /// </summary>
-        public static string GetName(DataSourceType value)
+        public static string GetName(this DataSourceType value)
         {
             switch (value)
             {
@@ -1060,7 +1060,7 @@ namespace SelvaRa.Objects.Formatting
         /// <summary>
         /// Application names are fixed product strings and are not localized.
         /// </summary>
-        public static string GetName(AppType value)
+        public static string GetName(this AppType value)
         {
             switch (value)
             {
@@ -1080,7 +1080,7 @@ namespace SelvaRa.Objects.Formatting
         /// Unlisted values return DsResources.Unknown and do not throw, so imported audit records
         /// stay readable.
         /// </summary>
-        public static string GetName(DpAuditEvent value)
+        public static string GetName(this DpAuditEvent value)
         {
             switch (value)
             {
@@ -1352,7 +1352,7 @@ namespace SelvaRa.Objects.Formatting
         /// This lists access scopes from the widest to the narrowest. The labels reuse the same
         /// Region, Site and Location resources as the display columns.
         /// </summary>
-        public static string GetName(AccessLevelType value)
+        public static string GetName(this AccessLevelType value)
         {
             switch(value)
             {
@@ -1371,7 +1371,7 @@ namespace SelvaRa.Objects.Formatting
             }
         }
         
-        public static string GetName(EncryptionMode value)
+        public static string GetName(this EncryptionMode value)
         {
             switch(value)
             {
@@ -1384,7 +1384,7 @@ namespace SelvaRa.Objects.Formatting
             }
         }
 
-        public static string GetName(ChartIntervalType value)
+        public static string GetName(this ChartIntervalType value)
         {
             switch(value)
             {
@@ -1415,7 +1415,7 @@ namespace SelvaRa.Objects.Formatting
             }
         }
 
-        public static string GetName(PrintOrientation value)
+        public static string GetName(this PrintOrientation value)
         {
             switch(value)
             {
@@ -1434,7 +1434,7 @@ namespace SelvaRa.Objects.Formatting
         /// GetName(Enum) does not route to this overload, so it can be reached only by calling it
         /// directly with a CheckPointError.
         /// </summary>
-        public static string GetName(CheckPointError value)
+        public static string GetName(this CheckPointError value)
         {
             switch(value)
             {
@@ -1505,7 +1505,7 @@ namespace SelvaRa.Objects.Formatting
             }
         }
 
-        public static string GetName(M500CompletionStatus value)
+        public static string GetName(this M500CompletionStatus value)
         {
             switch (value)
             {
@@ -1525,7 +1525,7 @@ namespace SelvaRa.Objects.Formatting
         /// <summary>
         /// Unknown and any unlisted value share one label, so this method never throws.
         /// </summary>
-        public static string GetName(VialModeType value)
+        public static string GetName(this VialModeType value)
         {
             switch (value)
             {
@@ -1547,7 +1547,7 @@ namespace SelvaRa.Objects.Formatting
             }
         }
 
-        public static string GetName(AuditReportType value)
+        public static string GetName(this AuditReportType value)
         {
             switch (value)
             {
@@ -1562,7 +1562,7 @@ namespace SelvaRa.Objects.Formatting
             }
         }
         
-        public static string GetName(ServerInstallType value)
+        public static string GetName(this ServerInstallType value)
         {
             switch (value)
             {
@@ -1579,7 +1579,7 @@ namespace SelvaRa.Objects.Formatting
         /// DataGuard is currently the only feature with a label. Any other feature value throws
         /// ArgumentException.
         /// </summary>
-        public static string GetName(SoftwareFeature value)
+        public static string GetName(this SoftwareFeature value)
         {
             switch(value)
             {

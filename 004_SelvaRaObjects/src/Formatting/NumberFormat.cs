@@ -4,6 +4,7 @@ namespace SelvaRa.Objects.Formatting
     using SelvaRa.Objects.Data;
     using SelvaRa.Objects.Data.Constants;
     using AnalyzerType = SelvaRa.Objects.Data.Constants.AnalyzerType;
+    using SampleType = SelvaRa.Objects.Data.Constants.SampleType;
     using System;
     using System.Globalization;
     using System.Text;
@@ -404,7 +405,7 @@ namespace SelvaRa.Objects.Formatting
             return Conductivity(conductivity, appendUnits, 3, fallback: fallback);
         }
 
-        public static string TocNoLod(decimal? ppb, bool appendUnits = true, string fallback = "---")
+        public static string TocNoLod(this decimal? ppb, bool appendUnits = true, string fallback = "---")
         {
             return Concentration(ppb, appendUnits, fallback: fallback);
         }
@@ -524,7 +525,7 @@ namespace SelvaRa.Objects.Formatting
             return value;
         }
 
-        public static string Percent(decimal? percent, bool appendUnits = true, string fallback = "---")
+        public static string Percent(this decimal? percent, bool appendUnits = true, string fallback = "---")
         {
             if (!percent.HasValue)
             {

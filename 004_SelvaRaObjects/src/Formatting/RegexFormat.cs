@@ -11,10 +11,10 @@ namespace SelvaRa.Objects.Formatting
         public const string DoubleReg    = @"-?(?:\d+\.?\d*|\.\d+)";
         public const string IntReg       = @"(?<![\d.])-?\d+(?![\d.])";
         /// <summary>
-        /// Alternatives are tried left to right inside the optional group, and "u" or "µ" are both
-        /// accepted for micro.
+        /// Alternatives are tried left to right inside the optional group, and "u", "µ" (micro
+        /// sign) or "μ" (Greek mu, as NumberFormat writes it) are all accepted for micro.
         /// </summary>
-        public const string UnitsReg     = @"%|pp[bm]C?|[uµ]S\/cm|[uµ]L";
+        public const string UnitsReg     = @"%|pp[bm]C?|[uµμ]S\/cm|[uµμ]L";
 
         #region Matches (not entire string)
 
@@ -39,10 +39,10 @@ namespace SelvaRa.Objects.Formatting
         #region Full matches (large priority, execute last)
 
         /// <summary>
-        /// Both a number and a unit are required, with only horizontal space around them, so "12.5
-        /// ppm" matches but "12.5" alone does not.
+        /// A number with an optional unit and only horizontal space around them, so "12.5 ppm" and
+        /// a unitless result such as an R-squared of "0.9995" both match, but "12.5 kg" does not.
         /// </summary>
-        private static Regex ResultExclusiveFormat = new Regex(@"^[ \t\u3000]*(" + DoubleReg + @")[ \t\u3000]*(" + UnitsReg + @")[ \t\u3000]*$");
+        private static Regex ResultExclusiveFormat = new Regex(@"^[ \t\u3000]*(" + DoubleReg + @")[ \t\u3000]*(" + UnitsReg + @")?[ \t\u3000]*$");
 
         public static Match MatchResult(string text) => ResultExclusiveFormat.Match(text);
 

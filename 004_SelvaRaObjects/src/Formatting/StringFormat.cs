@@ -27,7 +27,7 @@ namespace SelvaRa.Objects.Formatting
         /// <param name="value"></param>
         /// <param name="fallback"></param>
         /// <returns></returns>
-        public static string FallbackIfNull(object value, string fallback = UndefinedValue)
+        public static string FallbackIfNull(this object value, string fallback = UndefinedValue)
         {
             if (value == null)
             {
@@ -48,7 +48,7 @@ namespace SelvaRa.Objects.Formatting
         /// <param name="value"></param>
         /// <param name="fallback"></param>
         /// <returns></returns>
-        public static string FallbackIfNull(string value, string fallback = UndefinedValue)
+        public static string FallbackIfNull(this string value, string fallback = UndefinedValue)
         {
             if (string.IsNullOrEmpty(value))
             {
@@ -63,7 +63,7 @@ namespace SelvaRa.Objects.Formatting
         /// </summary>
         /// <param name="label"></param>
         /// <returns></returns>
-        public static string FormatLabel(string label)
+        public static string FormatLabel(this string label)
         {
             return string.Format(Resources.LabelFormat, label);
         }
@@ -123,7 +123,7 @@ namespace SelvaRa.Objects.Formatting
         /// <param name="input"></param>
         /// <param name="fallback"></param>
         /// <returns></returns>
-        public static string OnOff(bool? input, string fallback = UndefinedValue)
+        public static string OnOff(this bool? input, string fallback = UndefinedValue)
         {
             if (!input.HasValue)
             {
@@ -139,7 +139,7 @@ namespace SelvaRa.Objects.Formatting
         /// <param name="input"></param>
         /// <param name="fallback"></param>
         /// <returns></returns>
-        public static string PassFail(bool? input, string fallback = UndefinedValue)
+        public static string PassFail(this bool? input, string fallback = UndefinedValue)
         {
             if (!input.HasValue)
             {
@@ -155,7 +155,7 @@ namespace SelvaRa.Objects.Formatting
         /// <param name="input"></param>
         /// <param name="fallback"></param>
         /// <returns></returns>
-        public static string AppliedRejected(bool? input, string fallback = UndefinedValue)
+        public static string AppliedRejected(this bool? input, string fallback = UndefinedValue)
         {
             if (!input.HasValue)
             {
@@ -171,7 +171,7 @@ namespace SelvaRa.Objects.Formatting
         /// <param name="input"></param>
         /// <param name="fallback"></param>
         /// <returns></returns>
-        public static string CalibrationPassFail(bool? input, string fallback = UndefinedValue)
+        public static string CalibrationPassFail(this bool? input, string fallback = UndefinedValue)
         {
             if (!input.HasValue)
             {
@@ -187,7 +187,7 @@ namespace SelvaRa.Objects.Formatting
         /// <param name="input"></param>
         /// <param name="fallback"></param>
         /// <returns></returns>
-        public static string CalibrationAppliedRejected(bool? input, string fallback = UndefinedValue)
+        public static string CalibrationAppliedRejected(this bool? input, string fallback = UndefinedValue)
         {
             if (!input.HasValue)
             {
@@ -253,7 +253,7 @@ namespace SelvaRa.Objects.Formatting
         /// </summary>
         /// <param name="version">Version of form major.minor.build.revision.</param>
         /// <returns></returns>
-        public static string Version(Version version)
+        public static string Version(this Version version)
         {
             return $"{version.Major:00}.{version.Minor:00}.{version.Build:000}";
         }
@@ -330,7 +330,7 @@ namespace SelvaRa.Objects.Formatting
         /// <summary>
         /// Converts a resource key to a localized value ready for UI consumption.
         /// </summary>
-        public static string ToLocalized(string resourceKey, ResourceKeySource keySource = ResourceKeySource.DSE)
+        public static string ToLocalized(this string resourceKey, ResourceKeySource keySource = ResourceKeySource.DSE)
         {
             return GetStringWithExtFallback(keySource, resourceKey ?? string.Empty);
         }
@@ -724,7 +724,7 @@ namespace SelvaRa.Objects.Formatting
         /// </summary>
         /// <param name="path">Path containing variables. Does not need to exist.</param>
         /// <returns>Extracted values with variables replaced.</returns>
-        public static string ExpandPath(string path)
+        public static string ExpandPath(this string path)
         {
             return Environment.ExpandEnvironmentVariables(path ?? string.Empty);
         }
@@ -943,7 +943,7 @@ namespace SelvaRa.Objects.Formatting
         /// <param name="vialModeId"></param>
         /// <param name="fallback"></param>
         /// <returns></returns>
-        public static string SampleMode(int? vialModeId, string fallback = UndefinedValue)
+        public static string SampleMode(this int? vialModeId, string fallback = UndefinedValue)
         {
             // The caller's fallback is not passed on, so null always yields "---".
             return SampleMode(vialModeId == null ? null : (VialModeType?)vialModeId, UndefinedValue);
@@ -955,7 +955,7 @@ namespace SelvaRa.Objects.Formatting
         /// <param name="mode"></param>
         /// <param name="fallback"></param>
         /// <returns></returns>
-        public static string SampleMode(VialModeType? mode, string fallback = UndefinedValue)
+        public static string SampleMode(this VialModeType? mode, string fallback = UndefinedValue)
         {
             if (mode != null && mode != VialModeType.Unknown)
             {

@@ -69,8 +69,8 @@ namespace SelvaRa.Objects.Report
             }
 
             // The status takes both the report's own completion flag and whether any signature is
-            // a completion action (Workflow_Completed or Completion_Signed).
-            WorkflowStatus = StringFormat.GetReportWorkflowStatus(ar.WorkflowComplete, ar.Signatures.Any(p => p.Action == (int)SignatureActionType.Workflow_Completed || p.Action == (int)SignatureActionType.Completion_Signed));
+            // a review or approval of the audit trail.
+            WorkflowStatus = StringFormat.GetReportWorkflowStatus(ar.WorkflowComplete, ar.Signatures.Any(p => p.Action == (int)SignatureActionType.ReviewAuditTrail || p.Action == (int)SignatureActionType.ApproveAuditTrail));
 
             if (Settings.IncludeSignatureBlock)
             {

@@ -79,6 +79,25 @@ namespace SelvaRa.Objects.Report
     public enum ReportSettingsType
     {
         Print,
-        Export
+        Export,
+        None
+    }
+
+    /// <summary>
+    /// Sort order of the analyzer groups in a sample results report; any other type sorts last.
+    /// </summary>
+    public enum AnalyzerTypeRank
+    {
+        M9,
+        M9e,
+        M5310C,
+        M500,
+        M500e,
+        _900,
+        _5310C,
+        FHRL,
+        FHRLe,
+        CheckPoint,
+        Default
     }
 }

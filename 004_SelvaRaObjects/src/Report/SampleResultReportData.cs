@@ -75,7 +75,7 @@ namespace SelvaRa.Objects.Report
 
             // Only primary and following signatures count toward the status; other actions are
             // still listed in Signatures.
-            WorkflowStatus = StringFormat.GetReportWorkflowStatus(sr.WorkflowComplete, sr.Signatures.Any(p => p.Action == (int)SignatureActionType.PrimarySignature || p.Action == (int)SignatureActionType.FollowingSignature));
+            WorkflowStatus = StringFormat.GetReportWorkflowStatus(sr.WorkflowComplete, sr.Signatures.Any(p => p.Action == (int)SignatureActionType.ReviewSampleResults || p.Action == (int)SignatureActionType.ApproveSampleResults));
 
             if (Settings.IncludeSignatureBlock)
             {

@@ -125,7 +125,7 @@ namespace SelvaRa.Services.Codes
                 while ((oneLine = ReadEntry(file)) != null)
                 {
                     //break into tab-separated fields
-                    List<string> parts = Parsing.GetParts(oneLine, '\t');
+                    List<string> parts = Library.Parsing.GetParts(oneLine, '\t');
                     // At least four tab-separated fields are required: code, severity, description
                     // and message. Shorter lines, such as blank or header lines, are skipped
                     // without any error.

@@ -2,8 +2,6 @@ using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
 using SelvaRa.Objects.DataPro;
 using SelvaRa.Services.Sql;
-using ProtocolType = SelvaRa.Objects.DataPro.ProtocolType;
-using SampleType = SelvaRa.Objects.DataPro.SampleType;
 
 namespace SelvaRa.Services.DataAccess
 {
@@ -57,12 +55,12 @@ namespace SelvaRa.Services.DataAccess
 		public virtual DbSet<ErrorSeverityType> ErrorSeverityTypes { get; set; }
 		public virtual DbSet<Method> Methods { get; set; }
 		public virtual DbSet<Protocol> Protocols { get; set; }
-		public virtual DbSet<ProtocolType> ProtocolTypes { get; set; }
+		public virtual DbSet<Objects.DataPro.ProtocolType> ProtocolTypes { get; set; }
 		public virtual DbSet<RunProtocol> RunProtocols { get; set; }
 		public virtual DbSet<RunStackProtocol> RunStackProtocols { get; set; }
 		public virtual DbSet<RunVial> RunVials { get; set; }
 		public virtual DbSet<RunVialResult> RunVialResults { get; set; }
-		public virtual DbSet<SampleType> SampleTypes { get; set; }
+		public virtual DbSet<Objects.DataPro.SampleType> SampleTypes { get; set; }
 		public virtual DbSet<SavedStackProtocol> SavedStackProtocols { get; set; }
 		public virtual DbSet<SchemaChangeLog> SchemaChangeLogs { get; set; }
 		public virtual DbSet<Setting> Settings { get; set; }

@@ -276,7 +276,7 @@ namespace SelvaRa.Services.DataAccess
             var credential = GetCredential(dataSource);
             // Integrated security is requested exactly when the credential is not valid, e.g. null
             // from CreateCredential.
-            var connectionString = SqlServerService.BuildConnectionString(GetDbInstancePath(catalog), catalog, timeout, !SqlServerService.IsValidCredential(credential), credential, applicationName: null, useConnectionPool: useConnectionPool);
+            var connectionString = SqlServerService.BuildConnectionString(GetDbInstancePath(catalog), catalog, timeout, !SqlServerService.IsValidCredential(credential), credential, appName: null, useConnectionPool: useConnectionPool);
 
             Log.Info("Open new connection: " + dataSource.ToString());
 
@@ -300,7 +300,7 @@ namespace SelvaRa.Services.DataAccess
             string catalog = GetCatalog(contextName);
             var metaData = GetMetaData(contextName);
             var credential = GetCredential(GetDataSourceType(catalog));
-            var connectionString = SqlServerService.BuildConnectionString(GetDbInstancePath(catalog), catalog, 30, !SqlServerService.IsValidCredential(credential), credential, applicationName: "EntityFramework", useConnectionPool: useConnectionPooling);
+            var connectionString = SqlServerService.BuildConnectionString(GetDbInstancePath(catalog), catalog, 30, !SqlServerService.IsValidCredential(credential), credential, appName: "EntityFramework", useConnectionPool: useConnectionPooling);
 
             return new EntityConnectionStringBuilder()
             {

@@ -6,6 +6,7 @@ using System.Data.Entity.Core.Metadata.Edm;
 using System.Data.Entity.Core.Objects;
 using System.Data.SqlClient;
 using System.Linq;
+using SelvaRa.Library.Extensions;
 using SelvaRa.Objects.Data;
 using SelvaRa.Services.Sql;
 
@@ -205,8 +206,8 @@ namespace SelvaRa.Services.DataAccess
 
 		public virtual DbSet<Analyzer> Analyzers { get; set; }
 		public virtual DbSet<Objects.Data.AnalyzerType> AnalyzerTypes { get; set; }
-		public virtual DbSet<SampleType> SampleTypes { get; set; }
-		public virtual DbSet<ProtocolType> ProtocolTypes { get; set; }
+		public virtual DbSet<Objects.Data.SampleType> SampleTypes { get; set; }
+		public virtual DbSet<Objects.Data.ProtocolType> ProtocolTypes { get; set; }
 		public virtual DbSet<DataGuardConfig> DataGuardConfigs { get; set; }
 		public virtual DbSet<UserPasswordHistory> UserPasswordHistories { get; set; }
 		public virtual DbSet<UserRole> UserRoles { get; set; }

@@ -111,13 +111,13 @@ namespace SelvaRa.Services.DataGuard
                     // Check server edition
                     if (ActiveSettings.Instance.IsClientInstall)
                     {
-                        ret = activations.ServerType == ServerInstallType.Workstation
+                        ret = activations.ServerType == ServerInstallType.ClientServer
                             ? VerifyAndParseResult.Success
                             : VerifyAndParseResult.WrongServerType;
                     }
                     else
                     {
-                        ret = activations.ServerType == ServerInstallType.Site
+                        ret = activations.ServerType == ServerInstallType.Standalone
                             ? VerifyAndParseResult.Success
                             : VerifyAndParseResult.WrongServerType;
                     }

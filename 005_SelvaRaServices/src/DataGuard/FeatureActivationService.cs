@@ -50,11 +50,7 @@ namespace SelvaRa.Services.DataGuard
                 case ActivationKeyService.VerifyAndParseResult.Success:
                     // A second context is opened later in ApplyActivations, so this one only
                     // serves the downgrade precheck and is disposed before any user prompt.
-                    using (var context = DataServiceUtil.CreateHvContext(
-                        DataSourceType.HvdsDb,
-                        useReadOnlyProfile: true,
-                        createTables: true,
-                        password: true))
+                    using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                     {
                         // Assumes a SystemConfig row exists; CheckForDowngrade reads
                         // config.ActivationKey without a null check.
@@ -159,11 +155,7 @@ namespace SelvaRa.Services.DataGuard
                 return ActivationResult.Canceled;
             }
 
-            using (var context = DataServiceUtil.CreateHvContext(
-                DataSourceType.HvdsDb,
-                useReadOnlyProfile: true,
-                createTables: true,
-                password: true))
+            using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
             using (var transaction = context.Database.BeginTransaction())
             {
                 try
@@ -194,7 +186,7 @@ namespace SelvaRa.Services.DataGuard
 
                     // Returning here disposes the transaction without Commit, so the config change
                     // saved above is not kept.
-                    if (newAdmin != null && UserDataService.SaveUser(context, out _, newAdmin) == false)
+                    if (newAdmin != null && UserDataService.SaveUser(context, out _, newAdmin, null) == false)
                     {
                         AppErrorDataService.LogAddOrUpdateError("User");
                         Log.Error("Failed to save the user while activating DataGuard.");
@@ -204,7 +196,7 @@ namespace SelvaRa.Services.DataGuard
                     if (activatingDataGuard)
                     {
                         // Audit trail entry
-                        var auditDetails = DsResources.AuditDetails_AuthenticationMode + " " + config.AuthenticationMode.GetName();
+                        var auditDetails = DsResources.AuditDetails_AuthenticationMode + " " + ((AuthenticationMode)config.AuthenticationMode).GetName();
                         // The auth-mode audit has no user, since the administrator being created
                         // is not yet the current user.
                         var activatedAudit = DsAuditTrail.Create(DsAuditEvent.ActivateFeatureDataGuard, null, auditDetails);

@@ -304,7 +304,7 @@ namespace SelvaRa.Services.DataGuard
                     return false;
                 }
             }
-            else if (!signer.UserRole.UserRolePermissions.Any(p => p.PermissionTypeId == (int)PermissionType.ChangePassword))
+            else if (!signer.UserRole.UserRolePermissions.Any(p => p.PermissionTypeId == (int)Permission.ChangeUserPassword))
             {
                 error = DsResources.Validation_MissingChangePasswordPermission;
                 return false;

@@ -228,7 +228,7 @@ namespace SelvaRa.Services.Database
 
             var systemConfig = ctx.SystemConfigs.AsNoTracking().SingleOrDefault();
             var verifyResult = ActivationKeyService.VerifyAndParseActivations(systemConfig.ActivationKey, out var act);
-            if (verifyResult == ActivationKeyResult.Valid)
+            if (verifyResult == ActivationKeyService.VerifyAndParseResult.Success)
             {
                 additional = futureState.Count() - (int)act.Analyzers;
                 if (additional <= 0)

@@ -132,13 +132,13 @@ namespace SelvaRa.Services.Database
             }
         }
         
-        public static void LogFetchItemError(string tableName, DataSourceType dataSource)
+        public static void LogFetchItemError(string tableName, DataSourceType dataSource = DataSourceType.HvdsDb)
         {
             var template = "AppError_FetchItem";
             LogAppError(DsAppErrorCode.ErrorFetchingItem, template, tableName, dataSource.GetName());
         }
 
-        public static void LogFetchListError(string tableName, DataSourceType dataSource)
+        public static void LogFetchListError(string tableName, DataSourceType dataSource = DataSourceType.HvdsDb)
         {
             var template = "AppError_FetchList";
             LogAppError(DsAppErrorCode.ErrorFetchingList, template, tableName, dataSource.GetName());

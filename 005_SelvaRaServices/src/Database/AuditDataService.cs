@@ -36,7 +36,7 @@ namespace SelvaRa.Services.Database
         /// </summary>
         public static IEnumerable<AppAudit> FindNewAppAudits(IEnumerable<AppAudit> importRecords)
         {
-            using (var context = DataServiceUtil.CreateHvContext(addQueryModifiers: false, enableChangeTracker: false))
+            using (var context = DataServiceUtil.CreateHvContext(autoDetectChangesEnabled: false))
             {
                 // Only these five fields are needed, and the key list is copied once so the
                 // predicate below can use it.
@@ -130,7 +130,7 @@ namespace SelvaRa.Services.Database
         {
             var newRecords = new List<Audit>();
 
-            using (var context = DataServiceUtil.CreateHvContext(addQueryModifiers: false, enableChangeTracker: false))
+            using (var context = DataServiceUtil.CreateHvContext(autoDetectChangesEnabled: false))
             {
                 // Each batch of 500 keeps the OR chain, and so the SQL statement, within a bounded
                 // size per query.
@@ -207,7 +207,7 @@ namespace SelvaRa.Services.Database
             // returned as new.
             if (analyzerId.GetValueOrDefault() > 0)
             {
-                using (var context = DataServiceUtil.CreateHvContext(addQueryModifiers: false, enableChangeTracker: false))
+                using (var context = DataServiceUtil.CreateHvContext(autoDetectChangesEnabled: false))
                 {
                     // Only items that have a timestamp contribute keys to the query.
                     var importKeys = items.Where(x => x.TimeStamp.HasValue).Select(x => new

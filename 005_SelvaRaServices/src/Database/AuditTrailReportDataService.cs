@@ -2,21 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
-using SelvaRa.Library.Decorators;
 using SelvaRa.Library.Logging;
 using SelvaRa.Localization;
 using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
-using SelvaRa.Objects.EntityExtensions;
 using SelvaRa.Services.DataAccess;
 using System.Linq.Expressions;
 using LinqKit;
-using SelvaRa.Library.ExtensionMethods;
 using SelvaRa.Objects.Application;
 using SelvaRa.Objects.Application.Settings;
 using SelvaRa.Objects.Events;
 using SelvaRa.Objects.Formatting;
-using Objects.DataGuard;
 
 // ReSharper disable once CheckNamespace
 namespace SelvaRa.Services.Database
@@ -214,7 +210,7 @@ namespace SelvaRa.Services.Database
                                 }
                                 break;
                             case AuditReportType.SelvaRa:
-                            case AuditReportType.Device:
+                            case AuditReportType.DataPro2:
 
                                 // Mark application audits as reviewed
                                 foreach (var audit in report.AuditTrailReportItems.Select(p => p.AppAudit))
@@ -277,10 +273,10 @@ namespace SelvaRa.Services.Database
                         // Grab 5000 records at a time to avoid memory problems.
                         reports = context.AuditTrailReports
                                          .Where(p => !p.WorkflowComplete &&
-                                                     (p.Signatures.Where(s => s.Action == (int)SignatureAction.Reviewed).Any() ||
-                                                      p.Signatures.Where(s => s.Action == (int)SignatureAction.Approved).Any()) &&
-                                                     ((p.Signatures.Where(s => s.Action == (int)SignatureAction.Reviewed).Count() >= newConfig.RequiredReviewSignatures && newConfig.RequiredApproveSignatures == 0) ||
-                                                      p.Signatures.Where(s => s.Action == (int)SignatureAction.Approved).Count() >= newConfig.RequiredApproveSignatures))
+                                                     (p.Signatures.Where(s => s.Action == (int)SignatureActionType.ReviewAuditTrail).Any() ||
+                                                      p.Signatures.Where(s => s.Action == (int)SignatureActionType.ApproveAuditTrail).Any()) &&
+                                                     ((p.Signatures.Where(s => s.Action == (int)SignatureActionType.ReviewAuditTrail).Count() >= newConfig.RequiredReviewSignatures && newConfig.RequiredApproveSignatures == 0) ||
+                                                      p.Signatures.Where(s => s.Action == (int)SignatureActionType.ApproveAuditTrail).Count() >= newConfig.RequiredApproveSignatures))
                                          .Take(5000)
                                          .ToList();
 
@@ -301,7 +297,7 @@ namespace SelvaRa.Services.Database
                                     }
                                     break;
                                 case AuditReportType.SelvaRa:
-                                case AuditReportType.Device:
+                                case AuditReportType.DataPro2:
 
                                     // Mark application audits as reviewed if not already
                                     foreach (var appAudit in report.AuditTrailReportItems.Select(p => p.AppAudit))

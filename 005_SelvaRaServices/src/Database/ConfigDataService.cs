@@ -602,7 +602,7 @@ namespace SelvaRa.Services.Database
                 AutoImportEnabled = false,
                 ImportInterval = 30,
                 ImportStartDate = null,
-                ImportDataTypes = ImportableDataTypes.All
+                ImportDataTypes = (int)ImportDataType.All
             };
         }
 
@@ -646,7 +646,7 @@ namespace SelvaRa.Services.Database
                 SystemConfigId = 0,
                 ActivationKey = null,
                 ActivationDate = null,
-                AuthenticationMode = AuthenticationMode.SelvaRa
+                AuthenticationMode = (int)AuthenticationMode.SelvaRa
             };
         }
     }

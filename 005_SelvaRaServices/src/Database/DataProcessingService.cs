@@ -60,7 +60,7 @@ namespace SelvaRa.Services.Database
             {
                 // Opens a no-tracking context, yet GetOrCreateStatus may still insert the row if
                 // it is missing.
-                using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, noTracking: true);
+                using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, proxyCreationEnabled: false, autoDetectChangesEnabled: false);
                 var dps = GetOrCreateStatus(ctx);
                 running = IsAnyProcessRunning(dps);
             }
@@ -86,7 +86,7 @@ namespace SelvaRa.Services.Database
         /// Returns true only when the change is committed; enabling fails while any unexpired lock
         /// is held, including one of the same type.
         /// </summary>
-        public static bool SetDataProcessLock(DataProcessingType type, bool enable)
+        public static bool SetDataProcessLock(DataProcessingType type, bool enable = true)
         {
             try
             {

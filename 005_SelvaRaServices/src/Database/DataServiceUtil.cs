@@ -51,7 +51,7 @@ namespace SelvaRa.Services.Database
 
                     if (filters != null)
                     {
-                        query = query.ApplyFilters(filters);
+                        query = FilterUtils.ApplyFilters(query, filters);
                     }
 
                     var result = query.FetchPagedResult(searchData.PageIndex, searchData.PageSize, searchData.SortItems);
@@ -61,7 +61,7 @@ namespace SelvaRa.Services.Database
                     // other sources an invalid result is returned as is.
                     if (!crcResult.IsValid && sourceType == DataSourceType.HvdsDb)
                     {
-                        TableInfoDataService.SetFailure(ctx, crcResult, shouldLog: true);
+                        TableInfoDataService.SetFailure(ctx, crcResult, save: true);
                         EventBus.OnCrcFailureDetected(null, true);
                     }
                     return result;
@@ -89,7 +89,7 @@ namespace SelvaRa.Services.Database
 
                     if (filters != null)
                     {
-                        query = query.ApplyFilters(filters);
+                        query = FilterUtils.ApplyFilters(query, filters);
                     }
 
                     return query.FetchPagedInfo(searchData.PageIndex, searchData.PageSize, searchData.SortItems);
@@ -110,7 +110,7 @@ namespace SelvaRa.Services.Database
             return new HVDSContext(existingConnection, contextOwnsConnection, proxyCreationEnabled, autoDetectChangesEnabled);
         }
 
-        internal static HVDSContext CreateHvContext(DataSourceType sourceType, bool proxyCreationEnabled = true, bool autoDetectChangesEnabled = true, bool useConnectionPooling = true)
+        internal static HVDSContext CreateHvContext(DataSourceType sourceType = DataSourceType.HvdsDb, bool proxyCreationEnabled = true, bool autoDetectChangesEnabled = true, bool useConnectionPooling = true)
         {
             // Source types without a matching context yield null, and so does a context that is
             // not an HVDSContext. Callers then fail on first use.
@@ -124,7 +124,7 @@ namespace SelvaRa.Services.Database
                 // None is handled the same as the main database.
                 case DataSourceType.Master:
                 case DataSourceType.HvdsDb:
-                    ctx = new HVDSContext(proxyCreationEnabled, autoDetectChangesEnabled, connectionStringName: "HVDSContext", useConnectionPooling: useConnectionPooling);
+                    ctx = new HVDSContext(proxyCreationEnabled, autoDetectChangesEnabled, contextName: "HVDSContext", useConnectionPooling: useConnectionPooling);
                     break;
                 case DataSourceType.HvdsArchiveViewDb:
                     ctx = new HVDSArchiveViewContext(proxyCreationEnabled, autoDetectChangesEnabled);

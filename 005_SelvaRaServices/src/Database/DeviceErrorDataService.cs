@@ -240,7 +240,7 @@ namespace SelvaRa.Services.Database
                 try
                 {
                     // first update analyzer records if we are importing analyzers
-                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, transactional:true))
+                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                     {
                         // Errors with AnalyzerId 0 carry an analyzer that has not been saved yet.
                         // Those analyzers are created first so that their IDs exist before the
@@ -257,8 +257,8 @@ namespace SelvaRa.Services.Database
                     // save the records in a database context and report progress
                     if (progress != null)
                     {
-                        progress.Report(new ProgressData(progressCnt, Description: DsResources.Progress_SavingDeviceErrors,
-                            MaxValue: numberOfBatches));
+                        progress.Report(new ProgressData(progressCnt, message: DsResources.Progress_SavingDeviceErrors,
+                            totalActions: numberOfBatches));
                     }
 
                     logTimer = new LogTimer($"Saving {deviceErrors.Count} device errors");
@@ -273,8 +273,8 @@ namespace SelvaRa.Services.Database
                             deviceErrorHistory.AnalyzerId = deviceErrorHistory.Analyzer?.AnalyzerId ?? deviceErrorHistory.AnalyzerId;
                         }
 
-                        if (!DseDatabaseService.BulkInsertOrUpdate(DataSourceType.HvdsDb, batch, useSqlBulk: false, 
-                                sqlBulkCopyOptions: SqlBulkCopyOptions.Default))
+                        if (!DseDatabaseService.BulkInsertOrUpdate(DataSourceType.HvdsDb, batch, updateIdentityKeys: false, 
+                                options: SqlBulkCopyOptions.Default))
                         {
                             // A failed batch stops the save. Batches written before it are not
                             // undone here.

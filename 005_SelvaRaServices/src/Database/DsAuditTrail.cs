@@ -7,7 +7,7 @@ namespace SelvaRa.Services.Database
 {
 	public class DsAuditTrail
 	{
-		public static AppAudit Create(DsAuditEvent auditEvent, User signer, string details = null,
+		public static AppAudit Create(DsAuditEvent auditEvent, User signer = null, string details = null,
 			object oldValue = null, object newValue = null, string comments = null, DateTimeOffset? timestamp = null)
 		{
 			// AppTypeId is always 3 for entries built here, and ActionId stores the numeric value
@@ -27,7 +27,7 @@ namespace SelvaRa.Services.Database
 			return audit;
 		}
 
-		public static bool Add(DsAuditEvent auditEvent, User signer, string details = null, 
+		public static bool Add(DsAuditEvent auditEvent, User signer = null, string details = null, 
 			object oldValue = null, object newValue = null, string comments = null, DateTimeOffset? timestamp = null)
 		{
 			// Add builds the same entry as Create and hands it to the audit service, returning

@@ -1,17 +1,11 @@
 using SelvaRa.Library.Extensions;
-using SelvaRa.Library.Files;
 using SelvaRa.Library.Logging;
 using SelvaRa.Library.Progress;
-using SelvaRa.Library.Serialization;
 using SelvaRa.Localization;
 using SelvaRa.Objects.Application;
-using SelvaRa.Objects.Application.Messaging;
-using SelvaRa.Objects.Application.Messaging.Database;
-using SelvaRa.Objects.Configs;
 using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Data.Interfaces;
-using SelvaRa.Objects.Data.Oid;
 using SelvaRa.Objects.Events;
 using SelvaRa.Objects.Formatting;
 using SelvaRa.Objects.Import.M500;
@@ -26,7 +20,6 @@ using System.IO;
 using System.Linq;
 using static MoreLinq.Extensions.BatchExtension;
 using System.Reflection.Emit;
-using AN = SelvaRa.Objects.Data.Constants.AuditName;
 
 namespace SelvaRa.Services.Database
 {
@@ -177,8 +170,7 @@ namespace SelvaRa.Services.Database
                     progress.Report(new ProgressData(0, DsResources.Progress_UpdatingDevices));
 
                 // Save Analyzers
-                using (var hvCtx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb,
-                    readOnly: true, validateOnSaveEnalbed: true, detectChanges: true))
+                using (var hvCtx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, proxyCreationEnabled: false, autoDetectChangesEnabled: true))
                 {
                     var analyzers = protocolResults.Where(p => p.AnalyzerId == 0).Select(p => p.Analyzer);
                     AnalyzerDataService.CreateAndUpdateAnalyzers(hvCtx, analyzers);
@@ -200,17 +192,15 @@ namespace SelvaRa.Services.Database
                         p.AnalyzerId = p.Analyzer?.AnalyzerId ?? p.AnalyzerId;
 
                     // Save objects
-                    using (var hvCtx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb,
-                        readOnly: false, validateOnSaveEnalbed: false, detectChanges: false))
+                    using (var hvCtx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, autoDetectChangesEnabled: false))
                     {
                         using(var eFTransaction = hvCtx.Database.BeginTransaction())
                         {
                             try
                             {
                                 var sqlBulkCopyOption = SqlBulkCopyOptions.Default;
-                                bool success = hvCtx.BulkInsertOrUpdate(protocols,
-                                   enableIdentityInsert: true, sqlBulkCopyOptions: sqlBulkCopyOption,
-                                   setTracksAnalytics: true);
+                                bool success = DseDatabaseService.BulkInsertOrUpdate(hvCtx, protocols,
+                                   updateIdentityKeys: true, options: sqlBulkCopyOption);
 
                                 // Save Protocol Ext
                                 foreach (var p in protocols)
@@ -236,14 +226,12 @@ namespace SelvaRa.Services.Database
 
                                 var protocolResultExts = protocols.Where(p => p.ProtocolResultExt != null)
                                     .Select(p => p.ProtocolResultExt);
-                                success &= hvCtx.BulkInsertOrUpdate(protocolResultExts,
-                                   enableIdentityInsert: false, sqlBulkCopyOptions: sqlBulkCopyOption,
-                                   setTracksAnalytics: false);
+                                success &= DseDatabaseService.BulkInsertOrUpdate(hvCtx, protocolResultExts,
+                                   updateIdentityKeys: false, options: sqlBulkCopyOption);
 
                                 var protocolResultSummaries = protocols.SelectMany(p => p.ProtocolResultSummaries);
-                                success &= hvCtx.BulkInsertOrUpdate(protocolResultSummaries,
-                                    enableIdentityInsert: true, sqlBulkCopyOptions: sqlBulkCopyOption,
-                                    setTracksAnalytics: true);
+                                success &= DseDatabaseService.BulkInsertOrUpdate(hvCtx, protocolResultSummaries,
+                                    updateIdentityKeys: true, options: sqlBulkCopyOption);
 
                                 // Summary ids are assigned by the summary bulk insert, so items
                                 // hanging under a summary can only be linked once that insert has
@@ -260,20 +248,17 @@ namespace SelvaRa.Services.Database
                                     var protocolResultSummaryItems = protocols.SelectMany(p => p.ProtocolResultSummaryItems)
                                         .Union(protocols.SelectMany(p => p.ProtocolResultSummaries)
                                             .SelectMany(p => p.ProtocolResultSummaryItems));
-                                    success &= hvCtx.BulkInsertOrUpdate(protocolResultSummaryItems,
-                                        enableIdentityInsert: false, sqlBulkCopyOptions: sqlBulkCopyOption,
-                                        setTracksAnalytics: true);
+                                    success &= DseDatabaseService.BulkInsertOrUpdate(hvCtx, protocolResultSummaryItems,
+                                        updateIdentityKeys: false, options: sqlBulkCopyOption);
                                 }
 
                                 var protocolVialSets = protocols.SelectMany(p => p.ProtocolVialSets);
-                                success &= hvCtx.BulkInsertOrUpdate(protocolVialSets,
-                                    enableIdentityInsert: false, sqlBulkCopyOptions: sqlBulkCopyOption,
-                                    setTracksAnalytics: true);
+                                success &= DseDatabaseService.BulkInsertOrUpdate(hvCtx, protocolVialSets,
+                                    updateIdentityKeys: false, options: sqlBulkCopyOption);
 
                                 var signatures = protocols.SelectMany(p => p.Signatures);
-                                success &= hvCtx.BulkInsertOrUpdate(signatures,
-                                    enableIdentityInsert: false, sqlBulkCopyOptions: sqlBulkCopyOption,
-                                    setTracksAnalytics: true);
+                                success &= DseDatabaseService.BulkInsertOrUpdate(hvCtx, signatures,
+                                    updateIdentityKeys: false, options: sqlBulkCopyOption);
 
                                 // Vial results are saved on the same context and inside the same
                                 // transaction as their protocols, so a failure there rolls back
@@ -337,7 +322,7 @@ namespace SelvaRa.Services.Database
             IProgress<ProgressData> progress = null)
         {
             // Save objects
-            using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, readOnly: false, detectChanges: false))
+            using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, autoDetectChangesEnabled: false))
             {
 
                 using (var eFTransaction = ctx.Database.BeginTransaction())
@@ -386,9 +371,8 @@ namespace SelvaRa.Services.Database
                         vr.AnalyzerId = vr.Analyzer?.AnalyzerId ?? vr.AnalyzerId;
 
                     var sqlBulkCopyOption = SqlBulkCopyOptions.Default;
-                    bool success = ctx.BulkInsertOrUpdate(vrs,
-                        enableIdentityInsert: true, sqlBulkCopyOptions: sqlBulkCopyOption,
-                        setTracksAnalytics: true);
+                    bool success = DseDatabaseService.BulkInsertOrUpdate(ctx, vrs,
+                        updateIdentityKeys: true, options: sqlBulkCopyOption);
 
                     // Children are only linked and saved when the vial insert succeeded, since
                     // their foreign keys come from the vial ids it produced.
@@ -409,15 +393,13 @@ namespace SelvaRa.Services.Database
                         // results are always sent to the bulk insert even when the set is empty.
                         if (vialResultExts.Any())
                         {
-                            success &= ctx.BulkInsertOrUpdate(vialResultExts,
-                                enableIdentityInsert: false, sqlBulkCopyOptions: sqlBulkCopyOption,
-                                setTracksAnalytics: false);
+                            success &= DseDatabaseService.BulkInsertOrUpdate(ctx, vialResultExts,
+                                updateIdentityKeys: false, options: sqlBulkCopyOption);
                         }
 
                         var sampleResults = vrs.SelectMany(vr => vr.SampleResults);
-                        success &= ctx.BulkInsertOrUpdate(sampleResults,
-                            enableIdentityInsert: false, sqlBulkCopyOptions: sqlBulkCopyOption,
-                            setTracksAnalytics: true);
+                        success &= DseDatabaseService.BulkInsertOrUpdate(ctx, sampleResults,
+                            updateIdentityKeys: false, options: sqlBulkCopyOption);
 
                     }
 
@@ -468,9 +450,8 @@ namespace SelvaRa.Services.Database
                 foreach (var items in vialSets.Batch(BATCH_SIZE))
                 {
                     var sqlBulkCopyOption = SqlBulkCopyOptions.Default;
-                    bool success = ctx.BulkInsertOrUpdate(items,
-                        enableIdentityInsert: false, sqlBulkCopyOptions: sqlBulkCopyOption,
-                        setTracksAnalytics: true);
+                    bool success = DseDatabaseService.BulkInsertOrUpdate(ctx, items,
+                        updateIdentityKeys: false, options: sqlBulkCopyOption);
 
                     if (progress != null)
                         progress.Report(new ProgressData((double)++i));
@@ -500,8 +481,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb,
-                    readOnly: true, validateOnSaveEnalbed: true, detectChanges: true))
+                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, proxyCreationEnabled: false, autoDetectChangesEnabled: true))
                 {
                     report = ctx.ProtocolResults
                         .SingleOrDefault(p => report.ProtocolResultId == p.ProtocolResultId);
@@ -512,7 +492,7 @@ namespace SelvaRa.Services.Database
                         // The audit text records the required review and approval counts of the
                         // workflow in effect when the manual completion was made.
                         string auditStr = string.Format(DsResources.Report_SignedByRequired, workflowStatus.Workflow.RequiredReviews, workflowStatus.Workflow.RequiredApprovals);
-                        var audit = DsAuditTrail.Create(DsAuditEvent.CompleteWorkflowAuditReport, Settings.ActiveSettings.Instance.CurrentUser, auditStr, report.Name);
+                        var audit = DsAuditTrail.Create(DsAuditEvent.CompleteWorkflowAuditReport, Objects.Application.Settings.ActiveSettings.Instance.CurrentUser, auditStr, report.Name);
                         ctx.AppAudits.Add(audit);
                         var success = ctx.SaveChanges();
                         if (success > 0)
@@ -539,8 +519,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb,
-                    readOnly: true, validateOnSaveEnalbed: true, detectChanges: true))
+                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, proxyCreationEnabled: false, autoDetectChangesEnabled: true))
                 {
                     var auditStr = DsResources.Report_AutoCompletedWorkflows.FormatLabel();
                     var updated = new List<string>() { };
@@ -553,16 +532,16 @@ namespace SelvaRa.Services.Database
                         // count must reach the required number; otherwise the approval count must
                         // reach the required approvals.
                         reports = ctx.ProtocolResults.Where(p => !p.WorkflowComplete
-                        && (p.Signatures.Where(s => s.Action == (int)SignatureAction.Reviewed).Any() || p.Signatures.Where(s => s.Action == (int)SignatureAction.Approved).Any())
-                            && ((p.Signatures.Where(s => s.Action == (int)SignatureAction.Reviewed).Count() >= newConfig.RequiredReviewSignatures
+                        && (p.Signatures.Where(s => s.Action == (int)SignatureActionType.ReviewProtocol).Any() || p.Signatures.Where(s => s.Action == (int)SignatureActionType.ApproveProtocol).Any())
+                            && ((p.Signatures.Where(s => s.Action == (int)SignatureActionType.ReviewProtocol).Count() >= newConfig.RequiredReviewSignatures
                                  && newConfig.RequiredApproveSignatures == 0)
-                                || p.Signatures.Where(s => s.Action == (int)SignatureAction.Approved).Count() >= newConfig.RequiredApproveSignatures))
+                                || p.Signatures.Where(s => s.Action == (int)SignatureActionType.ApproveProtocol).Count() >= newConfig.RequiredApproveSignatures))
                                 .Take(BATCH_SIZE).ToList();
                         foreach (var report in reports)
                         {
                             report.WorkflowComplete = true;
                             var statusMessage = string.Format(DsResources.Report_SignedByRequiredAuto, newConfig.RequiredReviewSignatures, newConfig.RequiredApproveSignatures);
-                            var audit = DsAuditTrail.Create(DsAuditEvent.CompleteWorkflowAuditReport, Settings.ActiveSettings.Instance.CurrentUser, statusMessage, report.Name);
+                            var audit = DsAuditTrail.Create(DsAuditEvent.CompleteWorkflowAuditReport, Objects.Application.Settings.ActiveSettings.Instance.CurrentUser, statusMessage, report.Name);
                             ctx.AppAudits.Add(audit);
                         }
                         // Saving each batch of 5000 before querying again keeps the tracked set
@@ -592,7 +571,7 @@ namespace SelvaRa.Services.Database
             var sourceType = DataSourceType.HvdsDb;
             try
             {
-                using (var ctx = DataServiceUtil.CreateHvContext(sourceType, readOnly: false))
+                using (var ctx = DataServiceUtil.CreateHvContext(sourceType))
                 {
                     // Duplicate keys are removed before they are turned into an IN list in the
                     // generated SQL.
@@ -619,7 +598,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, readOnly: false))
+                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
                     // Signature and protocol keys are parsed with new Guid, so a key that is not a
                     // valid GUID string throws and is logged as a list fetch error.
@@ -656,7 +635,7 @@ namespace SelvaRa.Services.Database
             {
                 if (analyzerId > 0)
                 {
-                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, readOnly: false))
+                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                     {
                         var importKeys = items.Select(x => x.ImportKey).ToList();
                         var existingItems = ctx.ProtocolResults.AsNoTracking()
@@ -689,7 +668,7 @@ namespace SelvaRa.Services.Database
             {
                 if (analyzerId > 0)
                 {
-                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, readOnly: false))
+                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                     {
                         var importKeys = records.Select(x => x.ImportKey).ToList();
                         var existingProtocols = ctx.ProtocolResults.AsNoTracking()
@@ -728,7 +707,7 @@ namespace SelvaRa.Services.Database
             {
                 if (analyzerId > 0)
                 {
-                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, readOnly: false))
+                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                     {
                         var importKeys = items.Select(x => x.ImportKey).ToList();
                         var existingItems = ctx.VialResults.Where(vr => vr.AnalyzerId == analyzerId && importKeys.Contains(vr.ImportKey))
@@ -758,7 +737,7 @@ namespace SelvaRa.Services.Database
             {
                 if (analyzerId > 0)
                 {
-                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, readOnly: false))
+                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                     {
                         var importKeys = items.Select(x => x.ImportKey).ToList();
                         return ctx.VialResults.Where(vr => vr.AnalyzerId == analyzerId && importKeys.Contains(vr.ImportKey))
@@ -784,7 +763,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, readOnly: false))
+                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
                     var importKeys = items.Distinct().ToList();
                     return ctx.ProtocolResultExts.AsNoTracking()
@@ -814,7 +793,7 @@ namespace SelvaRa.Services.Database
             // Delete
             try
             {
-                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, readOnly: false))
+                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
 
                     using (var eFTransaction = ctx.Database.BeginTransaction())

@@ -26,7 +26,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using var ctx = DataServiceUtil.CreateHvContext(DataSourceType, noTracking: true);
+                using var ctx = DataServiceUtil.CreateHvContext(DataSourceType, proxyCreationEnabled: false, autoDetectChangesEnabled: false);
                 IQueryable<SampleResultReport> q = ctx.SampleResultReports.AsQueryable()
                     .AsNoTracking()
                     .Include(p => p.Signatures.Select(i => i.Image))     // 8E.a2 - Signer's Printed Name and Electronic Signatures
@@ -208,9 +208,9 @@ namespace SelvaRa.Services.Database
                     // Works in batches of 5000; each completed report no longer matches the
                     // filter, so the loop ends when a query returns nothing.
                     reports = ctx.SampleResultReports.Where(p => !p.WorkflowComplete && 
-                                                                 (p.Signatures.Any(s => s.Action == (int) WorkflowAction.SignedReview) || p.Signatures.Any(s => s.Action == (int) WorkflowAction.SignedApproval)) && 
-                                                                   ((p.Signatures.Count(s => s.Action == (int) WorkflowAction.SignedReview) >= newConfig.RequiredReviewSignatures && newConfig.RequiredApproveSignatures == 0) ||
-                                                                    (p.Signatures.Count(s => s.Action == (int) WorkflowAction.SignedApproval) >= newConfig.RequiredApproveSignatures))).Take(5000).ToList();
+                                                                 (p.Signatures.Any(s => s.Action == (int) SignatureActionType.ReviewSampleResults) || p.Signatures.Any(s => s.Action == (int) SignatureActionType.ApproveSampleResults)) && 
+                                                                   ((p.Signatures.Count(s => s.Action == (int) SignatureActionType.ReviewSampleResults) >= newConfig.RequiredReviewSignatures && newConfig.RequiredApproveSignatures == 0) ||
+                                                                    (p.Signatures.Count(s => s.Action == (int) SignatureActionType.ApproveSampleResults) >= newConfig.RequiredApproveSignatures))).Take(5000).ToList();
                     foreach (var report in reports)
                     {
                         report.WorkflowComplete = true;
@@ -246,7 +246,7 @@ namespace SelvaRa.Services.Database
         //  for 18A.8g2
         public static IEnumerable<SampleResultReport> FindNewSampleReports(IEnumerable<SampleResultReport> importRecords)
         {
-            using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, noTracking:true);
+            using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, proxyCreationEnabled: false, autoDetectChangesEnabled: false);
 
             // Imports are keyed by creation time plus name; reports matching either on its own are
             // still new.

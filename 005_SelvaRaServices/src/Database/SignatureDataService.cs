@@ -30,7 +30,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var ctx = DataServiceUtil.CreateHvContext(closure: true))
+                using (var ctx = DataServiceUtil.CreateHvContext())
                 {
                     var filteredSignatures = initialFilter(ctx);
                     if (user != null)
@@ -158,7 +158,7 @@ namespace SelvaRa.Services.Database
             var signature = CreateSignature(signer, action, reason, comment);
             signature.ProtocolResultId = protocol.ProtocolResultId;
             var dsAudit = DsAuditTrail.Create(DsAuditEvent.SignProtocol, signer, protocol.Name, null, null, signature.Comment,
-                executionTimestamp: signature.Timestamp);
+                timestamp: signature.Timestamp);
             return SaveSignature(signature, dsAudit);
         }
 
@@ -170,7 +170,7 @@ namespace SelvaRa.Services.Database
             var timestamp = DateFormatter.ToTimestamp(report.CreatedOn);
             // The audit subject is the report's creation time plus its name, separated by " - ".
             var dsAudit = DsAuditTrail.Create(DsAuditEvent.SignSampleReport, signer, timestamp + " - " + report.Name, null, null, signature.Comment,
-                executionTimestamp: signature.Timestamp);
+                timestamp: signature.Timestamp);
             return SaveSignature(signature, dsAudit);
         }
 
@@ -181,7 +181,7 @@ namespace SelvaRa.Services.Database
             signature.AuditTrailReportId = report.AuditTrailReportId;
             var timestamp = DateFormatter.ToTimestamp(report.CreatedOn);
             var dsAudit = DsAuditTrail.Create(DsAuditEvent.SignAuditReport, signer, timestamp + " - " + report.Name, null, null, signature.Comment,
-                executionTimestamp: signature.Timestamp);
+                timestamp: signature.Timestamp);
             return SaveSignature(signature, dsAudit);
         }
     }

@@ -2,7 +2,6 @@
 
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Events;
-using SelvaRa.Library.ExceptionHandling;
 using SelvaRa.Library.Logging;
 using SelvaRa.Library.Security;
 using SelvaRa.Library.Windows.ActiveDirectory;
@@ -263,7 +262,7 @@ namespace SelvaRa.Services.Database
                 // preventAudits keeps the context from writing its own audit entries, because
                 // SaveUser adds its audits itself; both saves inside SaveUser share one
                 // transaction.
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, preventAudits: true))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true))
                 using (var transaction = context.Database.BeginTransaction())
                 {
                     // A false result from validation is not checked here; the transaction is still
@@ -466,11 +465,11 @@ namespace SelvaRa.Services.Database
         /// <param name="comments">         The comments. </param>
         /// <returns>   True if it succeeds, false if it fails. </returns>
         public static bool UpdateUserPassword(int editUserId, string passwordHash,
-                                              User signer, string comments)
+                                              User signer, string comments = null)
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, preventAudits: true))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true))
                 {
                     var saveUser = context.Users.FirstOrDefault(p => p.UserId == editUserId);
                     if (saveUser != null)
@@ -520,7 +519,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, preventAudits: true))
+                using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true))
                 {
                     User saveUser = context.Users.SingleOrDefault(p => p.UserId == user.UserId);
                     if (saveUser == null)

@@ -828,15 +828,15 @@ namespace SelvaRa.Services.Export
                 // Cancelled PDF takes precedence over success or failure in the message shown.
                 if (results.PDFCancelled)
                 {
-                    DialogEventBus.ShowInfo(null, DsResources.Export_PDF_Cancelled, show: true);
+                    DialogEventBus.ShowInfo(null, DsResources.Export_PDF_Cancelled, isModal: true);
                 }
                 else if (results.AllSuccess())
                 {
-                    DialogEventBus.ShowInfo(null, DsResources.Export_ExportComplete, show: true);
+                    DialogEventBus.ShowInfo(null, DsResources.Export_ExportComplete, isModal: true);
                 }
                 else
                 {
-                    DialogEventBus.ShowError(null, DsResources.Export_ExportFailed, show: true);
+                    DialogEventBus.ShowError(null, DsResources.Export_ExportFailed, isModal: true);
                 }
             }
         }

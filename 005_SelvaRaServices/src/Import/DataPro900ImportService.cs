@@ -187,8 +187,8 @@ namespace SelvaRa.Services.Import
                     Reason = !string.IsNullOrEmpty(sig.Reason) ? sig.Reason : "",
                     Comment = !string.IsNullOrEmpty(sig.Comment) ? sig.Comment : "",
                     Timestamp = sig.TimeStamp.Value,
-                    SourceType = (int)SignatureType.ResultSign,
-                    Action = (int)AuditEvent.ResultSigned
+                    SourceType = (int)SignatureSource.DataPro900,
+                    Action = (int)SignatureActionType.ReviewProtocol
                 };
             }
 
@@ -309,7 +309,7 @@ namespace SelvaRa.Services.Import
                         // A stored run is loaded only if it holds fewer signatures of the SampSign
                         // source type than the file has for it.
                         var rp = context.ProtocolResults.Include("Signatures").Where(p => p.AnalyzerId == dbAnalyzer.AnalyzerId && p.ImportKey == runProtocol.ImportKey &&
-                            p.Signatures.Where(s => s.SourceType == (int)SignatureType.SampSign).Count() < runProtocol.Signatures.Count)
+                            p.Signatures.Where(s => s.SourceType == (int)SignatureSource.DataPro900).Count() < runProtocol.Signatures.Count)
                             .FirstOrDefault();
 
                         if (rp != null)
@@ -323,7 +323,7 @@ namespace SelvaRa.Services.Import
                                 // has the same wall-clock second and reason, so importing the same
                                 // file again adds no duplicates.
                                 if (rp.Signatures.Any(p => RemoveTimeOffset(p.Timestamp) == RemoveTimeOffset(rpSignature.TimeStamp.Value)
-                                    && p.Action == (int)AuditEvent.ResultSigned
+                                    && p.Action == (int)SignatureActionType.ReviewProtocol
                                     && p.Reason == (rpSignature.Reason ?? string.Empty)) == false)
                                 {
                                     rp.Signatures.Add(CreateSignature(rpSignature));

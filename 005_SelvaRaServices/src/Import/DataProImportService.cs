@@ -1,9 +1,6 @@
-using SelvaRa.Library.Data.Constants;
-using SelvaRa.Library.Data.DataSources;
 using SelvaRa.Library.Data.Format;
 using SelvaRa.Library.Extensions;
 using SelvaRa.Library.Logging;
-using SelvaRa.Library.Utilities;
 using SelvaRa.Localization;
 using SelvaRa.Objects.Application.Settings;
 using SelvaRa.Objects.Data;
@@ -25,7 +22,6 @@ using System.Data.Entity;
 using System.Linq;
 using static MoreLinq.Extensions.BatchExtension;
 using System.Text.RegularExpressions;
-using ProtocolType = SelvaRa.Objects.DataPro.ProtocolType;
 using DpSignature = SelvaRa.Objects.DataPro.Signature;
 using DsSignature = SelvaRa.Objects.Data.Signature;
 
@@ -116,7 +112,7 @@ namespace SelvaRa.Services.Import
 
                 Log.Info("Importing DP2 Database");
 
-                _progress?.StartStep(string.Format(DsResources.Progress_RestoringDeviceDatabase, DeviceType.DataPro2));
+                _progress?.StartStep(string.Format(DsResources.Progress_RestoringDeviceDatabase, AppType.DataPro2));
                 bool restored = DseDatabaseService.RestoreDP2DB(importFile.FilePath);
                 _progress?.StepComplete();
 
@@ -157,7 +153,7 @@ namespace SelvaRa.Services.Import
                     SaveDp2Analyzers(dpAnalyzerInfo, defaultType);
                 }
 
-                string loadMessage = string.Format(DsResources.Progress_LoadingDeviceData, DeviceType.DataPro2);
+                string loadMessage = string.Format(DsResources.Progress_LoadingDeviceData, AppType.DataPro2);
 
                 // This is brittle... however, the result set will never be 100% accurate unless the import pipeline itself
                 // is redesigned.
@@ -182,7 +178,7 @@ namespace SelvaRa.Services.Import
                     _progress?.StepComplete();
 
                     // Update through end of import
-                    _progress?.StartStep(string.Format(DsResources.Progress_ImportingDeviceProtocols, DeviceType.DataPro2));
+                    _progress?.StartStep(string.Format(DsResources.Progress_ImportingDeviceProtocols, AppType.DataPro2));
                     ProtocolDataService.SaveProtocolResults(dbResults, _progress?.StartAggregateSubProgress());
                     _progress?.StepComplete();
                 }
@@ -195,7 +191,7 @@ namespace SelvaRa.Services.Import
                     action |= auditAction;
                     loading = false;
                     _progress?.StepComplete();
-                    _progress?.StartStep(string.Format(DsResources.Progress_ImportingDeviceAudits, DeviceType.DataPro2));
+                    _progress?.StartStep(string.Format(DsResources.Progress_ImportingDeviceAudits, AppType.DataPro2));
                     AuditDataService.SaveAppAudits(dbAuditResults, _progress?.StartAggregateSubProgress());
                     _progress?.StepComplete();
                 }
@@ -208,7 +204,7 @@ namespace SelvaRa.Services.Import
                     action |= errorAction;
                     loading = false;
                     _progress?.StepComplete();
-                    _progress?.StartStep(string.Format(DsResources.Progress_ImportingDeviceErrors, DeviceType.DataPro2));
+                    _progress?.StartStep(string.Format(DsResources.Progress_ImportingDeviceErrors, AppType.DataPro2));
                     DeviceErrorDataService.SaveDeviceErrors(dbErrors, _progress?.StartAggregateSubProgress());
                     _progress?.StepComplete();
                 }
@@ -238,7 +234,7 @@ namespace SelvaRa.Services.Import
             }
             finally
             {
-                _progress?.StartStep(string.Format(DsResources.Progress_CleanUpfiles, DeviceType.DataPro2));
+                _progress?.StartStep(string.Format(DsResources.Progress_CleanUpfiles, AppType.DataPro2));
                 // Always clean-up
                 DseDatabaseService.ClearDB(DataSourceType.Dpldb);
                 _progress?.StepComplete();
@@ -275,7 +271,7 @@ namespace SelvaRa.Services.Import
                 if (importErrors) totalSteps++;
 
                 _progress?.StartFileImport(importFile, totalSteps);
-                _progress?.StartStep(string.Format(DsResources.Progress_LoadingDeviceData, DeviceType.DataPro2));
+                _progress?.StartStep(string.Format(DsResources.Progress_LoadingDeviceData, AppType.DataPro2));
 
                 // The archive is loaded completely into memory before any analyzer or record is
                 // written.
@@ -313,7 +309,7 @@ namespace SelvaRa.Services.Import
                         // Filter by Protocol Type - for speed
                         var filteredProtocols = archive.RunProtocols.Where(rp => protocolTypeIDs.Contains(rp.ProtocolType_ID.GetValueOrDefault())).ToList();
 
-                        _progress?.StartStep(string.Format(DsResources.Progress_ImportingDeviceProtocols, DeviceType.DataPro2));
+                        _progress?.StartStep(string.Format(DsResources.Progress_ImportingDeviceProtocols, AppType.DataPro2));
                         IEnumerable<RunProtocol> skipped = null;
                         ImportAction temp = ImportAction.NotExecuted;
                         List<ProtocolResult> newResults = CreateProtocolResults(filteredProtocols, ref temp, out skipped);
@@ -338,7 +334,7 @@ namespace SelvaRa.Services.Import
 
                     if (importAudits && CheckCanContinue(ref action, ref result))
                     {
-                        _progress?.StartStep(string.Format(DsResources.Progress_ImportingDeviceAudits, DeviceType.DataPro2));
+                        _progress?.StartStep(string.Format(DsResources.Progress_ImportingDeviceAudits, AppType.DataPro2));
                         List<AppAudit> newResults = CreateAppAudits(archive.Audits, ref action);
                         action |= GetImportAction(newResults, archive.Audits);
                         AuditDataService.SaveAppAudits(newResults, _progress?.StartAggregateSubProgress());
@@ -347,7 +343,7 @@ namespace SelvaRa.Services.Import
 
                     if (importErrors && CheckCanContinue(ref action, ref result))
                     {
-                        _progress?.StartStep(string.Format(DsResources.Progress_ImportingDeviceErrors, DeviceType.DataPro2));
+                        _progress?.StartStep(string.Format(DsResources.Progress_ImportingDeviceErrors, AppType.DataPro2));
                         var dpErrors = CreateDeviceErrorHistories(archive.DeviceErrorEvents, ref action);
                         action |= GetImportAction(dpErrors, archive.DeviceErrorEvents);
                         DeviceErrorDataService.SaveDeviceErrors(dpErrors, _progress?.StartAggregateSubProgress());
@@ -684,8 +680,8 @@ namespace SelvaRa.Services.Import
                     Comment = sig.Comments,
                     FullName = sig.User?.FullName,
                     Timestamp = UtcParser.RebuildTimestampWithOffset(sig.SignatureDate, _timeZone) ?? default,
-                    SourceType = SignatureSourceType.DataPro2,
-                    Action = (int)SignatureAction.ProtocolReviewed
+                    SourceType = (int)SignatureSource.DataPro2,
+                    Action = (int)SignatureActionType.ReviewProtocol
                 };
             }
 
@@ -697,7 +693,7 @@ namespace SelvaRa.Services.Import
                     // Only a stored result holding fewer DataPro 2 signatures than the source
                     // protocol is loaded. Equal or higher counts skip the protocol without further
                     // queries.
-                    var dbProtocolResult = hvContext.ProtocolResults.Include("Signatures").FirstOrDefault(p => p.AnalyzerId == dbAnalyzer.AnalyzerId && p.ImportKey == runProtocol.ImportKey && p.Signatures.Where(s => s.SourceType == SignatureSourceType.DataPro2).Count() < runProtocol.Signatures.Count);
+                    var dbProtocolResult = hvContext.ProtocolResults.Include("Signatures").FirstOrDefault(p => p.AnalyzerId == dbAnalyzer.AnalyzerId && p.ImportKey == runProtocol.ImportKey && p.Signatures.Where(s => s.SourceType == (int)SignatureSource.DataPro2).Count() < runProtocol.Signatures.Count);
                     if (dbProtocolResult != null)
                     {
                         var rebuild = false;
@@ -708,7 +704,7 @@ namespace SelvaRa.Services.Import
                             // A signature counts as present when timestamp, ProtocolReviewed
                             // action and numeric reason string all match. Any difference adds
                             // another signature rather than replacing one.
-                            if (!dbProtocolResult.Signatures.Any(p => p.Timestamp == timestamp && p.Action == (int)SignatureAction.ProtocolReviewed && p.Reason == ((int)rpSignature.Reason).ToString()))
+                            if (!dbProtocolResult.Signatures.Any(p => p.Timestamp == timestamp && p.Action == (int)SignatureActionType.ReviewProtocol && p.Reason == ((int)rpSignature.Reason).ToString()))
                             {
                                 // reasons can change later with another signature, so we always want the newest signature regardless of
                                 // the reason

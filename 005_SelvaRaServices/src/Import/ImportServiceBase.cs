@@ -220,7 +220,7 @@ namespace SelvaRa.Services.Import
                 // returned for them.
                 if (type != AnalyzerType.None && type != AnalyzerType.Dynamic)
                 {
-                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, preventImportRestriction: true))
+                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                     {
                         var newOrModified = new Analyzer()
                         {

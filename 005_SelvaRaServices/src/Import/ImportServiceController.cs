@@ -128,7 +128,7 @@ namespace SelvaRa.Services.Import
             {
                 // Compaction and lock release run even after a failure or cancel, so the lock is
                 // never left held by this method.
-                _progress?.Report(new ProgressData(IsComplete: false));
+                _progress?.Report(new ProgressData(canCancel: false));
                 if (shrinkDb)
                 {
                     // totalSteps - 1 is the extra step reserved for compaction.
@@ -317,7 +317,7 @@ namespace SelvaRa.Services.Import
             }
             finally
             {
-                _progress?.Report(new ProgressData(IsComplete: false));
+                _progress?.Report(new ProgressData(canCancel: false));
 
                 if (dataLockSet)
                 {

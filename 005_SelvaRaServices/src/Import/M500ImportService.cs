@@ -497,7 +497,7 @@ namespace SelvaRa.Services.Import
 
                 // Only files ending in ".enc" are packed. The resulting archive is then imported
                 // as if the user had supplied it.
-                successful = ZipUtilities.ZipDirectory(tempDir, zipPath, filter: ".+\\.enc");
+                successful = ZipUtilities.ZipDirectory(tempDir, zipPath, false, fileFilter: ".+\\.enc");
 
                 _progress?.StepComplete();
 

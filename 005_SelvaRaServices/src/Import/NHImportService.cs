@@ -228,7 +228,7 @@ namespace SelvaRa.Services.Import
             auditTrail.Records.AddRange(ImportUtilities.GetRecords<NHAuditTrailRecord>(skippedData, _timeZone));
 
             // Every imported audit record gets the same action, whatever its content.
-            auditTrail.Records.ForEach(x => x.ActionId = (int)AuditActionType.ChangedDeviceSetting);
+            auditTrail.Records.ForEach(x => x.ActionId = (int)Objects.Data.Constants.M9.M9AuditAction.DATABASE_MODIFIED_ACTION);
         }
 
         /// <summary>
@@ -368,7 +368,7 @@ namespace SelvaRa.Services.Import
 
                     // TOC goes through ConvertLodValues with the analyzer type rather than being
                     // copied directly.
-                    sampleResult.ConvertLodValues(analyzerType, record.TOC);
+                    sampleResult.ConvertLodValues(analyzerType, record.TOC, null, null, false);
 
                     result.SampleResults.Add(sampleResult);
 

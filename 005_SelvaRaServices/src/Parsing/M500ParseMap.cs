@@ -64,7 +64,7 @@ namespace SelvaRa.Services.Parsing
 				var retList = new List<M500VialRecord>();
 				// Blocks consume columns in template list order, so reordering the templates
 				// shifts every later column.
-				foreach(var blockTemplate in parseTemplates.Where(x => x.TemplateType == Objects.Data.Constants.M500FileParseTemplateType.Block))
+				foreach(var blockTemplate in parseTemplates.Where(x => x.TemplateType == Objects.Data.Constants.M500FileParseTemplateType.VialData))
 				{
 					var tmp = new M500VialRecord
 					{
@@ -116,7 +116,7 @@ namespace SelvaRa.Services.Parsing
 			Map(m => m.RawSummaryValues).Convert(arg =>
 			{
 				var retList = new List<string>();
-				var measTemplate = parseTemplates.FirstOrDefault(x => x.TemplateType == Objects.Data.Constants.M500FileParseTemplateType.Measurement);
+				var measTemplate = parseTemplates.FirstOrDefault(x => x.TemplateType == Objects.Data.Constants.M500FileParseTemplateType.Summary);
 				if (measTemplate is not null)
 				{
 					for (var i = 0; i < measTemplate.NumReps; i++)
@@ -129,7 +129,7 @@ namespace SelvaRa.Services.Parsing
 			Map(m => m.TCondParams).Convert(arg =>
 			{
 				var retList = new List<string>();
-				var tCondTemplate = parseTemplates.FirstOrDefault(x => x.TemplateType == Objects.Data.Constants.M500FileParseTemplateType.Aux);
+				var tCondTemplate = parseTemplates.FirstOrDefault(x => x.TemplateType == Objects.Data.Constants.M500FileParseTemplateType.TCondParams);
 				if (tCondTemplate is not null)
 				{
 					for (var i = 0; i < tCondTemplate.NumReps; i++)

@@ -16,15 +16,15 @@ namespace SelvaRa.Services.Search
 		{
 			var navProps = new List<string> {
 				// analyzer
-				$"{nameof(Objects.Data.Protocol.Analyzer)}.{nameof(Objects.Data.Analyzer.AnalyzerHistories)}.{nameof(Objects.Data.AnalyzerHistory.Location)}.{nameof(Objects.Data.Location.Site)}.{nameof(Objects.Data.Site.Region)}",
-				nameof(Objects.Data.Protocol.Signatures)
+				$"{nameof(Objects.Data.ProtocolResult.Analyzer)}.{nameof(Objects.Data.Analyzer.AnalyzerHistories)}.{nameof(Objects.Data.AnalyzerHistory.Location)}.{nameof(Objects.Data.Location.Site)}.{nameof(Objects.Data.Site.Region)}",
+				nameof(Objects.Data.ProtocolResult.Signatures)
 			};
 
 			// Sample results are included only on request, as they add another level of related
 			// rows to each protocol.
 			if (includeSampleResults)
 			{
-				navProps.Add($"{nameof(Objects.Data.Protocol.VialResults)}.{nameof(Objects.Data.VialResult.SampleResults)}");
+				navProps.Add($"{nameof(Objects.Data.ProtocolResult.VialResults)}.{nameof(Objects.Data.VialResult.SampleResults)}");
 			}
 
 			return new SearchData(pageIndex, pageSize, filters, sortItems, navProps);
@@ -39,8 +39,8 @@ namespace SelvaRa.Services.Search
 				navProps = new List<string>
 				{
 					// analyzer
-					$"{nameof(Objects.Data.Sample.VialResult)}.{nameof(Objects.Data.VialResult.Analyzer)}.{nameof(Objects.Data.Analyzer.AnalyzerHistories)}.{nameof(Objects.Data.AnalyzerHistory.Location)}.{nameof(Objects.Data.Location.Site)}.{nameof(Objects.Data.Site.Region)}",
-					$"{nameof(Objects.Data.Sample.VialResult)}.{nameof(Objects.Data.VialResult.ProtocolResult)}"
+					$"{nameof(Objects.Data.SampleResult.VialResult)}.{nameof(Objects.Data.VialResult.Analyzer)}.{nameof(Objects.Data.Analyzer.AnalyzerHistories)}.{nameof(Objects.Data.AnalyzerHistory.Location)}.{nameof(Objects.Data.Location.Site)}.{nameof(Objects.Data.Site.Region)}",
+					$"{nameof(Objects.Data.SampleResult.VialResult)}.{nameof(Objects.Data.VialResult.ProtocolResult)}"
 				};
 			}
 
@@ -55,8 +55,8 @@ namespace SelvaRa.Services.Search
 				navProps = new List<string>
 				{
 					// analyzer
-					$"SampleResult.{nameof(Objects.Data.Sample.VialResult)}.{nameof(Objects.Data.VialResult.Analyzer)}.{nameof(Objects.Data.Analyzer.AnalyzerHistories)}.{nameof(Objects.Data.AnalyzerHistory.Location)}.{nameof(Objects.Data.Location.Site)}.{nameof(Objects.Data.Site.Region)}",
-					$"{nameof(Objects.Data.Sample.Signatures)}"
+					$"SampleResult.{nameof(Objects.Data.SampleResult.VialResult)}.{nameof(Objects.Data.VialResult.Analyzer)}.{nameof(Objects.Data.Analyzer.AnalyzerHistories)}.{nameof(Objects.Data.AnalyzerHistory.Location)}.{nameof(Objects.Data.Location.Site)}.{nameof(Objects.Data.Site.Region)}",
+					$"{nameof(Objects.Data.SampleResultReport.Signatures)}"
 				};
 			}
 
@@ -68,7 +68,7 @@ namespace SelvaRa.Services.Search
 		{
 			var navProps = new List<string>
 			{
-				$"{nameof(Objects.Data.Sample.Signatures)}.{nameof(Objects.Data.Signature.Image)}"
+				$"{nameof(Objects.Data.AuditTrailReport.Signatures)}.{nameof(Objects.Data.Signature.Image)}"
 			};
 
 			return new SearchData(pageIndex, pageSize, filters, sortItems, navProps);
@@ -79,7 +79,7 @@ namespace SelvaRa.Services.Search
 		{
 			var navProps = new List<string>
 			{
-				$"{nameof(Objects.Data.DeviceError.Analyzer)}.{nameof(Objects.Data.Analyzer.AnalyzerHistories)}.{nameof(Objects.Data.AnalyzerHistory.Location)}.{nameof(Objects.Data.Location.Site)}.{nameof(Objects.Data.Location.Site.Region)}",
+				$"{nameof(Objects.Data.DeviceErrorHistory.Analyzer)}.{nameof(Objects.Data.Analyzer.AnalyzerHistories)}.{nameof(Objects.Data.AnalyzerHistory.Location)}.{nameof(Objects.Data.Location.Site)}.{nameof(Objects.Data.Location.Site.Region)}",
 			};
 
 			return new SearchData(pageIndex, pageSize, filters, sortItems, navProps);
@@ -118,10 +118,10 @@ namespace SelvaRa.Services.Search
 		{
 			var navProps = new List<string> { $"{nameof(Objects.Data.User.UserRole)}.{nameof(Objects.Data.UserRole.UserRolePermissions)}" };
 
-			// The caller's filters are copied before the deleted-user filter is added, so the
-			// passed collection is not changed and deleted users never appear in results.
+			// The caller's filters are copied before the retired-user filter is added, so the
+			// passed collection is not changed and retired (deleted) users never appear in results.
 			var filterList = filters?.ToList() ?? new List<SearchFilter>();
-			filterList.Add(new SearchFilter(Objects.Data.Search.Constants.UserPropertyType.AccountStatus, SelvaRa.Objects.Data.Search.Constants.SearchComparisonType.Equals, false));
+			filterList.Add(new SearchFilter(Objects.Data.Search.Constants.UserPropertyType.AccountStatus, SelvaRa.Objects.Data.Search.Constants.SearchComparisonType.NEQ, (short)Objects.Data.Constants.AccountStatus.Retired));
 
 			return new SearchData(pageIndex, pageSize, filterList, sortItems, navProps);
 		}
@@ -132,8 +132,8 @@ namespace SelvaRa.Services.Search
 			var navProps = new List<string> { nameof(Objects.Data.UserRole.UserRolePermissions) };
 
 			var filterList = filters?.ToList() ?? new List<SearchFilter>();
-			// Deleted roles are always excluded, whatever filters the caller supplies.
-			filterList.Add(new SearchFilter(Objects.Data.Search.Constants.UserRolePropertyType.Description, SelvaRa.Objects.Data.Search.Constants.SearchComparisonType.Equals, false));
+			// Only stored roles (id above 0) are listed, whatever filters the caller supplies.
+			filterList.Add(new SearchFilter(Objects.Data.Search.Constants.UserRolePropertyType.UserRoleId, SelvaRa.Objects.Data.Search.Constants.SearchComparisonType.GRT, 0));
 
 			return new SearchData(pageIndex, pageSize, filterList, sortItems, navProps);
 		}

@@ -232,7 +232,7 @@ namespace SelvaRa.Services.Sql
                 //update new db date/timestamp and recalculate all CRCs
                 if (success)
                 {
-                    using (var ctx = DataServiceUtil.CreateHvContext(dataSource, tracked: true, track: true))
+                    using (var ctx = DataServiceUtil.CreateHvContext(dataSource, proxyCreationEnabled: true, autoDetectChangesEnabled: true))
                     {
                         //use non-sync transaction to update CRC values
                         var crcService = new CrcService(ctx.Database.Connection as SqlConnection);
@@ -832,7 +832,7 @@ namespace SelvaRa.Services.Sql
         /// <param name="batchSize">The number of records to process in a single database call.</param>
         /// <param name="timeout">The amount of time (in seconds) to wait for a database operation to complete.</param>
         /// <returns>True if the operation succeeded, otherwise false.</returns>
-        internal static bool BulkInsertOrUpdate<T>(DataSourceType dataSource, IEnumerable<T> data, bool updateIdentityKeys,
+        internal static bool BulkInsertOrUpdate<T>(DataSourceType dataSource, IEnumerable<T> data, bool updateIdentityKeys = false,
                                                    SqlBulkCopyOptions options = SqlBulkCopyOptions.Default,
                                                    bool isKeyIdentity = true,
                                                    int batchSize = 1000,
@@ -840,7 +840,7 @@ namespace SelvaRa.Services.Sql
                                                    where T : ObjectBase
         {
             var success = false;
-            using (var ctx = DataServiceUtil.CreateHvContext(dataSource, tracked: true, track: false))
+            using (var ctx = DataServiceUtil.CreateHvContext(dataSource, proxyCreationEnabled: true, autoDetectChangesEnabled: false))
             using (var tran = ctx.Database.BeginTransaction())
             {
                 success = BulkInsertOrUpdate<T>(ctx, data, updateIdentityKeys, options, isKeyIdentity, batchSize, timeout);
@@ -1065,7 +1065,7 @@ namespace SelvaRa.Services.Sql
         public static bool GetOldestHvRecordDate(out DateTimeOffset? recordDate)
         {
             recordDate = null;
-            using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, tracked: false, track: false))
+            using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, proxyCreationEnabled: false, autoDetectChangesEnabled: false))
             {
                 try
                 {
@@ -1265,7 +1265,7 @@ namespace SelvaRa.Services.Sql
         public static bool DbContainsData(DataSourceType dataSource, bool ignoreInstallAudits = false)
         {
             var found = false;
-            using (var ctx = DataServiceUtil.CreateHvContext(dataSource, tracked: false, track: false))
+            using (var ctx = DataServiceUtil.CreateHvContext(dataSource, proxyCreationEnabled: false, autoDetectChangesEnabled: false))
             {
                 found = DbContainsData(ctx, ignoreInstallAudits);
             }

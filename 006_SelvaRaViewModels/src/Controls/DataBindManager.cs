@@ -2,7 +2,6 @@ using SelvaRa.Library;
 using SelvaRa.Library.Logging;
 using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Events;
-using SelvaRa.Services.Data;
 using SelvaRa.ViewModels.Controls;
 using SelvaRa.ViewModels.Data;
 using System;

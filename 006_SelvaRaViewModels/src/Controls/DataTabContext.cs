@@ -1,5 +1,4 @@
 using SelvaRa.Library;
-using SelvaRa.Objects.Controls;
 using SelvaRa.Objects.Data;
 using System;
 using System.ComponentModel;

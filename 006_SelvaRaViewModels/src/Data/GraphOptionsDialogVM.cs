@@ -7,7 +7,6 @@ using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Events;
 using SelvaRa.Objects.Formatting;
-using SelvaRa.Objects.Virtual;
 using SelvaRa.Services.Validation;
 using SelvaRa.ViewModels.Events;
 using System;

@@ -1,6 +1,5 @@
 using SelvaRa.Library;
 using SelvaRa.Library.Extensions;
-using SelvaRa.Library.Notifier;
 using SelvaRa.Library.Wpf.Dialogs;
 using SelvaRa.Localization;
 using SelvaRa.Objects.Import.Common;

@@ -1,5 +1,4 @@
 using SelvaRa.Library;
-using SelvaRa.Library.Notifier;
 using SelvaRa.Library.Progress;
 using SelvaRa.Library.Wpf.Dialogs;
 using SelvaRa.Localization;

@@ -1,4 +1,3 @@
-using SelvaRa.Library.Notifier;
 using SelvaRa.Library.Wpf;
 using SelvaRa.Library.Wpf.Dialogs;
 using SelvaRa.Localization;

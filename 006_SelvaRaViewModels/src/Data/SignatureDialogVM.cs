@@ -1,6 +1,5 @@
 using SelvaRa.Library;
 using SelvaRa.Library.Data.Validation;
-using SelvaRa.Library.Notifier;
 using SelvaRa.Library.Wpf;
 using SelvaRa.Library.Wpf.Controls;
 using SelvaRa.Library.Wpf.Dialogs;

@@ -11,12 +11,18 @@ namespace SelvaRa.Library.Wpf.Dialogs
 	{
 		public DialogEventArgs() : this(true) { }
 
-		public DialogEventArgs(bool isModal)
+		public DialogEventArgs(bool isModal, CancellationToken? token = null)
 		{
 			IsModal = isModal;
+			Token = token;
 		}
 
 		public bool IsModal { get; }
+
+		/// <summary>
+		/// Closes the dialog when cancelled; null for a dialog that only the user closes.
+		/// </summary>
+		public CancellationToken? Token { get; }
 
 		public bool? DialogResult { get; set; }
 	}
@@ -24,24 +30,18 @@ namespace SelvaRa.Library.Wpf.Dialogs
 	public class MessageDialogEventArgs : DialogEventArgs
 	{
 		public MessageDialogEventArgs(string message, string caption, DialogMessageType messageType = DialogMessageType.Error,
-			DialogButtons buttons = DialogButtons.Accept, bool isModal = true, CancellationToken? token = null) : base(isModal)
+			DialogButtons buttons = DialogButtons.Accept, bool isModal = true, CancellationToken? token = null) : base(isModal, token)
 		{
 			Message = message;
 			Caption = caption;
 			MessageType = messageType;
 			Buttons = buttons;
-			Token = token;
 		}
 
 		public string Message { get; }
 		public string Caption { get; }
 		public DialogMessageType MessageType { get; }
 		public DialogButtons Buttons { get; }
-
-		/// <summary>
-		/// Closes the message when cancelled; null for a message that only the user closes.
-		/// </summary>
-		public CancellationToken? Token { get; }
 
 		public string AcceptText { get; set; }
 		public string DeclineText { get; set; }

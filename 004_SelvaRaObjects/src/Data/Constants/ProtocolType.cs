@@ -10,6 +10,10 @@ namespace SelvaRa.Objects.Data.Constants
         /// </summary>
         None,
         /// <summary>
+        /// Pharmacopeia test run; its pass or fail is kept in ProtocolResultExt.Passed.
+        /// </summary>
+        HV_Pharma,
+        /// <summary>
         /// User protocol.
         /// </summary>
         User = 4,

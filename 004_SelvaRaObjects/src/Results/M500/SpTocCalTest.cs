@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SelvaRa.Objects.Data;
+using SelvaRa.Objects.Data.Constants;
 
 namespace SelvaRa.Objects.Results.M500
 {
@@ -13,9 +14,10 @@ namespace SelvaRa.Objects.Results.M500
     {
         public SpTocCalTest(ProtocolResult protocol, IEnumerable<ProtocolResultSummaryItem> items)
         {
-            // Only the 4-vial type adds the reagent water row, and only then are rwTOC items
+            // Only the 4-vial type (the single-point calibration, whose vial set may hold the
+            // full calibration set) adds the reagent water row, and only then are rwTOC items
             // required.
-            bool Is4Vial = (protocol.ProtocolResultExt.SystemResultTypeId == (int)SystemResultTypeEnum.Type4Vial);
+            bool Is4Vial = (protocol.ProtocolResultExt.SystemResultTypeId == (int)M500SystemProtocolResultType.SpTocCalibration);
             var icItems = items.Where(p => p.Description.StartsWith("Blank1IC")).ToList();
             var tcItems = items.Where(p => p.Description.StartsWith("Blank1TC")).ToList();
             // Every group is read as value, limit, verdict at indexes 0 to 2, so each needs at

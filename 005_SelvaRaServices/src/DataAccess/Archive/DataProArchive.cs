@@ -6,6 +6,7 @@ using System.Text;
 using SelvaRa.Library;
 using SelvaRa.Library.Logging;
 using SelvaRa.Library.Progress;
+using SelvaRa.Library.Security;
 using SelvaRa.Localization;
 using SelvaRa.Objects.DataPro;
 

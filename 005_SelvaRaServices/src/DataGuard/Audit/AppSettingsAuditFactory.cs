@@ -173,7 +173,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                 // Only the values declared in DisplayDataType are reported. Bits set in the
                 // settings with no matching enum member are left out of the text.
                 var all = Enum.GetValues(typeof(DisplayDataType)).Cast<int>();
-                GetEnumFlagChanges(oldAppSettings.AppDisplay, newAppSettings.AppDisplay, all, value => EnumNames.GetName((DisplayDataType)value), out string oldValueText, out string newValueText);
+                GetEnumFlagChanges((int)oldAppSettings.AppDisplay, (int)newAppSettings.AppDisplay, all, value => EnumNames.GetName((DisplayDataType)value), out string oldValueText, out string newValueText);
 
                 // add audit
                 AddAudit(oldValueText, newValueText, DsAuditEvent.EditDefaultApplicationDisplay, DsAuditEvent.EditCustomApplicationDisplay);
@@ -183,7 +183,7 @@ namespace SelvaRa.Services.DataGuard.Audit
             if (!Equals(oldAppSettings.PrintDisplay, newAppSettings.PrintDisplay))
             {
                 var all = Enum.GetValues(typeof(DisplayDataType)).Cast<int>();
-                GetEnumFlagChanges(oldAppSettings.PrintDisplay, newAppSettings.PrintDisplay, all, value => EnumNames.GetName((DisplayDataType)value), out string oldValueText, out string newValueText);
+                GetEnumFlagChanges((int)oldAppSettings.PrintDisplay, (int)newAppSettings.PrintDisplay, all, value => EnumNames.GetName((DisplayDataType)value), out string oldValueText, out string newValueText);
 
                 // add audit
                 AddAudit(oldValueText, newValueText, DsAuditEvent.EditDefaultReportDisplay, DsAuditEvent.EditCustomReportDisplay);
@@ -193,7 +193,7 @@ namespace SelvaRa.Services.DataGuard.Audit
             if (!Equals(oldAppSettings.ExportDisplay, newAppSettings.ExportDisplay))
             {
                 var all = Enum.GetValues(typeof(DisplayDataType)).Cast<int>();
-                GetEnumFlagChanges(oldAppSettings.ExportDisplay, newAppSettings.ExportDisplay, all, value => EnumNames.GetName((DisplayDataType)value), out string oldValueText, out string newValueText);
+                GetEnumFlagChanges((int)oldAppSettings.ExportDisplay, (int)newAppSettings.ExportDisplay, all, value => EnumNames.GetName((DisplayDataType)value), out string oldValueText, out string newValueText);
 
                 // add audit
                 AddAudit(oldValueText, newValueText, DsAuditEvent.EditDefaultExportDisplay, DsAuditEvent.EditCustomExportDisplay);
@@ -203,7 +203,7 @@ namespace SelvaRa.Services.DataGuard.Audit
             if (!Equals(oldAppSettings.DefaultReportGraphs, newAppSettings.DefaultReportGraphs))
             {
                 var all = Enum.GetValues(typeof(GraphDataType)).Cast<int>();
-                GetEnumFlagChanges(oldAppSettings.DefaultReportGraphs, newAppSettings.DefaultReportGraphs, all, value => EnumNames.GetName((GraphDataType)value), out string oldValueText, out string newValueText);
+                GetEnumFlagChanges((int)oldAppSettings.DefaultReportGraphs, (int)newAppSettings.DefaultReportGraphs, all, value => EnumNames.GetName((GraphDataType)value), out string oldValueText, out string newValueText);
 
                 // add audit
                 AddAudit(oldValueText, newValueText, DsAuditEvent.EditDefaultGraphData, DsAuditEvent.EditCustomGraphData);
@@ -213,7 +213,7 @@ namespace SelvaRa.Services.DataGuard.Audit
             if (!Equals(oldAppSettings.EnabledExportTypes, newAppSettings.EnabledExportTypes))
             {
                 var all = Enum.GetValues(typeof(ExportFormat)).Cast<int>();
-                GetEnumFlagChanges(oldAppSettings.EnabledExportTypes, newAppSettings.EnabledExportTypes, all, value => EnumNames.GetName((ExportFormat)value), out string oldValueText, out string newValueText);
+                GetEnumFlagChanges((int)oldAppSettings.EnabledExportTypes, (int)newAppSettings.EnabledExportTypes, all, value => EnumNames.GetName((ExportFormat)value), out string oldValueText, out string newValueText);
 
                 // add audit
                 AddAudit(oldValueText, newValueText, DsAuditEvent.EditDefaultExportTypes, DsAuditEvent.EditCustomExportTypes);

@@ -4,7 +4,6 @@ using System.Linq;
 using SelvaRa.Localization;
 using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
-using SelvaRa.Objects.Models;
 using SelvaRa.Services.Database;
 
 namespace SelvaRa.Services.DataGuard.Audit

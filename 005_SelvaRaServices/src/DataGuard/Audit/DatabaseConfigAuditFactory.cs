@@ -108,41 +108,41 @@ namespace SelvaRa.Services.DataGuard.Audit
 
                     // A flag counts only when all of its bits are set, so a combined flag value is
                     // not matched by only part of its bits.
-                    if ((enabledTypes & (int)ImportOptions.Results) == (int)ImportOptions.Results)
+                    if ((enabledTypes & (int)ImportDataType.Data_History) == (int)ImportDataType.Data_History)
                     {
                         valueText += DsResources.Import_Results;
                         isFirst = true;
                     }
 
-                    if ((enabledTypes & (int)ImportOptions.Calibrations) == (int)ImportOptions.Calibrations)
+                    if ((enabledTypes & (int)ImportDataType.Calibration_History) == (int)ImportDataType.Calibration_History)
                     {
                         if (isFirst) valueText += ", ";
                         valueText += DsResources.Import_Calibrations;
                         isFirst = true;
                     }
 
-                    if ((enabledTypes & (int)ImportOptions.Verifications) == (int)ImportOptions.Verifications)
+                    if ((enabledTypes & (int)ImportDataType.Verification_History) == (int)ImportDataType.Verification_History)
                     {
                         if (isFirst) valueText += ", ";
                         valueText += DsResources.Import_Verifications;
                         isFirst = true;
                     }
 
-                    if ((enabledTypes & (int)ImportOptions.Validations) == (int)ImportOptions.Validations)
+                    if ((enabledTypes & (int)ImportDataType.Validation_History) == (int)ImportDataType.Validation_History)
                     {
                         if (isFirst) valueText += ", ";
                         valueText += DsResources.Import_Validations;
                         isFirst = true;
                     }
 
-                    if ((enabledTypes & (int)ImportOptions.Errors) == (int)ImportOptions.Errors)
+                    if ((enabledTypes & (int)ImportDataType.Error_History) == (int)ImportDataType.Error_History)
                     {
                         if (isFirst) valueText += ", ";
                         valueText += DsResources.Import_Errors;
                         isFirst = true;
                     }
 
-                    if ((enabledTypes & (int)ImportOptions.AuditTrail) == (int)ImportOptions.AuditTrail)
+                    if ((enabledTypes & (int)ImportDataType.Audit_Trail) == (int)ImportDataType.Audit_Trail)
                     {
                         if (isFirst) valueText += ", ";
                         valueText += DsResources.Import_AuditTrail;

@@ -71,24 +71,24 @@ namespace SelvaRa.Services.DataGuard.Audit
                             var changes = new List<EditPropertyDetails>()
                             {
                                 new EditPropertyDetails(
-                                    title: DsResources.Site,
-                                    oldValue: null,
-                                    newValue: location.Site?.Description
+                                    displayProperty: DsResources.Site,
+                                    oldValueText: null,
+                                    newValueText: location.Site?.Description
                                 ),
                                 new EditPropertyDetails(
-                                    title: DsResources.Region,
-                                    oldValue: null,
-                                    newValue: location.Site?.Region?.Description
+                                    displayProperty: DsResources.Region,
+                                    oldValueText: null,
+                                    newValueText: location.Site?.Region?.Description
                                 ),
                             };
 
                             var (_, details) = AuditUtil.FormatChanges(changes);
                             audit = DsAuditTrail.Create(
                                 auditEvent: DsAuditEvent.AddLocation,
-                                source: null,
-                                subject: name,
-                                object1: null,
-                                object2: details
+                                signer: null,
+                                details: name,
+                                oldValue: null,
+                                newValue: details
                             );
 
                             break;
@@ -100,18 +100,18 @@ namespace SelvaRa.Services.DataGuard.Audit
                                 var (oldDetails, newDetails) = AuditUtil.FormatChanges(new List<EditPropertyDetails>()
                                 {
                                     new EditPropertyDetails(
-                                        title: DsResources.Name,
-                                        oldValue: oldName,
-                                        newValue: newName
+                                        displayProperty: DsResources.Name,
+                                        oldValueText: oldName,
+                                        newValueText: newName
                                     ),
                                 });
 
                                 audit = DsAuditTrail.Create(
                                     auditEvent: DsAuditEvent.EditLocation,
-                                    source: null,
-                                    subject: oldName.ToString(),
-                                    object1: oldDetails,
-                                    object2: newDetails
+                                    signer: null,
+                                    details: oldName.ToString(),
+                                    oldValue: oldDetails,
+                                    newValue: newDetails
                                 );
                             }
 
@@ -121,8 +121,8 @@ namespace SelvaRa.Services.DataGuard.Audit
                         {
                             audit = DsAuditTrail.Create(
                                 auditEvent: DsAuditEvent.DeleteLocation,
-                                source: null,
-                                subject: name
+                                signer: null,
+                                details: name
                             );
                             break;
                         }
@@ -165,24 +165,24 @@ namespace SelvaRa.Services.DataGuard.Audit
                     case EntityState.Added:
                         {
                             changes.Add(new EditPropertyDetails(
-                                title: DsResources.Region,
-                                oldValue: null,
-                                newValue: site.Region?.Description
+                                displayProperty: DsResources.Region,
+                                oldValueText: null,
+                                newValueText: site.Region?.Description
                             ));
 
                             changes.Add(new EditPropertyDetails(
-                                title: DsResources.Locations,
-                                oldValue: null,
-                                newValue: string.Join(separator: ", ", values: site.Locations.Select(p => p.Description))
+                                displayProperty: DsResources.Locations,
+                                oldValueText: null,
+                                newValueText: string.Join(separator: ", ", values: site.Locations.Select(p => p.Description))
                             ));
 
                             var (_, details) = AuditUtil.FormatChanges(changes);
                             audit = DsAuditTrail.Create(
                                 auditEvent: DsAuditEvent.AddSite,
-                                source: null,
-                                subject: name,
-                                object1: null,
-                                object2: details
+                                signer: null,
+                                details: name,
+                                oldValue: null,
+                                newValue: details
                             );
 
                             break;
@@ -192,9 +192,9 @@ namespace SelvaRa.Services.DataGuard.Audit
                             if (IsChanged(entry, nameof(Site.Description), out var oldName, out var newName))
                             {
                                 changes.Add(new EditPropertyDetails(
-                                    title: DsResources.Name,
-                                    oldValue: oldName,
-                                    newValue: newName
+                                    displayProperty: DsResources.Name,
+                                    oldValueText: oldName,
+                                    newValueText: newName
                                 ));
                             }
 
@@ -217,9 +217,9 @@ namespace SelvaRa.Services.DataGuard.Audit
                                 // GetAdded fill the new column. HideLabelIfNoValue hides the label
                                 // on a side that has no locations.
                                 changes.Add(new EditPropertyDetails(
-                                    title: DsResources.Locations,
-                                    oldValue: newLocations,
-                                    newValue: oldLocations
+                                    displayProperty: DsResources.Locations,
+                                    oldValueText: newLocations,
+                                    newValueText: oldLocations
                                 )
                                 {
                                     HideLabelIfNoValue = true
@@ -233,10 +233,10 @@ namespace SelvaRa.Services.DataGuard.Audit
                                 var (oldDetails, newDetails) = AuditUtil.FormatChanges(changes);
                                 audit = DsAuditTrail.Create(
                                     auditEvent: DsAuditEvent.EditSite,
-                                    source: null,
-                                    subject: oldName.ToString(),
-                                    object1: oldDetails,
-                                    object2: newDetails
+                                    signer: null,
+                                    details: oldName.ToString(),
+                                    oldValue: oldDetails,
+                                    newValue: newDetails
                                 );
                             }
 
@@ -246,8 +246,8 @@ namespace SelvaRa.Services.DataGuard.Audit
                         {
                             audit = DsAuditTrail.Create(
                                 auditEvent: DsAuditEvent.DeleteSite,
-                                source: null,
-                                subject: name
+                                signer: null,
+                                details: name
                             );
                             break;
                         }
@@ -288,18 +288,18 @@ namespace SelvaRa.Services.DataGuard.Audit
                     case EntityState.Added:
                         {
                             changes.Add(new EditPropertyDetails(
-                                title: DsResources.Sites,
-                                oldValue: null,
-                                newValue: string.Join(separator: ", ", values: region.Sites.Select(p => p.Description))
+                                displayProperty: DsResources.Sites,
+                                oldValueText: null,
+                                newValueText: string.Join(separator: ", ", values: region.Sites.Select(p => p.Description))
                             ));
 
                             var (_, details) = AuditUtil.FormatChanges(changes);
                             audit = DsAuditTrail.Create(
                                 auditEvent: DsAuditEvent.AddRegion,
-                                source: null,
-                                subject: name,
-                                object1: null,
-                                object2: details
+                                signer: null,
+                                details: name,
+                                oldValue: null,
+                                newValue: details
                             );
 
                             break;
@@ -309,9 +309,9 @@ namespace SelvaRa.Services.DataGuard.Audit
                             if (IsChanged(entry, nameof(Region.Description), out var oldName, out var newName))
                             {
                                 changes.Add(new EditPropertyDetails(
-                                    title: DsResources.Name,
-                                    oldValue: oldName,
-                                    newValue: newName
+                                    displayProperty: DsResources.Name,
+                                    oldValueText: oldName,
+                                    newValueText: newName
                                 ));
                             }
 
@@ -330,9 +330,9 @@ namespace SelvaRa.Services.DataGuard.Audit
                                 // GetAdded fill the new column. Labels on an empty side are
                                 // hidden.
                                 changes.Add(new EditPropertyDetails(
-                                    title: DsResources.Sites,
-                                    oldValue: newSites,
-                                    newValue: oldSites
+                                    displayProperty: DsResources.Sites,
+                                    oldValueText: newSites,
+                                    newValueText: oldSites
                                 )
                                 {
                                     HideLabelIfNoValue = true
@@ -344,10 +344,10 @@ namespace SelvaRa.Services.DataGuard.Audit
                                 var (oldDetails, newDetails) = AuditUtil.FormatChanges(changes);
                                 audit = DsAuditTrail.Create(
                                     auditEvent: DsAuditEvent.EditRegion,
-                                    source: null,
-                                    subject: oldName.ToString(),
-                                    object1: oldDetails,
-                                    object2: newDetails
+                                    signer: null,
+                                    details: oldName.ToString(),
+                                    oldValue: oldDetails,
+                                    newValue: newDetails
                                 );
                             }
 
@@ -357,8 +357,8 @@ namespace SelvaRa.Services.DataGuard.Audit
                         {
                             audit = DsAuditTrail.Create(
                                 auditEvent: DsAuditEvent.DeleteRegion,
-                                source: null,
-                                subject: name
+                                signer: null,
+                                details: name
                             );
                             break;
                         }
@@ -378,10 +378,10 @@ namespace SelvaRa.Services.DataGuard.Audit
         /// no values and serves only as the heading for the assignment row that follows it.
         /// </summary>
         private readonly EditPropertyDetails _addRemoveLabel = new EditPropertyDetails(
-            title: DsResources.Audit_Removed,
-            titleIfNew: DsResources.Audit_Added,
-            oldValue: null,
-            newValue: null
+            oldValueLabel: DsResources.Audit_Removed,
+            newValueLabel: DsResources.Audit_Added,
+            oldValueText: null,
+            newValueText: null
         );
 
         public IEnumerable<AppAudit> GetAnalyzerChanges(IEnumerable<DbEntityEntry<Analyzer>> analyzers,
@@ -419,27 +419,27 @@ namespace SelvaRa.Services.DataGuard.Audit
                             if (IsChanged(entry, nameof(Analyzer.AnalyzerTypeId), out var oldType, out var newType))
                             {
                                 changes.Add(new EditPropertyDetails(
-                                    title: DsResources.Type,
-                                    oldValue: EnumNames.GetName((AnalyzerType)oldType),
-                                    newValue: EnumNames.GetName((AnalyzerType)newType)
+                                    displayProperty: DsResources.Type,
+                                    oldValueText: EnumNames.GetName((AnalyzerType)oldType),
+                                    newValueText: EnumNames.GetName((AnalyzerType)newType)
                                 ));
                             }
 
                             if (IsChanged(entry, nameof(Analyzer.SerialNumber), out var oldSerial, out var newSerial))
                             {
                                 changes.Add(new EditPropertyDetails(
-                                    title: DsResources.SerialNumber,
-                                    oldValue: oldSerial,
-                                    newValue: newSerial
+                                    displayProperty: DsResources.SerialNumber,
+                                    oldValueText: oldSerial,
+                                    newValueText: newSerial
                                 ));
                             }
 
                             if (IsChanged(entry, nameof(Analyzer.AnalyzerName), out var oldAnalyzerName, out var newAnalyzerName))
                             {
                                 changes.Add(new EditPropertyDetails(
-                                    title: DsResources.AnalyzerName,
-                                    oldValue: oldAnalyzerName,
-                                    newValue: newAnalyzerName
+                                    displayProperty: DsResources.AnalyzerName,
+                                    oldValueText: oldAnalyzerName,
+                                    newValueText: newAnalyzerName
                                 ));
                             }
 
@@ -455,8 +455,8 @@ namespace SelvaRa.Services.DataGuard.Audit
                             // removal audit is never replaced below.
                             audit = DsAuditTrail.Create(
                                 auditEvent: DsAuditEvent.DeleteAnalyzer,
-                                source: null,
-                                subject: name
+                                signer: null,
+                                details: name
                             );
                             break;
                         }
@@ -472,10 +472,10 @@ namespace SelvaRa.Services.DataGuard.Audit
                     var (oldDetails, newDetails) = AuditUtil.FormatChanges(changes);
                     audit = DsAuditTrail.Create(
                         auditEvent: auditEvent ?? DsAuditEvent.EditAnalyzer,
-                        source: null,
-                        subject: name,
-                        object1: oldDetails,
-                        object2: newDetails
+                        signer: null,
+                        details: name,
+                        oldValue: oldDetails,
+                        newValue: newDetails
                     );
                 }
 
@@ -644,7 +644,7 @@ namespace SelvaRa.Services.DataGuard.Audit
 
                 // A missing AsOfDate is shown as "---". A missing location leaves the part after
                 // the dash empty.
-                return DateFormatter.ToDate(current.AsOfDate, emptyMessage: "---") + " - " + current.Location?.Description;
+                return DateFormatter.ToDate(current.AsOfDate, fallback: "---") + " - " + current.Location?.Description;
             }
 
             string BuildOldDetails(DbEntityEntry<AnalyzerHistory> history)
@@ -663,7 +663,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                     // The original Description is read so that a location renamed in the same save
                     // is shown under its old name.
                     var locationName = locationEntry.OriginalValues["Description"];
-                    return string.Format("{0} - {1}", DateFormatter.ToDate(originalAsOfDate, emptyMessage: "---"), locationName);
+                    return string.Format("{0} - {1}", DateFormatter.ToDate(originalAsOfDate, fallback: "---"), locationName);
                 }
 
                 return null;
@@ -726,9 +726,9 @@ namespace SelvaRa.Services.DataGuard.Audit
                 if (analyzer.IsNew)
                 {
                     changes.Add(new EditPropertyDetails(
-                        title: DsResources.History,
-                        oldValue: null,
-                        newValue: Environment.NewLine + newDetails
+                        displayProperty: DsResources.History,
+                        oldValueText: null,
+                        newValueText: Environment.NewLine + newDetails
                     )
                     {
                         HideLabelIfNoValue = true
@@ -739,10 +739,10 @@ namespace SelvaRa.Services.DataGuard.Audit
                     // This heading row carries the old and new text only to decide whether each
                     // side's label is hidden. HideValues keeps the text itself from printing here.
                     changes.Add(new EditPropertyDetails(
-                        title: DsResources.Audit_RemovedHistory,
-                        titleIfNew: DsResources.Audit_AddedHistory,
-                        oldValue: oldDetails,
-                        newValue: newDetails
+                        oldValueLabel: DsResources.Audit_RemovedHistory,
+                        newValueLabel: DsResources.Audit_AddedHistory,
+                        oldValueText: oldDetails,
+                        newValueText: newDetails
                     )
                     {
                         HideLabelIfNoValue = true,
@@ -751,9 +751,9 @@ namespace SelvaRa.Services.DataGuard.Audit
                     // The untitled row that follows prints the actual old and new history text
                     // under the heading.
                     changes.Add(new EditPropertyDetails(
-                        title: null,
-                        oldValue: oldDetails,
-                        newValue: newDetails
+                        displayProperty: null,
+                        oldValueText: oldDetails,
+                        newValueText: newDetails
                     ));
                 }
             }

@@ -9,7 +9,7 @@ namespace SelvaRa.Services.Export.Documents
 {
     public class AppErrorsExport : DocumentProvider
     {
-        public AppErrorsExport(IEnumerable<AppError> errors, Constants.AppType appType, IEnumerable<string> filters, DateTime? timestamp = null)
+        public AppErrorsExport(IEnumerable<AppError> errors, AppType appType, IEnumerable<string> filters, DateTime? timestamp = null)
             : base(GetDocumentName(appType), filters, timestamp)
         {
             ContentRows = new AppErrorRowProvider(errors);
@@ -18,14 +18,14 @@ namespace SelvaRa.Services.Export.Documents
         /// <summary>
         /// Both DataPro types get the same prefix; other types use the bare localized error name.
         /// </summary>
-        private static string GetDocumentName(Constants.AppType appType)
+        private static string GetDocumentName(AppType appType)
         {
             string errorName = string.Format(DsResources.Export_AppErrors, EnumNames.GetName(appType));
             switch (appType)
             {
-                case Constants.AppType.DataPro:
+                case AppType.DataPro2:
                     return "SelvaRa Elite - " + errorName;
-                case Constants.AppType.DataPro900:
+                case AppType.DataPro900:
                     return "SelvaRa Elite - " + errorName;
             }
             return errorName;

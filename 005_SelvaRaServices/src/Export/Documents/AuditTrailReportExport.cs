@@ -13,7 +13,7 @@ namespace SelvaRa.Services.Export.Documents
     public class AuditTrailReportExport : DocumentProvider
     {
         public AuditTrailReportExport(AuditTrailReport auditReport, IEnumerable<string> filters, DateTime? timestamp = null)
-            : base(string.Format(DsResources.Export_AuditTrailReportTitle, EnumNames.GetName((Constants.AuditReportType)auditReport.ReportTypeId)), filters, timestamp)
+            : base(string.Format(DsResources.Export_AuditTrailReportTitle, EnumNames.GetName((Objects.Data.Constants.AuditReportType)auditReport.ReportTypeId)), filters, timestamp)
         {
             ContentRows = new AuditReportRowProvider(auditReport);
         }

@@ -26,13 +26,13 @@ namespace SelvaRa.Services.Export.Documents
             string typeText;
             switch (protocol.ProtocolTypeEnum)
             {
-                case Constants.ProtocolType.Calibration:
+                case Objects.Data.Constants.ProtocolType.Calibration:
                     typeText = DsResources.Export_CalibrationResults;
                     break;
-                case Constants.ProtocolType.Validation:
+                case Objects.Data.Constants.ProtocolType.Validation:
                     typeText = DsResources.Export_ValidationResults;
                     break;
-                case Constants.ProtocolType.Verification:
+                case Objects.Data.Constants.ProtocolType.Verification:
                     typeText = DsResources.Export_VerificationResults;
                     break;
                 default:

@@ -30,7 +30,7 @@ namespace SelvaRa.Services.Export.Providers
         /// </summary>
         private IEnumerable<Row> CreateProtocolDetails(ProtocolResult protocol)
         {
-            var settings = Settings.ActiveSettings.Instance.ExportDisplay;
+            var settings = Objects.Application.Settings.ActiveSettings.Instance.ExportDisplay;
             // Location, site and region come from the analyzer history at the protocol start, so
             // the export shows where the analyzer was when the run began, not where it is now.
             var eventHistory = protocol.Analyzer?.GetHistoryAtEvent(protocol.StartedDate);
@@ -79,7 +79,7 @@ namespace SelvaRa.Services.Export.Providers
             }
             AddRow(DsResources.ProtocolType, EnumNames.GetName(protocol.ProtocolTypeEnum), CellDataType.Default);
             // Operator name and comments are exported only when DataGuard is enabled.
-            if (Settings.ActiveSettings.Instance.IsDataGuardEnabled)
+            if (Objects.Application.Settings.ActiveSettings.Instance.IsDataGuardEnabled)
             {
                 AddRow(DsResources.OperatorName, StringFormat.FallbackIfNull(protocol.ProtocolResultExt?.StartedBy, "---"), CellDataType.Default);
                 AddRow(DsResources.Comments, StringFormat.FallbackIfNull(protocol.ProtocolResultExt?.Comments, "---"), CellDataType.Default);
@@ -307,7 +307,7 @@ namespace SelvaRa.Services.Export.Providers
             AddData(DsResources.Timestamp, item?.Timestamp, CellDataType.Default);
             AddData(DsResources.Signature, item?.FullName, CellDataType.Default);
             AddData(DsResources.Signature_Reason, item?.Reason, CellDataType.Default);
-            var settings = Settings.ActiveSettings.Instance;
+            var settings = Objects.Application.Settings.ActiveSettings.Instance;
             // A missing comment becomes the "no comment" text only when FillBlankCommentLine is
             // set; otherwise the cell is left empty.
             string emptyCommentText = settings.FillBlankCommentLine ? DsResources.Export_NoComment : string.Empty;

@@ -169,9 +169,9 @@ namespace SelvaRa.Services.Export.Providers
             {
                 if (settings.RCond)
                 {
-                    AddData(DsResources.Export_rCondAvg, NumberFormat.Conductivity(vial.rCondAvg, false, decimals: 4, "---"), CellDataType.Double);
+                    AddData(DsResources.Export_rCondAvg, NumberFormat.Conductivity(vial.rCondAvg, false, sigFigs: 4, "---"), CellDataType.Double);
 
-                    AddData(DsResources.Export_rCondStdDev, NumberFormat.Conductivity(vial.rCondStd, false, decimals: 4, "---"), CellDataType.Double);
+                    AddData(DsResources.Export_rCondStdDev, NumberFormat.Conductivity(vial.rCondStd, false, sigFigs: 4, "---"), CellDataType.Double);
 
                     AddData(DsResources.Export_rCondRsd, NumberFormat.Percent(vial.rCondRsd, false, "---"), CellDataType.Double);
                 }
@@ -187,9 +187,9 @@ namespace SelvaRa.Services.Export.Providers
 
                 if (settings.TCond)
                 {
-                    AddData(DsResources.Export_tCondAvg, NumberFormat.Conductivity(vial.tCondAvg, false, decimals: 4, "---"), CellDataType.Double);
+                    AddData(DsResources.Export_tCondAvg, NumberFormat.Conductivity(vial.tCondAvg, false, sigFigs: 4, "---"), CellDataType.Double);
 
-                    AddData(DsResources.Export_tCondStdDev, NumberFormat.Conductivity(vial.tCondStd, false, decimals: 4, "---"), CellDataType.Double);
+                    AddData(DsResources.Export_tCondStdDev, NumberFormat.Conductivity(vial.tCondStd, false, sigFigs: 4, "---"), CellDataType.Double);
 
                     AddData(DsResources.Export_tCondRsd, NumberFormat.Percent(vial.tCondRsd, false, "---"), CellDataType.Double);
                 }
@@ -198,7 +198,7 @@ namespace SelvaRa.Services.Export.Providers
                 // 2.1%)"; other algorithms show only the name.
                 if (settings.CondAlgorith)
                 {
-                    if (vial.CondAlgorithmEnum == Constants.VialCondAlgorithm.LinearRegression)
+                    if (vial.CondAlgorithmEnum == Objects.Data.Constants.VialCondAlgorithm.Linear)
                     {
                         string coefficient = NumberFormat.Percent(vial.CondLinearCoefficient, true, "---");
 
@@ -239,7 +239,7 @@ namespace SelvaRa.Services.Export.Providers
             var settings = ActiveSettings.Instance.ExportDisplay;
             // Read even for the header's empty sample, so the cast must tolerate a default flag
             // value.
-            var limitFlags = (Constants.LodDataType)sample.LimitFlags;
+            var limitFlags = (Objects.Data.Constants.LodDataType)sample.LimitFlags;
 
             CustomRow row = new CustomRow();
 
@@ -276,7 +276,7 @@ namespace SelvaRa.Services.Export.Providers
                 {
                     // With no owning vial the analyzer falls back to AAnalyzer for
                     // limit-of-detection formatting.
-                    var vialAnalyzer = sample.VialResult?.AnalyzerType ?? Constants.AnalyzerType.None;
+                    var vialAnalyzer = sample.VialResult?.AnalyzerType ?? Objects.Data.Constants.AnalyzerType.None;
                     if (settings.Toc)
                     {
                         AddData(DsResources.Export_Toc, NumberFormat.TocLod(sample.TOC, vialAnalyzer, limitFlags, false, "---"), CellDataType.Double);
@@ -295,7 +295,7 @@ namespace SelvaRa.Services.Export.Providers
 
                 if (_hasCond)
                 {
-                    var vialAnalyzer = sample.VialResult?.AnalyzerType ?? Constants.AnalyzerType.None;
+                    var vialAnalyzer = sample.VialResult?.AnalyzerType ?? Objects.Data.Constants.AnalyzerType.None;
                     if (settings.RCond)
                     {
                         AddData(DsResources.Export_rCond, NumberFormat.RCondLod(sample.RCond, vialAnalyzer, limitFlags, false, "---"), CellDataType.Double);

@@ -1,6 +1,5 @@
 using SelvaRa.Localization;
 using SelvaRa.Objects.Data.Constants;
-using SelvaRa.Services.Managers;
 using SelvaRa.ViewModels.Controls;
 
 namespace SelvaRa.ViewModels.Pages.DataGuard

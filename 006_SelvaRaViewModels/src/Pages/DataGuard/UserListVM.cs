@@ -1,7 +1,6 @@
 using SelvaRa.Library.Data.Queries;
 using SelvaRa.Library.Extensions;
 using SelvaRa.Library.Logging;
-using SelvaRa.Library.Wpf.UIAction;
 using SelvaRa.Localization;
 using SelvaRa.Objects;
 using SelvaRa.Objects.Application;
@@ -19,8 +18,6 @@ using SelvaRa.Services.Database;
 using SelvaRa.Services.Report;
 using SelvaRa.ViewModels.Data;
 using SelvaRa.ViewModels.Data.Filters;
-using SelvaRa.ViewModels.Data.Mappers;
-using SelvaRa.ViewModels.Windows;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -10,7 +10,6 @@ using SelvaRa.Objects.Events;
 using SelvaRa.Objects.Import.Common;
 using SelvaRa.Services.Database;
 using SelvaRa.Services.Import;
-using SelvaRa.Services.Import.Common;
 using SelvaRa.ViewModels.Data;
 using SelvaRa.ViewModels.Events;
 using System;

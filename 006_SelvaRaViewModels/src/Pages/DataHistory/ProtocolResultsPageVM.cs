@@ -1,5 +1,4 @@
 using SelvaRa.Library.Wpf;
-using SelvaRa.Objects.Converters;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Data.Search.Constants;
 using SelvaRa.Objects.Events;

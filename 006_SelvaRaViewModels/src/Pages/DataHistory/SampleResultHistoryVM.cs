@@ -10,7 +10,6 @@ using SelvaRa.Localization;
 using SelvaRa.Library;
 using SelvaRa.Library.Data.Queries;
 using SelvaRa.Library.Logging;
-using SelvaRa.Library.Notifier;
 using SelvaRa.Library.Wpf;
 using SelvaRa.Library.Wpf.Paging;
 using SelvaRa.Objects.Application;

@@ -1,11 +1,9 @@
 using SelvaRa.Library;
 using SelvaRa.Library.Extensions;
 using SelvaRa.Library.Logging;
-using SelvaRa.Library.Notifier;
 using SelvaRa.Library.Wpf;
 using SelvaRa.Library.Wpf.Controls;
 using SelvaRa.Library.Wpf.Paging;
-using SelvaRa.Library.Wpf.Search.Filters;
 using SelvaRa.Localization;
 using SelvaRa.Objects.Application;
 using SelvaRa.Objects.Application.Settings;

@@ -8,7 +8,6 @@ using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Events;
 using SelvaRa.Objects.Formatting;
 using SelvaRa.Objects.Import.Common;
-using SelvaRa.Objects.Security;
 using SelvaRa.Services.Database;
 using SelvaRa.Services.Import;
 using System;

@@ -3,7 +3,6 @@ using SelvaRa.Library;
 using SelvaRa.Library.Data.Queries;
 using SelvaRa.Library.Extensions;
 using SelvaRa.Library.Logging;
-using SelvaRa.Library.Notifier;
 using SelvaRa.Library.Wpf;
 using SelvaRa.Library.Wpf.Controls;
 using SelvaRa.Library.Wpf.Paging;

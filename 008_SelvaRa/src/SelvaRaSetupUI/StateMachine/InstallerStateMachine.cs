@@ -51,7 +51,7 @@ namespace SelvaRaSetupUI.StateMachine {
                             .Start();
                 }
             } catch (Exception e) {
-                MessageBox.Show(e.ToString());
+                ShowError(e);
                 this._engine.LogError("Exception in SetCurrentState " + e.Message);
                 // Falls back to Complete after a failure, but not when Complete is already
                 // current, which would only repeat the transition.
@@ -59,6 +59,14 @@ namespace SelvaRaSetupUI.StateMachine {
                     this.SetCurrentState(new Complete(this._engine));
                 }
             }
+        }
+
+        /// <summary>
+        /// Apart from SetCurrentState, so the transitions compile to code without loading
+        /// PresentationFramework, which hosts without WPF (such as Mono) lack.
+        /// </summary>
+        private static void ShowError(Exception e) {
+            MessageBox.Show(e.ToString());
         }
 
         private void StateComplete(object sender, EventArgs e) {

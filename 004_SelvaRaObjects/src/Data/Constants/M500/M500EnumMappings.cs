@@ -121,7 +121,7 @@ namespace SelvaRa.Objects.Data.Constants.M500
         /// Returns a resource key name, not localized text. It is null when there is no module or
         /// the ID is not listed, so callers must handle null.
         /// </summary>
-        public static string ToModuleLocalizationKey(M500ModuleID value)
+        public static string ToModuleLocalizationKey(this M500ModuleID value)
         {
             switch (value)
             {

@@ -15,7 +15,7 @@ namespace SelvaRa.Objects.Data.Search.Constants
         [PropertyInfo("AppTypeId")]
         AppType,
 
-        [PropertyInfo("TimeStamp")]
+        [PropertyInfo("Timestamp")]
         Timestamp,
 
         [PropertyInfo("ActionId")]

@@ -1,4 +1,3 @@
-using SelvaRa.Library.Notifications;
 using SelvaRa.Library.Wpf;
 using SelvaRa.Localization;
 using SelvaRa.Objects.Application;

@@ -10,14 +10,12 @@ using System.Collections.Generic;
 using System.Linq;
 using SelvaRa.Objects.Formatting;
 using SelvaRa.Library.Logging;
-using SelvaRa.Objects.Geography;
 using Newtonsoft.Json;
 using SelvaRa.Library.Extensions;
 using System.Drawing;
 using SelvaRa.Objects.Report;
 using SelvaRa.Library.Wpf.Controls;
 using SelvaRa.ViewModels.Data;
-using SelvaRa.ViewModels.Windows;
 using SelvaRa.Objects.Application.Settings;
 
 namespace SelvaRa.ViewModels.Pages.DataGuard.Geography

@@ -9,13 +9,11 @@ using SelvaRa.Services.Report;
 using System.Collections.Generic;
 using SelvaRa.Objects.Formatting;
 using SelvaRa.Library.Logging;
-using SelvaRa.Objects.Geography;
 using Newtonsoft.Json;
 using SelvaRa.Library.Extensions;
 using SelvaRa.Objects.Report;
 using SelvaRa.Library.Wpf.Controls;
 using SelvaRa.ViewModels.Data;
-using SelvaRa.ViewModels.Windows;
 using SelvaRa.Objects.Application.Settings;
 
 namespace SelvaRa.ViewModels.Pages.DataGuard.Geography

@@ -1,7 +1,5 @@
 using SelvaRa.ViewModels.Controls;
-using SelvaRa.ViewModels.Windows;
 using System.Collections.Generic;
-using SelvaRa.Objects.Geography;
 using SelvaRa.Services.Database;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Library.Logging;

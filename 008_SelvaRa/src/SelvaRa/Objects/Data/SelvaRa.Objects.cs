@@ -495,7 +495,7 @@ namespace SelvaRa.Objects.Data
     using System;
     using System.Collections.Generic;
     
-    public class DefaultAppSetting : ObjectBase, ICrcRecord
+    public class DefaultAppSetting : ObjectBase, Interfaces.IAppSettings, ICrcRecord
     {
         public override object[] GetKeyValues()
         {

@@ -177,6 +177,10 @@ namespace SelvaRa.Objects.Data.Constants
         TocAutozero,
         TcIcConductivityAutozero,
         SystemSuitability,
+        // Kept by the summary code, which leaves them to its generic layout.
+        TocRecovery = 6,
+        StabilityDrift = 7,
+        InitialOrPeriodicResistanceSdbsFilter = 8,
         AccuracyPrecision = 9,
         Robustness = 11,
         Specificity,

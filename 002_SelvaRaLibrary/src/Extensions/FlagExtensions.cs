@@ -5,7 +5,7 @@ namespace SelvaRa.Library.Extensions
     /// <summary>
     /// Flag helpers for [Flags] enums.
     /// </summary>
-    public static class EnumExtensions
+    public static class FlagExtensions
     {
         /// <summary>
         /// True when value shares at least one set bit with flags; a zero flags value is never
