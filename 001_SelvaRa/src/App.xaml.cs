@@ -57,11 +57,11 @@ namespace SelvaRa
             MainWindow = mainWindow;
             _dialogEventManager = new DialogEventManager(mainWindow);
 
-            splashContext.SetStatus(DsResources.Caption_DatabaseConnection);
+            splashContext.SetStatus(DsResources.Database);
             if (!AppStart.ConnectDatabase())
             {
                 splashContext.Close();
-                DialogEventBus.ShowError(this, DsResources.Error_FailedToConnectToDatabase, DsResources.Caption_DatabaseConnection, true);
+                DialogEventBus.ShowError(this, DsResources.Error_FailedToConnectToDatabase, DsResources.Database, true);
                 Shutdown((int)ExitCode.NoDatabaseConnection);
                 return;
             }
@@ -72,7 +72,7 @@ namespace SelvaRa
             splashContext.Close();
             if (!ActiveSettings.Instance.IsConnectionAllowed)
             {
-                DialogEventBus.ShowError(this, DsResources.Error_FailedToConnectToDatabase, DsResources.Caption_DatabaseConnection, true);
+                DialogEventBus.ShowError(this, DsResources.Error_FailedToConnectToDatabase, DsResources.Database, true);
                 Shutdown((int)ExitCode.NoDatabaseConnection);
                 return;
             }

@@ -462,7 +462,7 @@ namespace SelvaRa.ViewModels
         public ICommand ExitCommand => GetNotifyProperty<ICommand>() ?? new RelayCommand(p2 =>
         {
             IsExpanded = false;
-            var args = new MessageDialogEventArgs(DsResources.Question_ExitApplication, DsResources.btn_Exit, DialogMessageType.Message, DialogButtons.OKCancel)
+            var args = new MessageDialogEventArgs(DsResources.Question_ExitApplication, DsResources.btn_Exit, DialogMessageType.Information, DialogButtons.AcceptCancel)
             {
                 AcceptText  = DsResources.btn_Exit,
                 DeclineText = DsResources.btn_Cancel

@@ -122,7 +122,7 @@ namespace SelvaRa.Services.Import
         /// <param name="importFile"></param>
         /// <param name="selectedDataTypes"></param>
         /// <returns></returns>
-        private DP900ImportContainer CreateImportContainer(ImportFile importFile, ImportDataType selectedDataTypes)
+        internal DP900ImportContainer CreateImportContainer(ImportFile importFile, ImportDataType selectedDataTypes)
         {
             var importContainer = new DP900ImportContainer();
             try

@@ -136,7 +136,7 @@ namespace SelvaRa.Services.Import
         /// <summary>
         /// Create a container of everything we're going to save, including analyzer and protocol data, and all the settings files.
         /// </summary>
-        private FHRLImportContainer CreateImportContainer(ImportFile importFile, ImportDataType selectedDataTypes)
+        internal FHRLImportContainer CreateImportContainer(ImportFile importFile, ImportDataType selectedDataTypes)
         {
             var container = new FHRLImportContainer();
             try
@@ -193,9 +193,10 @@ namespace SelvaRa.Services.Import
             // the second field of its date row.
             data.CreatedDate = UtcParser.RebuildTimestampWithOffset(rows[7].ToNullableUtcDateOffset(), _timeZone);
 
-            // Every row from index 8 onward is a measurement record.
+            // Row 8 holds the column names the record maps by; every row after it is a
+            // measurement record.
             var splitRows = rows.Skip(8); //Data Rows (actual historic data readings)
-            data.Records.AddRange(ImportUtilities.GetRecords<FHRLDataHistoryRecord>(splitRows, _timeZone, true));
+            data.Records.AddRange(ImportUtilities.GetRecords<FHRLDataHistoryRecord>(splitRows, _timeZone, true, hasHeader: true));
             // Any analyzer type other than TOC_500RL is labelled 500RLe.
             string analzyerStr = analyzerType == AnalyzerType.FHRL ? "500RL" : "500RLe";
             data.Records.ForEach(x => x.SampleName = analzyerStr + " Sample");

@@ -17,7 +17,7 @@ namespace SelvaRa.Services.Import
         #region Public Methods
 
         public ResultSummaryCollection ParseProtocolResults(List<IProtocolSummaryM9ImportRecord> resultSummaries,
-            ProtocolResult protocol, string pharmaList)
+            ProtocolResult protocol, string pharmaList = null)
         {
             List<string> sysResults = new List<string>();
 

@@ -213,7 +213,7 @@ namespace SelvaRa.Services.Import
         /// while DB files are read straight from SQLite inside FillFromDB. Errors are logged,
         /// recorded against the file, and rethrown.
         /// </summary>
-        private M9ImportContainer CreateImportContainer(ImportFile importFile, ImportDataType selectedDataTypes, INotifiedProgress<ProgressData> progress = null)
+        internal M9ImportContainer CreateImportContainer(ImportFile importFile, ImportDataType selectedDataTypes, INotifiedProgress<ProgressData> progress = null)
         {
             var importContainer = new M9ImportContainer();
 
@@ -333,9 +333,9 @@ namespace SelvaRa.Services.Import
             {
                 // Each date is parsed as nullable, so an empty cell becomes null instead of
                 // throwing.
-                record.StartedDate = record.StartedDateStr.ToNullableUtcDateOffset(_cultureInfo).RebuildTimestampWithOffset(_timeZone);
-                record.CompletedDate = record.CompletedDateStr.ToNullableUtcDateOffset(_cultureInfo).RebuildTimestampWithOffset(_timeZone);
-                record.DateCreated = record.DateCreatedStr.ToNullableUtcDateOffset(_cultureInfo).RebuildTimestampWithOffset(_timeZone);
+                record.StartedDate = UtcParser.RebuildTimestampWithOffset(record.StartedDateStr.ToNullableUtcDateOffset(_cultureInfo), _timeZone);
+                record.CompletedDate = UtcParser.RebuildTimestampWithOffset(record.CompletedDateStr.ToNullableUtcDateOffset(_cultureInfo), _timeZone);
+                record.DateCreated = UtcParser.RebuildTimestampWithOffset(record.DateCreatedStr.ToNullableUtcDateOffset(_cultureInfo), _timeZone);
             }
 
             FillDataHistoryVials(container);
@@ -355,8 +355,8 @@ namespace SelvaRa.Services.Import
 
             foreach (var record in container.ErrorHistory.Records)
             {
-                record.EntryDate = record.EntryDateStr.ToNullableUtcDateOffset(_cultureInfo).RebuildTimestampWithOffset(_timeZone);
-                record.DateAcknowledged = record.DateAcknowledgedStr.ToNullableUtcDateOffset(_cultureInfo).RebuildTimestampWithOffset(_timeZone);
+                record.EntryDate = UtcParser.RebuildTimestampWithOffset(record.EntryDateStr.ToNullableUtcDateOffset(_cultureInfo), _timeZone);
+                record.DateAcknowledged = UtcParser.RebuildTimestampWithOffset(record.DateAcknowledgedStr.ToNullableUtcDateOffset(_cultureInfo), _timeZone);
                 // An unreadable acknowledged value becomes false.
                 record.Acknowledged = record.AcknowledgedStr.ToBool(_cultureInfo, false);
             }
@@ -419,7 +419,7 @@ namespace SelvaRa.Services.Import
 
                 // The timestamp is still set when the action lookup failed, so the record keeps
                 // its time.
-                record.TimeStamp = record.DateCreatedStr.ToNullableUtcDateOffset(_cultureInfo).RebuildTimestampWithOffset(_timeZone);
+                record.TimeStamp = UtcParser.RebuildTimestampWithOffset(record.DateCreatedStr.ToNullableUtcDateOffset(_cultureInfo), _timeZone);
             }
         }
 

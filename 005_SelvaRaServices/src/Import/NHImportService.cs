@@ -133,7 +133,7 @@ namespace SelvaRa.Services.Import
             _progress?.FileImportComplete();
         }
 
-        private NHImportContainer CreateImportContainer(ImportFile importFile, ImportDataType selectedDataTypes)
+        internal NHImportContainer CreateImportContainer(ImportFile importFile, ImportDataType selectedDataTypes)
         {
             var import = new NHImportContainer();
 

@@ -31,8 +31,9 @@ namespace SelvaRa.Services.Report
                 PdfSecuritySettings securitySettings = document.SecuritySettings;
                 // Printing is allowed at full quality. Copying, editing, annotating, assembling
                 // and form filling are all denied.
-                securitySettings.DocumentSecurityLevel = PdfDocumentSecurityLevel.Encrypted128Bit;
-                securitySettings.PermitAccessibilityExtractContent = false;
+                // 128-bit RC4 encryption; PDFsharp 6 has no separate accessibility-extraction
+                // permission, so extraction is governed by PermitExtractContent alone.
+                document.SecurityHandler.SetEncryptionToV2With128Bits();
                 securitySettings.PermitAnnotations = false;
                 securitySettings.PermitAssembleDocument = false;
                 securitySettings.PermitExtractContent = false;

@@ -270,7 +270,7 @@ namespace SelvaRa.Services.Sql
                     //rollback restore
                     if (backup == null)
                     {
-                        Log.Fatal(message: $"Failed to restore selected database. Application is in an unknown state.");
+                        Log.Fatal(null, message: $"Failed to restore selected database. Application is in an unknown state.");
                     }
                     else
                     {
@@ -278,7 +278,7 @@ namespace SelvaRa.Services.Sql
                         var backupSuccess = RestoreDb(destCatalog, backup.TargetFilePath);
                         if (!backupSuccess)
                         {
-                            Log.Fatal(message: $"Failed to restore selected database, and failed to restore the backup. " +
+                            Log.Fatal(null, message: $"Failed to restore selected database, and failed to restore the backup. " +
                                 $"Application is in an unknown state.");
                         }
                     }
@@ -613,7 +613,7 @@ namespace SelvaRa.Services.Sql
                     throw new OperationCanceledException();
 
                 //Backup the database
-                if (progress != null) progress.Report(new ProgressData(DsResources.Progress_CreatingBackup, null, false, !lockDataProtocols));
+                if (progress != null) progress.Report(new ProgressData(message: DsResources.Progress_CreatingBackup, canCancel: !lockDataProtocols));
                 var hvCatalog = DbConnectionUtil.GetCatalog(dataSource);
                 var backupFilePath = GetBackupFilePath(backupDir, hvCatalog, "backup_", validResult ? "bak" : "invalid-bak");
                 bool success = false;
@@ -958,7 +958,7 @@ namespace SelvaRa.Services.Sql
                         // Versions are ordered numerically by casting each part to int, so release
                         // 10 sorts above release 9 instead of below it as text would.
                         var sql = @"SELECT TOP 1 * FROM [" + catalog + "].[dpldb].[SchemaChangeLog] ORDER BY cast(MajorReleaseNumber as int) DESC, cast(MinorReleaseNumber as int) DESC, cast(PointReleaseNumber as int) DESC";
-                        using (var reader = SqlServerService.ExecuteReader(sql, conn.Value).Output)
+                        using (var reader = SqlServerService.ExecuteReader(sql, conn.Value, null).Output)
                         {
                             if (reader != null && reader.Read())
                             {
@@ -970,7 +970,7 @@ namespace SelvaRa.Services.Sql
                     else
                     {
 
-                        var result = SqlServerService.ExecuteScalar("SELECT TOP 1 [SchemaVersion] FROM [" + catalog + "].[dbo].[DBInfo]", conn.Value);
+                        var result = SqlServerService.ExecuteScalar("SELECT TOP 1 [SchemaVersion] FROM [" + catalog + "].[dbo].[DBInfo]", conn.Value, null);
                         if (result.IsValid)
                             version = new Version(result.Output as string);
                     }
@@ -1014,7 +1014,7 @@ namespace SelvaRa.Services.Sql
                 var updateSql = @"UPDATE [" + catalog + "].[dbo].[DbInfo] "
                               + @"SET [AppVersion] = '" + versionString + @"', [SchemaVersion] = '" + versionString + @"', [LastUpdated] = GETDATE() "
                               + @"WHERE DBInfo_ID = 1";
-                var result = SqlServerService.ExecuteNonQuery(updateSql, conn.Value);
+                var result = SqlServerService.ExecuteNonQuery(updateSql, conn.Value, null);
                 return result.IsValid && result.Output > 0;
             }
         }
@@ -1204,7 +1204,7 @@ namespace SelvaRa.Services.Sql
             {
                 using (var conn = DbConnectionUtil.OpenNewConnection(catalog))
                 {
-                    success = SqlServerService.ExecuteNonQuery(sqlClear, conn.Value).IsValid;
+                    success = SqlServerService.ExecuteNonQuery(sqlClear, conn.Value, null).IsValid;
                     // This second pass deletes from every table in the catalog, not only the
                     // tables listed above. The archive database is the one source that skips it
                     // and keeps its other tables.
@@ -1212,7 +1212,7 @@ namespace SelvaRa.Services.Sql
                     {
                         // The '?' placeholder is replaced by each table name in turn, so one
                         // command runs once per table.
-                        SqlServerService.ExecuteNonQueryProcedure("sp_msforeachtable", conn.Value,
+                        SqlServerService.ExecuteNonQueryProcedure("sp_msforeachtable", conn.Value, null,
                             new SqlParameter("@command1", "USE [" + catalog + "]; SET QUOTED_IDENTIFIER ON; DELETE FROM ?"));
                     }
 
@@ -1252,7 +1252,7 @@ namespace SelvaRa.Services.Sql
             {
                 // Database id 0 means the database of the current connection, so the shrink
                 // applies to the catalog the connection was opened on.
-                var result = SqlServerService.ExecuteNonQuery("DBCC SHRINKDATABASE (0);", conn.Value);
+                var result = SqlServerService.ExecuteNonQuery("DBCC SHRINKDATABASE (0);", conn.Value, null);
                 return result.IsValid;
             }
         }
@@ -1283,7 +1283,7 @@ namespace SelvaRa.Services.Sql
             // One user is treated as empty, since the database is expected to hold one user.
             // Example: two users count as data.
             return ctx.Analyzers.Any() || ctx.VialResults.Any() || ctx.ProtocolResults.Any() || ctx.DeviceAudits.Any() || ctx.DeviceErrorHistories.Any()
-                || (ignoreInstallAudits ? ctx.AppAudits.Where(p => p.AppTypeId != (int)AppType.SelvaRa || (p.AppTypeId == (int)AppType.SelvaRa && p.ActionId != (int)AppAuditAction.Installed)).Any() : ctx.AppAudits.Any()) || ctx.AppErrors.Any()
+                || (ignoreInstallAudits ? ctx.AppAudits.Where(p => p.AppTypeId != (int)AppType.SelvaRa || (p.AppTypeId == (int)AppType.SelvaRa && p.ActionId != (int)DsAuditEvent.ApplicationInstall)).Any() : ctx.AppAudits.Any()) || ctx.AppErrors.Any()
                 || ctx.Users.Count() > 1;
         }
     }

@@ -16,10 +16,10 @@ namespace SelvaRa.Services.Validation
 	/// </summary>
 	public static class SettingsValidation
 	{
-		public static readonly Range<int> CompanyNameLengthRange = new Range<int>(minLength: 0, maxLength: 40);
-		public static readonly Range<int> HeaderLengthRange = new Range<int>(minLength: 0, maxLength: 40);
-		public static readonly Range<int> OperatorNameLengthRange = new Range<int>(minLength: 0, maxLength: 40);
-		public static readonly Range<int> PrefixLengthRange = new Range<int>(minLength: 1, maxLength: 30);
+		public static readonly Range<int> CompanyNameLengthRange = new Range<int>(min: 0, max: 40);
+		public static readonly Range<int> HeaderLengthRange = new Range<int>(min: 0, max: 40);
+		public static readonly Range<int> OperatorNameLengthRange = new Range<int>(min: 0, max: 40);
+		public static readonly Range<int> PrefixLengthRange = new Range<int>(min: 1, max: 30);
 
 		public static bool ValidateCompanyName(string value, out string error, string fieldName = null)
 		{

@@ -13,7 +13,7 @@ namespace SelvaRa.Services.Validation
 {
 	public static class UserRoleValidation
 	{
-		public static readonly Range<int> RoleNameRange = new Range<int>(minLength: 1, maxLength: 25);
+		public static readonly Range<int> RoleNameRange = new Range<int>(min: 1, max: 25);
 
 		public static bool IsValid(UserRole userRole, IEnumerable<UserRole> existingRoles = null)
 		{

@@ -59,6 +59,7 @@ namespace SelvaRa.Objects.Application.Settings
         public void Reload()
         {
             var oldActivations = Activations;
+            var oldSignatures = (RequiredReviews, RequiredApprovals);
             try
             {
                 _systemConfig = _service.FetchSystemConfig() ?? new SystemConfig();
@@ -76,8 +77,16 @@ namespace SelvaRa.Objects.Application.Settings
             {
                 IsConnectionAllowed = false;
             }
-            OnPropertyChanged(null);
-            if (oldActivations?.CreationDate != Activations?.CreationDate)
+            // Listeners watch these by name; an empty name refreshes every binding.
+            var activationChanged = oldActivations?.CreationDate != Activations?.CreationDate;
+            if (activationChanged)
+                OnPropertyChanged(nameof(Activations));
+            if (oldSignatures.RequiredReviews != RequiredReviews)
+                OnPropertyChanged(nameof(RequiredReviews));
+            if (oldSignatures.RequiredApprovals != RequiredApprovals)
+                OnPropertyChanged(nameof(RequiredApprovals));
+            OnPropertyChanged(string.Empty);
+            if (activationChanged)
                 EventBus.OnAnalyzerTypeActivated(this);
         }
 
@@ -87,7 +96,7 @@ namespace SelvaRa.Objects.Application.Settings
         public void SetCurrentUser(int userId)
         {
             LoadUser(userId);
-            OnPropertyChanged(null);
+            OnPropertyChanged(string.Empty);
             EventBus.OnCurrentUserChanged(this);
         }
 
@@ -138,7 +147,10 @@ namespace SelvaRa.Objects.Application.Settings
         {
             try
             {
-                using (var key = Registry.LocalMachine.OpenSubKey(SoftwareKey) ?? Registry.LocalMachine.OpenSubKey(OldSoftwareKey))
+                // The installer writes these to the 64-bit view, under the product's older name
+                // before the rename.
+                using (var hklm = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
+                using (var key = hklm.OpenSubKey(SoftwareKey) ?? hklm.OpenSubKey(OldSoftwareKey))
                     return key?.GetValue(name) as int?;
             }
             catch (Exception)

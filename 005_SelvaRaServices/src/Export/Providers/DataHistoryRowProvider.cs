@@ -86,7 +86,7 @@ namespace SelvaRa.Services.Export.Providers
                 AddData(DsResources.Rejected, sample.IsReject == true ? "X" : "", CellDataType.Text);
             }
 
-            AddData(DsResources.DataHistory_Timestamp, sample.Timestamp.ToTimestamp(), CellDataType.DateTime);
+            AddData(DsResources.DataHistory_Timestamp, DateFormatter.ToTimestamp(sample.Timestamp), CellDataType.DateTime);
 
             if (disp.Toc)
             {

@@ -58,7 +58,7 @@ namespace SelvaRa.Services.Export.Providers
             var analyzerType = audit.Analyzer?.AnalyzerTypeEnum ?? AnalyzerType.None;
             var name = StringFormat.GetAuditName(analyzerType, audit.ActionId);
 
-            AddData(DsResources.Timestamp, audit.TimeStamp.ToTimestamp(), CellDataType.DateTime);
+            AddData(DsResources.Timestamp, DateFormatter.ToTimestamp(audit.TimeStamp), CellDataType.DateTime);
             AddData(DsResources.AnalyzerName, (audit.Analyzer?.AnalyzerName).FallbackIfNull(), CellDataType.Text);
             AddData(DsResources.AnalyzerType, analyzerType.GetName(), CellDataType.Text);
             AddData(DsResources.AnalyzerSerialNumber, (audit.Analyzer?.SerialNumber).FallbackIfNull(), CellDataType.Text);

@@ -54,7 +54,7 @@ namespace SelvaRa.Services.Export.Providers
                 }
             }
 
-            AddData(DsResources.Timestamp, error.TimeStamp.ToTimestamp(), CellDataType.DateTime);
+            AddData(DsResources.Timestamp, DateFormatter.ToTimestamp(error.TimeStamp), CellDataType.DateTime);
 
             if (disp.AnalyzerName)
             {
@@ -99,7 +99,7 @@ namespace SelvaRa.Services.Export.Providers
 
             AddData(DsResources.Severity, error.Severity.FallbackIfNull(), CellDataType.Text);
             AddData(DsResources.ProtocolMode, error.ProtocolMode.FallbackIfNull(), CellDataType.Text);
-            AddData(DsResources.AcknowledgedDate, error.AcknowledgedDate.ToTimestamp(), CellDataType.DateTime);
+            AddData(DsResources.AcknowledgedDate, DateFormatter.ToTimestamp(error.AcknowledgedDate), CellDataType.DateTime);
 
             // The AcknowledgedBy column depends on the global DataGuard setting, not on the export
             // display settings.

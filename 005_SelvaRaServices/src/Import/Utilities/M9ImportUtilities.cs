@@ -61,7 +61,7 @@ namespace SelvaRa.Services.Import.Utilities {
 
                 case M9ProtocolSummaryTag.LINEARITY_R_SQUARED:
                 // Two tags share this label, so a label cannot be mapped back to a single tag.
-                case M9ProtocolSummaryTag.LINEARITY_R_SQUARED:
+                case M9ProtocolSummaryTag.SAMPLE_COND_LINEARITY_R_SQUARED:
                     return "LINEARITY R SQUARED";
 
                 case M9ProtocolSummaryTag.LINEARITY_Y_INTERCEPT:
@@ -360,7 +360,7 @@ namespace SelvaRa.Services.Import.Utilities {
                 case M9ProtocolSummaryTag.ACID_TOC_OFFSET_RESULT:
                     return "ACID TOC OFFSET RESULT";
 
-                case M9ProtocolSummaryTag.ACID_TOC_OFFSET_RESULT:
+                case M9ProtocolSummaryTag.ACID_TOC_OFFSET_APPLIED:
                     return "ACID TOC OFFSET";
 
                 case M9ProtocolSummaryTag.SAMPLE_CELL_COND_NEW_OFFSET:
@@ -483,9 +483,7 @@ namespace SelvaRa.Services.Import.Utilities {
                 case M9ProtocolSummaryTag.SAMPLE_CELL_CAL_DIFF_PASSED:
                     return "SAMPLE CELL CALIBRATION DIFF RESULT";
 
-                // All three empty-result tags share one label.
-                case M9ProtocolSummaryTag.NO_PROTOCOL_RESULT_TAG:
-                case M9ProtocolSummaryTag.NO_PROTOCOL_RESULT_TAG:
+                // The empty-result tag has its own label.
                 case M9ProtocolSummaryTag.NO_PROTOCOL_RESULT_TAG:
                     return "NO PROTOCOL RESULT TAG";
 
@@ -499,7 +497,7 @@ namespace SelvaRa.Services.Import.Utilities {
         /// any text that is not "true", "false", "N/A" or a parseable number are returned
         /// unchanged. Tags with no case below also get the raw text back.
         /// </summary>
-        public static string ConvertByProtocolResultTag(string value, int intTag, double lod, bool addUnit) {
+        public static string ConvertByProtocolResultTag(string value, int intTag, double lod = -1, bool addUnit = false) {
             var tag = (M9ProtocolSummaryTag)intTag;
             var boolValue = false;
             double doubleValue = 0;
@@ -573,7 +571,7 @@ namespace SelvaRa.Services.Import.Utilities {
                     case M9ProtocolSummaryTag.TURBO_SINGLE_VER_IC_PERCENT_DIFF:
                     case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_PERCENT_DIFF:
                     case M9ProtocolSummaryTag.STERILE_WATER_SUIT_RESPONSE_EFFICIENCY:
-                    case M9ProtocolSummaryTag.NO_PROTOCOL_RESULT_TAG:
+                    case M9ProtocolSummaryTag.AUTOREAGENT_VER_25_IC_PERCENT_DIFF:
                     case M9ProtocolSummaryTag.AUTOREAGENT_VER_10_TOC_PERCENT_DIFF:
                     case M9ProtocolSummaryTag.AUTOREAGENT_VER_25_TOC_PERCENT_DIFF:
                     case M9ProtocolSummaryTag.SAMPLE_CELL_CAL_RSD:
@@ -660,7 +658,7 @@ namespace SelvaRa.Services.Import.Utilities {
 
                     // 4 position double conversion
                     case M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_CELL_SLOPE:
-                    case M9ProtocolSummaryTag.LINEARITY_R_SQUARED:
+                    case M9ProtocolSummaryTag.SAMPLE_COND_LINEARITY_R_SQUARED:
                         // return as double string with 4 precision
                         return convertDoubleToString(doubleValue, 4);
 
@@ -722,7 +720,7 @@ namespace SelvaRa.Services.Import.Utilities {
                     case M9ProtocolSummaryTag.MULTI_POINT_PASSED:
                     case M9ProtocolSummaryTag.SAMPLE_COND_AUTOZERO_PASS:
                     case M9ProtocolSummaryTag.TURBO_MULTI_POINT_PASSED:
-                    case M9ProtocolSummaryTag.NO_PROTOCOL_RESULT_TAG:
+                    case M9ProtocolSummaryTag.AUTOREAGENT_VER_25_IC_PASSED:
                     case M9ProtocolSummaryTag.MULTI_POINT_R_SQUARED_PASSED:
                     case M9ProtocolSummaryTag.TURBO_MULTI_POINT_R_SQUARED_PASSED:
                     case M9ProtocolSummaryTag.CUSTOM_MULTI_POINT_PASSED:
@@ -735,7 +733,7 @@ namespace SelvaRa.Services.Import.Utilities {
                     case M9ProtocolSummaryTag.SINGLE_POINT_APPLIED:
                     case M9ProtocolSummaryTag.SAMPLE_CELL_COND_APPLIED:
                     case M9ProtocolSummaryTag.MULTI_POINT_APPLIED:
-                    case M9ProtocolSummaryTag.ACID_TOC_OFFSET_RESULT:
+                    case M9ProtocolSummaryTag.ACID_TOC_OFFSET_APPLIED:
                     case M9ProtocolSummaryTag.CUSTOM_MULTI_POINT_APPLIED:
                     case M9ProtocolSummaryTag.TURBO_MULTI_POINT_APPLIED:
                     case M9ProtocolSummaryTag.TURBO_SINGLE_POINT_APPLIED:

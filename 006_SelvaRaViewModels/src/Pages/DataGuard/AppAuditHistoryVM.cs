@@ -74,7 +74,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                     new IntegerFilterItem(
                         DsResources.Audit_EventCode,
                         new SearchFilterProperties(
-                            AppAuditPropertyType.EventCode,
+                            AppAuditPropertyType.ActionId,
                             DateComparisonType.CompareInitialDate))),
                 new FilterOption(
                     DsResources.Audit_Event,
@@ -111,7 +111,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                     new TextFilterItem(
                         DsResources.Signature,
                         new SearchFilterProperties(
-                            AppAuditPropertyType.Signature,
+                            AppAuditPropertyType.FullName,
                             DateComparisonType.CompareInitialDate))));
             }
 
@@ -127,7 +127,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                 new BooleanFilterItem(
                     DsResources.Data_Reviewed,
                     new SearchFilterProperties(
-                        AppAuditPropertyType.ReviewCompleted,
+                        AppAuditPropertyType.Reviewed,
                         DateComparisonType.CompareInitialDate),
                     DsResources.Audit_ReviewCompleted)));
 
@@ -149,16 +149,16 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             // are.
             Sorter.SortOrderChanged += delegate(object s, EventArgs e) { PageSource.ReloadItems(); };
             Sorter.AddSortOption("Date", AppAuditPropertyType.Timestamp);
-            Sorter.AddSortOption("EventCode", AppAuditPropertyType.EventCode);
+            Sorter.AddSortOption("EventCode", AppAuditPropertyType.ActionId);
             // Shares the EventCode property, but the eventOrder expression turns each row into its
             // position in name order.
-            Sorter.AddSortOption("Event", AppAuditPropertyType.EventCode, eventOrder);
+            Sorter.AddSortOption("Event", AppAuditPropertyType.ActionId, eventOrder);
             Sorter.AddSortOption("Details", AppAuditPropertyType.Details);
             Sorter.AddSortOption("OldValue", AppAuditPropertyType.OldValue);
             Sorter.AddSortOption("NewValue", AppAuditPropertyType.NewValue);
             Sorter.AddSortOption("Comments", AppAuditPropertyType.Comments);
             // Newest entries come first when no column sort is active.
-            Sorter.DefaultSort = new SortItem(AppAuditPropertyType.Timestamp, OrderByType.Desc);
+            Sorter.DefaultSort = new SortItem(AppAuditPropertyType.Timestamp, OrderByType.Descending);
 
             SupportsArchiveData = true;
             _bindManager.RebindOnSettingChanged = true;
@@ -497,7 +497,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             {
                 List<SearchFilter> filters = new List<SearchFilter>()
                 {
-                    new SearchFilter(AppAuditPropertyType.AppTypeId, SearchComparisonType.IsEqualTo, _appType)
+                    new SearchFilter(AppAuditPropertyType.AppType, SearchComparisonType.EQU, _appType)
                 };
                 // The Archive source is checked first. The compare archive is consulted only when
                 // it is the active source and the archive has nothing.
@@ -523,7 +523,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             var filters = FilterSelection.GetSearchFilters();
             // Rows are always restricted to this screen's app type, on top of whatever the user
             // filtered.
-            filters.Add(new SearchFilter(AppAuditPropertyType.AppTypeId, SearchComparisonType.IsEqualTo, _appType));
+            filters.Add(new SearchFilter(AppAuditPropertyType.AppType, SearchComparisonType.EQU, _appType));
             var sorts = Sorter.GetActiveSort();
 
             var search = SearchDataFactory.CreateAppAuditSearch(pageIndex, pageSize, filters, sorts);

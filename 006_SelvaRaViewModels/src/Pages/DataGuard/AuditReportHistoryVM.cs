@@ -771,7 +771,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 		{
 			// Newly created reports are selected after jumping to page 1; this depends on the
 			// default newest-first sort placing them there.
-			if (e.Action == DbAction.Insert)
+			if (e.Action == DbAction.Add)
 			{
 				// Setting CurrentPage triggers its own reload, so ReloadItems runs only when
 				// already on page 1, avoiding a double query.
@@ -785,7 +785,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 				}
 				SelectedReport = PageSource.Items.FirstOrDefault((AuditTrailReportVM p) => p.AuditTrailReportID == e.Value.AuditTrailReportId);
 			}
-			else if (e.Action == DbAction.Update)
+			else if (e.Action == DbAction.Modify)
 			{
 				AuditTrailReportVM item = PageSource.Items.FirstOrDefault((AuditTrailReportVM p) => p.AuditTrailReportID == e.Value.AuditTrailReportId);
 				PageSource.ReloadItem(item);

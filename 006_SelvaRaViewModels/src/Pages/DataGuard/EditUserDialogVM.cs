@@ -236,10 +236,10 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             }
         }
 
-        public IEnumerable<SelectableItem<Constants.AccountStatus>> AvailableStatuses { get; }
-        public SelectableItem<Constants.AccountStatus> AccountStatus
+        public IEnumerable<SelectableItem<Objects.Data.Constants.AccountStatus>> AvailableStatuses { get; }
+        public SelectableItem<Objects.Data.Constants.AccountStatus> AccountStatus
         {
-            get => GetNotifyProperty<SelectableItem<Constants.AccountStatus>>();
+            get => GetNotifyProperty<SelectableItem<Objects.Data.Constants.AccountStatus>>();
             set
             {
                 if (CanChangeStatus)
@@ -249,10 +249,10 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             }
         }
 
-        public IEnumerable<SelectableItem<Constants.AccessLevelType>> AvailableAccessLevels { get; }
-        public SelectableItem<Constants.AccessLevelType> AccessLevel
+        public IEnumerable<SelectableItem<Objects.Data.Constants.AccessLevelType>> AvailableAccessLevels { get; }
+        public SelectableItem<Objects.Data.Constants.AccessLevelType> AccessLevel
         {
-            get => GetNotifyProperty<SelectableItem<Constants.AccessLevelType>>();
+            get => GetNotifyProperty<SelectableItem<Objects.Data.Constants.AccessLevelType>>();
             set
             {
                 if (CanChangeAccessLevel)
@@ -493,12 +493,12 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 
         public bool ShowAccessLevelItems
         {
-            get => AccessLevel?.Value != Constants.AccessLevelType.Unrestricted;
+            get => AccessLevel?.Value != Objects.Data.Constants.AccessLevelType.Unrestricted;
         }
 
         public bool CanEditAccessLevelItems
         {
-            get => CanChangeAccessLevel && AccessLevel?.Value != Constants.AccessLevelType.Unrestricted;
+            get => CanChangeAccessLevel && AccessLevel?.Value != Objects.Data.Constants.AccessLevelType.Unrestricted;
         }
 
         private void EditAccessLevelItems()
@@ -640,12 +640,12 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             var userRole = AvailableRoles.FirstOrDefault(p => p.Value == user.UserRoleId) ?? AvailableRoles.FirstOrDefault();
             SetNotifyProperty(userRole, NotifyType.All, nameof(UserRole));
 
-            var currentStatus = AvailableStatuses.FirstOrDefault(p => (int)p.Value == user.Status) ?? new SelectableItem<Constants.AccountStatus>(Constants.AccountStatus.Active, EnumNames.GetName(Constants.AccountStatus.Active));
+            var currentStatus = AvailableStatuses.FirstOrDefault(p => (int)p.Value == user.Status) ?? new SelectableItem<Objects.Data.Constants.AccountStatus>(Objects.Data.Constants.AccountStatus.Active, EnumNames.GetName(Objects.Data.Constants.AccountStatus.Active));
             SetNotifyProperty(currentStatus, NotifyType.All, nameof(AccountStatus));
 
             // First() throws if the stored access level type is not among the available levels.
             // Unlike role and status, there is no fallback here.
-            var currentLevel = AvailableAccessLevels.First(p => Equals(p.Value, (Constants.AccessLevelType)user.AccessLevelType));
+            var currentLevel = AvailableAccessLevels.First(p => Equals(p.Value, (Objects.Data.Constants.AccessLevelType)user.AccessLevelType));
             SetNotifyProperty(currentLevel, NotifyType.All, nameof(AccessLevel));
 
             _accessLevelItems = user.UserAccessLevelItems;
@@ -662,25 +662,25 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
         {
             switch (AccessLevel.Value)
             {
-                case Constants.AccessLevelType.DataRelationship:
+                case Objects.Data.Constants.AccessLevelType.DataRelationship:
                     AccessLevelItems =
                         _accessLevelItems?.Where(p => p.RegionId != null && !p.IsMarkedForDeletion)
                         .Select(p => p.Region.Description)
                         .ToList();
                     break;
-                case Constants.AccessLevelType.Site:
+                case Objects.Data.Constants.AccessLevelType.Site:
                     AccessLevelItems =
                         _accessLevelItems?.Where(p => p.SiteId != null && !p.IsMarkedForDeletion)
                         .Select(p => p.Site.Description)
                         .ToList();
                     break;
-                case Constants.AccessLevelType.Location:
+                case Objects.Data.Constants.AccessLevelType.Location:
                     AccessLevelItems =
                         _accessLevelItems?.Where(p => p.LocationId != null && !p.IsMarkedForDeletion)
                         .Select(p => p.Location.Description)
                         .ToList();
                     break;
-                case Constants.AccessLevelType.Analyzer:
+                case Objects.Data.Constants.AccessLevelType.Analyzer:
                     AccessLevelItems =
                         _accessLevelItems?.Where(p => p.AnalyzerId != null && !p.IsMarkedForDeletion)
                         .Select(p => StringFormat.Analyzer(p.Analyzer))
@@ -775,7 +775,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 
         private void ValidateAccessLevel()
         {
-            if (CanEditAccessLevelItems && AccessLevel?.Value != Constants.AccessLevelType.Unrestricted)
+            if (CanEditAccessLevelItems && AccessLevel?.Value != Objects.Data.Constants.AccessLevelType.Unrestricted)
             {
                 string error = string.Empty;
                 // An empty item list is an error for restricted levels. If AccessLevelItems is

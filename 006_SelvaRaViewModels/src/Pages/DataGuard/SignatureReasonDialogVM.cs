@@ -1,6 +1,7 @@
 using SelvaRa.Library.Data.Validation;
 using SelvaRa.Library.Wpf.Dialogs;
 using SelvaRa.Localization;
+using SelvaRa.Objects.Events;
 
 namespace SelvaRa.ViewModels.Pages.DataGuard
 {

@@ -60,7 +60,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                 BindData();
             };
             Sorter.AddSortOption("Username", UserPropertyType.Username);
-            Sorter.AddSortOption("AccountStatus", UserPropertyType.Status, accountStatus);
+            Sorter.AddSortOption("AccountStatus", UserPropertyType.AccountStatus, accountStatus);
             Sorter.AddSortOption("Role", UserPropertyType.Role);
             Sorter.AddSortOption("AccessLevel", UserPropertyType.AccessLevel, accessLevel);
             Sorter.AddSortOption("FirstName", UserPropertyType.FirstName);

@@ -170,7 +170,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                     string.Format(DsResources.Message_ConfirmDeleteRole + newLine + newLine + DsResources.Message_ActionCannotBeReversed, userRoleVM.Name),
                     DsResources.Caption_ConfirmDelete,
                     DialogMessageType.Warning,
-                    DialogButtons.OkCancel)
+                    DialogButtons.AcceptCancel)
                 {
                     AcceptText = DsResources.btn_Delete,
                 };
@@ -223,7 +223,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             // Users without manage permission never see their own role listed; with no current
             // user the filter compares against null.
             if (!settings.HasPermission(Permission.ManageUserRoles))
-                filters = new List<SearchFilter> { new SearchFilter(UserRolePropertyType.UserRoleId, SearchComparisonType.NotEquals, settings.CurrentUser?.UserRoleId) };
+                filters = new List<SearchFilter> { new SearchFilter(UserRolePropertyType.UserRoleId, SearchComparisonType.NEQ, settings.CurrentUser?.UserRoleId) };
 
             var searchOptions = SearchDataFactory.CreateUserRoleSearch(pageIndex, pageSize, filters, order);
 

@@ -33,7 +33,7 @@ using System.Linq.Expressions;
 using System.Runtime.Remoting.Messaging;
 using System.Windows;
 using System.Windows.Input;
-using static SelvaRa.Objects.Data.Constants;
+using SelvaRa.Objects.Data.Constants;
 
 namespace SelvaRa.ViewModels.Pages.DataHistory
 {

@@ -369,7 +369,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
 
                 // Graphing loads every matching row in one call, with int.MaxValue as the page
                 // size. The MaxPdfResults check above is what keeps that bounded at 5000.
-                var values = FetchSamples(0, int.MaxValue, OrderByType.Asc).Rows;
+                var values = FetchSamples(0, int.MaxValue, OrderByType.Ascending).Rows;
 
                 var graphSettings = new GraphUserSettings();
 
@@ -475,7 +475,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
             // loading everything at once, so memory use grows with the page size rather than the
             // total.
             var provider = new PagedItemProvider<SampleResult>
-                (pageSize, (page, pageSz) => FetchSamples(page, pageSz, OrderByType.Desc));
+                (pageSize, (page, pageSz) => FetchSamples(page, pageSz, OrderByType.Descending));
 
             var appliedFilters = FilterSelection.GetFilterDescriptions();
 
@@ -536,7 +536,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
                 const int pageSize = 10000;
 
                 var provider = new PagedItemProvider<SampleResult>
-                    (pageSize, (page, pageSz) => FetchSamples(page, pageSz, OrderByType.Desc));
+                    (pageSize, (page, pageSz) => FetchSamples(page, pageSz, OrderByType.Descending));
 
                 var criteria = GenerateReportCriteria(provider, ReportSettingsType.None);
                 // A random file name under the application temp dir gives each print preview its
@@ -604,7 +604,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
                 // The page size equals MaxReportResults, so once the count check passes, a single
                 // page holds every result.
                 var provider = new PagedItemProvider<SampleResult>
-                    (MaxReportResults, (page, pageSz) => FetchSamples(page, pageSz, OrderByType.Desc));
+                    (MaxReportResults, (page, pageSz) => FetchSamples(page, pageSz, OrderByType.Descending));
 
                 var appliedFilters = FilterSelection.GetFilterDescriptions();
 
@@ -698,7 +698,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
         /// defaultOrder argument is not used in the body; ordering comes from
         /// Sorter.GetActiveSort().
         /// </summary>
-        PagedResult<SampleResult> FetchSamples(int pageIndex, int pageSize, OrderByType defaultOrder = OrderByType.Desc)
+        PagedResult<SampleResult> FetchSamples(int pageIndex, int pageSize, OrderByType defaultOrder = OrderByType.Descending)
         {
             // Without the view permission, an empty page with a zero total is returned. That zero
             // total is what makes every CanX check below report false.
@@ -745,7 +745,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
 
         private IEnumerable<SampleResultVM> Search(int pageIndex, int pageSize, out int totalNumElements)
         {
-            var result = FetchSamples(pageIndex, pageSize, OrderByType.Desc);
+            var result = FetchSamples(pageIndex, pageSize, OrderByType.Descending);
 
             totalNumElements = result.TotalRowCount;
 

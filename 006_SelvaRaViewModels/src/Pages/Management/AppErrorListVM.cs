@@ -55,21 +55,21 @@ namespace SelvaRa.ViewModels.Pages.Management
             List<FilterOption> filters = new List<FilterOption>();
 
             filters.Add(new FilterOption(DsResources.Timestamp, new DateFilterItem(DsResources.Timestamp,
-                new SearchFilterProperties(AppErrorPropertyType.Date))));
+                new SearchFilterProperties(AppErrorPropertyType.Timestamp))));
 
             filters.Add(new FilterOption(DsResources.ComputerName, new TextFilterItem(DsResources.ComputerName,
-                new SearchFilterProperties(AppErrorPropertyType.Computer))));
+                new SearchFilterProperties(AppErrorPropertyType.ComputerName))));
 
             // The operator filter is offered only when DataGuard is enabled; the Operator sort
             // option below is added either way.
             if (Settings.IsDataGuardEnabled)
             {
                 filters.Add(new FilterOption(DsResources.OperatorName, new TextFilterItem(DsResources.OperatorName,
-                    new SearchFilterProperties(AppErrorPropertyType.User))));
+                    new SearchFilterProperties(AppErrorPropertyType.Operator))));
             }
 
             filters.Add(new FilterOption(DsResources.ErrorCode, new IntegerFilterItem(DsResources.ErrorCode,
-                new SearchFilterProperties(AppErrorPropertyType.Code))));
+                new SearchFilterProperties(AppErrorPropertyType.ErrorCode))));
 
             FilterSelection = new FilterControlViewModel(filters.AsReadOnly());
             // Any filter change rebinds, which reloads the current page with the new search
@@ -91,13 +91,13 @@ namespace SelvaRa.ViewModels.Pages.Management
             // in-memory re-sort.
             Sorter.SortOrderChanged += (s, e) => PageSource.ReloadItems();
 
-            Sorter.AddSortOption("Date", AppErrorPropertyType.Date);
-            Sorter.AddSortOption("ComputerName", AppErrorPropertyType.Computer);
-            Sorter.AddSortOption("Operator", AppErrorPropertyType.User);
-            Sorter.AddSortOption("ErrorCode", AppErrorPropertyType.Code);
+            Sorter.AddSortOption("Date", AppErrorPropertyType.Timestamp);
+            Sorter.AddSortOption("ComputerName", AppErrorPropertyType.ComputerName);
+            Sorter.AddSortOption("Operator", AppErrorPropertyType.Operator);
+            Sorter.AddSortOption("ErrorCode", AppErrorPropertyType.ErrorCode);
 
             // Newest errors first until the user picks another sort.
-            Sorter.DefaultSort = new SortItem(AppErrorPropertyType.Date, OrderByType.DESC);
+            Sorter.DefaultSort = new SortItem(AppErrorPropertyType.Timestamp, OrderByType.Descending);
 
             #endregion
 
@@ -231,7 +231,7 @@ namespace SelvaRa.ViewModels.Pages.Management
 
             // A warning is shown but the export still runs; pdfPageLimit tells the export to leave
             // PDF formats out.
-            if (Settings.EnabledExportTypes.HasAnyFlag(ExportFormat.PDF | ExportFormat.PDFA) &&
+            if (Settings.EnabledExportTypes.HasAnyFlag(ExportFormat.Pdf | ExportFormat.PDFA) &&
                 PageSource.TotalItemCount > MaxPdfResults)
             {
                 pdfPageLimit = true;

@@ -30,14 +30,14 @@ namespace SelvaRa.ViewModels.Pages.Management
             EventBus.DisplaySettingsUpdated += (s, e) => BindData();
 
             _defaultConfig = ConfigDataService.GetDefaultDatabaseConfig();
-            var configDataTypes = (Constants.ImportDataType)_defaultConfig.ImportDataTypes;
-            DataTypes = new List<SelectableItem<Constants.ImportDataType>>();
-            DataTypes.Add(new SelectableItem<Constants.ImportDataType>(Constants.ImportDataType.Results, DsResources.Import_Results) { IsSelected = configDataTypes.HasFlag(Constants.ImportDataType.Results) });
-            DataTypes.Add(new SelectableItem<Constants.ImportDataType>(Constants.ImportDataType.Calibrations, DsResources.Import_Calibrations) { IsSelected = configDataTypes.HasFlag(Constants.ImportDataType.Calibrations) });
-            DataTypes.Add(new SelectableItem<Constants.ImportDataType>(Constants.ImportDataType.Verifications, DsResources.Import_Verifications) { IsSelected = configDataTypes.HasFlag(Constants.ImportDataType.Verifications) });
-            DataTypes.Add(new SelectableItem<Constants.ImportDataType>(Constants.ImportDataType.Validations, DsResources.Import_Validations) { IsSelected = configDataTypes.HasFlag(Constants.ImportDataType.Validations) });
-            DataTypes.Add(new SelectableItem<Constants.ImportDataType>(Constants.ImportDataType.Errors, DsResources.Import_Errors) { IsSelected = configDataTypes.HasFlag(Constants.ImportDataType.Errors) });
-            DataTypes.Add(new SelectableItem<Constants.ImportDataType>(Constants.ImportDataType.AuditTrail, DsResources.Import_AuditTrail) { IsSelected = configDataTypes.HasFlag(Constants.ImportDataType.AuditTrail) });
+            var configDataTypes = (Objects.Data.Constants.ImportDataType)_defaultConfig.ImportDataTypes;
+            DataTypes = new List<SelectableItem<Objects.Data.Constants.ImportDataType>>();
+            DataTypes.Add(new SelectableItem<Objects.Data.Constants.ImportDataType>(Objects.Data.Constants.ImportDataType.Results, DsResources.Import_Results) { IsSelected = configDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Results) });
+            DataTypes.Add(new SelectableItem<Objects.Data.Constants.ImportDataType>(Objects.Data.Constants.ImportDataType.Calibrations, DsResources.Import_Calibrations) { IsSelected = configDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Calibrations) });
+            DataTypes.Add(new SelectableItem<Objects.Data.Constants.ImportDataType>(Objects.Data.Constants.ImportDataType.Verifications, DsResources.Import_Verifications) { IsSelected = configDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Verifications) });
+            DataTypes.Add(new SelectableItem<Objects.Data.Constants.ImportDataType>(Objects.Data.Constants.ImportDataType.Validations, DsResources.Import_Validations) { IsSelected = configDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Validations) });
+            DataTypes.Add(new SelectableItem<Objects.Data.Constants.ImportDataType>(Objects.Data.Constants.ImportDataType.Errors, DsResources.Import_Errors) { IsSelected = configDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Errors) });
+            DataTypes.Add(new SelectableItem<Objects.Data.Constants.ImportDataType>(Objects.Data.Constants.ImportDataType.AuditTrail, DsResources.Import_AuditTrail) { IsSelected = configDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.AuditTrail) });
 
             BindData();
         }
@@ -103,9 +103,9 @@ namespace SelvaRa.ViewModels.Pages.Management
             }
         }
 
-        public List<SelectableItem<Constants.ImportDataType>> DataTypes
+        public List<SelectableItem<Objects.Data.Constants.ImportDataType>> DataTypes
         {
-            get { return GetNotifyProperty<List<SelectableItem<Constants.ImportDataType>>>(); }
+            get { return GetNotifyProperty<List<SelectableItem<Objects.Data.Constants.ImportDataType>>>(); }
             set
             {
                 SetNotifyProperty(value, NotifyType.Field);
@@ -181,28 +181,28 @@ namespace SelvaRa.ViewModels.Pages.Management
             ImportStartDate = startDate;
 
             // Set the data types
-            var dbDataTypes = (Constants.ImportDataType)config.ImportDataTypes;
+            var dbDataTypes = (Objects.Data.Constants.ImportDataType)config.ImportDataTypes;
             DataTypes.ForEach(p =>
             {
                 switch (p.Value)
                 {
-                    case Constants.ImportDataType.Results:
-                        p.IsSelected = dbDataTypes.HasFlag(Constants.ImportDataType.Results);
+                    case Objects.Data.Constants.ImportDataType.Results:
+                        p.IsSelected = dbDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Results);
                         break;
-                    case Constants.ImportDataType.Calibrations:
-                        p.IsSelected = dbDataTypes.HasFlag(Constants.ImportDataType.Calibrations);
+                    case Objects.Data.Constants.ImportDataType.Calibrations:
+                        p.IsSelected = dbDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Calibrations);
                         break;
-                    case Constants.ImportDataType.Verifications:
-                        p.IsSelected = dbDataTypes.HasFlag(Constants.ImportDataType.Verifications);
+                    case Objects.Data.Constants.ImportDataType.Verifications:
+                        p.IsSelected = dbDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Verifications);
                         break;
-                    case Constants.ImportDataType.Validations:
-                        p.IsSelected = dbDataTypes.HasFlag(Constants.ImportDataType.Validations);
+                    case Objects.Data.Constants.ImportDataType.Validations:
+                        p.IsSelected = dbDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Validations);
                         break;
-                    case Constants.ImportDataType.Errors:
-                        p.IsSelected = dbDataTypes.HasFlag(Constants.ImportDataType.Errors);
+                    case Objects.Data.Constants.ImportDataType.Errors:
+                        p.IsSelected = dbDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Errors);
                         break;
-                    case Constants.ImportDataType.AuditTrail:
-                        p.IsSelected = dbDataTypes.HasFlag(Constants.ImportDataType.AuditTrail);
+                    case Objects.Data.Constants.ImportDataType.AuditTrail:
+                        p.IsSelected = dbDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.AuditTrail);
                         break;
                 }
             });
@@ -260,7 +260,7 @@ namespace SelvaRa.ViewModels.Pages.Management
 
         private int GetDataTypesInt()
         {
-            Constants.ImportDataType types = 0;
+            Objects.Data.Constants.ImportDataType types = 0;
             foreach (var item in DataTypes)
             {
                 if (item.IsSelected)

@@ -164,14 +164,14 @@ namespace SelvaRa.ViewModels.Pages.Management
             {
                 //Filter options
                 new FilterOption(DsResources.Timestamp, new DateFilterItem(DsResources.Timestamp, new SearchFilterProperties((Enum)DeviceErrorPropertyType.EventDate))),
-                new DisplayFilterOption(DsResources.AnalyzerSerialNumber, new TextFilterItem(DsResources.AnalyzerSerialNumber, new SearchFilterProperties((Enum)DeviceErrorPropertyType.AnalyzerSerialNumber)), DisplayDataType.DeviceSerialNumber)
+                new DisplayFilterOption(DsResources.AnalyzerSerialNumber, new TextFilterItem(DsResources.AnalyzerSerialNumber, new SearchFilterProperties((Enum)DeviceErrorPropertyType.AnalyzerSerialNumber)), DisplayDataType.AnalyzerSN)
             };
 
             var analyzerTypesItem = new ListFilterItem(DsResources.AnalyzerType, new FilterOptionList(analyzerTypes), new SearchFilterProperties((Enum)DeviceErrorPropertyType.AnalyzerType));
             // When an analyzer type is activated elsewhere, the type filter's choices are rebuilt
             // so that the new type can be selected without reopening the screen.
             EventBus.AnalyzerTypeActivated += (s, e) => { analyzerTypesItem.AvailableValues = new FilterOptionList(EnumUtil.GetRealAnalyzerTypes().Select(p => new SelectableItem<object>(p, EnumNames.GetName(p)))); };
-            filterOptions.Add(new DisplayFilterOption(DsResources.AnalyzerType, analyzerTypesItem, DisplayDataType.DeviceType));
+            filterOptions.Add(new DisplayFilterOption(DsResources.AnalyzerType, analyzerTypesItem, DisplayDataType.AnalyzerType));
             filterOptions.Add(new FilterOption(DsResources.ErrorCode, new IntegerFilterItem(DsResources.ErrorCode, new SearchFilterProperties((Enum)DeviceErrorPropertyType.ErrorCode))));
 
             // The geography filters and their backing fields exist only when DataGuard is enabled
@@ -214,7 +214,7 @@ namespace SelvaRa.ViewModels.Pages.Management
             Sorter.AddSortOption("AnalyzerSN", DeviceErrorPropertyType.AnalyzerSerialNumber);
             Sorter.AddSortOption(nameof(AnalyzerErrorVM.ErrorCode), DeviceErrorPropertyType.ErrorCode);
             // The default shows the newest errors first.
-            Sorter.DefaultSort = new SortItem(DeviceErrorPropertyType.EventDate, OrderByType.Desc);
+            Sorter.DefaultSort = new SortItem(DeviceErrorPropertyType.EventDate, OrderByType.Descending);
 
             SupportsArchiveData = true;
             // Settings changes, such as permissions or the data source, trigger a rebind so the

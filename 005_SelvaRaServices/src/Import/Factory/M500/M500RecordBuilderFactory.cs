@@ -39,7 +39,7 @@ namespace SelvaRa.Services.Import.Factory.M500
                         case M500ImportFileType.METHOD_LIST:
                         {
                             builder = BuildDefaultBuilder(
-                                (container, rows) => container.MethodRecords.AddRange(rows.GetRecords<M500MethodRecord>(timeZone)));
+                                (container, rows) => container.MethodRecords.AddRange(ImportUtilities.GetRecords<M500MethodRecord>(rows, timeZone)));
 
                             break;
                         }
@@ -72,7 +72,7 @@ namespace SelvaRa.Services.Import.Factory.M500
                 case ImportDataType.Signatures:
                 {
                     builder = BuildDefaultBuilder(
-                        (container, rows) => container.Signatures.AddRange(rows.GetRecords<M500SignatureRecord>(timeZone)));
+                        (container, rows) => container.Signatures.AddRange(ImportUtilities.GetRecords<M500SignatureRecord>(rows, timeZone)));
 
                     break;
                 }
@@ -87,7 +87,7 @@ namespace SelvaRa.Services.Import.Factory.M500
                 case ImportDataType.IButton_History:
                 {
                     builder = BuildDefaultBuilder(
-                        (container, rows) => container.ButtonRecords.AddRange(rows.GetRecords<M500ButtonRecord>(timeZone)));
+                        (container, rows) => container.ButtonRecords.AddRange(ImportUtilities.GetRecords<M500ButtonRecord>(rows, timeZone)));
 
                     break;
                 }
@@ -95,8 +95,8 @@ namespace SelvaRa.Services.Import.Factory.M500
                 // All three protocol groups share one builder, which is given the file type so it
                 // can tell them apart.
                 case ImportDataType.Calibration_History:
-                case ImportDataType.Error_History:
-                case ImportDataType.Audit_Trail:
+                case ImportDataType.Verification_History:
+                case ImportDataType.Validation_History:
                 {
                     builder = new M500ProtocolHistoryBuilder(fileType, fileVersion);
 

@@ -1,0 +1,10 @@
+using SelvaRa.Library.Wpf.Dialogs;
+using SelvaRa.Library.Wpf.Dialogs;
+
+namespace SelvaRa.Dialogs
+{
+    public partial class ProgressDialog : Dialog
+    {
+        public ProgressDialog(ProgressDialogViewModel context) : base(context) => InitializeComponent();
+    }
+}

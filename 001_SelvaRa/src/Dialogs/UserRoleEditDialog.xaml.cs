@@ -1,0 +1,10 @@
+using SelvaRa.Library.Wpf.Dialogs;
+using SelvaRa.ViewModels.Pages.DataGuard;
+
+namespace SelvaRa.Dialogs
+{
+    public partial class UserRoleEditDialog : Dialog
+    {
+        public UserRoleEditDialog(EditUserRoleDialogVM context) : base(context) => InitializeComponent();
+    }
+}
