@@ -37,7 +37,7 @@ namespace SelvaRa.ViewModels
             }
 
             var data = new MenuCategory(DsResources.History, "Data", CreateIcon("data.png", "data_hover.png", "data_selected.png", "data_disabled.png"));
-            AddPage(data, PageType.SampleResults, true);
+            AddPage(data, PageType.SampleResults, Has(Permission.ViewUserResultHistory, Permission.ViewUserResultReports));
             AddPage(data, PageType.ProtocolResults, Has(Permission.ViewUserResultHistory, Permission.ViewCalibrationHistory, Permission.ViewVerificationHistory, Permission.ViewValidationHistory));
 
             var guard = new MenuCategory(DsResources.DataGuard, "DataGuard", CreateIcon("dataguard.png", "dataguard_hover.png", "dataguard_selected.png", "dataguard_disabled.png"));

@@ -168,7 +168,7 @@ namespace SelvaRa.ViewModels
         /// <summary>
         /// Permission used for showing the errors
         /// </summary>
-        bool HasViewErrorPermission => Settings.ActiveSettings.Instance.HasPermission(Permission.ViewAppError);
+        bool HasViewErrorPermission => Settings.ActiveSettings.Instance.HasPermission(Permission.ViewSelvaRaErrorHistory);
 
         /// <summary>
         /// Show the error log with configurable permissions

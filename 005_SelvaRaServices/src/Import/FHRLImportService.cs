@@ -197,7 +197,7 @@ namespace SelvaRa.Services.Import
             // measurement record.
             var splitRows = rows.Skip(8); //Data Rows (actual historic data readings)
             data.Records.AddRange(ImportUtilities.GetRecords<FHRLDataHistoryRecord>(splitRows, _timeZone, true, hasHeader: true));
-            // Any analyzer type other than TOC_500RL is labelled 500RLe.
+            // Any analyzer type other than FHRL is labelled 500RLe.
             string analzyerStr = analyzerType == AnalyzerType.FHRL ? "500RL" : "500RLe";
             data.Records.ForEach(x => x.SampleName = analzyerStr + " Sample");
         }

@@ -94,15 +94,15 @@ namespace SelvaRa.ViewModels.Controls
                 new TextFilterItem(DsResources.AnalyzerName, new SearchFilterProperties(DeviceAuditPropertyType.AnalyzerName)), 
                 DisplayDataType.AnalyzerName));
             options.Add(new DisplayFilterOption(DsResources.AnalyzerSerialNumber, 
-                new TextFilterItem(DsResources.AnalyzerSerialNumber, new SearchFilterProperties(DeviceAuditPropertyType.AnalyzerSN)), 
+                new TextFilterItem(DsResources.AnalyzerSerialNumber, new SearchFilterProperties(DeviceAuditPropertyType.AnalyzerSerialNumber)), 
                 DisplayDataType.AnalyzerSN));
             var analyzerTypesItem = new ListFilterItem(DsResources.AnalyzerType, new FilterOptionList(analyzerTypes), new SearchFilterProperties(DeviceAuditPropertyType.AnalyzerType));
             // Refreshes the analyzer type choices when a new type is activated, so the filter list
             // does not stay fixed at construction.
             EventBus.AnalyzerTypeActivated += (s, e) => analyzerTypesItem.AvailableValues = new FilterOptionList(EnumUtil.GetRealAnalyzerTypes().Select(p => new SelectableItem<object>(p, EnumNames.GetName(p))));
-            options.Add(new DisplayFilterOption(DsResources.AnalyzerType, analyzerTypesItem, DisplayDataType.AnalyzerTypeId));
+            options.Add(new DisplayFilterOption(DsResources.AnalyzerType, analyzerTypesItem, DisplayDataType.AnalyzerType));
             options.Add(new FilterOption(DsResources.Audit_EventCode,
-                new IntegerFilterItem(DsResources.Audit_EventCode, new SearchFilterProperties(DeviceAuditPropertyType.EventCode))));
+                new IntegerFilterItem(DsResources.Audit_EventCode, new SearchFilterProperties(DeviceAuditPropertyType.ActionId))));
             options.Add(new FilterOption(DsResources.Audit_Event, 
                 new DeviceAuditEventFilterItem(DsResources.Audit_Event)));
             options.Add(new FilterOption(DsResources.Audit_OldValue, 
@@ -114,18 +114,18 @@ namespace SelvaRa.ViewModels.Controls
             if (Settings.IsDataGuardEnabled)
             {
                 options.Add(new FilterOption(DsResources.Signature, 
-                    new TextFilterItem(DsResources.Signature, new SearchFilterProperties(DeviceAuditPropertyType.Signature))));
+                    new TextFilterItem(DsResources.Signature, new SearchFilterProperties(DeviceAuditPropertyType.FullName))));
                 FilterOption geographyOption = new FilterOption(DsResources.Filter_Geography);
                 options.Add(geographyOption);
                 _locationFilter = new ListFilterItem(DsResources.Location, null, new SearchFilterProperties(LocationPropertyType.Location, LocationExpression));
-                geographyOption.Add(new DisplayFilterOption(DsResources.Location, _locationFilter, DisplayDataType.LocationId));
+                geographyOption.Add(new DisplayFilterOption(DsResources.Location, _locationFilter, DisplayDataType.Location));
                 _siteFilter = new ListFilterItem(DsResources.Site, null, new SearchFilterProperties(LocationPropertyType.Site, SiteExpression));
-                geographyOption.Add(new DisplayFilterOption(DsResources.Site, _siteFilter, DisplayDataType.SiteId));
+                geographyOption.Add(new DisplayFilterOption(DsResources.Site, _siteFilter, DisplayDataType.Site));
                 _regionFilter = new ListFilterItem(DsResources.Region, null, new SearchFilterProperties(LocationPropertyType.Region, RegionExpression));
-                geographyOption.Add(new DisplayFilterOption(DsResources.Region, _regionFilter, DisplayDataType.RegionId));
+                geographyOption.Add(new DisplayFilterOption(DsResources.Region, _regionFilter, DisplayDataType.Region));
             }
             options.Add(new FilterOption(DsResources.Data_Reviewed,
-                new BooleanFilterItem(DsResources.Data_Reviewed, new SearchFilterProperties(DeviceAuditPropertyType.DataReviewed), DsResources.Audit_ReviewCompleted)));
+                new BooleanFilterItem(DsResources.Data_Reviewed, new SearchFilterProperties(DeviceAuditPropertyType.Reviewed), DsResources.Audit_ReviewCompleted)));
             FilterSelection = new FilterControlViewModel(options.AsReadOnly());
             // Any filter change rebinds, which reloads paging from the current filters.
             FilterSelection.FiltersChanged += (s, e) => BindData();
@@ -142,11 +142,11 @@ namespace SelvaRa.ViewModels.Controls
             Sorter.AddSortOption(nameof(AnalyzerAuditEntryVM.Date), DeviceAuditPropertyType.Timestamp);
             Sorter.AddSortOption(nameof(AnalyzerAuditEntryVM.AnalyzerName), DeviceAuditPropertyType.AnalyzerName);
             Sorter.AddSortOption(nameof(AnalyzerAuditEntryVM.AnalyzerType), DeviceAuditPropertyType.AnalyzerType, analyzerTypeOrder);
-            Sorter.AddSortOption(nameof(AnalyzerAuditEntryVM.AnalyzerSN), DeviceAuditPropertyType.AnalyzerSN);
-            Sorter.AddSortOption(nameof(AnalyzerAuditEntryVM.EventCode), DeviceAuditPropertyType.EventCode);
+            Sorter.AddSortOption(nameof(AnalyzerAuditEntryVM.AnalyzerSN), DeviceAuditPropertyType.AnalyzerSerialNumber);
+            Sorter.AddSortOption(nameof(AnalyzerAuditEntryVM.EventCode), DeviceAuditPropertyType.ActionId);
             // The Event column sorts on EventCode data but ordered by localized event name through
             // the generated expression.
-            Sorter.AddSortOption(nameof(AnalyzerAuditEntryVM.Event), DeviceAuditPropertyType.EventCode, eventNameOrder);
+            Sorter.AddSortOption(nameof(AnalyzerAuditEntryVM.Event), DeviceAuditPropertyType.ActionId, eventNameOrder);
             Sorter.AddSortOption(nameof(AnalyzerAuditEntryVM.OldValue), DeviceAuditPropertyType.OldValue);
             Sorter.AddSortOption(nameof(AnalyzerAuditEntryVM.NewValue), DeviceAuditPropertyType.NewValue);
             // Newest entries come first when no column sort is active.
@@ -340,7 +340,7 @@ namespace SelvaRa.ViewModels.Controls
             {
                 // Access permission is required first. On a source database the separate export
                 // permission is not needed. An enabled data export type is also required.
-                if (Settings.HasPermission(Permission.AccessAnalyzerAuditTrailExport))
+                if (Settings.HasPermission(Permission.ExportAnalyzerAuditTrail))
                 {
                     if (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.ExportAnalyzerAuditTrail))
                     {
@@ -367,7 +367,7 @@ namespace SelvaRa.ViewModels.Controls
             const Int32 exportPageSize = 10000;
             Boolean truncateResults = false;
             // PDF export is capped and the result set is truncated when exceeded
-            if (Settings.EnabledExportTypes.HasAnyFlag(ExportFormat.PDF | ExportFormat.PdfLandscape))
+            if (Settings.EnabledExportTypes.HasAnyFlag(ExportFormat.Pdf | ExportFormat.PdfEncrypted))
             {
                 if (PageSource.TotalItemCount > MaxPdfResults)
                 {
@@ -381,14 +381,14 @@ namespace SelvaRa.ViewModels.Controls
             List<String> filters = FilterSelection.GetFilterDescriptions();
             ExportServiceFacade.ExportDeviceAuditTrail(itemProvider, filters, PageSource.TotalItemCount,
                 Settings.CurrentUser, null, truncateResults,
-                items => GenerateReportConfig(items, ReportSettingsType.ExcelReport));
+                items => GenerateReportConfig(items, ReportSettingsType.Export));
         }
 
         /// <summary>
         /// Same rule as export: the access permission always, and the print permission only when
         /// not on a source database.
         /// </summary>
-        public Boolean ShowPrintButton => Settings.HasPermission(Permission.AccessAnalyzerAuditTrailPrint) &&
+        public Boolean ShowPrintButton => Settings.HasPermission(Permission.PrintAnalyzerAuditTrail) &&
                                           (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.PrintAnalyzerAuditTrail));
 
         private Boolean CanPrint()
@@ -412,7 +412,7 @@ namespace SelvaRa.ViewModels.Controls
                 }
                 // Build report as PDF and show it in the preview
                 var itemProvider = new PagedItemProvider<DeviceAudit>(10000, FetchAudits);
-                var config = GenerateReportConfig(itemProvider, ReportSettingsType.PdfReport);
+                var config = GenerateReportConfig(itemProvider, ReportSettingsType.Print);
                 // A random file name in the temp dir keeps concurrent previews from overwriting
                 // each other.
                 config.PdfPath = Path.Combine(AppConstants.ApplicationTempDir, Path.GetRandomFileName());
@@ -426,7 +426,7 @@ namespace SelvaRa.ViewModels.Controls
         }
 
         //----------------------------------------------------
-        public Boolean ShowCreateReportButton => DataSourceManager.IsSourceDatabase && Settings.HasPermission(Permission.AccessReports);
+        public Boolean ShowCreateReportButton => DataSourceManager.IsSourceDatabase && Settings.HasPermission(Permission.SignAnalyzerAuditTrail);
 
         private Boolean CanCreateReport()
         {

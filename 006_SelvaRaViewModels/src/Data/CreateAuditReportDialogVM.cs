@@ -82,13 +82,13 @@ namespace SelvaRa.ViewModels.Data
             // reference app audits. Any other type saves a report with no items.
             switch (_args.ReportType)
             {
-                case AuditReportType.default_audit:
+                case AuditReportType.Device:
                     foreach (var audit in _args.DeviceAudits)
                         report.AuditTrailReportItems.Add(new AuditTrailReportItem() { AuditTrailReport = report, DeviceAuditId = audit.DeviceAuditId });
                     break;
 
-                case AuditReportType.app_audit:
-                case AuditReportType.activity_log:
+                case AuditReportType.SelvaRa:
+                case AuditReportType.DataPro2:
                     foreach (var audit in _args.AppAudits)
                         report.AuditTrailReportItems.Add(new AuditTrailReportItem() { AuditTrailReport = report, AppAuditId = audit.AppAuditId });
                     break;

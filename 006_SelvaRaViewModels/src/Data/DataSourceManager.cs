@@ -32,12 +32,12 @@ namespace SelvaRa.ViewModels.Data
 
         public static bool IsSourceDatabase
         {
-            get { return ActiveDataSource == DataSourceType.Database; }
+            get { return ActiveDataSource == DataSourceType.HvdsDb; }
         }
 
         public static bool IsSourceArchive
         {
-            get { return ActiveDataSource == DataSourceType.Archive; }
+            get { return ActiveDataSource == DataSourceType.HvdsArchiveViewDb; }
         }
 
         public static DataSourceManager Instance { get; } = new DataSourceManager();
@@ -50,8 +50,8 @@ namespace SelvaRa.ViewModels.Data
         {
             this.AvailableDataSources = new List<SelectableItem<DataSourceType>>()
             {
-                new SelectableItem<DataSourceType>(DataSourceType.Database, DsResources.Database),
-                new SelectableItem<DataSourceType>(DataSourceType.Archive, DsResources.Archive),
+                new SelectableItem<DataSourceType>(DataSourceType.HvdsDb, DsResources.Database),
+                new SelectableItem<DataSourceType>(DataSourceType.HvdsArchiveViewDb, DsResources.Archive),
             };
         }
 
@@ -65,7 +65,7 @@ namespace SelvaRa.ViewModels.Data
         {
             // While no archive is loaded this always reports Database, whatever value was last
             // stored.
-            get { return IsArchiveLoaded ? GetNotifyProperty<DataSourceType>() : DataSourceType.Database; }
+            get { return IsArchiveLoaded ? GetNotifyProperty<DataSourceType>() : DataSourceType.HvdsDb; }
 
             set
             {
@@ -121,7 +121,7 @@ namespace SelvaRa.ViewModels.Data
             {
                 // Loading needs no archive open already and the request-archive permission.
                 return !this.IsArchiveLoaded &&
-                        ActiveSettings.Instance.HasPermission(Permission.DataviewerRequestArchive);
+                        ActiveSettings.Instance.HasPermission(Permission.LoadArchiveFile);
             }
         }
 
@@ -169,7 +169,7 @@ namespace SelvaRa.ViewModels.Data
                             s.Report(new ProgressData(DsResources.Maint_RestoringDsArchiveDatabase));
                             // The audit entry is written before the restore, so it is recorded
                             // even if the restore fails.
-                            DsAuditTrail.Add(DsAuditEvent.LoadArchiveFromFileLocation,
+                            DsAuditTrail.Add(DsAuditEvent.LoadArchiveFile,
                                 ActiveSettings.Instance.CurrentUser, file);
                             success = DseDatabaseService.RestoreHvdsArchiveViewDB(file);
                             s.Report(ProgressData.ProgressComplete);
@@ -188,9 +188,9 @@ namespace SelvaRa.ViewModels.Data
                     // If Archive was already selected, assigning it again would raise no change
                     // event, so the event is raised directly so listeners reload from the new
                     // archive.
-                    if (this.SelectedDataSource != DataSourceType.Archive)
+                    if (this.SelectedDataSource != DataSourceType.HvdsArchiveViewDb)
                     {
-                        this.SelectedDataSource = DataSourceType.Archive;
+                        this.SelectedDataSource = DataSourceType.HvdsArchiveViewDb;
                     }
                     else
                     {
@@ -202,7 +202,7 @@ namespace SelvaRa.ViewModels.Data
                     // On failure the source falls back to Database, so nothing keeps reading a
                     // partly restored archive.
                     this.IsArchiveLoaded = false;
-                    this.SelectedDataSource = DataSourceType.Database;
+                    this.SelectedDataSource = DataSourceType.HvdsDb;
                     string message = failedIntegrityCheck ? DsResources.Error_ArchiveIntegrityFailure : DsResources.Maint_RestoreDsArchiveFailed;
                     DialogEventBus.ShowError(this, message);
                 }
@@ -215,16 +215,16 @@ namespace SelvaRa.ViewModels.Data
             // The flag and the source are reset first so screens switch back to Database before
             // the background clear starts.
             this.IsArchiveLoaded = false;
-            this.SelectedDataSource = DataSourceType.Database;
+            this.SelectedDataSource = DataSourceType.HvdsDb;
             Task.Factory.StartNew(() =>
                 {
-                    DseDatabaseService.ClearDB(DataSourceType.Archive);
+                    DseDatabaseService.ClearDB(DataSourceType.HvdsArchiveViewDb);
                     // After a ten second wait the shrink is skipped if another archive was loaded
                     // in the meantime.
                     System.Threading.Thread.Sleep(10000);
                     if (!this.IsArchiveLoaded)
                     {
-                        DseDatabaseService.ShrinkDB(DataSourceType.Archive);
+                        DseDatabaseService.ShrinkDB(DataSourceType.HvdsArchiveViewDb);
                     }
                 });
         }

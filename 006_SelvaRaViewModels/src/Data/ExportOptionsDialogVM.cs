@@ -35,7 +35,7 @@ namespace SelvaRa.ViewModels.Data {
             this.Header = options.Header;
             // Only these two modes are offered to the user, each labelled with its localized enum
             // name.
-            this.AvailableEncryptionModes = (new List<SelectableItem<EncryptionMode>>() { createMode(EncryptionMode.Structure), createMode(EncryptionMode.StructureAndData) }).AsReadOnly();
+            this.AvailableEncryptionModes = (new List<SelectableItem<EncryptionMode>>() { createMode(EncryptionMode.ReadOnly), createMode(EncryptionMode.Full) }).AsReadOnly();
             this._options = options;
             // The defaults go into the options, not into the password properties. The password
             // boxes therefore start empty, and the "existing password" flags below are derived
@@ -66,9 +66,9 @@ namespace SelvaRa.ViewModels.Data {
             this.ShowPdfOption = availableWrapper.IsPdfSelected;
             this.ShowEncryptedPdfOption = availableWrapper.IsEncryptedPdfSelected;
             // The same Export permission gates both format selection and password editing.
-            this.CanSelectOutputTypes = settings.HasPermission(Permission.Export);
+            this.CanSelectOutputTypes = settings.HasPermission(Permission.CustomizeUserExportTypes);
 
-            this.CanEditPrefix = settings.HasPermission(Permission.EditPrefix);
+            this.CanEditPrefix = settings.HasPermission(Permission.CustomizeUserExportPrefix);
             this.Prefix = _options.Prefix;
 
             // Blank folders in the settings fall back to the user's documents folder.
@@ -90,10 +90,10 @@ namespace SelvaRa.ViewModels.Data {
             this.PdfEncryptedExportPath = _options.EncryptedPdfPath = getPath(settings.PdfEncryptedExportPath);
             // Must stay after the path assignments above. Moving it earlier would make a user
             // without the permission see empty paths, or the default folder through getPath.
-            this.CanEditPaths = settings.HasPermission(Permission.DesignatePaths);
+            this.CanEditPaths = settings.HasPermission(Permission.CustomizeUserExportPath);
 
             // determine if we can change export passwords
-            this.CanEditExportPasswords = settings.HasPermission(Permission.Export);
+            this.CanEditExportPasswords = settings.HasPermission(Permission.CustomizeUserExportTypes);
             // True when a default password exists. Validation then accepts an empty Excel password
             // box, and OnAccept keeps the default.
             this.HasExistingExcelPassword = (_options.ExcelPassword?.Length > 0);
@@ -614,7 +614,7 @@ namespace SelvaRa.ViewModels.Data {
             // the path.
             if (Settings.ActiveSettings.Instance.IsDataGuardEnabled
                 && !String.IsNullOrWhiteSpace(error)
-                && !Settings.ActiveSettings.Instance.HasAnyPermissions(Permission.DesignatePaths)) {
+                && !Settings.ActiveSettings.Instance.HasAnyPermissions(Permission.CustomizeUserExportPath)) {
                 error += "  " + DsResources.Export_ContactAdminToSetupPaths;
             }
         }

@@ -39,16 +39,16 @@ namespace SelvaRa.ViewModels.Data
 
             // Both modes can be offered only when the allowed modes are exactly these two flags.
             // Any other combination leaves a single fixed mode.
-            this.MultipleModesAllowed = args.AllowedModes == (GraphMode.SingleDataType | GraphMode.SingleText);
+            this.MultipleModesAllowed = args.AllowedModes == (GraphMode.DataComparison | GraphMode.AnalyzerComparison);
 
             // When both modes are allowed, the dialog opens in SingleDataType mode.
-            this.Mode = args.AllowedModes.HasFlag(GraphMode.SingleDataType) ? GraphMode.SingleDataType : GraphMode.SingleText;
+            this.Mode = args.AllowedModes.HasFlag(GraphMode.DataComparison) ? GraphMode.DataComparison : GraphMode.AnalyzerComparison;
             switch (Mode)
             {
-                case GraphMode.SingleDataType:
+                case GraphMode.DataComparison:
                     this.SingleModeHeader = Localization.DsResources.GraphOptions_TrendData;
                     break;
-                case GraphMode.SingleText:
+                case GraphMode.AnalyzerComparison:
                     this.SingleModeHeader = Localization.DsResources.GraphOptions_AnalyzerComparison;
                     break;
             }
@@ -63,7 +63,7 @@ namespace SelvaRa.ViewModels.Data
 
             // Holding ReportCreate overrides the per-type display settings. The dialog's own
             // allowed types still limit what is offered.
-            bool isAdmin = activeSettings.HasPermission(Permission.ReportCreate);
+            bool isAdmin = activeSettings.HasPermission(Permission.SaveTrendGraph);
 
             List<SelectableItem<GraphDataType>> availableTypes = new List<SelectableItem<GraphDataType>>();
             if ((allowedGraphs.Toc || isAdmin) && args.AllowedDataTypes.HasFlag(GraphDataType.Toc))
@@ -81,26 +81,26 @@ namespace SelvaRa.ViewModels.Data
                 CanShowTc = true;
                 availableTypes.Add(new SelectableItem<GraphDataType>(GraphDataType.Tc, Localization.DsResources.TC));
             }
-            if ((allowedGraphs.RCond || isAdmin) && args.AllowedDataTypes.HasFlag(GraphDataType.ResistanceCond))
+            if ((allowedGraphs.RCond || isAdmin) && args.AllowedDataTypes.HasFlag(GraphDataType.RCond))
             {
                 CanShowRCond = true;
-                availableTypes.Add(new SelectableItem<GraphDataType>(GraphDataType.ResistanceCond, Localization.DsResources.rCond));
+                availableTypes.Add(new SelectableItem<GraphDataType>(GraphDataType.RCond, Localization.DsResources.rCond));
             }
-            if ((allowedGraphs.Temp || isAdmin) && args.AllowedDataTypes.HasFlag(GraphDataType.Temperature))
+            if ((allowedGraphs.Temp || isAdmin) && args.AllowedDataTypes.HasFlag(GraphDataType.Temp))
             {
                 CanShowTemp = true;
-                availableTypes.Add(new SelectableItem<GraphDataType>(GraphDataType.Temperature, Localization.DsResources.Temp));
+                availableTypes.Add(new SelectableItem<GraphDataType>(GraphDataType.Temp, Localization.DsResources.Temp));
             }
-            if ((allowedGraphs.TCond || isAdmin) && args.AllowedDataTypes.HasFlag(GraphDataType.TemperatureCond))
+            if ((allowedGraphs.TCond || isAdmin) && args.AllowedDataTypes.HasFlag(GraphDataType.TCond))
             {
                 CanShowTCond = true;
-                availableTypes.Add(new SelectableItem<GraphDataType>(GraphDataType.TemperatureCond, Localization.DsResources.tCond));
+                availableTypes.Add(new SelectableItem<GraphDataType>(GraphDataType.TCond, Localization.DsResources.tCond));
             }
 
             // The data-type list and the analyzer selector are only built when SingleText is
             // allowed. In a dialog limited to SingleDataType they stay null, so CanAccept and
             // OnAccept must not reach them in that mode.
-            if (args.AllowedModes.HasFlag(GraphMode.SingleText))
+            if (args.AllowedModes.HasFlag(GraphMode.AnalyzerComparison))
             {
                 this.AvailableDataTypes = availableTypes.AsReadOnly();
 
@@ -126,8 +126,8 @@ namespace SelvaRa.ViewModels.Data
 
         public bool IsDataComparisonSelected
         {
-            get => this.Mode == GraphMode.SingleDataType;
-            set => this.Mode = value ? GraphMode.SingleDataType : GraphMode.SingleText;
+            get => this.Mode == GraphMode.DataComparison;
+            set => this.Mode = value ? GraphMode.DataComparison : GraphMode.AnalyzerComparison;
         }
 
         public GraphMode Mode
@@ -183,33 +183,33 @@ namespace SelvaRa.ViewModels.Data
         public bool CanShowRCond { get; }
         public bool ShowRCond
         {
-            get => _selectedDataTypes.HasFlag(GraphDataType.ResistanceCond);
+            get => _selectedDataTypes.HasFlag(GraphDataType.RCond);
             set
             {
                 if (CanShowRCond)
-                    UpdateFlag(value, GraphDataType.ResistanceCond);
+                    UpdateFlag(value, GraphDataType.RCond);
                 this.OnPropertyChanged();
             }
         }
         public bool CanShowTemp { get; }
         public bool ShowTemp
         {
-            get => _selectedDataTypes.HasFlag(GraphDataType.Temperature);
+            get => _selectedDataTypes.HasFlag(GraphDataType.Temp);
             set
             {
                 if (CanShowTemp)
-                    UpdateFlag(value, GraphDataType.Temperature);
+                    UpdateFlag(value, GraphDataType.Temp);
                 this.OnPropertyChanged();
             }
         }
         public bool CanShowTCond { get; }
         public bool ShowTCond
         {
-            get => _selectedDataTypes.HasFlag(GraphDataType.TemperatureCond);
+            get => _selectedDataTypes.HasFlag(GraphDataType.TCond);
             set
             {
                 if (CanShowTCond)
-                    UpdateFlag(value, GraphDataType.TemperatureCond);
+                    UpdateFlag(value, GraphDataType.TCond);
                 this.OnPropertyChanged();
             }
         }
@@ -245,7 +245,7 @@ namespace SelvaRa.ViewModels.Data
         public override bool CanAccept()
         {
             return !this.HasErrors &&
-                (this.Mode != GraphMode.SingleText || !this.AnalyzerSelection.HasErrors);
+                (this.Mode != GraphMode.AnalyzerComparison || !this.AnalyzerSelection.HasErrors);
         }
         protected override void OnAccept()
         {
@@ -253,7 +253,7 @@ namespace SelvaRa.ViewModels.Data
             // checkbox set is only saved in the other mode.
             _options.SelectedGraphMode = Mode;
 
-            if (Mode == GraphMode.SingleText)
+            if (Mode == GraphMode.AnalyzerComparison)
             {
                 _options.SelectedDataTypes = SelectedDataType.Value;
                 _options.SelectedAnalyzers = AnalyzerSelection.SelectedItems

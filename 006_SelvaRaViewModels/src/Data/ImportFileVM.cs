@@ -46,10 +46,10 @@ namespace SelvaRa.ViewModels.Data
 
             // Only ImC and M9Server files can switch source type, and only between those two. All
             // other files show every source type but stay fixed.
-            if (importFile.SourceType == ImportSourceType.ImC || importFile.SourceType == ImportSourceType.M9Server)
+            if (importFile.SourceType == ImportSourceType.M9_Archive || importFile.SourceType == ImportSourceType.M9_DB)
             {
                 var filteredSources = _allSources
-                    .Where(p => p.Value == ImportSourceType.ImC || p.Value == ImportSourceType.M9Server)
+                    .Where(p => p.Value == ImportSourceType.M9_Archive || p.Value == ImportSourceType.M9_DB)
                     .ToList();
 
                 this.AvailableSourceTypes = filteredSources;
@@ -68,7 +68,7 @@ namespace SelvaRa.ViewModels.Data
             if (!importFile.HasKnownAnalyzerType)
             {
                 // Select the first available type if one was not detected.
-                if (importFile.AnalyzerType == AnalyzerType.Invalid || importFile.AnalyzerType == AnalyzerType.M9Series)
+                if (importFile.AnalyzerType == AnalyzerType.None || importFile.AnalyzerType == AnalyzerType.None)
                 {
                     // This goes through the setter, which only writes when CanEditAnalyzerType
                     // holds, meaning more than one type is offered.
@@ -128,11 +128,11 @@ namespace SelvaRa.ViewModels.Data
             // Always derived from ImportFile.SourceType, so an outside change shows up here once
             // the property is re-raised.
             get => _allSources.FirstOrDefault(p => p.Value == ImportFile.SourceType);
-            set => this.SourceType = value != null ? value.Value : ImportSourceType.NotApplicable;
+            set => this.SourceType = value != null ? value.Value : ImportSourceType.None;
         }
         private ImportSourceType SourceType
         {
-            get => this.SelectedSourceType?.Value ?? ImportSourceType.NotApplicable;
+            get => this.SelectedSourceType?.Value ?? ImportSourceType.None;
             set
             {
                 // This is set while the source change and its notifications run. Other code can
@@ -180,7 +180,7 @@ namespace SelvaRa.ViewModels.Data
         public SelectableItem<AnalyzerType> SelectedAnalyzerType
         {
             get => this.AvailableAnalyzerTypes.FirstOrDefault(p => p.Value == this.ImportFile.AnalyzerType);
-            set => this.AnalyzerType = value != null ? value.Value : AnalyzerType.Invalid;
+            set => this.AnalyzerType = value != null ? value.Value : AnalyzerType.None;
         }
         private AnalyzerType AnalyzerType
         {
@@ -206,7 +206,7 @@ namespace SelvaRa.ViewModels.Data
         {
             // For M9Series analyzers or ImC and ImVt sources, the serial number is shown as the
             // localized "auto" text instead of the stored one. Validation receives this same text.
-            get => this.AnalyzerType != AnalyzerType.M9Series && this.SourceType != ImportSourceType.ImC && this.SourceType != ImportSourceType.ImVt ? 
+            get => this.AnalyzerType != AnalyzerType.None && this.SourceType != ImportSourceType.M9_Archive && this.SourceType != ImportSourceType.M9_Archive ? 
                 this.ImportFile.AnalyzerSerialNumber : DsResources.Import_Auto;
             set
             {
@@ -235,11 +235,11 @@ namespace SelvaRa.ViewModels.Data
             {
                 // M9Series gets a label that depends on the source: the M9 series name for ImC and
                 // ImVt, "All" for M9Server and M9Client, and "Unknown" for anything else.
-                if (analyzerType == AnalyzerType.M9Series)
+                if (analyzerType == AnalyzerType.None)
                 {
-                    if (SourceType == ImportSourceType.ImC || SourceType == ImportSourceType.ImVt)
+                    if (SourceType == ImportSourceType.M9_Archive || SourceType == ImportSourceType.M9_Archive)
                         availableAnalyzers.Add(new SelectableItem<AnalyzerType>(analyzerType, DsResources.Import_M9Series));
-                    else if (SourceType == ImportSourceType.M9Server || SourceType == ImportSourceType.M9Client)
+                    else if (SourceType == ImportSourceType.M9_DB || SourceType == ImportSourceType.M9_DB)
                         availableAnalyzers.Add(new SelectableItem<AnalyzerType>(analyzerType, DsResources.All));
                     else    
                         availableAnalyzers.Add(new SelectableItem<AnalyzerType>(analyzerType, DsResources.Unknown));

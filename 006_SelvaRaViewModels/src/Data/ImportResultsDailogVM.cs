@@ -41,19 +41,19 @@ namespace SelvaRa.ViewModels.Data
                 _result = container.ImportResult;
                 FileName = container.Name;
 
-                var action = _result?.Action ?? ImportAction.None;
-                var isNotSupportType = action == ImportAction.NotSupport;
-                var cancelled = action.HasFlag(ImportAction.Cancelled);
+                var action = _result?.Action ?? ImportAction.NotExecuted;
+                var isNotSupportType = action == ImportAction.SkippedUnsynchronized;
+                var cancelled = action.HasFlag(ImportAction.Canceled);
                 // A duplicate flag counts only when nothing was added or updated; a file that was
                 // both duplicated and added is treated as imported.
-                var isDuplicate = action.HasFlag(ImportAction.Duplicate) && !action.HasAnyFlag(ImportAction.Added | ImportAction.Updated);
-                var isUnlinked = action.HasFlag(ImportAction.UnlinkedProtocol);
+                var isDuplicate = action.HasFlag(ImportAction.Duplicates) && !action.HasAnyFlag(ImportAction.Added | ImportAction.Updated);
+                var isUnlinked = action.HasFlag(ImportAction.MissingRelatedProtocols);
                 var error = _result?.Error;
                 var hasError = !string.IsNullOrEmpty(error);
 
-                // A missing result is treated as ImportAction.None, so files with no result are
+                // A missing result is treated as ImportAction.NotExecuted, so files with no result are
                 // reported as not executed.
-                NotExecuted = action == ImportAction.None;
+                NotExecuted = action == ImportAction.NotExecuted;
                 // Errors and cancellation are checked before every other outcome, so a cancelled
                 // or failed file never shows the empty, support, unlinked or duplicate message.
                 if (hasError || cancelled)
@@ -64,7 +64,7 @@ namespace SelvaRa.ViewModels.Data
                     NotExecuted = true;
                     // A partial import keeps NotExecuted true but prefixes the message; otherwise
                     // any added or updated data means the file did run despite the error.
-                    if (action.HasFlag(ImportAction.PartialImport))
+                    if (action.HasFlag(ImportAction.PartialAddOrUpdate))
                         Error = $"{DsResources.ImportResult_PartialImport} - {Error}";
                     else if ((action.HasFlag(ImportAction.Added)) || (action.HasFlag(ImportAction.Updated)))
                     {
@@ -106,7 +106,7 @@ namespace SelvaRa.ViewModels.Data
 
             public bool Updated => _result?.Action.HasFlag(ImportAction.Updated) == true;
 
-            public bool Duplicates => _result?.Action.HasFlag(ImportAction.Duplicate) == true;
+            public bool Duplicates => _result?.Action.HasFlag(ImportAction.Duplicates) == true;
 
             public bool NotExecuted { get; private set; }
 

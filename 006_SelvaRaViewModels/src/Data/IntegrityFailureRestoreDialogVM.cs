@@ -53,7 +53,7 @@ namespace SelvaRa.ViewModels.Data
 
         public ICommand BrowseRestorePathCommand
         {
-            get => GetNotifyProperty<ICommand>() ?? SetNotifyProperty(new RelayCommand(p =>
+            get => GetNotifyProperty<ICommand>(() => new RelayCommand(p =>
             {
                 var eventArgs = new OpenFileDialogEventArgs();
                 eventArgs.Title = DsResources.Maint_SelectFileToRestore;
@@ -82,7 +82,7 @@ namespace SelvaRa.ViewModels.Data
 
         public ICommand BrowseBackupPathCommand
         {
-            get => GetNotifyProperty<ICommand>() ?? SetNotifyProperty(new RelayCommand(p =>
+            get => GetNotifyProperty<ICommand>(() => new RelayCommand(p =>
             {
                 var eventArgs = new SelectFolderDialogEventArgs();
                 eventArgs.RootFolder = Environment.SpecialFolder.Desktop;
@@ -147,7 +147,7 @@ namespace SelvaRa.ViewModels.Data
             // A failed login shows an error and returns before base.OnAccept, so the dialog stays
             // open for another try.
             var validationResult = dataService.Authenticate("GALVIREX", Password, out _);
-            if (validationResult != AuthenticationResult.SuccessFullLogin)
+            if (validationResult != AuthenticationResult.Success)
             {
                 DialogEventBus.ShowError(this, DsResources.Error_InvalidPassword);
                 return;
@@ -166,7 +166,7 @@ namespace SelvaRa.ViewModels.Data
                 // The pause leaves the indeterminate progress visible briefly before the restore
                 // call takes over.
                 Thread.Sleep(2000);
-                result = DseDatabaseService.RestoreHvdsDB(DatabaseRestoreReason.CrcCheckFailed, restoreFilePath, backupPath, Objects.Application.Settings.ActiveSettings.Instance.CurrentUser, status);
+                result = DseDatabaseService.RestoreHvdsDB(DatabaseRestoreReason.CrcRecovery, restoreFilePath, backupPath, Objects.Application.Settings.ActiveSettings.Instance.CurrentUser, status);
                 status.Report(ProgressData.ProgressComplete);
             }, DsResources.Maint_SelvaRaRestore);
 

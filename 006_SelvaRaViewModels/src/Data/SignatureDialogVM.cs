@@ -71,7 +71,7 @@ namespace SelvaRa.ViewModels.Data
             SelectedAction = AvailableActions.FirstOrDefault();
             ShowAvailableActionSelection = (request.Actions.Count() > 1);
 
-            UsesDomain = (ActiveSettings.Instance.AuthenticationMode == AuthenticationMode.RequireDomainLogin);
+            UsesDomain = (ActiveSettings.Instance.AuthenticationMode == AuthenticationMode.ActiveDirectory);
 
             if (request.RequiredSigner != null)
             {
@@ -88,14 +88,14 @@ namespace SelvaRa.ViewModels.Data
                 UserID = user?.UserName;
                 Domain = user?.Domain;
             }
-            else if (ActiveSettings.Instance.AuthenticationMode == AuthenticationMode.RequireDomainLogin)
+            else if (ActiveSettings.Instance.AuthenticationMode == AuthenticationMode.ActiveDirectory)
             {
                 UserID = DirectoryUtility.GetCurrentUsername();
                 Domain = DirectoryUtility.GetCurrentNetBios();
             }
 
             ShowCustomReason = request.EnableCustomReason;
-            if (ShowCustomReason && ActiveSettings.Instance.HasPermission(Permission.AddSignatureReason))
+            if (ShowCustomReason && ActiveSettings.Instance.HasPermission(Permission.ManageDataGuardSettings))
             {
                 SigReasons = ActiveSettings.Instance.SignatureReasons.ToList();
                 SigReasons.Add(CommentReason);
@@ -306,7 +306,7 @@ namespace SelvaRa.ViewModels.Data
             }
         }
 
-        private bool CanAddReason => SigReasons.Count() < MAX_SIGNATURE_REASONS && ActiveSettings.Instance.HasPermission(Permission.AddSignatureReason);
+        private bool CanAddReason => SigReasons.Count() < MAX_SIGNATURE_REASONS && ActiveSettings.Instance.HasPermission(Permission.ManageDataGuardSettings);
 
         private ICommand AddReasonCommand
         {
@@ -412,7 +412,7 @@ namespace SelvaRa.ViewModels.Data
                         string title = StringFormat.FormatLabel(DsResources.Signature_Reason);
                         string permissions = StringFormat.FormatLabel(DsResources.Signature_RequiredPermissions);
                         var entry = $"{title} {SelectedAction} {permissions} {string.Join(", ", RequiredPermissions)}";
-                        DsAuditTrail.Add(DsAuditEvent.SignatureInvalidPermission, user, entry);
+                        DsAuditTrail.Add(DsAuditEvent.MissingPermissions, user, entry);
                         DialogEventBus.ShowError(this, DsResources.Signature_InvalidPermissions);
                     }
                 }
@@ -428,13 +428,13 @@ namespace SelvaRa.ViewModels.Data
             switch (result)
             {
                 case AuthenticationResult.Success:
-                case AuthenticationResult.InvalidDomain:
+                case AuthenticationResult.SuperUser:
                     _previousUser = user;
                     return AuthenticationResult.Success;
 
-                case AuthenticationResult.PotdExpired:
+                case AuthenticationResult.PasswordOfTheDay:
                     _previousUser = user;
-                    if (ActiveSettings.Instance.AuthenticationMode != AuthenticationMode.RequireDomainLogin)
+                    if (ActiveSettings.Instance.AuthenticationMode != AuthenticationMode.ActiveDirectory)
                     {
                         // When domain login is NOT required, we need to just break and change the password like we normally do on login for SelvaRa.
                         NewPasswordReason = DsResources.Signature_ChangeReason_Potd;
@@ -451,13 +451,13 @@ namespace SelvaRa.ViewModels.Data
                 case AuthenticationResult.DatabaseError:
                     user = null;
                     DialogEventBus.ShowError(this, DsResources.Signature_DatabaseError);
-                    return AuthenticationResult.InvalidUsername;
+                    return AuthenticationResult.Failed;
 
                 default:
                     // Invalid domain is handled above with a success return, so this just handles default of not Success.
                     user = null;
                     DialogEventBus.ShowError(this, DsResources.Signature_InvalidID);
-                    return AuthenticationResult.InvalidUsername;
+                    return AuthenticationResult.Failed;
             }
         }
         #endregion
@@ -554,19 +554,19 @@ namespace SelvaRa.ViewModels.Data
             string action;
             switch (signature.Action)
             {
-                case (int)SignatureActionType.SampleReviewComplete:
-                case (int)SignatureActionType.ProtocolReviewComplete:
-                case (int)SignatureActionType.SampleReportReviewComplete:
+                case (int)SignatureActionType.ReviewSampleResults:
+                case (int)SignatureActionType.ReviewProtocol:
+                case (int)SignatureActionType.ReviewAuditTrail:
                     action = DsResources.Signature_Review;
                     break;
 
-                case (int)SignatureActionType.SampleResultsApproved:
-                case (int)SignatureActionType.ProtocolApproved:
-                case (int)SignatureActionType.SampleReportApproved:
+                case (int)SignatureActionType.ApproveSampleResults:
+                case (int)SignatureActionType.ApproveProtocol:
+                case (int)SignatureActionType.ApproveAuditTrail:
                     action = DsResources.Signature_Approval;
                     break;
 
-                case (int)SignatureActionType.ResultsImported:
+                case (int)SignatureActionType.Import:
                     action = DsResources.Signature_Import;
                     break;
 

@@ -19,11 +19,11 @@ namespace SelvaRa.ViewModels.Reporting
             {
                 switch (Format)
                 {
-                    case ExportFormat.JPEG:
+                    case ExportFormat.Jpg:
                         // Extensions are returned without a leading dot.
                         return "jpg";
 
-                    case ExportFormat.PNG:
+                    case ExportFormat.Png:
                         return "png";
                 }
 
@@ -38,7 +38,7 @@ namespace SelvaRa.ViewModels.Reporting
             {
                 switch (Format)
                 {
-                    case ExportFormat.JPEG:
+                    case ExportFormat.Jpg:
                         return ImageFormat.Jpeg;
 
                     // Any format other than JPEG is written as PNG, so the encoder may not match

@@ -18,7 +18,7 @@ namespace SelvaRa.ViewModels.Utilities
             // Remove drops only the first match, so this relies on each value being declared once;
             // an alias declared with the same number would be left in.
             var types = ((AnalyzerType[])Enum.GetValues(typeof(AnalyzerType))).ToList();
-            types.Remove(AnalyzerType.NumberByType);
+            types.Remove(AnalyzerType.None);
             types.Remove(AnalyzerType.None);
 
             return types;
@@ -30,7 +30,7 @@ namespace SelvaRa.ViewModels.Utilities
         public static IEnumerable<SampleType> GetSampleTypes()
         {
             // ToList evaluates the filter now, so callers get a snapshot instead of a lazy query.
-            return ((SampleType[])Enum.GetValues(typeof(SampleType))).Where(p => p != SampleType.TimerData && p != SampleType.SystemMessage && p != SampleType.Scheduler).ToList();
+            return ((SampleType[])Enum.GetValues(typeof(SampleType))).Where(p => p != SampleType.ICCal_Deprecated && p != SampleType.TOCCal_Deprecated && p != SampleType.CondCalVer_Deprecated).ToList();
         }
         
         /// <summary>
@@ -54,7 +54,7 @@ namespace SelvaRa.ViewModels.Utilities
             IEnumerable<VialModeType> types = ((VialModeType[])Enum.GetValues(typeof(VialModeType)));
             
             if(!includeSystem)
-                types = types.Where(p => p <= VialModeType.DCQ2);
+                types = types.Where(p => p <= VialModeType.Averaged);
 
             return types.ToList();
         }

@@ -55,7 +55,8 @@ namespace SelvaRa.Tests.Installer
         [InlineData("-server=localhost -version=1.1.5.0", ExitCode.MissingInstanceName)]
         public void AMissingRequiredArgumentEndsWithItsExitCode(string args, ExitCode expected)
         {
-            var exe = typeof(InstallConfig).Assembly.Location;
+            // CodeBase, not Location: the test runner may load a shadow copy without the installer's libraries beside it.
+            var exe = new Uri(typeof(InstallConfig).Assembly.CodeBase).LocalPath;
             var script = Path.Combine(Path.GetTempPath(), $"installer_{Guid.NewGuid():N}.cs");
             File.WriteAllText(script,
                 $"var asm = System.Reflection.Assembly.LoadFrom(@\"{exe}\");\n" +

@@ -105,5 +105,64 @@ namespace SelvaRa.Tests.Services
                 Assert.All(history.Records, r => Assert.Equal("500RL Sample", r.SampleName));
             }
         }
+
+        /// <summary>
+        /// A DP900 .enc record: two length bytes, the encrypted line, two continuation bytes, then 0xFF 0xFF, the
+        /// CRC16 of the length bytes and line as four hex digits, and CR LF.
+        /// </summary>
+        private static byte[] Dp900Record(string line, bool breakCrc = false)
+        {
+            var cipher = new BlowFish(BlowFish2.KeyPlaceholder);
+            var plain = Encoding.UTF8.GetBytes(line);
+            var data = new byte[(plain.Length + 7) / 8 * 8];
+            Array.Copy(plain, data, plain.Length);
+            for (var offset = 0; offset < data.Length; offset += 8) cipher.EncryptBlock(data, offset);
+            var record = new List<byte> { (byte)(data.Length + 0x20), 0x20 };
+            record.AddRange(data);
+            var crc = SelvaRa.Library.Crc16.Calculate(record.ToArray(), 0, record.Count, 0);
+            if (breakCrc) crc ^= 1;
+            record.AddRange(new byte[] { 0x0D, 0x0A, 0xFF, 0xFF });
+            record.AddRange(Encoding.ASCII.GetBytes(crc.ToString("X4") + "\r\n"));
+            return record.ToArray();
+        }
+
+        [Fact]
+        public void Dp900EncryptedLinesAreCheckedAgainstTheirCrcAndABadLineRejectsTheFile()
+        {
+            var good = Dp900Record("Analyst: Jo").Concat(Dp900Record("Software Origin: DataPro 900")).ToArray();
+            Assert.Equal(new[] { "Analyst: Jo", "Software Origin: DataPro 900" }, DataPro900ImportService.DecryptLines(new BlowFish2(), good, int.MaxValue));
+
+            var bad = Dp900Record("Analyst: Jo").Concat(Dp900Record("Software Origin: DataPro 900", breakCrc: true)).ToArray();
+            Assert.Throws<FormatException>(() => DataPro900ImportService.DecryptLines(new BlowFish2(), bad, int.MaxValue));
+        }
+
+        [Fact]
+        public void FileDetectionTellsWhichImportAPickedFileIsFor()
+        {
+            using (var csv = new TempFile(Encoding.UTF8.GetBytes("Time,Error,Count,Description\n")))
+            using (var enc = new TempFile(EncryptLines("Sievers,ID1,ID2,ID3", "500 RL Analyzer", "", "Version,1.02")))
+            using (var other = new TempFile(Encoding.UTF8.GetBytes("nothing to import")))
+            {
+                var csvPath = csv.Path + ".csv";
+                var encPath = enc.Path + ".enc";
+                File.Copy(csv.Path, csvPath);
+                File.Copy(enc.Path, encPath);
+                try
+                {
+                    var files = new FileDetectionService().DetectImportFiles(new[] { csvPath, encPath, other.Path }).ToList();
+                    Assert.Equal(ImportSourceType.CheckPoint_Error_History, files[0].SourceType);
+                    Assert.Equal(AnalyzerType.CheckPoint, files[0].AnalyzerType);
+                    Assert.Equal(ImportSourceType.FHRL_Data_History, files[1].SourceType);
+                    Assert.Equal(AnalyzerType.FHRL, files[1].AnalyzerType);
+                    Assert.Equal(ImportSourceType.Unknown, files[2].SourceType);
+                    Assert.True(files[2].HasSourceError);
+                }
+                finally
+                {
+                    File.Delete(csvPath);
+                    File.Delete(encPath);
+                }
+            }
+        }
     }
 }

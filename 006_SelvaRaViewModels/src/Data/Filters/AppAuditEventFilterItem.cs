@@ -15,8 +15,8 @@ namespace SelvaRa.ViewModels.Data.Filters
     /// </summary>
     public class AppAuditEventFilterItem : TextFilterItem
     {
-        private static readonly SearchFilter DsFilter = new SearchFilter(AppAuditPropertyType.AppAuditType, SearchComparisonType.EqualTo, AppType.SelvaRa);
-        private static readonly SearchFilter Dp2Filter = new SearchFilter(AppAuditPropertyType.AppAuditType, SearchComparisonType.EqualTo, AppType.DataPro2);
+        private static readonly SearchFilter DsFilter = new SearchFilter(AppAuditPropertyType.AppType, SearchComparisonType.EQU, AppType.SelvaRa);
+        private static readonly SearchFilter Dp2Filter = new SearchFilter(AppAuditPropertyType.AppType, SearchComparisonType.EQU, AppType.DataPro2);
         /// <summary>
         /// Pairs each SelvaRa and DataPro event's display name with its enum value, so a name
         /// match can be turned back into an app-specific id.
@@ -40,16 +40,16 @@ namespace SelvaRa.ViewModels.Data.Filters
             IEnumerable<Tuple<string, Enum>> events = null;
             switch (Comparison)
             {
-                case SearchComparisonType.Contains:
+                case SearchComparisonType.CONTAINS:
                     events = AuditEvents.Where(p => p.Item1.IndexOf(Value1, StringComparison.CurrentCultureIgnoreCase) >= 0);
                     break;
-                case SearchComparisonType.DoesNotContains:
+                case SearchComparisonType.NOT_CONTAINS:
                     events = AuditEvents.Where(p => p.Item1.IndexOf(Value1, StringComparison.CurrentCultureIgnoreCase) < 0);
                     break;
-                case SearchComparisonType.EqualTo:
+                case SearchComparisonType.EQU:
                     events = AuditEvents.Where(p => p.Item1.Equals(Value1, StringComparison.CurrentCultureIgnoreCase));
                     break;
-                case SearchComparisonType.NotEqualTo:
+                case SearchComparisonType.NEQ:
                     events = AuditEvents.Where(p => !p.Item1.Equals(Value1, StringComparison.CurrentCultureIgnoreCase));
                     break;
                 case SearchComparisonType.StartsWith:
@@ -69,12 +69,12 @@ namespace SelvaRa.ViewModels.Data.Filters
                 List<int> dsAuditIds = events.Where(p => p.Item2 is DsAuditEvent).Select(p => (int)((DsAuditEvent)(p.Item2))).ToList();
                 if (dsAuditIds.Any())
                 {
-                    filters.Add(DsFilter.And(new SearchFilter(AppAuditPropertyType.AppAuditId, SearchComparisonType.In, dsAuditIds)));
+                    filters.Add(DsFilter.And(new SearchFilter(AppAuditPropertyType.ActionId, SearchComparisonType.IS_CONTAINED, dsAuditIds)));
                 }
                 List<int> dpAuditIds = events.Where(p => p.Item2 is DpAuditEvent).Select(p => (int)((DpAuditEvent)(p.Item2))).ToList();
                 if (dpAuditIds.Any())
                 {
-                    filters.Add(Dp2Filter.And(new SearchFilter(AppAuditPropertyType.AppAuditId, SearchComparisonType.In, dpAuditIds)));
+                    filters.Add(Dp2Filter.And(new SearchFilter(AppAuditPropertyType.ActionId, SearchComparisonType.IS_CONTAINED, dpAuditIds)));
                 }
 
                 // At least one list is non-empty whenever events has any entries, so filters[0] is
@@ -88,7 +88,7 @@ namespace SelvaRa.ViewModels.Data.Filters
 
             // A filter on id -1 is used when nothing matches, so no rows are returned rather than
             // all of them.
-            return currentFilter ?? new SearchFilter(AppAuditPropertyType.AppAuditId, SearchComparisonType.EqualTo, -1);
+            return currentFilter ?? new SearchFilter(AppAuditPropertyType.ActionId, SearchComparisonType.EQU, -1);
         }
     }
 }

@@ -18,8 +18,8 @@ namespace SelvaRa.ViewModels.Data.Filters
     public class DeviceAuditEventFilterItem : TextFilterItem
     {
         private static List<int> UndefinedM500AuditEventIds;
-        private static readonly SearchFilter M500Filter = new SearchFilter(DeviceAuditPropertyType.DeviceType, SearchComparisonType.In, ConstantsUtil.M500AnalyzerTypes.Select(p => (int)p).ToList());
-        private static readonly SearchFilter M9Filter = new SearchFilter(DeviceAuditPropertyType.DeviceType, SearchComparisonType.In, ConstantsUtil.M9AnalyzerTypes.Select(p => (int)p).ToList());
+        private static readonly SearchFilter M500Filter = new SearchFilter(DeviceAuditPropertyType.AnalyzerType, SearchComparisonType.IS_CONTAINED, ConstantsUtil.M500AnalyzerTypes.Select(p => (int)p).ToList());
+        private static readonly SearchFilter M9Filter = new SearchFilter(DeviceAuditPropertyType.AnalyzerType, SearchComparisonType.IS_CONTAINED, ConstantsUtil.M9AnalyzerTypes.Select(p => (int)p).ToList());
 
         /// <summary>
         /// Each entry pairs an event's display name with its enum value, so a match on the name can
@@ -45,16 +45,16 @@ namespace SelvaRa.ViewModels.Data.Filters
             IEnumerable<(string Name, Enum AuditEvent)> events = null;
             switch (Comparison)
             {
-                case SearchComparisonType.Contains:
+                case SearchComparisonType.CONTAINS:
                     events = AuditEvents.Where(p => ContainsIgnoreCase(p.Item1, Value1));
                     break;
-                case SearchComparisonType.DoesNotContains:
+                case SearchComparisonType.NOT_CONTAINS:
                     events = AuditEvents.Where(p => !ContainsIgnoreCase(p.Item1, Value1));
                     break;
-                case SearchComparisonType.EqualTo:
+                case SearchComparisonType.EQU:
                     events = AuditEvents.Where(p => p.Item1.Equals(Value1, StringComparison.CurrentCultureIgnoreCase));
                     break;
-                case SearchComparisonType.NotEqualTo:
+                case SearchComparisonType.NEQ:
                     events = AuditEvents.Where(p => !p.Item1.Equals(Value1, StringComparison.CurrentCultureIgnoreCase));
                     break;
                 case SearchComparisonType.StartsWith:
@@ -73,12 +73,12 @@ namespace SelvaRa.ViewModels.Data.Filters
                 List<int> m9AuditIds = events.Where(p => p.AuditEvent is M9AuditAction).Select(p => (int)((M9AuditAction)(p.AuditEvent))).ToList();
                 if (m9AuditIds.Any())
                 {
-                    filters.Add(M9Filter.And(new SearchFilter(DeviceAuditPropertyType.DeviceAuditId, SearchComparisonType.In, m9AuditIds)));
+                    filters.Add(M9Filter.And(new SearchFilter(DeviceAuditPropertyType.ActionId, SearchComparisonType.IS_CONTAINED, m9AuditIds)));
                 }
                 List<int> m500AuditIds = events.Where(p => p.AuditEvent is M500AuditActionType).Select(p => (int)((M500AuditActionType)(p.AuditEvent))).ToList();
                 if (m500AuditIds.Any())
                 {
-                    filters.Add(M500Filter.And(new SearchFilter(DeviceAuditPropertyType.DeviceAuditId, SearchComparisonType.In, m500AuditIds)));
+                    filters.Add(M500Filter.And(new SearchFilter(DeviceAuditPropertyType.ActionId, SearchComparisonType.IS_CONTAINED, m500AuditIds)));
                 }
 
                 // At least one list is non-empty whenever events has any entries, so filters[0]
@@ -96,19 +96,19 @@ namespace SelvaRa.ViewModels.Data.Filters
             bool unknown = false;
             switch (Comparison)
             {
-                case SearchComparisonType.Contains:
+                case SearchComparisonType.CONTAINS:
                     unknown = ContainsIgnoreCase(unknownName, Value1);
                     break;
 
-                case SearchComparisonType.DoesNotContains:
+                case SearchComparisonType.NOT_CONTAINS:
                     unknown = !ContainsIgnoreCase(unknownName, Value1);
                     break;
 
-                case SearchComparisonType.EqualTo:
+                case SearchComparisonType.EQU:
                     unknown = unknownName.Equals(Value1, StringComparison.CurrentCultureIgnoreCase);
                     break;
 
-                case SearchComparisonType.NotEqualTo:
+                case SearchComparisonType.NEQ:
                     unknown = !unknownName.Equals(Value1, StringComparison.CurrentCultureIgnoreCase);
                     break;
 
@@ -131,12 +131,12 @@ namespace SelvaRa.ViewModels.Data.Filters
                     UndefinedM500AuditEventIds = Enumerable.Range(0, 419).Where(p => !Enum.IsDefined(typeof(M500AuditActionType), p)).ToList();
                 }
                 
-                var m500UndefinedUnknown = new SearchFilter(DeviceAuditPropertyType.DeviceType, SearchComparisonType.In, ConstantsUtil.M500AnalyzerTypes.Cast<int>().ToList())
-                    .And(new SearchFilter(DeviceAuditPropertyType.DeviceAuditId, SearchComparisonType.StartsWith, 419)
-                    .Or(new SearchFilter(DeviceAuditPropertyType.DeviceAuditId, SearchComparisonType.In, UndefinedM500AuditEventIds)));
+                var m500UndefinedUnknown = new SearchFilter(DeviceAuditPropertyType.AnalyzerType, SearchComparisonType.IS_CONTAINED, ConstantsUtil.M500AnalyzerTypes.Cast<int>().ToList())
+                    .And(new SearchFilter(DeviceAuditPropertyType.ActionId, SearchComparisonType.StartsWith, 419)
+                    .Or(new SearchFilter(DeviceAuditPropertyType.ActionId, SearchComparisonType.IS_CONTAINED, UndefinedM500AuditEventIds)));
                 
-                var m9Unknown = new SearchFilter(DeviceAuditPropertyType.DeviceType, SearchComparisonType.In, ConstantsUtil.M9AnalyzerTypes.Cast<int>().ToList())
-                    .And(new SearchFilter(DeviceAuditPropertyType.DeviceAuditId, SearchComparisonType.StartsWith, 364));
+                var m9Unknown = new SearchFilter(DeviceAuditPropertyType.AnalyzerType, SearchComparisonType.IS_CONTAINED, ConstantsUtil.M9AnalyzerTypes.Cast<int>().ToList())
+                    .And(new SearchFilter(DeviceAuditPropertyType.ActionId, SearchComparisonType.StartsWith, 364));
                 // Unknown events are ORed onto any named matches, so searching for the unknown
                 // text also returns unnamed events.
                 currentFilter = currentFilter != null ? currentFilter.Or(m500UndefinedUnknown).Or(m9Unknown) : m500UndefinedUnknown.Or(m9Unknown);
@@ -144,7 +144,7 @@ namespace SelvaRa.ViewModels.Data.Filters
 
             // A filter on id -1 is used when nothing matches, so the search returns no rows rather
             // than having no filter and returning everything.
-            return currentFilter ?? new SearchFilter(DeviceAuditPropertyType.DeviceAuditId, SearchComparisonType.EqualTo, -1);
+            return currentFilter ?? new SearchFilter(DeviceAuditPropertyType.ActionId, SearchComparisonType.EQU, -1);
         }
 
         /// <summary>

@@ -70,15 +70,15 @@ namespace SelvaRa.ViewModels.Data.Filters
                 {
                     switch (Comparison)
                     {
-                        case SearchComparisonType.EqualTo:
-                        case SearchComparisonType.NotEqualTo:
-                        case SearchComparisonType.GreaterThan:
-                        case SearchComparisonType.LessThan:
-                        case SearchComparisonType.GreaterThanOrEqualTo:
-                        case SearchComparisonType.LesserThanOrEqualTo:
+                        case SearchComparisonType.EQU:
+                        case SearchComparisonType.NEQ:
+                        case SearchComparisonType.GRT:
+                        case SearchComparisonType.LES:
+                        case SearchComparisonType.GEQ:
+                        case SearchComparisonType.LEQ:
                             result = DsResources.Logic_ComparedToValue;
                             break;
-                        case SearchComparisonType.RangeInclusive:
+                        case SearchComparisonType.BETWEEN:
                             result = DsResources.Logic_BetweenValue1AndValue2;
                             break;
                         default:
@@ -138,8 +138,8 @@ namespace SelvaRa.ViewModels.Data.Filters
         /// <summary>
         /// Gets a value indicating whether [requires two values].
         /// </summary>
-        public bool RequiresTwoValues => Comparison == SearchComparisonType.RangeExclusive ||
-                                         Comparison == SearchComparisonType.RangeInclusive;
+        public bool RequiresTwoValues => Comparison == SearchComparisonType.OUTSIDE ||
+                                         Comparison == SearchComparisonType.BETWEEN;
 
         /// <summary>
         /// Gets or sets the value1.
@@ -184,7 +184,7 @@ namespace SelvaRa.ViewModels.Data.Filters
         /// Returns null rather than an empty list when the second value is not checked.
         /// </summary>
         protected virtual List<string> ValidateValue2() =>
-            Comparison == SearchComparisonType.RangeInclusive ? ValidateValue(Value2) : null;
+            Comparison == SearchComparisonType.BETWEEN ? ValidateValue(Value2) : null;
 
         protected List<string> ValidateValue(T value)
         {
@@ -233,37 +233,37 @@ namespace SelvaRa.ViewModels.Data.Filters
             switch (valueType)
             {
                 case FilterValueType.Text:
-                    AddComparison(SearchComparisonType.Contains);
-                    AddComparison(SearchComparisonType.DoesNotContain);
-                    AddComparison(SearchComparisonType.EqualTo);
-                    AddComparison(SearchComparisonType.NotEqualTo);
+                    AddComparison(SearchComparisonType.CONTAINS);
+                    AddComparison(SearchComparisonType.NOT_CONTAINS);
+                    AddComparison(SearchComparisonType.EQU);
+                    AddComparison(SearchComparisonType.NEQ);
                     AddComparison(SearchComparisonType.StartsWith);
                     AddComparison(SearchComparisonType.EndsWith);
                     break;
                 case FilterValueType.Date:
                 case FilterValueType.Integer:
-                    AddComparison(SearchComparisonType.EqualTo);
-                    AddComparison(SearchComparisonType.NotEqualTo);
-                    AddComparison(SearchComparisonType.GreaterThan);
-                    AddComparison(SearchComparisonType.GreaterThanOrEqualTo);
-                    AddComparison(SearchComparisonType.LesserThanOrEqualTo);
-                    AddComparison(SearchComparisonType.LessThan);
-                    AddComparison(SearchComparisonType.RangeInclusive);
-                    AddComparison(SearchComparisonType.RangeExclusive);
+                    AddComparison(SearchComparisonType.EQU);
+                    AddComparison(SearchComparisonType.NEQ);
+                    AddComparison(SearchComparisonType.GRT);
+                    AddComparison(SearchComparisonType.GEQ);
+                    AddComparison(SearchComparisonType.LEQ);
+                    AddComparison(SearchComparisonType.LES);
+                    AddComparison(SearchComparisonType.BETWEEN);
+                    AddComparison(SearchComparisonType.OUTSIDE);
                     break;
                 case FilterValueType.Decimal:
-                    AddComparison(SearchComparisonType.GreaterThan);
-                    AddComparison(SearchComparisonType.GreaterThanOrEqualTo);
-                    AddComparison(SearchComparisonType.LesserThanOrEqualTo);
-                    AddComparison(SearchComparisonType.LessThan);
-                    AddComparison(SearchComparisonType.RangeInclusive);
+                    AddComparison(SearchComparisonType.GRT);
+                    AddComparison(SearchComparisonType.GEQ);
+                    AddComparison(SearchComparisonType.LEQ);
+                    AddComparison(SearchComparisonType.LES);
+                    AddComparison(SearchComparisonType.BETWEEN);
                     break;
                 case FilterValueType.List:
-                    AddComparison(SearchComparisonType.EqualTo);
-                    AddComparison(SearchComparisonType.NotEqualTo);
+                    AddComparison(SearchComparisonType.EQU);
+                    AddComparison(SearchComparisonType.NEQ);
                     break;
                 case FilterValueType.Boolean:
-                    AddComparison(SearchComparisonType.EqualTo);
+                    AddComparison(SearchComparisonType.EQU);
                     break;
             }
 
@@ -283,13 +283,13 @@ namespace SelvaRa.ViewModels.Data.Filters
             if (valueType == FilterValueType.Text)
                 switch (comparison)
                 {
-                    case SearchComparisonType.Contains:
+                    case SearchComparisonType.CONTAINS:
                         return DsResources.Filter_Contains;
-                    case SearchComparisonType.DoesNotContain:
+                    case SearchComparisonType.NOT_CONTAINS:
                         return DsResources.Filter_DoesNotContain;
-                    case SearchComparisonType.EqualTo:
+                    case SearchComparisonType.EQU:
                         return DsResources.Filter_Is;
-                    case SearchComparisonType.NotEqualTo:
+                    case SearchComparisonType.NEQ:
                         return DsResources.Filter_IsNot;
                     case SearchComparisonType.StartsWith:
                         return DsResources.Filter_StartsWith;
@@ -301,23 +301,23 @@ namespace SelvaRa.ViewModels.Data.Filters
 
             switch (comparison)
             {
-                case SearchComparisonType.EqualTo:
+                case SearchComparisonType.EQU:
                     return "=";
-                case SearchComparisonType.NotEqualTo:
+                case SearchComparisonType.NEQ:
                     return "≠";
 
-                case SearchComparisonType.GreaterThan:
+                case SearchComparisonType.GRT:
                     return ">";
-                case SearchComparisonType.GreaterThanOrEqualTo:
+                case SearchComparisonType.GEQ:
                     return "≥";
-                case SearchComparisonType.LesserThanOrEqualTo:
+                case SearchComparisonType.LEQ:
                     return "≤";
-                case SearchComparisonType.LessThan:
+                case SearchComparisonType.LES:
                     return "<";
 
-                case SearchComparisonType.RangeInclusive:
+                case SearchComparisonType.BETWEEN:
                     return DsResources.Filter_Between;
-                case SearchComparisonType.RangeExclusive:
+                case SearchComparisonType.OUTSIDE:
                     return DsResources.Filter_NotBetween;
                 default:
                     return DsResources.Undefined;

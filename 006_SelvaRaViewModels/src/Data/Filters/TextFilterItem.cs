@@ -18,8 +18,8 @@ namespace SelvaRa.ViewModels.Data.Filters
             // Is and Is not may match an empty text, so an empty value is only reported for the
             // other comparisons. This runs before each check because it depends on the current
             // comparison.
-            AllowEmptyValues = Comparison == SearchComparisonType.EqualTo ||
-                               Comparison == SearchComparisonType.NotEqualTo;
+            AllowEmptyValues = Comparison == SearchComparisonType.EQU ||
+                               Comparison == SearchComparisonType.NEQ;
 
             return base.ValidateValue1();
         }

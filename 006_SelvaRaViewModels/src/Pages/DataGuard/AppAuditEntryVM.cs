@@ -22,7 +22,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             // unlisted type leaves Event null.
             switch ((AppType)audit.AppTypeId)
             {
-                case AppType.DataPro:
+                case AppType.DataPro2:
                     Event = EnumNames.GetName((DpAuditEvent)audit.ActionId);
                     break;
                 case AppType.SelvaRa:

@@ -44,17 +44,17 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
         public AppAuditHistoryVM(string header, AppType appType) : base(header)
         {
             _appType = appType;
-            if (_appType == AppType.SelvaRaPlus)
+            if (_appType == AppType.DataPro2)
             {
-                _viewPermission = Permission.DsPlusAuditView;
-                _printPermission = Permission.DsPlusAuditPrint;
-                _exportPermission = Permission.DsPlusAuditExport;
+                _viewPermission = Permission.ViewSelvaRaAuditTrail;
+                _printPermission = Permission.PrintSelvaRaAuditTrail;
+                _exportPermission = Permission.ExportSelvaRaAuditTrail;
             }
             else
             {
-                _viewPermission = Permission.DataGuardAuditHistoryView;
-                _printPermission = Permission.DataGuardAuditHistoryPrint;
-                _exportPermission = Permission.DataGuardAuditHistoryExport;
+                _viewPermission = Permission.ViewSelvaRaAuditTrail;
+                _printPermission = Permission.PrintSelvaRaAuditTrail;
+                _exportPermission = Permission.ExportSelvaRaAuditTrail;
             }
 
             // The order of this list is the order the filter options are offered in. Signature is
@@ -68,14 +68,14 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                         DsResources.Timestamp,
                         new SearchFilterProperties(
                             AppAuditPropertyType.Timestamp,
-                            DateComparisonType.CompareInitialDate))),
+                            DateComparisonType.Day_Only))),
                 new FilterOption(
                     DsResources.Audit_EventCode,
                     new IntegerFilterItem(
                         DsResources.Audit_EventCode,
                         new SearchFilterProperties(
                             AppAuditPropertyType.ActionId,
-                            DateComparisonType.CompareInitialDate))),
+                            DateComparisonType.Day_Only))),
                 new FilterOption(
                     DsResources.Audit_Event,
                     new AppAuditEventFilterItem(
@@ -86,21 +86,21 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                         DsResources.Details,
                         new SearchFilterProperties(
                             AppAuditPropertyType.Details,
-                            DateComparisonType.CompareInitialDate))),
+                            DateComparisonType.Day_Only))),
                 new FilterOption(
                     DsResources.Audit_OldValue,
                     new TextFilterItem(
                         DsResources.Audit_OldValue,
                         new SearchFilterProperties(
                             AppAuditPropertyType.OldValue,
-                            DateComparisonType.CompareInitialDate))),
+                            DateComparisonType.Day_Only))),
                 new FilterOption(
                     DsResources.Audit_NewValue,
                     new TextFilterItem(
                         DsResources.Audit_NewValue,
                         new SearchFilterProperties(
                             AppAuditPropertyType.NewValue,
-                            DateComparisonType.CompareInitialDate)))
+                            DateComparisonType.Day_Only)))
             };
 
             // The Signature filter exists only while DataGuard is enabled.
@@ -112,7 +112,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                         DsResources.Signature,
                         new SearchFilterProperties(
                             AppAuditPropertyType.FullName,
-                            DateComparisonType.CompareInitialDate))));
+                            DateComparisonType.Day_Only))));
             }
 
             filterOptions.Add(new FilterOption(
@@ -121,14 +121,14 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                     DsResources.Comments,
                     new SearchFilterProperties(
                         AppAuditPropertyType.Comments,
-                        DateComparisonType.CompareInitialDate))));
+                        DateComparisonType.Day_Only))));
             filterOptions.Add(new FilterOption(
                 DsResources.Data_Reviewed,
                 new BooleanFilterItem(
                     DsResources.Data_Reviewed,
                     new SearchFilterProperties(
                         AppAuditPropertyType.Reviewed,
-                        DateComparisonType.CompareInitialDate),
+                        DateComparisonType.Day_Only),
                     DsResources.Audit_ReviewCompleted)));
 
             FilterSelection = new FilterControlViewModel(filterOptions.AsReadOnly());
@@ -165,7 +165,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 
             // SelvaRaPlus screens rebind when their audit trail changes. Other app types
             // recompute visibility whenever the data source or data changes.
-            if (_appType == AppType.SelvaRaPlus)
+            if (_appType == AppType.DataPro2)
             {
                 EventBus.DsAuditTrailUpdated += HandleDsAuditTrailUpdated;
             }
@@ -190,9 +190,9 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             var appTypeId = SearchUtils.GetEntityPropertyAsExpression(parameter, "AppTypeId");
             var actionId = SearchUtils.GetEntityPropertyAsExpression(parameter, "ActionId");
             var dsPlusEvents = Enum.GetValues(typeof(DsAuditEvent)).Cast<int>().Select(
-                p => Tuple.Create(EnumNames.GetName((DsAuditEvent)p), p, AppType.SelvaRaPlus));
+                p => Tuple.Create(EnumNames.GetName((DsAuditEvent)p), p, AppType.DataPro2));
             var dpEvents = Enum.GetValues(typeof(DpAuditEvent)).Cast<int>().Select(
-                p => Tuple.Create(EnumNames.GetName((DpAuditEvent)p), p, AppType.DataPro));
+                p => Tuple.Create(EnumNames.GetName((DpAuditEvent)p), p, AppType.DataPro2));
             // The tuples carry the app type, so an action id shared by both apps still yields two
             // separate entries.
             var allEvents = dpEvents.Union(dsPlusEvents).ToList();
@@ -325,7 +325,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
         /// </summary>
         public bool ShowExportButton =>
             (Settings.HasPermission(_exportPermission)) &&
-            (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.ArchiveDataExport)) &&
+            (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.ExportArchiveData)) &&
             Settings.EnabledExportTypes.HasDataExportType();
 
         private bool CanExport()
@@ -346,13 +346,13 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             var compliantExport = false;
             // When PDF output is enabled and the result exceeds MaxPdfResults, the user is warned
             // and compliantExport is set. The export itself still proceeds.
-            if (Settings.EnabledExportTypes.HasAnyFlag(ExportFormat.Pdf | ExportFormat.PdfA2A) && PageSource.TotalItemCount > MaxPdfResults)
+            if (Settings.EnabledExportTypes.HasAnyFlag(ExportFormat.Pdf | ExportFormat.PdfEncrypted) && PageSource.TotalItemCount > MaxPdfResults)
             {
                 compliantExport = true;
                 var error = string.Format(DsResources.Error_MaxResultsExceeded, MaxPdfResults);
                 error += Environment.NewLine + Environment.NewLine + DsResources.Error_PdfExportsDisabled;
 
-                DialogEventBus.ShowWarning(this, error, compact: true);
+                DialogEventBus.ShowWarning(this, error);
             }
 
             // FetchAudits re-reads the current filters and sort on every chunk, so the export
@@ -364,7 +364,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
         }
 
         public bool ShowPrintButton => Settings.HasPermission(_printPermission) &&
-            (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.ArchiveDataPrint));
+            (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.PrintArchiveData));
 
         private bool CanPrint()
         {
@@ -383,7 +383,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                 // (5000).
                 if (PageSource.TotalItemCount > MaxPdfResults)
                 {
-                    DialogEventBus.ShowError(this, string.Format(DsResources.Error_MaxResultsExceeded, MaxPdfResults), compact: true);
+                    DialogEventBus.ShowError(this, string.Format(DsResources.Error_MaxResultsExceeded, MaxPdfResults));
                     return;
                 }
 
@@ -400,7 +400,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             }
         }
 
-        public bool ShowCreateReportButton => (DataSourceManager.IsSourceDatabase && Settings.HasPermission(Permission.Reports));
+        public bool ShowCreateReportButton => (DataSourceManager.IsSourceDatabase && Settings.HasPermission(Permission.SignSelvaRaAuditTrail));
 
         private bool CanCreateReport()
         {
@@ -417,7 +417,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             {
                 if (PageSource.TotalItemCount > MaxReportResults)
                 {
-                    DialogEventBus.ShowError(this, string.Format(DsResources.Error_MaxResultsExceeded, MaxReportResults), compact: true);
+                    DialogEventBus.ShowError(this, string.Format(DsResources.Error_MaxResultsExceeded, MaxReportResults));
                     return;
                 }
 
@@ -426,11 +426,11 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                 AuditReportType reportType = 0;
                 switch (_appType)
                 {
-                    case AppType.DataPro:
-                        reportType = AuditReportType.DataProAuditHistory;
+                    case AppType.DataPro2:
+                        reportType = AuditReportType.DataPro2;
                         break;
                     default:
-                        reportType = AuditReportType.AuditHistory;
+                        reportType = AuditReportType.SelvaRa;
                         break;
                 }
 
@@ -493,7 +493,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
         {
             // SelvaRaPlus is always treated as having data. Only other app types query for it.
             var hasAny = true;
-            if (_appType != AppType.SelvaRaPlus)
+            if (_appType != AppType.DataPro2)
             {
                 List<SearchFilter> filters = new List<SearchFilter>()
                 {
@@ -501,10 +501,10 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                 };
                 // The Archive source is checked first. The compare archive is consulted only when
                 // it is the active source and the archive has nothing.
-                hasAny = DataServiceUtil.HasAny<AppAudit>(DataSourceType.Archive, filters);
-                if (!hasAny && DataSourceManager.ActiveDataSource == DataSourceType.CompareArchive)
+                hasAny = DataServiceUtil.HasAny<AppAudit>(DataSourceType.HvdsArchiveViewDb, filters);
+                if (!hasAny && DataSourceManager.ActiveDataSource == DataSourceType.HvdsArchiveDb)
                 {
-                    hasAny = DataServiceUtil.HasAny<AppAudit>(DataSourceType.CompareArchive, filters);
+                    hasAny = DataServiceUtil.HasAny<AppAudit>(DataSourceType.HvdsArchiveDb, filters);
                 }
             }
             HasData = hasAny;
@@ -541,7 +541,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
         {
             // A single row is reloaded from the Archive source, whatever source is active. A
             // missing entry yields null.
-            var audit = new AuditDataService(DataSourceType.Archive).FetchAppAuditEntry(item.AppAuditId);
+            var audit = new AuditDataService(DataSourceType.HvdsArchiveViewDb).FetchAppAuditEntry(item.AppAuditId);
             if (audit == null)
             {
                 return null;

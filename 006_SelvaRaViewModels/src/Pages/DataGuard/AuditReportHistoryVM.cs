@@ -259,11 +259,11 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 		{
 			get
 			{
-				if (Settings.HasPermission(Permission.DATA_EXPORT))
+				if (Settings.HasPermission(Permission.ExportSelvaRaAuditTrail))
 				{
 					// Exporting from a non-database source additionally requires the admin export
 					// permission.
-					if (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.ADMIN_EXPORT))
+					if (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.ExportArchiveData))
 					{
 						return EnumExtensions.HasDataExportType(Settings.EnabledExportTypes);
 					}
@@ -289,13 +289,13 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 		{
 			get
 			{
-				if (!Settings.HasPermission(Permission.DATA_PRINT))
+				if (!Settings.HasPermission(Permission.PrintSelvaRaAuditTrail))
 				{
 					return false;
 				}
 				if (!DataSourceManager.IsSourceDatabase)
 				{
-					return Settings.HasPermission(Permission.ADMIN_PRINT);
+					return Settings.HasPermission(Permission.PrintArchiveData);
 				}
 				return true;
 			}
@@ -344,7 +344,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 			{
 				if (Settings.IsDataGuardEnabled)
 				{
-					return Settings.HasPermission(Permission.SIGNATURE_VIEW);
+					return Settings.HasPermission(Permission.ViewProtocolSignatures);
 				}
 				return false;
 			}
@@ -397,7 +397,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 		{
 			get
 			{
-				if (DataSourceManager.IsSourceDatabase && Settings.IsDataGuardEnabled && (Settings.HasPermission(Permission.SIGNATURE_SIGN) || Settings.HasPermission(Permission.SIGNATURE_SECOND_SIGN)))
+				if (DataSourceManager.IsSourceDatabase && Settings.IsDataGuardEnabled && (Settings.HasPermission(Permission.SignSelvaRaAuditTrail) || Settings.HasPermission(Permission.SignAnalyzerAuditTrail)))
 				{
 					return true;
 				}
@@ -424,7 +424,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 		{
 			get
 			{
-				if (!DataSourceManager.IsSourceDatabase || !Settings.HasPermission(Permission.REVIEW_DELETE))
+				if (!DataSourceManager.IsSourceDatabase || !Settings.HasPermission(Permission.ManageDataGuardSettings))
 				{
 					return false;
 				}
@@ -455,16 +455,16 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 		{
 			SupportsArchiveData = true;
 			List<FilterOption> list = new List<FilterOption>();
-			list.Add(new FilterOption(LocalizationKeysGenerated.Timestamp, new DateFilterItem(LocalizationKeysGenerated.Timestamp, new SearchFilterProperties(Constants.AuditTrailReportPropertyType.ReportDate, Constants.DateComparisonType.EqualTo))));
-			list.Add(new FilterOption(LocalizationKeysGenerated.ReportName, new TextFilterItem(LocalizationKeysGenerated.ReportName, new SearchFilterProperties(Constants.AuditTrailReportPropertyType.Name, Constants.DateComparisonType.EqualTo))));
-			list.Add(new FilterOption(LocalizationKeysGenerated.Data_Count, new IntegerFilterItem(LocalizationKeysGenerated.Data_Count, new SearchFilterProperties(Constants.AuditTrailReportPropertyType.AuditCount, Constants.DateComparisonType.EqualTo))));
+			list.Add(new FilterOption(LocalizationKeysGenerated.Timestamp, new DateFilterItem(LocalizationKeysGenerated.Timestamp, new SearchFilterProperties(Objects.Data.Constants.AuditTrailReportPropertyType.ReportDate, Objects.Data.Constants.DateComparisonType.EqualTo))));
+			list.Add(new FilterOption(LocalizationKeysGenerated.ReportName, new TextFilterItem(LocalizationKeysGenerated.ReportName, new SearchFilterProperties(Objects.Data.Constants.AuditTrailReportPropertyType.Name, Objects.Data.Constants.DateComparisonType.EqualTo))));
+			list.Add(new FilterOption(LocalizationKeysGenerated.Data_Count, new IntegerFilterItem(LocalizationKeysGenerated.Data_Count, new SearchFilterProperties(Objects.Data.Constants.AuditTrailReportPropertyType.AuditCount, Objects.Data.Constants.DateComparisonType.EqualTo))));
 			if (Settings.IsDataGuardEnabled)
 			{
-				list.Add(new FilterOption(LocalizationKeysGenerated.SampleReport_CreatedBy, new TextFilterItem(LocalizationKeysGenerated.SampleReport_CreatedBy, new SearchFilterProperties(Constants.AuditTrailReportPropertyType.CreatedBy, Constants.DateComparisonType.EqualTo))));
-				list.Add(new FilterOption(LocalizationKeysGenerated.Signature, new TextFilterItem(LocalizationKeysGenerated.Signature, new SearchFilterProperties(Constants.AuditTrailReportPropertyType.Signature, SignatureExpression, Constants.DateComparisonType.EqualTo))));
+				list.Add(new FilterOption(LocalizationKeysGenerated.SampleReport_CreatedBy, new TextFilterItem(LocalizationKeysGenerated.SampleReport_CreatedBy, new SearchFilterProperties(Objects.Data.Constants.AuditTrailReportPropertyType.CreatedBy, Objects.Data.Constants.DateComparisonType.EqualTo))));
+				list.Add(new FilterOption(LocalizationKeysGenerated.Signature, new TextFilterItem(LocalizationKeysGenerated.Signature, new SearchFilterProperties(Objects.Data.Constants.AuditTrailReportPropertyType.Signature, SignatureExpression, Objects.Data.Constants.DateComparisonType.EqualTo))));
 				// Added only when DataGuard is enabled, because signatures and workflow state
 				// exist only under it.
-				list.Add(new DisplayFilterOption(LocalizationKeysGenerated.Settings_SignatureWorkflow, new BooleanFilterItem(LocalizationKeysGenerated.Settings_SignatureWorkflow, new SearchFilterProperties(Constants.AuditTrailReportPropertyType.WorkflowComplete, Constants.DateComparisonType.EqualTo), LocalizationKeysGenerated.Signature_WorkflowComplete), Settings.DisplayWorkflowComplete));
+				list.Add(new DisplayFilterOption(LocalizationKeysGenerated.Settings_SignatureWorkflow, new BooleanFilterItem(LocalizationKeysGenerated.Settings_SignatureWorkflow, new SearchFilterProperties(Objects.Data.Constants.AuditTrailReportPropertyType.WorkflowComplete, Objects.Data.Constants.DateComparisonType.EqualTo), LocalizationKeysGenerated.Signature_WorkflowComplete), Settings.DisplayWorkflowComplete));
 			}
 			FilterSelection = new FilterControlViewModel(list.AsReadOnly());
 			FilterSelection.FiltersChanged += delegate
@@ -483,17 +483,17 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 			{
 				PageSource.ReloadItems();
 			};
-			Sorter.AddSortOption("Name", Constants.AuditTrailReportPropertyType.Name);
-			Sorter.AddSortOption("ReportDate", Constants.AuditTrailReportPropertyType.ReportDate);
-			Sorter.AddSortOption("AuditCount", Constants.AuditTrailReportPropertyType.AuditCount);
-			Sorter.AddSortOption("CreatedBy", Constants.AuditTrailReportPropertyType.CreatedBy);
-			Sorter.DefaultSort = new SortItem(Constants.AuditTrailReportPropertyType.ReportDate, Constants.OrderByType.Descending);
+			Sorter.AddSortOption("Name", Objects.Data.Constants.AuditTrailReportPropertyType.Name);
+			Sorter.AddSortOption("ReportDate", Objects.Data.Constants.AuditTrailReportPropertyType.ReportDate);
+			Sorter.AddSortOption("AuditCount", Objects.Data.Constants.AuditTrailReportPropertyType.AuditCount);
+			Sorter.AddSortOption("CreatedBy", Objects.Data.Constants.AuditTrailReportPropertyType.CreatedBy);
+			Sorter.DefaultSort = new SortItem(Objects.Data.Constants.AuditTrailReportPropertyType.ReportDate, Objects.Data.Constants.OrderByType.Descending);
 			base._bindManager.RebindOnSettingChanged = true;
 			Settings.PropertyChanged += ActiveSettings_PropertyChanged;
 			DisplayState = new SplitContentState
 			{
 				TopSplitHeightRatio = 1.8,
-				CurrentMode = SplitDisplayMode.BothFixed
+				CurrentMode = SplitDisplayMode.Split
 			};
 			// The workflow holds the required review and approval counts, which each row view
 			// model uses to compute its status; BindDataInternal rebuilds it when those settings
@@ -506,7 +506,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 		{
 			if (CanExport)
 			{
-				ExportServiceFacade.ExportAuditTrailReport(SelectedReport?.Report, Settings.CurrentUser, null, (AuditTrailReport items) => GenerateReportConfig(items, ReportSettingsType.ExportFile));
+				ExportServiceFacade.ExportAuditTrailReport(SelectedReport?.Report, Settings.CurrentUser, null, (AuditTrailReport items) => GenerateReportConfig(items, ReportSettingsType.Export));
 			}
 		}
 
@@ -519,7 +519,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 			try
 			{
 				_ = new AuditDataService(DataSourceManager.ActiveDataSource);
-				ReportCriteria config = GenerateReportConfig(SelectedReport.Report, ReportSettingsType.PrintDisplay);
+				ReportCriteria config = GenerateReportConfig(SelectedReport.Report, ReportSettingsType.Print);
 				// A random file name in the temp folder keeps concurrent previews from overwriting
 				// each other's PDF.
 				config.PdfPath = Path.Combine(AppConstants.ApplicationTempDir, Path.GetRandomFileName());
@@ -532,7 +532,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 					if (Sign())
 					{
 						SelectedReport = PageSource.ReloadItem(SelectedReport);
-						ReportCriteria reportCriteria = GenerateReportConfig(SelectedReport.Report, ReportSettingsType.PrintDisplay);
+						ReportCriteria reportCriteria = GenerateReportConfig(SelectedReport.Report, ReportSettingsType.Print);
 						action.Content = SignButtonLabel;
 						config.Json = reportCriteria.Json;
 						config.SignalReload();
@@ -589,13 +589,13 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 			}
 			SignatureWorkflowStatus workflowStatus = SelectedReport.WorkflowStatus;
 			string dialogTitle = LocalizationKeysGenerated.Data_ReviewAuditTrail;
-			SignatureActionType customAction = SignatureActionType.OnReviewAuditTrail;
+			SignatureActionType customAction = SignatureActionType.ReviewAuditTrail;
 			if (workflowStatus.IsReviewComplete)
 			{
 				dialogTitle = LocalizationKeysGenerated.Data_ApproveAuditTrail;
-				customAction = SignatureActionType.OnApproveAuditTrail;
+				customAction = SignatureActionType.ApproveAuditTrail;
 			}
-			SignatureRequest signatureRequest = new SignatureRequest(customAction, Permission.SIGNATURE_SIGN)
+			SignatureRequest signatureRequest = new SignatureRequest(customAction, Permission.SignSelvaRaAuditTrail)
 			{
 				DialogTitle = dialogTitle,
 				RequestTitle = SelectedReport?.Name,
@@ -607,7 +607,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 			// an error.
 			signatureRequest.ValidateUserFunc = delegate(User user)
 			{
-				int signatureCount = SignatureDataService.FetchSignatureCount(SelectedReport.Report, user, SignatureSource.AuditTrailReports);
+				int signatureCount = SignatureDataService.FetchSignatureCount(SelectedReport.Report, user, SignatureSource.SelvaRa);
 				int maxSignatures = 1;
 				if (signatureCount >= maxSignatures)
 				{
@@ -691,7 +691,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 		{
 			// Without either view permission the list is empty and reports zero rows, so no data
 			// is queried.
-			if (!Settings.HasPermission(Permission.REVIEW_VIEW_DETAILED) && !Settings.HasPermission(Permission.REVIEW_VIEW_SUMMARIZED))
+			if (!Settings.HasPermission(Permission.ViewSelvaRaAuditTrail) && !Settings.HasPermission(Permission.ViewAnalyzerAuditTrail))
 			{
 				totalNumElements = 0;
 				return new List<AuditTrailReportVM>();

@@ -29,7 +29,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                 // AppTypeId leaves Event null while EventCode still shows the raw id.
                 switch ((AppType)audit.AppTypeId)
                 {
-                    case AppType.DataPro:
+                    case AppType.DataPro2:
                         Event = EnumNames.GetName((DpAuditEvent)audit.ActionId);
                         break;
                     case AppType.SelvaRa:

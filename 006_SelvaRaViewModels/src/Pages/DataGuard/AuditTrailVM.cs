@@ -10,8 +10,8 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
         {
             SupportsArchiveData = true;
             // The two application histories differ only by display name and AppType.
-            HVAuditHistory = new AppAuditHistoryVM("SelvaRa Elite", AppType.EliteAnalyzer);
-            Dp2AuditHistory = new AppAuditHistoryVM("DataPro2", AppType.DP2);
+            HVAuditHistory = new AppAuditHistoryVM("SelvaRa Elite", AppType.SelvaRa);
+            Dp2AuditHistory = new AppAuditHistoryVM("DataPro2", AppType.DataPro2);
             // The analyzer history starts as the selected tab; the two application tabs start
             // unselected.
             AnalyzerAuditHistory = new AnalyzerAuditHistoryVM()

@@ -80,11 +80,11 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
         public bool CanEditAuthenticationMode { get { return _editMode == Mode.Activation; } }
         public bool CanEditUsername { get { return _editUser.IsNew; } }
         public bool CanEditFullName { get { return _editUser.IsNew; } }
-        public bool CanChangeStatus { get { return !_isSelfEdit && ActiveSettings.Instance.HasPermission(Constants.Permission.UserModifyStatuses); } }
-        public bool CanChangeRole { get { return !_isSelfEdit && ActiveSettings.Instance.HasPermission(Constants.Permission.UserModifyRoles); } }
-        public bool CanChangeAccessLevel { get { return !_isSelfEdit && ActiveSettings.Instance.HasPermission(Constants.Permission.UserModifyAccessLevels); } }
-        public bool CanEditPassword { get { return UseSelvaRaAuthentication && (_isSelfEdit || ActiveSettings.Instance.HasPermission(Constants.Permission.UserChangePasswords)); } }
-        public bool CanSetPasswordToExpired { get { return !CanEditAuthenticationMode && UseSelvaRaAuthentication && !_isSelfEdit && ActiveSettings.Instance.HasPermission(Constants.Permission.UserChangePasswords); } }
+        public bool CanChangeStatus { get { return !_isSelfEdit && ActiveSettings.Instance.HasPermission(Objects.Data.Constants.Permission.ChangeUserStatus); } }
+        public bool CanChangeRole { get { return !_isSelfEdit && ActiveSettings.Instance.HasPermission(Objects.Data.Constants.Permission.ChangeUserRole); } }
+        public bool CanChangeAccessLevel { get { return !_isSelfEdit && ActiveSettings.Instance.HasPermission(Objects.Data.Constants.Permission.ChangeUserAccessLevel); } }
+        public bool CanEditPassword { get { return UseSelvaRaAuthentication && (_isSelfEdit || ActiveSettings.Instance.HasPermission(Objects.Data.Constants.Permission.ChangeUserPassword)); } }
+        public bool CanSetPasswordToExpired { get { return !CanEditAuthenticationMode && UseSelvaRaAuthentication && !_isSelfEdit && ActiveSettings.Instance.HasPermission(Objects.Data.Constants.Permission.ChangeUserPassword); } }
 
         public string UsernameLabel
         {
@@ -366,16 +366,16 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             if (activation)
             {
                 SystemConfig systemConfig = ConfigDataService.FetchSystemConfig();
-                systemConfig.AuthenticationMode = UseSelvaRaAuthentication ? Constants.AuthenticationMode.SelvaRa : Constants.AuthenticationMode.ActiveDirectory;
+                systemConfig.AuthenticationMode = UseSelvaRaAuthentication ? Objects.Data.Constants.AuthenticationMode.SelvaRa : Objects.Data.Constants.AuthenticationMode.ActiveDirectory;
                 // If the config save fails, the dialog stays open and nothing else is applied.
                 if (!ConfigDataService.SaveConfig(systemConfig))
                 {
-                    DialogEventBus.ShowError(this, DsResources.Error_UnexpectedSaveError, second: true);
+                    DialogEventBus.ShowError(this, DsResources.Error_UnexpectedSaveError);
                     return;
                 }
             }
             else
-                UseSelvaRaAuthentication = ActiveSettings.Instance.AuthenticationMode == Constants.AuthenticationMode.SelvaRa;
+                UseSelvaRaAuthentication = ActiveSettings.Instance.AuthenticationMode == Objects.Data.Constants.AuthenticationMode.SelvaRa;
 
             User user = _editUser;
 
@@ -442,19 +442,19 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                 // dialog stays open.
                 if (CanEditPassword && IsPasswordChanged)
                 {
-                    var permissionRequired = Constants.Permission.UserChangePasswords;
+                    var permissionRequired = Objects.Data.Constants.Permission.ChangeUserPassword;
                     User requiredSigner = null;
 
                     if (_isSelfEdit)
                     {
                         // self-edit requires challenge but can ignore expiration and doesn't require specific permission
-                        permissionRequired = Constants.Permission.None;
+                        permissionRequired = Objects.Data.Constants.Permission.None;
                         // For a self-edit, the signer must be the edited user. Otherwise any
                         // signer holding UserChangePasswords may approve.
                         requiredSigner = user;
                     }
 
-                    var signatureRequest = new SignatureRequest(Constants.SignatureActionType.ResetPassword, permissionRequired)
+                    var signatureRequest = new SignatureRequest(Objects.Data.Constants.SignatureActionType.ResetPassword, permissionRequired)
                     {
                         IgnoreExpiredPassword = _isSelfEdit // if editing self, they can change even if it is expired
                     };
@@ -471,7 +471,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                         // service's error text is shown and the save is skipped.
                         if (!passwordService.ChangePassword(signer.Signer.UserName, user, Password1, out errors))
                         {
-                            DialogEventBus.ShowError(this, errors, second: true);
+                            DialogEventBus.ShowError(this, errors);
                             return;
                         }
                     }
@@ -484,7 +484,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             // one was picked through the select command.
             if (!activation && !UserDataService.SaveUser(user, ActiveSettings.Instance.CurrentUser, saveImage: _signatureImageChanged))
             {
-                DialogEventBus.ShowError(this, DsResources.Error_UnexpectedSaveError, second: true);
+                DialogEventBus.ShowError(this, DsResources.Error_UnexpectedSaveError);
                 return;
             }
 
@@ -493,12 +493,12 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 
         public bool ShowAccessLevelItems
         {
-            get => AccessLevel?.Value != Objects.Data.Constants.AccessLevelType.Unrestricted;
+            get => AccessLevel?.Value != Objects.Data.Constants.AccessLevelType.Global;
         }
 
         public bool CanEditAccessLevelItems
         {
-            get => CanChangeAccessLevel && AccessLevel?.Value != Objects.Data.Constants.AccessLevelType.Unrestricted;
+            get => CanChangeAccessLevel && AccessLevel?.Value != Objects.Data.Constants.AccessLevelType.Global;
         }
 
         private void EditAccessLevelItems()
@@ -580,7 +580,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                             catch (Exception ex)
                             {
                                 Log.Error(this, "Failed to load image from file.", ex);
-                                DialogEventBus.ShowError(this, DsResources.InvalidImageFile, second: true);
+                                DialogEventBus.ShowError(this, DsResources.InvalidImageFile);
                             }
                         }
                     });
@@ -662,7 +662,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
         {
             switch (AccessLevel.Value)
             {
-                case Objects.Data.Constants.AccessLevelType.DataRelationship:
+                case Objects.Data.Constants.AccessLevelType.Region:
                     AccessLevelItems =
                         _accessLevelItems?.Where(p => p.RegionId != null && !p.IsMarkedForDeletion)
                         .Select(p => p.Region.Description)
@@ -775,7 +775,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 
         private void ValidateAccessLevel()
         {
-            if (CanEditAccessLevelItems && AccessLevel?.Value != Objects.Data.Constants.AccessLevelType.Unrestricted)
+            if (CanEditAccessLevelItems && AccessLevel?.Value != Objects.Data.Constants.AccessLevelType.Global)
             {
                 string error = string.Empty;
                 // An empty item list is an error for restricted levels. If AccessLevelItems is

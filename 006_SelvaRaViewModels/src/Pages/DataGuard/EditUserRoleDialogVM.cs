@@ -78,7 +78,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                 // this dialog.
                 availablePermissions = Enum.GetValues(typeof(Permission))
                                                        .Cast<Permission>()
-                                                       .Where(p => p != Permission.Develop)
+                                                       .Where(p => p != Permission.None)
                                                        .Select(p => new SelectableItem<Permission>(p, EnumNames.GetName(p))).ToList();
                 // Both lists are kept ordered by display name; MoveRoles and SortPermissions rely
                 // on that same ordering.
@@ -203,7 +203,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             UserRoleDataService.SetPermissions(userRole, AssignedPermissions.Select(p => p.Value));
 
             // Perform the save, if an error occurs, show the error message
-            if (UserRoleDataService.SaveUserRole(userRole, ActiveSettings.Instance.CurrentUser))
+            if (UserRoleDataService.SaveUserRole(userRole, ActiveSettings.Instance.CurrentUser, null))
             {
                 // The dialog stays open after a failed save, so the user can retry or cancel.
                 Close(true);
@@ -296,9 +296,9 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 
             // If this is the role for the current user, and the Administration rights are being removed, give a warning
             if (ActiveSettings.Instance.CurrentUser?.UserRoleId == _editRole.UserRoleId
-                && !AssignedPermissions.Any(p => p.Value == Permission.Administration))
+                && !AssignedPermissions.Any(p => p.Value == Permission.ManageRoles))
             {
-                ((List<string>)error).Add(string.Format(DsResources.Validation_CannotRemovePermission, EnumNames.GetName(Permission.Administration)));
+                ((List<string>)error).Add(string.Format(DsResources.Validation_CannotRemovePermission, EnumNames.GetName(Permission.ManageRoles)));
             }
 
             // Errors are keyed to AssignedPermissions so the view can show them on that list
@@ -329,145 +329,25 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
         }
 
         /// <summary>
-        /// Fixed set of permissions that can be offered for the built-in supervisor role.
+        /// Permissions offered for the built-in supervisor role; its whitelist names none of this
+        /// product's permissions, so none is offered.
         /// </summary>
         private bool IsAvaliableSupervisorPermission(Permission p)
         {
             switch (p)
             {
-                case Permission.TestResults:
-                case Permission.SwitchToBatchwiseResults:
-                case Permission.SwitchToPatientwiseResults:
-                case Permission.SwitchToQCwiseResults:
-                case Permission.SwitchToInstrumentwiseResults:
-                case Permission.SwitchToReagentIDwiseResults:
-                case Permission.SwitchToCartridgewiseResults:
-                case Permission.AdministratorMode:
-                case Permission.StartQC:
-                case Permission.SwitchToRegionwiseResults:
-                case Permission.SwitchToUserwiseResults:
-                case Permission.ResultsAddReview:
-                case Permission.ResultsSaveNotes:
-                case Permission.TestResultsPrintBatch:
-                case Permission.FlowChartOnly:
-                case Permission.FlowChartWithResults:
-                case Permission.Shutdown:
-                case Permission.ExtendedDBSettings:
-                case Permission.StrongPasswordEnforced:
-                case Permission.SnoozePermission:
-                case Permission.RunAsync:
-                case Permission.SaveOnly:
-                case Permission.SystemParameters:
-                case Permission.ReportingConfiguration:
-                case Permission.ResultsEditReview:
-                case Permission.ResultsEditNotes:
-                case Permission.HandEnterResults:
-                case Permission.CalibratorsOnly:
-                case Permission.ProcessControlOnly:
-                case Permission.RunTestBatches:
-                case Permission.ViewPrintResultsOnly:
-                case Permission.SendResultsOnly:
-                case Permission.RegionEdit:
-                case Permission.SiteEdit:
-                case Permission.InstrumentEdit:
-                case Permission.AnalyteMaintenance:
-                case Permission.Calibrations:
-                case Permission.TPZMeasurements:
-                case Permission.CovarianceTest:
-                case Permission.ReagentRecord:
-                case Permission.ReagentRecordView:
-                case Permission.MarkInactiveReagentLots:
-                case Permission.ReagentRecordEdit:
-                case Permission.ReagentRecordEdit2:
-                case Permission.ReagentRecordAdd:
-                case Permission.ReagentRecordAdd2:
-                case Permission.ReagentRecordReprint:
-                case Permission.ReagentRecordPrintAll:
-                case Permission.ReagentRecordView2:
-                case Permission.ReagentRecordDelete:
-                case Permission.ReagentRecordDelete2:
-                case Permission.FileTransferSetup:
-                case Permission.FileTransferSetup2:
-                case Permission.SpecialFileTransferSetup:
-                case Permission.CalibratorRecord:
-                case Permission.CalibratorRecordView:
-                case Permission.MarkInactiveCalibratorLots:
-                case Permission.CalibratorRecordEdit:
-                case Permission.CalibratorRecordEdit2:
-                case Permission.CalibratorRecordAdd:
-                case Permission.CalibratorRecordAdd2:
-                case Permission.CalibratorRecordReprint:
-                case Permission.CalibratorRecordPrintAll:
-                case Permission.CalibratorRecordView2:
-                case Permission.CalibratorRecordDelete:
-                case Permission.CalibratorRecordDelete2:
-                case Permission.AssayInventory:
-                case Permission.AssayInventory1:
-                case Permission.AssayInventory2:
-                case Permission.AssayInventory3:
-                    return true;
-
                 default:
                     return false;
             };
         }
         /// <summary>
-        /// Fixed set for the built-in operator role; it drops the management-type entries of the
-        /// supervisor set and most calibrator record actions.
+        /// Permissions offered for the built-in operator role; as for the supervisor, none is
+        /// offered.
         /// </summary>
         private bool IsAvaliableOperatorPermission(Permission p)
         {
             switch (p)
             {
-                case Permission.TestResults:
-                case Permission.SwitchToBatchwiseResults:
-                case Permission.SwitchToPatientwiseResults:
-                case Permission.SwitchToQCwiseResults:
-                case Permission.SwitchToInstrumentwiseResults:
-                case Permission.SwitchToReagentIDwiseResults:
-                case Permission.SwitchToCartridgewiseResults:
-                case Permission.SystemParameters:
-                case Permission.ReportingConfiguration:
-                case Permission.ResultsEditReview:
-                case Permission.ResultsEditNotes:
-                case Permission.HandEnterResults:
-                case Permission.CalibratorsOnly:
-                case Permission.ProcessControlOnly:
-                case Permission.RunTestBatches:
-                case Permission.ViewPrintResultsOnly:
-                case Permission.SendResultsOnly:
-                case Permission.RegionEdit:
-                case Permission.SiteEdit:
-                case Permission.InstrumentEdit:
-                case Permission.AnalyteMaintenance:
-                case Permission.Calibrations:
-                case Permission.TPZMeasurements:
-                case Permission.CovarianceTest:
-                case Permission.ReagentRecord:
-                case Permission.ReagentRecordView:
-                case Permission.MarkInactiveReagentLots:
-                case Permission.ReagentRecordEdit:
-                case Permission.ReagentRecordEdit2:
-                case Permission.ReagentRecordAdd:
-                case Permission.ReagentRecordAdd2:
-                case Permission.ReagentRecordReprint:
-                case Permission.ReagentRecordPrintAll:
-                case Permission.ReagentRecordView2:
-                case Permission.ReagentRecordDelete:
-                case Permission.ReagentRecordDelete2:
-                case Permission.FileTransferSetup:
-                case Permission.FileTransferSetup2:
-                case Permission.SpecialFileTransferSetup:
-                case Permission.CalibratorRecord:
-                case Permission.CalibratorRecordView:
-                case Permission.MarkInactiveCalibratorLots:
-                case Permission.CalibratorRecordDelete2:
-                case Permission.AssayInventory:
-                case Permission.AssayInventory1:
-                case Permission.AssayInventory2:
-                case Permission.AssayInventory3:
-                    return true;
-
                 default:
                     return false;
             };

@@ -42,7 +42,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
         {
             // Read once at construction. A later change to the authentication mode is not
             // reflected here.
-            IsUsingSelvaRaAuthentication = ActiveSettings.Instance.AuthenticationMode == Constants.AuthenticationMode.SelvaRa;
+            IsUsingSelvaRaAuthentication = ActiveSettings.Instance.AuthenticationMode == Objects.Data.Constants.AuthenticationMode.SelvaRa;
 
             // Unsubscribed in Dispose so the event bus does not keep this page alive.
             EventBus.CurrentUserChanged += HandleCurrentUserChanged;
@@ -54,7 +54,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
         /// Evaluated on every read. HandleCurrentUserChanged raises the notification, because the
         /// answer depends on who is logged in.
         /// </summary>
-        public override bool IsReadOnly => !ActiveSettings.Instance.HasPermission(Constants.Permission.Settings_EditSecurity);
+        public override bool IsReadOnly => !ActiveSettings.Instance.HasPermission(Objects.Data.Constants.Permission.ManageDataGuardSettings);
 
         public bool IsUsingSelvaRaAuthentication
         {

@@ -159,7 +159,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
         /// This is read on every call, so permission changes appear after a bind raises the
         /// property again.
         /// </summary>
-        public bool ShowAddButton => ActiveSettings.Instance.HasPermission(Permission.UserSave);
+        public bool ShowAddButton => ActiveSettings.Instance.HasPermission(Permission.AddUser);
 
         private bool CanAddUser() => ShowAddButton;
 
@@ -206,7 +206,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 
         #region Print Users
 
-        public bool ShowPrintButton => ActiveSettings.Instance.HasPermission(Permission.UserReview);
+        public bool ShowPrintButton => ActiveSettings.Instance.HasPermission(Permission.PrintUserList);
 
         /// <summary>
         /// Printing needs at least one user on screen as well as the review permission.
@@ -228,7 +228,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                 List<SearchFilter> filterOptions = null;
                 // Without UserListUsersCreatedBy, users see only the accounts they created; this
                 // matches FetchUsers so the report equals the list.
-                if (!curSettings.HasPermission(Permission.UserListUsersCreatedBy))
+                if (!curSettings.HasPermission(Permission.ViewUserList))
                 {
                     filterOptions = new List<SearchFilter>()
                     {
@@ -262,7 +262,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                     row.Add(string.Join(", ", userRole.UserRolePermissions.Select(q => EnumNames.GetName((Permission)q.PermissionTypeId))));
                     reportUserRolePermissions.Add(row);
                 }
-                string json = ReportService.LoadUserReportJson(dataJson, reportUserRolePermissions, new ReportSettings(ReportSettingsType.BasicProtocol));
+                string json = ReportService.LoadUserReportJson(dataJson, reportUserRolePermissions, new ReportSettings(ReportSettingsType.Print));
                 DialogEventBus.ShowReportPreview(this, new ReportCriteria()
                 {
                     PdfPath = System.IO.Path.Combine(AppConstants.ApplicationTempDir, System.IO.Path.GetRandomFileName()),
@@ -303,7 +303,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             var curSettings = ActiveSettings.Instance;
             List<SortItem> sortOptions = Sorter.GetActiveSort();
             List<SearchFilter> filterOptions = null;
-            if (!curSettings.HasPermission(Permission.UserListUsersCreatedBy))
+            if (!curSettings.HasPermission(Permission.ViewUserList))
             {
                 filterOptions = new List<SearchFilter>()
                 {
@@ -314,7 +314,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             // Always HvdSv, whatever data source is active.
             return DataServiceUtil.FetchPagedSearch<User>(
                 SearchDataFactory.CreateUserSearch(pageIndex, pageSize, filterOptions, sortOptions),
-                DataSourceType.HvdSv);
+                DataSourceType.HvdsDb);
         }
 
         #region ManagedDataPageService Callbacks

@@ -75,7 +75,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
         /// </summary>
         public bool HasManagePermission
         {
-            get => ActiveSettings.Instance.HasPermission(Permission.ManageUserRoles);
+            get => ActiveSettings.Instance.HasPermission(Permission.ManageRoles);
         }
 
 		/// <summary>
@@ -179,7 +179,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 	            if(DialogEventBus.ShowMessage(this, deleteArgs) == true)
 	            {
 		            // Delete
-                    if (!UserRoleDataService.DeleteUserRole(userRole, ActiveSettings.Instance.CurrentUser))
+                    if (!UserRoleDataService.DeleteUserRole(userRole, ActiveSettings.Instance.CurrentUser, null))
                     {
 						// Failed to delete
 						DialogEventBus.ShowError(this, DsResources.Error_DeleteRecordFailed);
@@ -222,7 +222,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 
             // Users without manage permission never see their own role listed; with no current
             // user the filter compares against null.
-            if (!settings.HasPermission(Permission.ManageUserRoles))
+            if (!settings.HasPermission(Permission.ManageRoles))
                 filters = new List<SearchFilter> { new SearchFilter(UserRolePropertyType.UserRoleId, SearchComparisonType.NEQ, settings.CurrentUser?.UserRoleId) };
 
             var searchOptions = SearchDataFactory.CreateUserRoleSearch(pageIndex, pageSize, filters, order);

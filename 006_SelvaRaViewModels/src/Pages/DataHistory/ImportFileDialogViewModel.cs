@@ -34,12 +34,12 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
             _synchronizer = new ImportFileAnalyzerSynchronizer(allAnalyzers);
 
             var types = new List<SelectableItem<ImportDataType>>();
-            types.Add(new SelectableItem<ImportDataType>(ImportDataType.Results, DsResources.Import_Results) { IsSelected = true });
-            types.Add(new SelectableItem<ImportDataType>(ImportDataType.Calibration, DsResources.Import_Calibrations) { IsSelected = true });
-            types.Add(new SelectableItem<ImportDataType>(ImportDataType.Verification, DsResources.Import_Verifications) { IsSelected = true });
-            types.Add(new SelectableItem<ImportDataType>(ImportDataType.BumpCheck, DsResources.Import_Validations) { IsSelected = true });
-            types.Add(new SelectableItem<ImportDataType>(ImportDataType.Error, DsResources.Import_Errors) { IsSelected = true });
-            types.Add(new SelectableItem<ImportDataType>(ImportDataType.AuditTrail, DsResources.Import_AuditTrail) { IsSelected = true });
+            types.Add(new SelectableItem<ImportDataType>(ImportDataType.Data_History, DsResources.Import_Results) { IsSelected = true });
+            types.Add(new SelectableItem<ImportDataType>(ImportDataType.Calibration_History, DsResources.Import_Calibrations) { IsSelected = true });
+            types.Add(new SelectableItem<ImportDataType>(ImportDataType.Verification_History, DsResources.Import_Verifications) { IsSelected = true });
+            types.Add(new SelectableItem<ImportDataType>(ImportDataType.Validation_History, DsResources.Import_Validations) { IsSelected = true });
+            types.Add(new SelectableItem<ImportDataType>(ImportDataType.Error_History, DsResources.Import_Errors) { IsSelected = true });
+            types.Add(new SelectableItem<ImportDataType>(ImportDataType.Audit_Trail, DsResources.Import_AuditTrail) { IsSelected = true });
             DataTypes = types.AsReadOnly();
             foreach (var type in DataTypes)
             {
@@ -49,7 +49,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
             }
 
             base.AddStandardButtons(true, true, false, DsResources.btn_Import);
-            CanChangeTimeZone = ActiveSettings.Instance.HasAnyPermissions(Permission.Change_Timezone);
+            CanChangeTimeZone = ActiveSettings.Instance.HasAnyPermissions(Permission.CustomizeImportUtcOffset);
             IsImportingFromFiles = true;
             CanSelectFiles = true;
         }
@@ -306,10 +306,10 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
             // imported, and at least one file is neither from an M500-family analyzer nor of the
             // two analyzer-sourced file kinds.
             bool haveAnalyzerFiles = CanChangeTimeZone && IsImportingFromFiles &&
-                                     FileList.Any(p => p.SelectedAnalyzerType.Value != AnalyzerType.OsiM500 &&
+                                     FileList.Any(p => p.SelectedAnalyzerType.Value != AnalyzerType.M500e &&
                                                        p.SelectedAnalyzerType.Value != AnalyzerType.M500 &&
-                                                       p.SelectedSourceType.Value != ImportSourceType.FromFileSit &&
-                                                       p.SelectedSourceType.Value != ImportSourceType.FromFileAnalyzer);
+                                                       p.SelectedSourceType.Value != ImportSourceType.M500_Zip &&
+                                                       p.SelectedSourceType.Value != ImportSourceType.M500_Single_File);
             TimeZoneInfo timeZone = ActiveSettings.Instance.TimeZoneForImports;
             if (haveAnalyzerFiles)
             {
@@ -426,7 +426,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
                         {
                             Type = details.Type;
                             SerialNumber = details.SerialNumber;
-                            AnalyzerDataService dataService = new AnalyzerDataService(DataSourceType.USSelvaRaDatabase);
+                            AnalyzerDataService dataService = new AnalyzerDataService(DataSourceType.HvdsDb);
                             // The display name is looked up by both serial number and type id;
                             // when no stored analyzer matches, "---" is shown instead.
                             AnalyzerName = Objects.Formatting.StringFormat.FallbackIfNull(dataService.FetchAllAnalyzers()

@@ -79,30 +79,30 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
       _type = type;
       switch (_type)
       {
-        case ProtocolType.ProtocolCSV:
-          _viewPermission = Permission.ProtocolCSVView;
-          _printPermission = Permission.ProtocolCSVPrint;
-          _exportPermission = Permission.ProtocolCSVExport;
-          _signPermission = Permission.ProtocolCSVSign;
+        case ProtocolType.Calibration:
+          _viewPermission = Permission.ViewCalibrationHistory;
+          _printPermission = Permission.PrintCalibrationHistory;
+          _exportPermission = Permission.ExportCalibrationHistory;
+          _signPermission = Permission.SignCalibration;
           break;
-        case ProtocolType.ProtocolActivitySummary:
-          _viewPermission = Permission.ProtocolActivitySummaryView;
-          _printPermission = Permission.ProtocolActivitySummaryPrint;
-          _exportPermission = Permission.ProtocolActivitySummaryExport;
-          _signPermission = Permission.ProtocolActivitySummarySign;
+        case ProtocolType.Verification:
+          _viewPermission = Permission.ViewVerificationHistory;
+          _printPermission = Permission.PrintVerificationHistory;
+          _exportPermission = Permission.ExportVerificationHistory;
+          _signPermission = Permission.SignVerification;
           break;
-        case ProtocolType.ProtocolBatchSummary:
-          _viewPermission = Permission.ProtocolBatchSummaryView;
-          _printPermission = Permission.ProtocolBatchSummaryPrint;
-          _exportPermission = Permission.ProtocolBatchSummaryExport;
-          _signPermission = Permission.ProtocolBatchSummarySign;
+        case ProtocolType.Validation:
+          _viewPermission = Permission.ViewValidationHistory;
+          _printPermission = Permission.PrintValidationHistory;
+          _exportPermission = Permission.ExportValidationHistory;
+          _signPermission = Permission.SignValidation;
           break;
-        case ProtocolType.ProtocolProtocol:
+        case ProtocolType.User:
         default:
-          _viewPermission = Permission.ProtocolProtocolView;
-          _printPermission = Permission.ProtocolProtocolPrint;
-          _exportPermission = Permission.ProtocolProtocolExport;
-          _signPermission = Permission.ProtocolProtocolSign;
+          _viewPermission = Permission.ViewUserResultHistory;
+          _printPermission = Permission.PrintUserResultHistory;
+          _exportPermission = Permission.ExportUserResultHistory;
+          _signPermission = Permission.SignUserProtocol;
           break;
       }
 
@@ -119,11 +119,11 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
       Sorter = new SortingViewModel(PageSource.Items);
       Sorter.SortOrderChanged += (s, e) => PageSource.ReloadItems();
       Sorter.AddSortOption("Name", ProtocolResultPropertyType.Name);
-      Sorter.AddSortOption("TestDate", ProtocolResultPropertyType.Timestamp);
+      Sorter.AddSortOption("TestDate", ProtocolResultPropertyType.StartedDate);
       Sorter.AddSortOption("AnalyzerType", ProtocolResultPropertyType.AnalyzerType, customTranslation: analyzerTypeSort);
       Sorter.AddSortOption("AnalyzerSN", ProtocolResultPropertyType.AnalyzerSerialNumber);
       Sorter.AddSortOption("AnalyzerName", ProtocolResultPropertyType.AnalyzerName);
-      Sorter.DefaultSort = new SortItem(ProtocolResultPropertyType.Timestamp, OrderByType.Descending);
+      Sorter.DefaultSort = new SortItem(ProtocolResultPropertyType.StartedDate, OrderByType.Descending);
 
       SampleResults = new ProtocolSampleResultDGContext();
 
@@ -280,7 +280,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
       {
         // Plain protocol runs show the summary button only when a summary exists; the other
         // protocol types always show it, leaving availability to CanShowProtocolSummary.
-        if (_type == ProtocolType.ProtocolProtocol)
+        if (_type == ProtocolType.User)
         {
           return SelectedProtocol?.HasSummary ?? false;
         }
@@ -297,7 +297,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
     }
     #endregion
     #region ProtocolResult
-    public bool ShowGraphButton => Settings.HasPermission(Permission.GraphView);
+    public bool ShowGraphButton => Settings.HasPermission(Permission.ViewTrendGraph);
     /// <summary>
     /// Graphing needs at least one vial with sample readings and the graph view permission; an
     /// unloaded selection counts as no data.
@@ -318,11 +318,11 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
       bool hasCarbonData = SelectedProtocol.ProtocolResult.VialResults.Any(vr => vr.SampleResults.Any(sr => (sr.TOC != null || sr.IC != null || sr.TC != null)));
       bool hasConductivityData = SelectedProtocol.ProtocolResult.VialResults.Any(vr => vr.SampleResults.Any(sr => sr.RCond != null || sr.Temp != null || sr.TCond != null));
 
-      dataTypes |= hasCarbonData ? GraphDataType.Carbon : GraphDataType.None;
-      dataTypes |= hasConductivityData ? GraphDataType.Conductivity : GraphDataType.None;
+      dataTypes |= hasCarbonData ? (GraphDataType.Toc | GraphDataType.Tc | GraphDataType.Ic) : GraphDataType.None;
+      dataTypes |= hasConductivityData ? (GraphDataType.RCond | GraphDataType.Temp | GraphDataType.TCond) : GraphDataType.None;
 
       IEnumerable<Analyzer> defaultAnalyzers = null;
-      if (DialogEventBus.GetGraphOptions(this, userSettings, dataTypes, GraphMode.GraphOnly, defaultAnalyzers))
+      if (DialogEventBus.GetGraphOptions(this, userSettings, dataTypes, GraphMode.DataComparison, defaultAnalyzers))
       {
         // Masking with the available types keeps a type the run has no data for out of the chart
         // request.
@@ -337,11 +337,11 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
         // an empty graph.
         if (!string.IsNullOrWhiteSpace(json))
         {
-          DialogEventBus.ShowGraph(this, new GraphData { Json = json, Settings = graphSettings, ProtocolResult = result }, allowReporting: true);
+          DialogEventBus.ShowGraph(this, new GraphData { Json = json, Settings = graphSettings, ProtocolResult = result });
         }
         else
         {
-          DialogEventBus.ShowError(this, DsResources.Error_LoadingChartData, allowReporting: true);
+          DialogEventBus.ShowError(this, DsResources.Error_LoadingChartData);
         }
       }
     }
@@ -354,7 +354,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
         // Export needs the page-specific permission, plus the general result export permission
         // when the source is not the database, plus at least one data export type enabled.
         return Settings.HasPermission(_exportPermission)
-               && (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.ProtocolResultExport))
+               && (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.ExportArchiveData))
                && Settings.EnabledExportTypes.HasDataExportType();
       }
     }
@@ -380,7 +380,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
         // Print follows the same rule as export, without the export-type requirement.
         return Settings.HasPermission(_printPermission) 
                && (DataSourceManager.IsSourceDatabase 
-                   || Settings.HasPermission(Permission.ProtocolResultPrint));
+                   || Settings.HasPermission(Permission.PrintArchiveData));
       }
     }
     public bool CanPrint => SelectedProtocol != null && ShowPrintButton;
@@ -428,7 +428,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
       catch (Exception error)
       {
         Log.Error("Exception while attempting to start report", error);
-        DialogEventBus.ShowError(this, DsResources.Print_GenerateReportError, allowReporting: true);
+        DialogEventBus.ShowError(this, DsResources.Print_GenerateReportError);
       }
     }
     private ReportCriteria GenerateReportConfig(ProtocolResult protocol, ReportSettingsType type)
@@ -475,7 +475,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
     public bool ShowReviewStatus => Settings.IsDataGuardEnabled && Settings.RequiredReviews > 0;
     public bool ShowApprovalStatus => Settings.IsDataGuardEnabled && Settings.RequiredApprovals > 0;
 
-    public bool ShowSignaturesButton => Settings.IsDataGuardEnabled && Settings.HasPermission(Permission.TestResultSignaturesView);
+    public bool ShowSignaturesButton => Settings.IsDataGuardEnabled && Settings.HasPermission(Permission.ViewProtocolSignatures);
 
     public bool CanViewSignatures => SelectedProtocol?.ProtocolResult?.Signatures?.Any() == true && ShowSignaturesButton;
     private void ShowSignatures()
@@ -518,11 +518,11 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
       // always comes first.
       SignatureWorkflowStatus currentStatus = SelectedProtocol.WorkflowStatus;
       string signCaptionTitle = DsResources.Data_ReviewProtocolResult;
-      SignatureActionType requestSignActionType = SignatureActionType.QAReviewProtocol;
+      SignatureActionType requestSignActionType = SignatureActionType.ReviewProtocol;
       if(currentStatus.IsReviewComplete)
       {
         signCaptionTitle = DsResources.Data_ApproveProtocolResult;
-        requestSignActionType = SignatureActionType.QAApproveProtocol;
+        requestSignActionType = SignatureActionType.ApproveProtocol;
       }
 
       var request = new SignatureRequest(
@@ -639,7 +639,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
       List<SearchFilter> filters = FilterSelection.GetSearchFilters();
       // The protocol type filter is always added, so this view lists only runs of its own type
       // whatever the user filters select.
-      filters.Add(new SearchFilter(ProtocolResultPropertyType.ProtocolType, SearchComparisonType.EqualTo, _type));
+      filters.Add(new SearchFilter(ProtocolResultPropertyType.ProtocolType, SearchComparisonType.EQU, _type));
       List<IQueryableFilter<ProtocolResult>> customFilters = new List<IQueryableFilter<ProtocolResult>>
       {
         GetAccessFilter()
@@ -714,7 +714,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
           return new ExpressionInFilter<ProtocolResult, int>(AnalyzerExpression, items.Select(p => p.AnalyzerId.Value));
         // User level, or any level not listed, returns null, which adds no access restriction
         // beyond the other search filters.
-        case AccessLevelType.User:
+        case AccessLevelType.Global:
         default:
           return null;
       }
@@ -799,11 +799,11 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
           foreach(var vialResult in _vialResults)
           {
             bool isBlankCorrected = false;
-            if (vialResult.SampleTypeEnum == SampleType.BlankRead)
+            if (vialResult.SampleTypeEnum == SampleType.Blank)
             {
               hasBackgroundReplicates = true;
             }
-            else if (vialResult.SampleTypeEnum == SampleType.BlankCorrectedRead && hasBackgroundReplicates)
+            else if (vialResult.SampleTypeEnum == SampleType.Sample && hasBackgroundReplicates)
             {
               isBlankCorrected = true;
             }
@@ -923,7 +923,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
       {
         public SampleResultDGRowContext(SampleResult result, bool showHeader = false)
         {
-          UpdateCell(SampleResultColumn.Timestamp, DateFormatter.ToTimestamp(result.Timestamp, default_value: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.Timestamp, DateFormatter.ToTimestamp(result.Timestamp, fallback: "---"), HorizontalAlignment.Center);
 
           // Vial details are written only on the first replicate of each vial; later replicates
           // show just their repeat number.
@@ -933,21 +933,21 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
             UpdateCell(SampleResultColumn.SampleName, vialResult.SampleName, HorizontalAlignment.Left);
             UpdateCell(SampleResultColumn.LotNumber, vialResult.LotNumber, HorizontalAlignment.Center);
             UpdateCell(SampleResultColumn.SampleType, EnumNames.GetName((SampleType)vialResult.SampleTypeId), HorizontalAlignment.Center);
-            var vialMode = (VialModeType?)vialResult.VialModeId ?? VialModeType.None;
-            var vialModeText = vialMode != VialModeType.None ? EnumNames.GetName(vialMode) : "---";
+            var vialMode = (VialModeType?)vialResult.VialModeId ?? VialModeType.Unknown;
+            var vialModeText = vialMode != VialModeType.Unknown ? EnumNames.GetName(vialMode) : "---";
             UpdateCell(SampleResultColumn.SampleMode, vialModeText, HorizontalAlignment.Center);
 
             UpdateCell(SampleResultColumn.StepNumber, vialResult.StepNumber.ToString(), HorizontalAlignment.Center);
-            UpdateCell(SampleResultColumn.Autoreagents, StringFormat.OnOff(vialResult.AutoReagent, default_value: "---"), HorizontalAlignment.Center);
-            UpdateCell(SampleResultColumn.Turbo, StringFormat.OnOff(vialResult.Turbo, default_value: "---"), HorizontalAlignment.Center);
-            UpdateCell(SampleResultColumn.Icr, StringFormat.OnOff(vialResult.ICR, default_value: "---"), HorizontalAlignment.Center);
+            UpdateCell(SampleResultColumn.Autoreagents, StringFormat.OnOff(vialResult.AutoReagent, fallback: "---"), HorizontalAlignment.Center);
+            UpdateCell(SampleResultColumn.Turbo, StringFormat.OnOff(vialResult.Turbo, fallback: "---"), HorizontalAlignment.Center);
+            UpdateCell(SampleResultColumn.Icr, StringFormat.OnOff(vialResult.ICR, fallback: "---"), HorizontalAlignment.Center);
             // Flush time is the sum of slow and fast flush times.
-            UpdateCell(SampleResultColumn.FlushTime, NumberFormat.FlushTime(vialResult.SlowFlushTime + vialResult.FastFlushTime, default_value: "---"), HorizontalAlignment.Center);
+            UpdateCell(SampleResultColumn.FlushTime, NumberFormat.FlushTime(vialResult.SlowFlushTime + vialResult.FastFlushTime, fallback: "---"), HorizontalAlignment.Center);
             var reps = result.RepeatNum != null ? String.Format(DsResources.History_RepeatMofN, result.RepeatNum, vialResult.RepetitionCount) : "---";
             UpdateCell(SampleResultColumn.RepNumber, reps, HorizontalAlignment.Center);
 
-            UpdateCell(SampleResultColumn.AcidRate, NumberFormat.FlowRate(result.VialResult.AcidFlowRate, default_value: "---"), HorizontalAlignment.Center);
-            UpdateCell(SampleResultColumn.OxidRate, NumberFormat.FlowRate(result.VialResult.OxidFlowRate, default_value: "---"), HorizontalAlignment.Center);
+            UpdateCell(SampleResultColumn.AcidRate, NumberFormat.FlowRate(result.VialResult.AcidFlowRate, fallback: "---"), HorizontalAlignment.Center);
+            UpdateCell(SampleResultColumn.OxidRate, NumberFormat.FlowRate(result.VialResult.OxidFlowRate, fallback: "---"), HorizontalAlignment.Center);
           }
           else
           {
@@ -957,12 +957,12 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
           AnalyzerType analyzerType = result.VialResult.AnalyzerType;
           UpdateCell(SampleResultColumn.Reject, result.IsReject == true ? "X" : "", HorizontalAlignment.Center);
           // The limit flags select how the limit-of-detection marking is shown next to the value.
-          UpdateCell(SampleResultColumn.Toc, NumberFormat.TocLod(result.TOC, analyzerType, (LodDataType)(int)result.LimitFlags, showUnits: true, default_value: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.Ic, NumberFormat.IC(result.IC, showUnits: true, default_value: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.Tc, NumberFormat.TC(result.TC, showUnits: true, default_value: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.RCond, NumberFormat.RCondLod(result.RCond, analyzerType, (LodDataType)(int)result.LimitFlags, showUnits: true, default_value: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.Temp, NumberFormat.Temperature(result.Temp, showUnits: true, default_value: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.TCond, NumberFormat.TCondLod(result.TCond, analyzerType, (LodDataType)(int)result.LimitFlags, showUnits: true, default_value: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.Toc, NumberFormat.TocLod(result.TOC, analyzerType, (LodDataType)(int)result.LimitFlags, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.Ic, NumberFormat.IC(result.IC, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.Tc, NumberFormat.TC(result.TC, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.RCond, NumberFormat.RCondLod(result.RCond, analyzerType, (LodDataType)(int)result.LimitFlags, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.Temp, NumberFormat.Temperature(result.Temp, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.TCond, NumberFormat.TCondLod(result.TCond, analyzerType, (LodDataType)(int)result.LimitFlags, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
         }
       }
       protected class VialResultAverageDGRowContext : ProtocolSampleResultDGRowContext
@@ -971,12 +971,12 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
         {
           string label = String.Format(DsResources.LabelFormat, DsResources.Average);
           UpdateCell(SampleResultColumn.Reject, label, HorizontalAlignment.Right, true);
-          UpdateCell(SampleResultColumn.Toc, NumberFormat.TocLod(vial.tocAvg, vial.AnalyzerType, showUnits: true, default_value: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.Ic, NumberFormat.IC(vial.icAvg, showUnits: true, default_value: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.Tc, NumberFormat.TC(vial.tcAvg, showUnits: true, default_value: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.RCond, NumberFormat.Conductivity(vial.rCondAvg, showUnits: true, decimals: 4, default_value: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.Temp, NumberFormat.Temperature(vial.tempAvg, showUnits: true, default_value: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.TCond, NumberFormat.Conductivity(vial.tCondAvg, showUnits: true, decimals: 4, default_value: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.Toc, NumberFormat.TocLod(vial.tocAvg, vial.AnalyzerType, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.Ic, NumberFormat.IC(vial.icAvg, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.Tc, NumberFormat.TC(vial.tcAvg, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.RCond, NumberFormat.Conductivity(vial.rCondAvg, appendUnits: true, decimals: 4, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.Temp, NumberFormat.Temperature(vial.tempAvg, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.TCond, NumberFormat.Conductivity(vial.tCondAvg, appendUnits: true, decimals: 4, fallback: "---"), HorizontalAlignment.Center);
         }
       }
       protected class VialResultStdDevDGRowContext : ProtocolSampleResultDGRowContext
@@ -987,12 +987,12 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
           UpdateCell(SampleResultColumn.Reject, label, HorizontalAlignment.Right, true);
           // The standard deviation of TOC is formatted without the limit-of-detection marking used
           // on single readings and averages.
-          UpdateCell(SampleResultColumn.Toc, NumberFormat.TocNoLod(vial.tocStd, showUnits: true, default_value: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.Ic, NumberFormat.IC(vial.icStd, showUnits: true, default_value: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.Tc, NumberFormat.TC(vial.tcStd, showUnits: true, default_value: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.RCond, NumberFormat.Conductivity(vial.rCondStd, showUnits: true, decimals: 4, default_value: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.Temp, NumberFormat.TemperatureStdDev(vial.tempStd, showUnits: true, default_value: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.TCond, NumberFormat.Conductivity(vial.tCondStd, showUnits: true, decimals: 4, default_value: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.Toc, NumberFormat.TocNoLod(vial.tocStd, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.Ic, NumberFormat.IC(vial.icStd, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.Tc, NumberFormat.TC(vial.tcStd, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.RCond, NumberFormat.Conductivity(vial.rCondStd, appendUnits: true, decimals: 4, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.Temp, NumberFormat.TemperatureStdDev(vial.tempStd, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.TCond, NumberFormat.Conductivity(vial.tCondStd, appendUnits: true, decimals: 4, fallback: "---"), HorizontalAlignment.Center);
         }
       }
       protected class VialResultRsdDGRowContext : ProtocolSampleResultDGRowContext
@@ -1001,12 +1001,12 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
         {
           string label = String.Format(DsResources.LabelFormat, DsResources.Rsd);
           UpdateCell(SampleResultColumn.Reject, label, HorizontalAlignment.Right, true);
-          UpdateCell(SampleResultColumn.Toc, NumberFormat.Percent(vial.tocRsd, showUnits: true, default_value: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.Ic, NumberFormat.Percent(vial.icRsd, showUnits: true, default_value: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.Tc, NumberFormat.Percent(vial.tcRsd, showUnits: true, default_value: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.RCond, NumberFormat.Percent(vial.rCondRsd, showUnits: true, default_value: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.Temp, NumberFormat.Percent(vial.tempRsd, showUnits: true, default_value: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.TCond, NumberFormat.Percent(vial.tCondRsd, showUnits: true, default_value: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.Toc, NumberFormat.Percent(vial.tocRsd, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.Ic, NumberFormat.Percent(vial.icRsd, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.Tc, NumberFormat.Percent(vial.tcRsd, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.RCond, NumberFormat.Percent(vial.rCondRsd, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.Temp, NumberFormat.Percent(vial.tempRsd, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.TCond, NumberFormat.Percent(vial.tCondRsd, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
         }
 
       }

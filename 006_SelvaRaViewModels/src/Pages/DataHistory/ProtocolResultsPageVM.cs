@@ -43,30 +43,29 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
                         new DateFilterItem(
                             Localization.DsResources.Timestamp,
                             new SearchFilterProperties(
-                                ProtocolResultPropertyType.CreateOn,
-                                ComparisonType.BetweenDate))));
+                                ProtocolResultPropertyType.StartedDate,
+                                DateComparisonType.Day_Only))));
 
                 filterOptions.Add(new FilterOption(
                     Localization.DsResources.ProtocolName,
                         new TextFilterItem(
                             Localization.DsResources.ProtocolName,
                             new SearchFilterProperties(
-                                ProtocolResultPropertyType.ProtocolName,
-                                ComparisonType.Contains))));
+                                ProtocolResultPropertyType.Name,
+                                DateComparisonType.Day_Only))));
 
                 filterOptions.Add(new DisplayFilterOption(
                             Localization.DsResources.AnalyzerSerialNumber,
                             new TextFilterItem(
                                 Localization.DsResources.AnalyzerSerialNumber,
                                 new SearchFilterProperties(ProtocolResultPropertyType.AnalyzerSerialNumber,
-                                    ComparisonType.BeginWith)),
-                                        DisplayDataType.AnalyzerSerialNumber));
+                                    DateComparisonType.Day_Only)),
+                                        DisplayDataType.AnalyzerSN));
 
                 var analyzerTypesItem = new ListFilterItem(
                            Localization.DsResources.AnalyzerType,
-                            availableValues: new FilterOptionList(options),
-                            additionalProperties: new SearchFilterProperties(ProtocolResultPropertyType.AnalyzerType, ComparisonType.Equals),
-                            isMultiSelect: false);
+                            collection: new FilterOptionList(options),
+                            filterProperties: new SearchFilterProperties(ProtocolResultPropertyType.AnalyzerType, DateComparisonType.Day_Only));
 
                 // The analyzer type choices are rebuilt whenever an analyzer type is activated, so
                 // a newly active type can be picked without reopening the page. The handler keeps
@@ -88,7 +87,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
                         Localization.DsResources.AnalyzerName,
                         new TextFilterItem(
                                 Localization.DsResources.AnalyzerName,
-                                new SearchFilterProperties(ProtocolResultPropertyType.AnalyzerName, ComparisonType.BeginWith)),
+                                new SearchFilterProperties(ProtocolResultPropertyType.AnalyzerName, DateComparisonType.Day_Only)),
                                 DisplayDataType.AnalyzerName));
 
                 // Signature and workflow filters exist only when data protection is on at
@@ -102,14 +101,14 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
                                 new SearchFilterProperties(
                                     ProtocolResultPropertyType.Signature,
                                     ProtocolHistoryVM.SignatureExpression,
-                                    ComparisonType.BeginWith))));
+                                    DateComparisonType.Day_Only))));
 
                     filterOptions.Add(new DisplayFilterOption(
                                 Localization.DsResources.Settings_SignatureWorkflow,
                                 new BooleanFilterItem(
                                     Localization.DsResources.Settings_SignatureWorkflow,
                                     new SearchFilterProperties(
-                                        ProtocolResultPropertyType.WorflowCompleted),
+                                        ProtocolResultPropertyType.WorkflowComplete),
                                     Localization.DsResources.Signature_WorkflowComplete),
                                     () => Settings.DisplayWorkflowComplete()));
                 }
@@ -130,14 +129,13 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
                         new SearchFilterProperties(
                             LocationPropertyType.Location,
                             ProtocolHistoryVM.LocationExpression,
-                            ComparisonType.Equals),
-                            isMultiSelect: false);
+                            DateComparisonType.Day_Only));
 
                 filterGeography.Add(
                     new DisplayFilterOption(
                         Localization.DsResources.Location,
                         _locationFilter,
-                        DisplayDataType.LocationInformation));
+                        DisplayDataType.Location));
 
                 _siteFilter = new ListFilterItem(
                         Localization.DsResources.Site,
@@ -145,14 +143,13 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
                         new SearchFilterProperties(
                             LocationPropertyType.Site,
                             ProtocolHistoryVM.SiteExpression,
-                            ComparisonType.Equals),
-                            isMultiSelect: false);
+                            DateComparisonType.Day_Only));
 
                 filterGeography.Add(
                     new DisplayFilterOption(
                         Localization.DsResources.Site,
                         _siteFilter,
-                        DisplayDataType.SiteInformation));
+                        DisplayDataType.Site));
 
                 _regionFilter = new ListFilterItem(
                      Localization.DsResources.Region,
@@ -160,14 +157,13 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
                         new SearchFilterProperties(
                             LocationPropertyType.Region,
                             ProtocolHistoryVM.RegionExpression,
-                            ComparisonType.Equals),
-                            isMultiSelect: false);
+                            DateComparisonType.Day_Only));
 
                 filterGeography.Add(
                     new DisplayFilterOption(
                         Localization.DsResources.Region,
                         _regionFilter,
-                        DisplayDataType.RegionInformation));
+                        DisplayDataType.Region));
 
                 filterOptions.Add(new FilterOption(
                     Localization.DsResources.SampleName,
@@ -176,7 +172,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
                             new SearchFilterProperties(
                                 ProtocolResultPropertyType.SampleName,
                                 ProtocolHistoryVM.SampleNameExpression,
-                                ComparisonType.Contains))));
+                                DateComparisonType.Day_Only))));
 
                 // The list is wrapped read-only, so filters must all be added before this line;
                 // later additions go through AvailableValues only.

@@ -72,7 +72,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
 
             // Hemo, Wash and Cal protocol types are left out of the choices this filter offers.
             var protocolTypes = EnumUtil.GetProtocolTypes(true)
-                .Where(p => p != ProtocolType.Hemo && p != ProtocolType.Wash && p != ProtocolType.Cal)
+                .Where(p => p != ProtocolType.None && p != ProtocolType.None && p != ProtocolType.None)
                 .Select(p => new SelectableItem<object>(p, p.GetName()));
 
             //---------------------------------------------
@@ -82,18 +82,18 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
             List<FilterOption> options = new List<FilterOption>();
 
             options.Add(new FilterOption(DsResources.Timestamp,
-                new DateFilterItem(DsResources.Timestamp, new SearchFilterProperties(SampleResultPropertyType.Timestamp, DateComparisonType.DateBefore_DateSendAndReceive))));
+                new DateFilterItem(DsResources.Timestamp, new SearchFilterProperties(SampleResultPropertyType.Timestamp, DateComparisonType.Day_Only))));
 
             options.Add(new DisplayFilterOption(
                 DsResources.AnalyzerSerialNumber,
                 new TextFilterItem(DsResources.AnalyzerSerialNumber,
-                new SearchFilterProperties(SampleResultPropertyType.AnalyzerSerialNum))
-                , DisplayDataType.AnalyzerSerialNumber));
+                new SearchFilterProperties(SampleResultPropertyType.AnalyzerSerialNumber))
+                , DisplayDataType.AnalyzerSN));
 
             var analyzerTypesItem = new ListFilterItem(
                 DsResources.AnalyzerType,
                 new FilterOptionList(realAnalyzerTypes),
-                new SearchFilterProperties(SampleResultPropertyType.AnalyzerTypeId),
+                new SearchFilterProperties(SampleResultPropertyType.AnalyzerType),
                 false);
 
             // This keeps the analyzer-type choices in step with newly activated types. The handler
@@ -116,16 +116,16 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
                 DsResources.ProtocolName,
                 new TextFilterItem(DsResources.ProtocolName,
                 new SearchFilterProperties(SampleResultPropertyType.ProtocolName))
-                , DisplayDataType.ProtocolName));
+                , DisplayDataType.SampleResultProtocol));
 
             options.Add(new DisplayFilterOption(
                 DsResources.ProtocolType,
                 new ListFilterItem(
                     DsResources.ProtocolType,
                      new FilterOptionList(protocolTypes),
-                     new SearchFilterProperties(SampleResultPropertyType.ProtocolTypeId, protocolTypeSelector),
+                     new SearchFilterProperties(SampleResultPropertyType.ProtocolType, protocolTypeSelector),
                      false),
-                DisplayDataType.ProtocolName));
+                DisplayDataType.SampleResultProtocol));
 
             options.Add(new FilterOption(
                 DsResources.SampleName,
@@ -138,7 +138,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
                 new ListFilterItem(
                     DsResources.SampleType,
                      new FilterOptionList(sampleTypes),
-                     new SearchFilterProperties(SampleResultPropertyType.SampleTypeId),
+                     new SearchFilterProperties(SampleResultPropertyType.SampleType),
                      false),
                 DisplayDataType.SampleType));
 
@@ -147,9 +147,9 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
                 new ListFilterItem(
                     DsResources.SampleMode,
                      new FilterOptionList(sampleModes),
-                     new SearchFilterProperties(SampleResultPropertyType.SampleModeId),
+                     new SearchFilterProperties(SampleResultPropertyType.SampleMode),
                      false),
-                DisplayDataType.SampleMode));
+                DisplayDataType.SampleResultMode));
 
             var rejectedChoices = new List<SelectableItem<object>>()
                 {
@@ -162,9 +162,9 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
                 new ListFilterItem(
                     DsResources.Rejected,
                      new FilterOptionList(rejectedChoices),
-                     new SearchFilterProperties(SampleResultPropertyType.Rejected),
+                     new SearchFilterProperties(SampleResultPropertyType.IsReject),
                      false),
-                DisplayDataType.Rejected));
+                DisplayDataType.RejectedReps));
 
             //---------------------------------------------
             var results = new FilterOption(DsResources.Results, null);
@@ -191,8 +191,8 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
             results.Add(new DisplayFilterOption(
                        DsResources.rCond,
                        new DoubleFilterItem(DsResources.rCond,
-                       new SearchFilterProperties(SampleResultPropertyType.rCond)),
-                       DisplayDataType.rCond));
+                       new SearchFilterProperties(SampleResultPropertyType.RCond)),
+                       DisplayDataType.RCond));
 
             results.Add(new DisplayFilterOption(
                        DsResources.Res,
@@ -209,14 +209,14 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
             results.Add(new DisplayFilterOption(
                        DsResources.tCond,
                        new DoubleFilterItem(DsResources.tCond,
-                       new SearchFilterProperties(SampleResultPropertyType.tCond)),
-                       DisplayDataType.tCond));
+                       new SearchFilterProperties(SampleResultPropertyType.TCond)),
+                       DisplayDataType.TCond));
 
             results.Add(new DisplayFilterOption(
                        DsResources.tRes,
                        new DoubleFilterItem(DsResources.tRes,
-                       new SearchFilterProperties(SampleResultPropertyType.tRes)),
-                       DisplayDataType.tRes));
+                       new SearchFilterProperties(SampleResultPropertyType.TRes)),
+                       DisplayDataType.TRes));
 
             //Geography
 
@@ -229,7 +229,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
             _locationFilter = new ListFilterItem(
                 DsResources.Location,
                 null,
-                new SearchFilterProperties(LocationPropertyType.LocationId, LocationExpression),
+                new SearchFilterProperties(LocationPropertyType.Location, LocationExpression),
                 false);
 
             geography.Add(new DisplayFilterOption(
@@ -240,7 +240,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
             _siteFilter = new ListFilterItem(
                    DsResources.Site,
                    null,
-                   new SearchFilterProperties(LocationPropertyType.SiteId, SiteExpression),
+                   new SearchFilterProperties(LocationPropertyType.Site, SiteExpression),
                    false);
 
             geography.Add(new DisplayFilterOption(
@@ -251,7 +251,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
             _regionFilter = new ListFilterItem(
                    DsResources.Region,
                    null,
-                   new SearchFilterProperties(LocationPropertyType.RegionId, RegionExpression),
+                   new SearchFilterProperties(LocationPropertyType.Region, RegionExpression),
                    false);
 
             geography.Add(new DisplayFilterOption(
@@ -282,12 +282,12 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
 
             Sorter.AddSortOption("Timestamp", SampleResultPropertyType.Timestamp);
             Sorter.AddSortOption("SampleName", SampleResultPropertyType.SampleName);
-            Sorter.AddSortOption("SampleType", SampleResultPropertyType.SampleTypeId, sampleTypeOrder);
+            Sorter.AddSortOption("SampleType", SampleResultPropertyType.SampleType, sampleTypeOrder);
             Sorter.AddSortOption("AnalyzerName", SampleResultPropertyType.AnalyzerName);
-            Sorter.AddSortOption("AnalyzerType", SampleResultPropertyType.AnalyzerTypeId, analyzerTypeOrder);
-            Sorter.AddSortOption("AnalyzerSN", SampleResultPropertyType.AnalyzerSerialNum);
+            Sorter.AddSortOption("AnalyzerType", SampleResultPropertyType.AnalyzerType, analyzerTypeOrder);
+            Sorter.AddSortOption("AnalyzerSN", SampleResultPropertyType.AnalyzerSerialNumber);
             Sorter.AddSortOption("ProtocolName", SampleResultPropertyType.ProtocolName);
-            Sorter.AddSortOption("SampleMode", SampleResultPropertyType.SampleModeId, sampleModeOrder);
+            Sorter.AddSortOption("SampleMode", SampleResultPropertyType.SampleMode, sampleModeOrder);
 
             // With no sort chosen, results sort by timestamp.
             Sorter.DefaultSort = new SortItem(SampleResultPropertyType.Timestamp);
@@ -347,7 +347,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
         {
             get
             {
-                return Settings.HasPermission(Permission.SampleGraph);
+                return Settings.HasPermission(Permission.ViewTrendGraph);
             }
         }
 
@@ -375,15 +375,15 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
 
                 var analyzers = values.Select(p => p.VialResult.Analyzer).DistinctBy(p => p.AnalyzerId);
 
-                var graphMode = GraphMode.Analyzer;
+                var graphMode = GraphMode.AnalyzerComparison;
 
                 // The graph dialog is offered only the data groups that actually occur. When
                 // neither organics nor conductivity values are present, graphData stays None.
                 var hasOrganics = values.Any(p => p.TOC.HasValue || p.IC.HasValue || p.TC.HasValue);
                 var hasCond = values.Any(p => p.RCond.HasValue || p.Temp.HasValue || p.TCond.HasValue);
 
-                var graphData = hasOrganics ? GraphDataType.ResultsOrganics : GraphDataType.None;
-                graphData |= hasCond ? GraphDataType.ResultsCond : GraphDataType.None;
+                var graphData = hasOrganics ? (GraphDataType.Toc | GraphDataType.Tc | GraphDataType.Ic) : GraphDataType.None;
+                graphData |= hasCond ? (GraphDataType.RCond | GraphDataType.Temp | GraphDataType.TCond) : GraphDataType.None;
 
                 if (DialogEventBus.GetGraphOptions(this, graphSettings, graphData, graphMode, analyzers))
                 {
@@ -438,10 +438,10 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
         {
             get
             {
-                var exportPermission = Settings.HasPermission(Permission.SampleExport);
+                var exportPermission = Settings.HasPermission(Permission.ExportUserResultHistory);
                 // Export needs the export permission, a database source or the receive permission,
                 // and at least one enabled data export type.
-                var canExport = DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.DatabaseReceive);
+                var canExport = DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.ExportArchiveData);
 
                 return exportPermission && canExport && Settings.EnabledExportTypes.HasDataExportType();
             }
@@ -462,7 +462,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
 
             // PDF and HTML export over the limit does not block the export. It warns the user and
             // sets excludeExportTypes, so the remaining formats can still run over every page.
-            if (Settings.EnabledExportTypes.HasAnyFlag(ExportFormat.Pdf | ExportFormat.Html) &&
+            if (Settings.EnabledExportTypes.HasAnyFlag(ExportFormat.Pdf | ExportFormat.PdfEncrypted) &&
                 PageSource.TotalItemCount > MaxPdfResults)
             {
                 excludeExportTypes = true;
@@ -508,8 +508,8 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
         {
             get
             {
-                var printPermission = Settings.HasPermission(Permission.SamplePrint);
-                var canPrint = DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.DatabaseSend);
+                var printPermission = Settings.HasPermission(Permission.PrintUserResultHistory);
+                var canPrint = DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.PrintArchiveData);
 
                 return printPermission && canPrint;
             }
@@ -576,7 +576,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
             {
                 // Reports can be created only against a database source, with the matching
                 // permission.
-                return DataSourceManager.IsSourceDatabase && Settings.HasPermission(Permission.DatabaseAddNewReportGroup);
+                return DataSourceManager.IsSourceDatabase && Settings.HasPermission(Permission.CreateUserResultReports);
             }
 
         }
@@ -702,7 +702,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
         {
             // Without the view permission, an empty page with a zero total is returned. That zero
             // total is what makes every CanX check below report false.
-            if (!Settings.HasPermission(Permission.SampleView))
+            if (!Settings.HasPermission(Permission.ViewUserResultHistory))
             {
                 return new PagedResult<SampleResult>(new List<SampleResult>(), 0, 0, PageSize);
             }
@@ -713,22 +713,10 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
 
             var customFilters = new List<IQueryableFilter<SampleResult>>();
 
-            // When rejected results are hidden, the filter group becomes: not deleted, or the
-            // analyzer is a MobileReporter, and the result is not rejected. How the mixed And/Or
-            // operators group together is decided by FilterGroup. The else branch keeps the same
-            // delete/MobileReporter test and drops only the rejected condition.
+            // When rejected results are hidden, only results that are not rejected are searched.
             if (!canViewRejected)
             {
-                customFilters.Add(new FilterGroup<SampleResult>(OperatorType.And,
-                    new PropertyFilter<SampleResult>(SampleResultPropertyType.DeleteDateTimeStamp, SearchComparisonType.Is, null, OperatorType.And),
-                    new PropertyFilter<SampleResult>(SampleResultPropertyType.AnalyzerTypeId, SearchComparisonType.Is, AnalyzerType.MobileReporter, OperatorType.Or),
-                    new PropertyFilter<SampleResult>(SampleResultPropertyType.Rejected, SearchComparisonType.Is, false, OperatorType.And)));
-            }
-            else
-            {
-                customFilters.Add(new FilterGroup<SampleResult>(OperatorType.And,
-                    new PropertyFilter<SampleResult>(SampleResultPropertyType.DeleteDateTimeStamp, SearchComparisonType.Is, null, OperatorType.And),
-                    new PropertyFilter<SampleResult>(SampleResultPropertyType.AnalyzerTypeId, SearchComparisonType.Is, AnalyzerType.MobileReporter, OperatorType.Or)));
+                customFilters.Add(new PropertyFilter<SampleResult>(SampleResultPropertyType.IsReject, SearchComparisonType.EQU, false, OperatorType.AND));
             }
 
             customFilters.Add(GetAccessFilter());
@@ -736,7 +724,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
             var sort = Sorter.GetActiveSort();
 
             var searchData = SearchDataFactory
-                .CreateSampleSearch(pageIndex, pageSize, searchFilters, sort, this.ColumnNameMappings);
+                .CreateSampleSearch(pageIndex, pageSize, searchFilters, sort);
 
             return DataServiceUtil.FetchPagedSearch<SampleResult>(searchData,
                 DataSourceManager.ActiveDataSource, customFilters);
@@ -809,16 +797,16 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
             {
                 case AccessLevelType.Region:
                     return new ExpressionInFilter<SampleResult, int>(RegionExpression,
-                        choices.Select(p => p.RegionId.Value), OperatorType.And);
+                        choices.Select(p => p.RegionId.Value), OperatorType.AND);
                 case AccessLevelType.Site:
                     return new ExpressionInFilter<SampleResult, int>(SiteExpression,
-                        choices.Select(p => p.SiteId.Value), OperatorType.And);
+                        choices.Select(p => p.SiteId.Value), OperatorType.AND);
                 case AccessLevelType.Location:
                     return new ExpressionInFilter<SampleResult, int>(LocationExpression,
-                        choices.Select(p => p.LocationId.Value), OperatorType.And);
+                        choices.Select(p => p.LocationId.Value), OperatorType.AND);
                 case AccessLevelType.Analyzer:
                     return new ExpressionInFilter<SampleResult, int>(AnalyzerExpression,
-                        choices.Select(p => p.AnalyzerId.Value), OperatorType.And);
+                        choices.Select(p => p.AnalyzerId.Value), OperatorType.AND);
                 default:
                     return null;
             }

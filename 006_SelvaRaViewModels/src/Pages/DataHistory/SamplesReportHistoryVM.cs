@@ -77,16 +77,16 @@ namespace SelvaRa.ViewModels.Pages.DataHistory {
             _workflow = new SignatureWorkflow(Settings.RequiredReviews, Settings.RequiredApprovals);
 
             List<FilterOption> filters = new List<FilterOption>();
-            filters.Add(new FilterOption(DsResources.Timestamp, new DateFilterItem(DsResources.Timestamp, new SearchFilterProperties(SampleResultReportPropertyType.Timestamp, DateComparisonType.Exact))));
+            filters.Add(new FilterOption(DsResources.Timestamp, new DateFilterItem(DsResources.Timestamp, new SearchFilterProperties(SampleResultReportPropertyType.CreatedOn, DateComparisonType.Day_Only))));
             filters.Add(new FilterOption(DsResources.ReportName, new TextFilterItem(DsResources.ReportName, new SearchFilterProperties(SampleResultReportPropertyType.Name))));
-            filters.Add(new FilterOption(DsResources.Data_Count, new IntegerFilterItem(DsResources.Data_Count, new SearchFilterProperties(SampleResultReportPropertyType.SampleCount, DateComparisonType.Exact))));
+            filters.Add(new FilterOption(DsResources.Data_Count, new IntegerFilterItem(DsResources.Data_Count, new SearchFilterProperties(SampleResultReportPropertyType.Count, DateComparisonType.Day_Only))));
 
             // Signature-related filters exist only when DataGuard is on. The filter list is built
             // once here, so turning the setting on later does not add them.
             if(Settings.IsDataGuardEnabled) {
-                filters.Add(new FilterOption(DsResources.SampleReport_CreatedBy, new TextFilterItem(DsResources.SampleReport_CreatedBy, new SearchFilterProperties(SampleResultReportPropertyType.CreatedBy, DateComparisonType.Exact))));
-                filters.Add(new FilterOption(DsResources.Signature, new TextFilterItem(DsResources.Signature, new SearchFilterProperties(SampleResultReportPropertyType.Signatures, SignatureExpression, DateComparisonType.Exact))));
-                filters.Add(new DisplayFilterOption(DsResources.Settings_SignatureWorkflow, new BooleanFilterItem(DsResources.Settings_SignatureWorkflow, new SearchFilterProperties(SampleResultReportPropertyType.WorkflowComplete, DateComparisonType.Exact), DsResources.Signature_WorkflowComplete), Settings.DisplayWorkflowComplete));
+                filters.Add(new FilterOption(DsResources.SampleReport_CreatedBy, new TextFilterItem(DsResources.SampleReport_CreatedBy, new SearchFilterProperties(SampleResultReportPropertyType.CreatedBy, DateComparisonType.Day_Only))));
+                filters.Add(new FilterOption(DsResources.Signature, new TextFilterItem(DsResources.Signature, new SearchFilterProperties(SampleResultReportPropertyType.Signature, SignatureExpression, DateComparisonType.Day_Only))));
+                filters.Add(new DisplayFilterOption(DsResources.Settings_SignatureWorkflow, new BooleanFilterItem(DsResources.Settings_SignatureWorkflow, new SearchFilterProperties(SampleResultReportPropertyType.WorkflowComplete, DateComparisonType.Day_Only), DsResources.Signature_WorkflowComplete), Settings.DisplayWorkflowComplete));
             }
             
             FilterSelection = new FilterControlViewModel(filters.AsReadOnly());
@@ -107,10 +107,10 @@ namespace SelvaRa.ViewModels.Pages.DataHistory {
             Sorter.SortOrderChanged += (s, e) => PageSource.ReloadItems();
 
             Sorter.AddSortOption("Name", SampleResultReportPropertyType.Name);
-            Sorter.AddSortOption("ReportDate", SampleResultReportPropertyType.Timestamp);
-            Sorter.AddSortOption("SampleCount", SampleResultReportPropertyType.SampleCount);
+            Sorter.AddSortOption("ReportDate", SampleResultReportPropertyType.CreatedOn);
+            Sorter.AddSortOption("SampleCount", SampleResultReportPropertyType.Count);
             Sorter.AddSortOption("CreatedBy", SampleResultReportPropertyType.CreatedBy);
-            Sorter.DefaultSort = new SortItem(SampleResultReportPropertyType.Timestamp, OrderByType.Descending);
+            Sorter.DefaultSort = new SortItem(SampleResultReportPropertyType.CreatedOn, OrderByType.Descending);
 
             _bindManager.RebindOnSettingChanged = true;
             ActiveSettings.Instance.PropertyChanged += ActiveSettings_PropertyChanged;
@@ -178,7 +178,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory {
             }
         }
 
-        public bool ShowGraphButton => Settings.HasPermission(Permission.CanViewDatasetGraph);
+        public bool ShowGraphButton => Settings.HasPermission(Permission.ViewTrendGraph);
 
         public bool CanGraph {
             get {
@@ -200,15 +200,15 @@ namespace SelvaRa.ViewModels.Pages.DataHistory {
                 GraphUserSettings userSettings = new GraphUserSettings();
 
                 IEnumerable<Analyzer> analyzers = samples.Select(p => p.VialResult.Analyzer).DistinctBy(p => p.AnalyzerId);
-                GraphMode hideGraphMode = GraphMode.RealTime | GraphMode.DataSetSummary;
+                GraphMode hideGraphMode = GraphMode.DataComparison | GraphMode.AnalyzerComparison;
 
                 // These flags are handed to the options dialog as hiddenTypes, which is set to
                 // include a data type when samples do carry values of that type.
                 bool hasDreams = samples.Any(p => p.TOC != null || p.IC != null || p.TC != null);
                 bool hasMulti = samples.Any(p => p.RCond != null || p.Temp != null || p.TCond != null);
 
-                GraphDataType hiddenTypes = hasDreams ? GraphDataType.Dreams : GraphDataType.None;
-                hiddenTypes |= hasMulti ? GraphDataType.Multi : GraphDataType.None;
+                GraphDataType hiddenTypes = hasDreams ? (GraphDataType.Toc | GraphDataType.Tc | GraphDataType.Ic) : GraphDataType.None;
+                hiddenTypes |= hasMulti ? (GraphDataType.RCond | GraphDataType.Temp | GraphDataType.TCond) : GraphDataType.None;
 
                 List<string> filters = new List<string>();
 
@@ -258,8 +258,8 @@ namespace SelvaRa.ViewModels.Pages.DataHistory {
 
         public bool ShowExportButton {
             get {
-                var userPermission = Settings.HasPermission(Permission.CanExportSampleResultReport);
-                var dataBasePermission = DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.CanExportSample);
+                var userPermission = Settings.HasPermission(Permission.ExportUserResultReports);
+                var dataBasePermission = DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.ExportArchiveData);
                 return userPermission 
                     && dataBasePermission 
                     && Settings.EnabledExportTypes.HasDataExportType();
@@ -297,7 +297,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory {
             }
         }
 
-        public bool ShowPrintButton => Settings.HasPermission(Permission.CanPrintSampleResultReport) &&  (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.CanPrintSample));
+        public bool ShowPrintButton => Settings.HasPermission(Permission.PrintUserResultReports) &&  (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.PrintArchiveData));
 
         public bool CanPrint {
             get {
@@ -385,7 +385,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory {
 
         public bool ShowApprovalStatus => Settings.IsDataGuardEnabled && Settings.RequiredApprovals > 0;
 
-        public bool ShowSignaturesButton => Settings.IsDataGuardEnabled && Settings.HasPermission(Permission.CanViewSampleReportSignatureHistory);
+        public bool ShowSignaturesButton => Settings.IsDataGuardEnabled && Settings.HasPermission(Permission.ViewProtocolSignatures);
 
         #region ViewSignature
 
@@ -418,7 +418,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory {
 
         #region Sign
 
-        public bool ShowSignButton => DataSourceManager.IsSourceDatabase && Settings.IsDataGuardEnabled && Settings.HasPermission(Permission.CanReviewSampleResultReport);
+        public bool ShowSignButton => DataSourceManager.IsSourceDatabase && Settings.IsDataGuardEnabled && Settings.HasPermission(Permission.SignUserResultReports);
 
         public ICommand SignCommand {
             get {
@@ -463,7 +463,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory {
                 type = SignatureActionType.ApproveSampleResults;
             }
 
-            var request = new SignatureRequest(type, Permission.CanReviewSampleResultReport) {
+            var request = new SignatureRequest(type, Permission.SignUserResultReports) {
                 DialogTitle = title,
                 RequestTitle = SelectedReport?.Name,
                 EnableCustomReason = true,
@@ -473,7 +473,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory {
             // A user who has already signed this report in any role is rejected, so one person
             // cannot add both a review and an approval.
             request.ValidateUserFunc = (user) => {
-                int count = SignatureDataService.FetchSignatureCount(SelectedReport.Report, user, SignatureSource.SampleResultsReport);
+                int count = SignatureDataService.FetchSignatureCount(SelectedReport.Report, user, SignatureSource.SelvaRa);
 
                 if(count >= 1) {
                     DialogEventBus.ShowError(this, string.Format(DsResources.Error_AlreadySigned, user.FullName));
@@ -520,7 +520,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory {
         /// </summary>
         public bool ShowDeleteReportButton {
             get {
-                if(DataSourceManager.IsSourceDatabase && Settings.HasPermission(Permission.CanDeleteSampleResultReport)) {
+                if(DataSourceManager.IsSourceDatabase && Settings.HasPermission(Permission.CreateUserResultReports)) {
                     var selected = SelectedReport;
 
                     if(selected == null) { return false; }
@@ -613,7 +613,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory {
         /// and returns an empty list instead of querying.
         /// </summary>
         private IEnumerable<SampleResultReportVM> SearchReports(int pageIndex, int pageSize, out int totalNumElements) {
-            if(!Settings.HasPermission(Permission.CanSearchSampleResultReport)) {
+            if(!Settings.HasPermission(Permission.ViewUserResultReports)) {
                 totalNumElements = 0;
                 return new List<SampleResultReportVM>();
             }
@@ -741,7 +741,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory {
         /// action reloads the whole page.
         /// </summary>
         private void HandleReportUpdated(object sender, DbEventArgs<SampleResultReport> e) {
-            if(e.Action == DbAction.Insert) {
+            if(e.Action == DbAction.Add) {
                 // Changing CurrentPage is assumed to reload the page itself, so ReloadItems is
                 // called only when the page number stays the same.
                 if(PageSource.CurrentPage != 1) { 
@@ -751,7 +751,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory {
                 }
 
                 SelectedReport = PageSource.Items.FirstOrDefault(p => p.SampleResultReportID == e.Value.SampleResultReportId);
-            } else if(e.Action == DbAction.Update) {
+            } else if(e.Action == DbAction.Modify) {
                 var item = PageSource.Items.FirstOrDefault(p => p.SampleResultReportID == e.Value.SampleResultReportId);
 
                 PageSource.ReloadItem(item);

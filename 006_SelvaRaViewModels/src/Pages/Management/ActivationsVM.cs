@@ -60,7 +60,7 @@ namespace SelvaRa.ViewModels.Pages.Management
                     ServerType = activation.ServerType.GetName();
                     TotalAnalyzerLicenses = activation.Analyzers.ToString();
 
-                    var service = new Services.Database.AnalyzerDataService(DataSourceType.Online);
+                    var service = new Services.Database.AnalyzerDataService(DataSourceType.HvdsDb);
                     var useableAnalyzers = service.FetchAnalyzerCount();
 
                     UsedAnalyzers = useableAnalyzers.FallbackIfNull(KnownFormat.DoubleDash);
@@ -142,7 +142,7 @@ namespace SelvaRa.ViewModels.Pages.Management
             private set { SetNotifyProperty(value); }
         }
 
-        public bool CanActivateAnalyzers => ActiveSettings.Instance.HasPermission(Permission.ActivateAnalyzers);
+        public bool CanActivateAnalyzers => ActiveSettings.Instance.HasPermission(Permission.ActivateFeatures);
         public ICommand ActivateCommand
         {
             get
@@ -170,7 +170,7 @@ namespace SelvaRa.ViewModels.Pages.Management
                         if (result.Success == true)
                         {
                             var dataGuardEnabled = !wasDataGuardAlreadyEnabled && newInfo.Features.Contains(SoftwareFeature.DataGuard);
-                            DialogEventBus.ShowInfo(null, DsResources.Activation_Successful, DsResources.Caption_ChangeActivation, force: true);
+                            DialogEventBus.ShowInfo(null, DsResources.Activation_Successful, DsResources.Caption_ChangeActivation);
 
                             // Should not include DataGuard Authentication when AuthenticationMode is not DataGuard.
                             var systemConfig = SettingsServiceFacade.Instance.FetchSystemConfig();
@@ -180,11 +180,11 @@ namespace SelvaRa.ViewModels.Pages.Management
                         else if (result.Success == false)
                         {
                             var msg = result.Error;
-                            DialogEventBus.ShowError(null, DsResources.Activation_Failed + "\n\n" + msg, DsResources.Caption_ChangeActivation, force: true);
+                            DialogEventBus.ShowError(null, DsResources.Activation_Failed + "\n\n" + msg, DsResources.Caption_ChangeActivation);
                         }
                         else
                         {
-                            DialogEventBus.ShowError(null, DsResources.Activation_Canceled, DsResources.Caption_ChangeActivation, force: true);
+                            DialogEventBus.ShowError(null, DsResources.Activation_Canceled, DsResources.Caption_ChangeActivation);
                         }
                     }
                 }, param => CanActivateAnalyzers));

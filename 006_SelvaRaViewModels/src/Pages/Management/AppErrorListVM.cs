@@ -208,8 +208,8 @@ namespace SelvaRa.ViewModels.Pages.Management
         {
             // Database sources need only the records permission; other sources also need the
             // list-level export permission.
-            get => Settings.HasPermission(Permission.ExportAppErrorListRecords) &&
-                (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.ExportAppErrorList)) &&
+            get => Settings.HasPermission(Permission.ExportSelvaRaErrorHistory) &&
+                (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.ExportArchiveData)) &&
                 Settings.EnabledExportTypes.HasDataExportType();
         }
 
@@ -231,7 +231,7 @@ namespace SelvaRa.ViewModels.Pages.Management
 
             // A warning is shown but the export still runs; pdfPageLimit tells the export to leave
             // PDF formats out.
-            if (Settings.EnabledExportTypes.HasAnyFlag(ExportFormat.Pdf | ExportFormat.PDFA) &&
+            if (Settings.EnabledExportTypes.HasAnyFlag(ExportFormat.Pdf | ExportFormat.PdfEncrypted) &&
                 PageSource.TotalItemCount > MaxPdfResults)
             {
                 pdfPageLimit = true;
@@ -263,8 +263,8 @@ namespace SelvaRa.ViewModels.Pages.Management
 
         public bool ShowPrintButton
         {
-            get => Settings.HasPermission(Permission.PrintAppErrorListRecords) &&
-                (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.PrintAppErrorList));
+            get => Settings.HasPermission(Permission.PrintSelvaRaErrorHistory) &&
+                (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.PrintArchiveData));
         }
 
         private bool CanPrint()
@@ -293,7 +293,7 @@ namespace SelvaRa.ViewModels.Pages.Management
 
                 var itemProvider = new PagedItemProvider<AppError>(maxSize, FetchErrors);
 
-                var config = GenerateReportConfig(itemProvider, ReportSettingsType.Preview);
+                var config = GenerateReportConfig(itemProvider, ReportSettingsType.Print);
                 // A random name in the temp directory keeps previews from overwriting each other.
                 config.PdfPath = Path.Combine(AppConstants.ApplicationTempDir, Path.GetRandomFileName());
 
@@ -309,7 +309,7 @@ namespace SelvaRa.ViewModels.Pages.Management
         {
             get
             {
-                return Settings.HasPermission(Permission.AcknowledgeAppErrors);
+                return Settings.HasPermission(Permission.AckSelvaRaError);
             }
         }
 
@@ -370,7 +370,7 @@ namespace SelvaRa.ViewModels.Pages.Management
         {
             get
             {
-                return Settings.HasPermission(Permission.AcknowledgeAppErrors);
+                return Settings.HasPermission(Permission.AckSelvaRaError);
             }
         }
 
@@ -457,7 +457,7 @@ namespace SelvaRa.ViewModels.Pages.Management
         {
             // Without view permission an empty result is returned, so the list, export and print
             // all see zero rows.
-            if (!Settings.HasPermission(Permission.ViewAppErrorList))
+            if (!Settings.HasPermission(Permission.ViewSelvaRaErrorHistory))
             {
                 // Uses PageSize rather than the pageSize argument, including for export batches.
                 return new PagedResult<AppError>(new List<AppError>(), 0, 0, PageSize, 0);

@@ -22,7 +22,7 @@ namespace SelvaRa.ViewModels.Pages.Management
             base.AddStandardButtons(true, true, false, DsResources.btn_Archive);
         }
 
-        public bool CanEditPaths => ActiveSettings.Instance.HasPermission(Permission.EditArchiveSettings);
+        public bool CanEditPaths => ActiveSettings.Instance.HasPermission(Permission.ConfigureArchiveSettings);
 
         public string ArchivePath
         {
@@ -63,7 +63,7 @@ namespace SelvaRa.ViewModels.Pages.Management
 
         public ICommand BrowseArchivePathCommand
         {
-            get => GetNotifyProperty<ICommand>() ?? SetNotifyProperty(new Library.RelayCommand(p =>
+            get => GetNotifyProperty<ICommand>(() => new Library.RelayCommand(p =>
             {
                 var args = new Library.Wpf.Dialogs.SelectFolderDialogEventArgs
                 {
@@ -82,7 +82,7 @@ namespace SelvaRa.ViewModels.Pages.Management
 
         public ICommand BrowseBackupPathCommand
         {
-            get => GetNotifyProperty<ICommand>() ?? SetNotifyProperty(new Library.RelayCommand(p =>
+            get => GetNotifyProperty<ICommand>(() => new Library.RelayCommand(p =>
             {
                 var args = new Library.Wpf.Dialogs.SelectFolderDialogEventArgs
                 {

@@ -176,7 +176,7 @@ namespace SelvaRa.ViewModels.Pages.Management
             var success = ConfigDataService.SaveArchiveConfig(config, ActiveSettings.Instance.CurrentUser, null);
             if (!success)
             {
-                DialogEventBus.ShowError(this, DsResources.Error_UnexpectedSaveError, force: true);
+                DialogEventBus.ShowError(this, DsResources.Error_UnexpectedSaveError);
             }
             BindData();
             return success;
@@ -267,7 +267,7 @@ namespace SelvaRa.ViewModels.Pages.Management
 
         private string FormatStartTime(TimeSpan value)
         {
-            return DateFormatter.ToTime(value, is24Hour: false, includeSeconds: false, failfrom: KnownFormat.DoubleDash);
+            return DateFormatter.ToTime(value, includeSeconds: false, includeUtc: false, fallback: KnownFormat.DoubleDash);
         }
 
         private DateTimeOffset? GetAutoStartDateWithTime()

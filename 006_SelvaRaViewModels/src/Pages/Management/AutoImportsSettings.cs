@@ -32,12 +32,12 @@ namespace SelvaRa.ViewModels.Pages.Management
             _defaultConfig = ConfigDataService.GetDefaultDatabaseConfig();
             var configDataTypes = (Objects.Data.Constants.ImportDataType)_defaultConfig.ImportDataTypes;
             DataTypes = new List<SelectableItem<Objects.Data.Constants.ImportDataType>>();
-            DataTypes.Add(new SelectableItem<Objects.Data.Constants.ImportDataType>(Objects.Data.Constants.ImportDataType.Results, DsResources.Import_Results) { IsSelected = configDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Results) });
-            DataTypes.Add(new SelectableItem<Objects.Data.Constants.ImportDataType>(Objects.Data.Constants.ImportDataType.Calibrations, DsResources.Import_Calibrations) { IsSelected = configDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Calibrations) });
-            DataTypes.Add(new SelectableItem<Objects.Data.Constants.ImportDataType>(Objects.Data.Constants.ImportDataType.Verifications, DsResources.Import_Verifications) { IsSelected = configDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Verifications) });
-            DataTypes.Add(new SelectableItem<Objects.Data.Constants.ImportDataType>(Objects.Data.Constants.ImportDataType.Validations, DsResources.Import_Validations) { IsSelected = configDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Validations) });
-            DataTypes.Add(new SelectableItem<Objects.Data.Constants.ImportDataType>(Objects.Data.Constants.ImportDataType.Errors, DsResources.Import_Errors) { IsSelected = configDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Errors) });
-            DataTypes.Add(new SelectableItem<Objects.Data.Constants.ImportDataType>(Objects.Data.Constants.ImportDataType.AuditTrail, DsResources.Import_AuditTrail) { IsSelected = configDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.AuditTrail) });
+            DataTypes.Add(new SelectableItem<Objects.Data.Constants.ImportDataType>(Objects.Data.Constants.ImportDataType.Data_History, DsResources.Import_Results) { IsSelected = configDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Data_History) });
+            DataTypes.Add(new SelectableItem<Objects.Data.Constants.ImportDataType>(Objects.Data.Constants.ImportDataType.Calibration_History, DsResources.Import_Calibrations) { IsSelected = configDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Calibration_History) });
+            DataTypes.Add(new SelectableItem<Objects.Data.Constants.ImportDataType>(Objects.Data.Constants.ImportDataType.Verification_History, DsResources.Import_Verifications) { IsSelected = configDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Verification_History) });
+            DataTypes.Add(new SelectableItem<Objects.Data.Constants.ImportDataType>(Objects.Data.Constants.ImportDataType.Validation_History, DsResources.Import_Validations) { IsSelected = configDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Validation_History) });
+            DataTypes.Add(new SelectableItem<Objects.Data.Constants.ImportDataType>(Objects.Data.Constants.ImportDataType.Error_History, DsResources.Import_Errors) { IsSelected = configDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Error_History) });
+            DataTypes.Add(new SelectableItem<Objects.Data.Constants.ImportDataType>(Objects.Data.Constants.ImportDataType.Audit_Trail, DsResources.Import_AuditTrail) { IsSelected = configDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Audit_Trail) });
 
             BindData();
         }
@@ -153,7 +153,7 @@ namespace SelvaRa.ViewModels.Pages.Management
             var config = BuildConfig();
             config.DatabaseConfigId = _storedConfig.DatabaseConfigId;
 
-            var result = ConfigDataService.SaveAutoImportConfig(config, ActiveSettings.Instance.CurrentUser);
+            var result = ConfigDataService.SaveAutoImportConfig(config, ActiveSettings.Instance.CurrentUser, null);
 
             if (!result)
             {
@@ -186,23 +186,23 @@ namespace SelvaRa.ViewModels.Pages.Management
             {
                 switch (p.Value)
                 {
-                    case Objects.Data.Constants.ImportDataType.Results:
-                        p.IsSelected = dbDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Results);
+                    case Objects.Data.Constants.ImportDataType.Data_History:
+                        p.IsSelected = dbDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Data_History);
                         break;
-                    case Objects.Data.Constants.ImportDataType.Calibrations:
-                        p.IsSelected = dbDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Calibrations);
+                    case Objects.Data.Constants.ImportDataType.Calibration_History:
+                        p.IsSelected = dbDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Calibration_History);
                         break;
-                    case Objects.Data.Constants.ImportDataType.Verifications:
-                        p.IsSelected = dbDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Verifications);
+                    case Objects.Data.Constants.ImportDataType.Verification_History:
+                        p.IsSelected = dbDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Verification_History);
                         break;
-                    case Objects.Data.Constants.ImportDataType.Validations:
-                        p.IsSelected = dbDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Validations);
+                    case Objects.Data.Constants.ImportDataType.Validation_History:
+                        p.IsSelected = dbDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Validation_History);
                         break;
-                    case Objects.Data.Constants.ImportDataType.Errors:
-                        p.IsSelected = dbDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Errors);
+                    case Objects.Data.Constants.ImportDataType.Error_History:
+                        p.IsSelected = dbDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Error_History);
                         break;
-                    case Objects.Data.Constants.ImportDataType.AuditTrail:
-                        p.IsSelected = dbDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.AuditTrail);
+                    case Objects.Data.Constants.ImportDataType.Audit_Trail:
+                        p.IsSelected = dbDataTypes.HasFlag(Objects.Data.Constants.ImportDataType.Audit_Trail);
                         break;
                 }
             });

@@ -347,7 +347,7 @@ namespace SelvaRa.ViewModels.Pages.Management {
                         }
                     }
 
-                    var result = AnalyzerDataService.SaveAutoImportAnalyzers(currentAnalyzers, ActiveSettings.Instance.CurrentUser);
+                    var result = AnalyzerDataService.SaveAutoImportAnalyzers(currentAnalyzers, ActiveSettings.Instance.CurrentUser, null);
                     if (!result) {
                         DialogEventBus.ShowError(this, DsResources.Error_UnexpectedSaveError);
                         // On failure, the stored list is left unchanged, so the page still shows
@@ -364,7 +364,7 @@ namespace SelvaRa.ViewModels.Pages.Management {
                     newValue += string.Join("\n", AnalyzerList.Select(
                             p => p.IP + " - " + p.TypeString + " [" + p.SerialNumber + "]"));
 
-                    AuditDataService.SaveAppAudit(DsAuditTrail.Create(DsAuditEvent.AutoImportConfigChanged,
+                    AuditDataService.SaveAppAudit(DsAuditTrail.Create(DsAuditEvent.EditAutoImportAnalyzers,
                                                         ActiveSettings.Instance.CurrentUser, null, oldValue, newValue));
 
                     #endregion

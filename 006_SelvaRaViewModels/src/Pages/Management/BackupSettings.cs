@@ -133,7 +133,7 @@ namespace SelvaRa.ViewModels.Pages.Management
 
         public override bool IsReadOnly
         {
-            get { return !ActiveSettings.Instance.HasPermission(Permission.EditBackupConfig); }
+            get { return !ActiveSettings.Instance.HasPermission(Permission.ConfigureBackupSettings); }
         }
 
         public override bool MatchesDefaults
@@ -172,7 +172,7 @@ namespace SelvaRa.ViewModels.Pages.Management
             var success = ConfigDataService.SaveBackupConfig(config, ActiveSettings.Instance.CurrentUser, null);
             if (!success)
             {
-                DialogEventBus.ShowError(this, DsResources.Error_UnexpectedSaveError, force: true);
+                DialogEventBus.ShowError(this, DsResources.Error_UnexpectedSaveError);
             }
             BindData();
             return success;
@@ -257,7 +257,7 @@ namespace SelvaRa.ViewModels.Pages.Management
 
         private string FormatStartTime(TimeSpan value)
         {
-            return DateFormatter.ToTime(value, is24Hour: false, includeSeconds: false, failfrom: KnownFormat.DoubleDash);
+            return DateFormatter.ToTime(value, includeSeconds: false, includeUtc: false, fallback: KnownFormat.DoubleDash);
         }
 
         private DateTimeOffset? GetAutoStartDateWithTime()

@@ -62,7 +62,7 @@ namespace SelvaRa.ViewModels.Pages.Management
         public BackupSettings BackupSettings { get; }
 
         public ICommand ManualBackupCommand =>
-            GetNotifyProperty<ICommand>() ?? SetNotifyProperty(new Library.RelayCommand(p =>
+            GetNotifyProperty<ICommand>(() => new Library.RelayCommand(p =>
             {
                 Backup();
             }, p =>
@@ -71,7 +71,7 @@ namespace SelvaRa.ViewModels.Pages.Management
             }));
 
         public ICommand ManualRestoreCommand =>
-            GetNotifyProperty<ICommand>() ?? SetNotifyProperty(new Library.RelayCommand(p =>
+            GetNotifyProperty<ICommand>(() => new Library.RelayCommand(p =>
             {
                 Restore();
             }, p =>
@@ -80,7 +80,7 @@ namespace SelvaRa.ViewModels.Pages.Management
             }));
 
         public ICommand ManualArchiveCommand =>
-            GetNotifyProperty<ICommand>() ?? SetNotifyProperty(new Library.RelayCommand(p =>
+            GetNotifyProperty<ICommand>(() => new Library.RelayCommand(p =>
             {
                 Archive();
             }, p =>
@@ -89,8 +89,8 @@ namespace SelvaRa.ViewModels.Pages.Management
             }));
 
 
-        public bool HasAnyEditPermission => Settings.HasAnyPermissions(Permission.EditArchiveSettings,
-            Permission.EditBackupSettings);
+        public bool HasAnyEditPermission => Settings.HasAnyPermissions(Permission.ConfigureArchiveSettings,
+            Permission.ConfigureBackupSettings);
 
         #endregion
 
@@ -99,7 +99,7 @@ namespace SelvaRa.ViewModels.Pages.Management
         public bool CanBackup()
         {
             ActiveSettings settings = ActiveSettings.Instance;
-            return settings.IsServerInstall && settings.HasPermission(Permission.ManualBackup);
+            return settings.IsServerInstall && settings.HasPermission(Permission.BackupDatabase);
         }
 
         public void Backup()
@@ -117,7 +117,7 @@ namespace SelvaRa.ViewModels.Pages.Management
             }
             bool result = false;
             var backupFolderPath = config?.BackupPath ?? Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments);
-            if (ActiveSettings.Instance.HasPermission(Permission.EditBackupSettings))
+            if (ActiveSettings.Instance.HasPermission(Permission.ConfigureBackupSettings))
             {
                 // Always prompt for a selected folder when edit permission exists
                 var args = new SelectFolderDialogEventArgs
@@ -145,7 +145,7 @@ namespace SelvaRa.ViewModels.Pages.Management
                     var start = DateTime.Now;
                     progress.Report(Library.Progress.ProgressData.NotTrackable);
                     progress.Report(new Library.Progress.ProgressData(null, null, DsResources.Progress_CreatingBackup, null, canCancel));
-                    innerResult = DseDatabaseService.BackupHvdsDB(DatabaseBackupReason.User, backupFolderPath, ActiveSettings.Instance.CurrentUser, true, progress, token);
+                    innerResult = DseDatabaseService.BackupHvdsDB(DatabaseBackupReason.Manual, backupFolderPath, ActiveSettings.Instance.CurrentUser, true, progress, token);
                     CloseWaitDialog(start, innerResult.Canceled, progress);
                 }, Localization.DsResources.Maint_SelvaRaBackup, null, canCancel);
 
@@ -174,7 +174,7 @@ namespace SelvaRa.ViewModels.Pages.Management
         public bool CanRestore()
         {
             ActiveSettings settings = ActiveSettings.Instance;
-            return settings.IsServerInstall && settings.HasPermission(Permission.ManualRestore);
+            return settings.IsServerInstall && settings.HasPermission(Permission.RestoreDatabase);
         }
 
         public void Restore()
@@ -193,7 +193,7 @@ namespace SelvaRa.ViewModels.Pages.Management
 
                     progress.Report(Library.Progress.ProgressData.NotTrackable);
                     progress.Report(new Library.Progress.ProgressData(null, null, DsResources.Maint_RestoringDsDatabase, null, true));
-                    result = DseDatabaseService.RestoreHvdsDB(DatabaseRestoreReason.User, backupFile, destPath, ActiveSettings.Instance.CurrentUser, 
+                    result = DseDatabaseService.RestoreHvdsDB(DatabaseRestoreReason.Manual, backupFile, destPath, ActiveSettings.Instance.CurrentUser, 
                         progress, token);
                     canceled = token.IsCancellationRequested;
                     CloseWaitDialog(start, canceled, progress);
@@ -224,7 +224,7 @@ namespace SelvaRa.ViewModels.Pages.Management
         public bool CanArchive()
         {
             ActiveSettings settings = ActiveSettings.Instance;
-            return settings.IsServerInstall && settings.HasPermission(Permission.ManualArchive);
+            return settings.IsServerInstall && settings.HasPermission(Permission.ArchiveDatabase);
         }
 
         public void Archive() // This is hard triggered by user only (button on page or button on prompt)
@@ -298,7 +298,7 @@ namespace SelvaRa.ViewModels.Pages.Management
                 this.LastArchiveDate = DateFormatter.ToTimestamp(config.LastArchiveDate, "---");
 
                 // Backup Databae size
-                DseDatabaseService.GetDatabaseSize(DataSourceType.Database, out string size, out double sizeMB);
+                DseDatabaseService.GetDatabaseSize(DataSourceType.HvdsDb, out string size, out double sizeMB);
                 DatabaseSize = StringFormat.FallbackIfNull(size, "---");
 
                 // Oldest Record Date
@@ -317,7 +317,7 @@ namespace SelvaRa.ViewModels.Pages.Management
         }
 
         public bool CanSave => (ArchiveSettings.HasChanges && !ArchiveSettings.HasErrors) || (BackupSettings.HasChanges && !BackupSettings.HasErrors);
-        public ICommand SaveCommand => GetNotifyProperty<ICommand>() ?? SetNotifyProperty(new Library.RelayCommand(p =>
+        public ICommand SaveCommand => GetNotifyProperty<ICommand>(() => new Library.RelayCommand(p =>
         {
             ArchiveSettings.SaveChangesCommand.Execute(null);
             BackupSettings.SaveChangesCommand.Execute(null);
@@ -328,7 +328,7 @@ namespace SelvaRa.ViewModels.Pages.Management
 
 
         public bool CanRevert => ArchiveSettings.HasChanges || BackupSettings.HasChanges;
-        public ICommand RevertCommand => GetNotifyProperty<ICommand>() ?? SetNotifyProperty(new Library.RelayCommand(p =>
+        public ICommand RevertCommand => GetNotifyProperty<ICommand>(() => new Library.RelayCommand(p =>
         {
             ArchiveSettings.UndoChangesCommand.Execute(null);
             BackupSettings.UndoChangesCommand.Execute(null);

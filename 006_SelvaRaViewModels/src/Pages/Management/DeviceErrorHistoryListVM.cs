@@ -101,8 +101,8 @@ namespace SelvaRa.ViewModels.Pages.Management
             {
                 // Export needs the report export permission, plus a database export permission
                 // unless the source is the database, plus at least one enabled data export type.
-                return Settings.HasPermission(Permission.ReportErrorHistoryExport) &&
-                    (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.DataExportDb)) &&
+                return Settings.HasPermission(Permission.ExportAnalyzerErrorHistory) &&
+                    (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.ExportArchiveData)) &&
                     Settings.EnabledExportTypes.HasDataExportType();
             }
         }
@@ -113,8 +113,8 @@ namespace SelvaRa.ViewModels.Pages.Management
             {
                 // Print needs the report print permission, plus a database print permission unless
                 // the source is the database.
-                return Settings.HasPermission(Permission.ReportErrorHistoryPrint) &&
-                    (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.PrintDb));
+                return Settings.HasPermission(Permission.PrintAnalyzerErrorHistory) &&
+                    (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.PrintArchiveData));
             }
         }
         #endregion
@@ -242,7 +242,7 @@ namespace SelvaRa.ViewModels.Pages.Management
             // PDF output is dropped only when a PDF format is enabled and the result count exceeds
             // MaxPdfResults. The export still goes ahead in the other formats, after the user is
             // warned.
-            if (Settings.EnabledExportTypes.HasAnyFlag(ExportFormat.Pdf | ExportFormat.PdfAndCvs) && PageSource.TotalItemCount > MaxPdfResults)
+            if (Settings.EnabledExportTypes.HasAnyFlag(ExportFormat.Pdf | ExportFormat.PdfEncrypted) && PageSource.TotalItemCount > MaxPdfResults)
             {
                 disablePdfExport = true;
                 var message = string.Format(DsResources.Error_MaxResultsExceeded, MaxPdfResults);
@@ -256,7 +256,7 @@ namespace SelvaRa.ViewModels.Pages.Management
             var fetcher = new PagedItemProvider<DeviceErrorHistory>(maxResults, FetchErrors);
             var filterDescriptions = FilterSelection.GetFilterDescriptions();
 
-            ExportServiceFacade.ExportDeviceErrorHistory(fetcher, filterDescriptions, PageSource.TotalItemCount, Settings.CurrentUser, null, disablePdfExport, items => GenerateReportConfig(items, ReportSettingsType.All));
+            ExportServiceFacade.ExportDeviceErrorHistory(fetcher, filterDescriptions, PageSource.TotalItemCount, Settings.CurrentUser, null, disablePdfExport, items => GenerateReportConfig(items, ReportSettingsType.Export));
         }
 
         private bool CanPrint()
@@ -279,7 +279,7 @@ namespace SelvaRa.ViewModels.Pages.Management
                 }
 
                 var printer = new PagedItemProvider<DeviceErrorHistory>(10000, FetchErrors);
-                var config = GenerateReportConfig(printer, ReportSettingsType.PdfOnly);
+                var config = GenerateReportConfig(printer, ReportSettingsType.Print);
                 // A random file name in the application temp directory keeps separate print
                 // previews from writing to the same PDF.
                 config.PdfPath = Path.Combine(AppConstants.ApplicationTempDir, Path.GetRandomFileName());
@@ -352,7 +352,7 @@ namespace SelvaRa.ViewModels.Pages.Management
         private PagedResult<DeviceErrorHistory> FetchErrors(int pageIndex, int pageSize)
         {
             //Don't search the database if we don't have permissions to view this report
-            if (!Settings.HasPermission(Permission.ReportErrorHistory))
+            if (!Settings.HasPermission(Permission.ViewAnalyzerErrorHistory))
             {
                 return new PagedResult<DeviceErrorHistory>(new List<DeviceErrorHistory>(), 0, 0, PageSize, 0);
             }

@@ -54,24 +54,24 @@ namespace SelvaRa.ViewModels.Pages.Management
 
             switch (analyzerType)
             {
-                case Objects.Data.Constants.AnalyzerType.BTC:
-                case Objects.Data.Constants.AnalyzerType.M822:
+                case Objects.Data.Constants.AnalyzerType.M500:
+                case Objects.Data.Constants.AnalyzerType.M500e:
                     {
                         void AddDetail(string label, object value) => details.Add(new DetailItem(label, value));
                         void AddDebug(string label, object value) => debug.Add(new DetailItem(label, value));
 
                         AddDebug(DsResources.InstanceId, error.InstanceId);
-                        var moduleName = error.Module == null ? M500Resources.ErrorModule_DUC : error.Module.ToLocalized(Objects.Data.Constants.ResourceKeySource.Debug);
+                        var moduleName = error.Module == null ? M500Resources.ErrorModule_DUC : error.Module.ToLocalized(Objects.Data.Constants.ResourceKeySource.M500);
                         AddDetail(DsResources.Module, moduleName);
                         AddDetail(DsResources.ProtocolMode, error.ProtocolMode);
                     }
                     break;
 
-                case Objects.Data.Constants.AnalyzerType.M700L:
-                case Objects.Data.Constants.AnalyzerType.M600L:
-                case Objects.Data.Constants.AnalyzerType.M400:
+                case Objects.Data.Constants.AnalyzerType.M9:
+                case Objects.Data.Constants.AnalyzerType.M9e:
+                case Objects.Data.Constants.AnalyzerType.M5310C:
                     {
-                        var moduleName = error.Module.ToLocalized(Objects.Data.Constants.ResourceKeySource.Sentry).FallbackIfNull(KnownFormat.DoubleDash);
+                        var moduleName = error.Module.ToLocalized(Objects.Data.Constants.ResourceKeySource.M9).FallbackIfNull(KnownFormat.DoubleDash);
                         var errorInfo = Services.Codes.M9ErrorCodes.GetErrorMessage(error.ErrorCode);
 
                         void AddDetail(string label, object value) => details.Add(new DetailItem(label, value));
@@ -85,7 +85,7 @@ namespace SelvaRa.ViewModels.Pages.Management
                         AddDebug(DsResources.Line, string.IsNullOrEmpty(error.FileName) ? null : error.LineNumber.FallbackIfNull(KnownFormat.DoubleDash));
                     }
                     break;
-                case Objects.Data.Constants.AnalyzerType.SC1:
+                case Objects.Data.Constants.AnalyzerType.CheckPoint:
                     {
                         void AddDetail(string label, object value) => details.Add(new DetailItem(label, value));
                         AddDetail(DsResources.ErrorDescription, SelvaRa.Objects.Formatting.EnumNames.GetName((Objects.Data.Constants.CheckPoint.CheckPointError)error.ErrorCode.Value));

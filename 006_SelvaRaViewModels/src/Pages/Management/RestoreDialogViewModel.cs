@@ -46,7 +46,7 @@ namespace SelvaRa.ViewModels.Pages.Management
         /// Without this permission an edited BackupPath is validated but never written back in
         /// OnAccept.
         /// </summary>
-        public bool CanEditBackupPath => Objects.Application.Settings.ActiveSettings.Instance.HasPermission(Objects.Data.Constants.Permission.RestoreEditPath);
+        public bool CanEditBackupPath => Objects.Application.Settings.ActiveSettings.Instance.HasPermission(Objects.Data.Constants.Permission.RestoreDatabase);
 
         public string BackupPath
         {

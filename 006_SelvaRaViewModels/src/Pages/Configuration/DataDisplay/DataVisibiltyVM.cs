@@ -29,164 +29,164 @@ namespace SelvaRa.ViewModels.Pages.Configuration.DataDisplay
 
         public bool ShowLotNumber
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_LOT_NUMBER);
-            set => UpdateFlag(DisplayDataType.SHOW_LOT_NUMBER, value);
+            get => _selected.HasFlag(DisplayDataType.LotNumber);
+            set => UpdateFlag(DisplayDataType.LotNumber, value);
         }
 
         public bool ShowSampleType
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_SAMPLE_TYPE);
-            set => UpdateFlag(DisplayDataType.SHOW_SAMPLE_TYPE, value);
+            get => _selected.HasFlag(DisplayDataType.SampleType);
+            set => UpdateFlag(DisplayDataType.SampleType, value);
         }
 
         public bool ShowAcidRate
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_ACID_RATE);
-            set => UpdateFlag(DisplayDataType.SHOW_ACID_RATE, value);
+            get => _selected.HasFlag(DisplayDataType.AcidRate);
+            set => UpdateFlag(DisplayDataType.AcidRate, value);
         }
 
         public bool ShowOxidRate
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_OXID_RATE);
-            set => UpdateFlag(DisplayDataType.SHOW_OXID_RATE, value);
+            get => _selected.HasFlag(DisplayDataType.OxidRate);
+            set => UpdateFlag(DisplayDataType.OxidRate, value);
         }
 
         public bool ShowAnalyzerSN
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_ANALYZER_SN);
-            set => UpdateFlag(DisplayDataType.SHOW_ANALYZER_SN, value);
+            get => _selected.HasFlag(DisplayDataType.AnalyzerSN);
+            set => UpdateFlag(DisplayDataType.AnalyzerSN, value);
         }
 
         public bool ShowTurbo
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_TURBO);
-            set => UpdateFlag(DisplayDataType.SHOW_TURBO, value);
+            get => _selected.HasFlag(DisplayDataType.Turbo);
+            set => UpdateFlag(DisplayDataType.Turbo, value);
         }
 
         public bool ShowIcr
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_ICR);
-            set => UpdateFlag(DisplayDataType.SHOW_ICR, value);
+            get => _selected.HasFlag(DisplayDataType.ICR);
+            set => UpdateFlag(DisplayDataType.ICR, value);
         }
 
         public bool ShowFlushTime
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_FLUSH_TIME);
-            set => UpdateFlag(DisplayDataType.SHOW_FLUSH_TIME, value);
+            get => _selected.HasFlag(DisplayDataType.FlushTime);
+            set => UpdateFlag(DisplayDataType.FlushTime, value);
         }
 
         public bool ShowToc
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_TOC);
-            set => UpdateFlag(DisplayDataType.SHOW_TOC, value);
+            get => _selected.HasFlag(DisplayDataType.TOC);
+            set => UpdateFlag(DisplayDataType.TOC, value);
         }
 
         public bool ShowTc
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_TC);
-            set => UpdateFlag(DisplayDataType.SHOW_TC, value);
+            get => _selected.HasFlag(DisplayDataType.TC);
+            set => UpdateFlag(DisplayDataType.TC, value);
         }
 
         public bool ShowIc
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_IC);
-            set => UpdateFlag(DisplayDataType.SHOW_IC, value);
+            get => _selected.HasFlag(DisplayDataType.IC);
+            set => UpdateFlag(DisplayDataType.IC, value);
         }
 
         public bool ShowRCond
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_RCOND);
-            set => UpdateFlag(DisplayDataType.SHOW_RCOND, value);
+            get => _selected.HasFlag(DisplayDataType.RCond);
+            set => UpdateFlag(DisplayDataType.RCond, value);
         }
 
         public bool ShowTemp
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_TEMP);
-            set => UpdateFlag(DisplayDataType.SHOW_TEMP, value);
+            get => _selected.HasFlag(DisplayDataType.Temp);
+            set => UpdateFlag(DisplayDataType.Temp, value);
         }
 
         public bool ShowTCond
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_TCOND);
-            set => UpdateFlag(DisplayDataType.SHOW_TCOND, value);
+            get => _selected.HasFlag(DisplayDataType.TCond);
+            set => UpdateFlag(DisplayDataType.TCond, value);
         }
 
         public bool ShowCondAlgorithm
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_COND_ALGORITHM);
-            set => UpdateFlag(DisplayDataType.SHOW_COND_ALGORITHM, value);
+            get => _selected.HasFlag(DisplayDataType.CondAlgorith);
+            set => UpdateFlag(DisplayDataType.CondAlgorith, value);
         }
 
         public bool ShowRejectedReps
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_REJECTED_REPS);
-            set => UpdateFlag(DisplayDataType.SHOW_REJECTED_REPS, value);
+            get => _selected.HasFlag(DisplayDataType.RejectedReps);
+            set => UpdateFlag(DisplayDataType.RejectedReps, value);
         }
 
         public bool ShowLocation
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_LOCATION);
-            set => UpdateFlag(DisplayDataType.SHOW_LOCATION, value);
+            get => _selected.HasFlag(DisplayDataType.Location);
+            set => UpdateFlag(DisplayDataType.Location, value);
         }
 
         public bool ShowSite
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_SITE);
-            set => UpdateFlag(DisplayDataType.SHOW_SITE, value);
+            get => _selected.HasFlag(DisplayDataType.Site);
+            set => UpdateFlag(DisplayDataType.Site, value);
         }
 
         public bool ShowRegion
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_REGION);
-            set => UpdateFlag(DisplayDataType.SHOW_REGION, value);
+            get => _selected.HasFlag(DisplayDataType.Region);
+            set => UpdateFlag(DisplayDataType.Region, value);
         }
 
         public bool ShowErrorDebug
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_ERROR_DEBUG);
-            set => UpdateFlag(DisplayDataType.SHOW_ERROR_DEBUG, value);
+            get => _selected.HasFlag(DisplayDataType.ErrorDebug);
+            set => UpdateFlag(DisplayDataType.ErrorDebug, value);
         }
 
         public bool ShowAnalyzerType
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_ANALYZER_TYPE);
-            set => UpdateFlag(DisplayDataType.SHOW_ANALYZER_TYPE, value);
+            get => _selected.HasFlag(DisplayDataType.AnalyzerType);
+            set => UpdateFlag(DisplayDataType.AnalyzerType, value);
         }
 
         public bool ShowAutoReagents
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_AUTO_REAGENTS);
-            set => UpdateFlag(DisplayDataType.SHOW_AUTO_REAGENTS, value);
+            get => _selected.HasFlag(DisplayDataType.Autoreagents);
+            set => UpdateFlag(DisplayDataType.Autoreagents, value);
         }
 
         public bool ShowSampleResultMode
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_SAMPLE_RESULT_MODE);
-            set => UpdateFlag(DisplayDataType.SHOW_SAMPLE_RESULT_MODE, value);
+            get => _selected.HasFlag(DisplayDataType.SampleResultMode);
+            set => UpdateFlag(DisplayDataType.SampleResultMode, value);
         }
 
         public bool ShowSampleResultProtocol
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_SAMPLE_RESULT_PROTOCOL);
-            set => UpdateFlag(DisplayDataType.SHOW_SAMPLE_RESULT_PROTOCOL, value);
+            get => _selected.HasFlag(DisplayDataType.SampleResultProtocol);
+            set => UpdateFlag(DisplayDataType.SampleResultProtocol, value);
         }
 
         public bool ShowAnalyzerName
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_ANALYZER_NAME);
-            set => UpdateFlag(DisplayDataType.SHOW_ANALYZER_NAME, value);
+            get => _selected.HasFlag(DisplayDataType.AnalyzerName);
+            set => UpdateFlag(DisplayDataType.AnalyzerName, value);
         }
 
         public bool ShowRes
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_RES);
-            set => UpdateFlag(DisplayDataType.SHOW_RES, value);
+            get => _selected.HasFlag(DisplayDataType.Res);
+            set => UpdateFlag(DisplayDataType.Res, value);
         }
 
         public bool ShowTRes
         {
-            get => _selected.HasFlag(DisplayDataType.SHOW_T_RES);
-            set => UpdateFlag(DisplayDataType.SHOW_T_RES, value);
+            get => _selected.HasFlag(DisplayDataType.TRes);
+            set => UpdateFlag(DisplayDataType.TRes, value);
         }
 
         #endregion
@@ -226,7 +226,7 @@ namespace SelvaRa.ViewModels.Pages.Configuration.DataDisplay
 
         protected override DisplayDataType GetSettingsData(AppSettings settings)
         {
-            var result = DisplayDataType.NONE;
+            var result = DisplayDataType.None;
 
             // With a None target the result stays NONE, so every flag reads as cleared.
             switch (_dataTarget)
@@ -270,48 +270,48 @@ namespace SelvaRa.ViewModels.Pages.Configuration.DataDisplay
 
         protected override Permission GetRequiredPermission()
         {
-            var permission = Permission.NONE;
+            var permission = Permission.None;
 
             switch (_source)
             {
                 case AppSettingsSource.None: break;
 
-                case AppSettingsSource.Settings:
-                    permission = Permission.NONE;
+                case AppSettingsSource.Default:
+                    permission = Permission.None;
                     break;
 
-                case AppSettingsSource.Users:
+                case AppSettingsSource.User:
                     // The permission depends on both the scope and the target; a None target
                     // requires no permission.
                     switch (_dataTarget)
                     {
                         case DisplayDataTarget.Application:
-                            permission = Permission.MANAGE_USER_APP_DISPLAY;
+                            permission = Permission.CustomizeUserDisplayedAppData;
                             break;
 
                         case DisplayDataTarget.Printer:
-                            permission = Permission.MANAGE_USER_PRINT_DISPLAY;
+                            permission = Permission.CustomizeUserDisplayedPrintData;
                             break;
 
                         case DisplayDataTarget.Export:
-                            permission = Permission.MANAGE_USER_EXPORT_DISPLAY;
+                            permission = Permission.CustomizeUserDisplayedExportData;
                             break;
                     }
                     break;
 
-                case AppSettingsSource.Computers:
+                case AppSettingsSource.LocalPc:
                     switch (_dataTarget)
                     {
                         case DisplayDataTarget.Application:
-                            permission = Permission.MANAGE_COMPUTER_APP_DISPLAY;
+                            permission = Permission.SetDefaultDisplayedAppData;
                             break;
 
                         case DisplayDataTarget.Printer:
-                            permission = Permission.MANAGE_COMPUTER_PRINT_DISPLAY;
+                            permission = Permission.SetDefaultDisplayedPrintData;
                             break;
 
                         case DisplayDataTarget.Export:
-                            permission = Permission.MANAGE_COMPUTER_EXPORT_DISPLAY;
+                            permission = Permission.SetDefaultDisplayedExportData;
                             break;
                     }
                     break;

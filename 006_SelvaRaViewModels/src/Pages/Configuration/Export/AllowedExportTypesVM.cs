@@ -28,8 +28,8 @@ namespace SelvaRa.ViewModels.Pages.Configuration.Export
             // when its encryption flag is cleared.
             AvailableEncryptionModes = new List<SelectableItem<EncryptionMode>>
             {
-                CreateMode(EncryptionMode.AesCtr256),
-                CreateMode(EncryptionMode.Windows)
+                CreateMode(EncryptionMode.Full),
+                CreateMode(EncryptionMode.ReadOnly)
             }.AsReadOnly();
         }
 
@@ -113,7 +113,7 @@ namespace SelvaRa.ViewModels.Pages.Configuration.Export
                 // keeps an AES choice in the saved settings.
                 if (!value)
                 {
-                    PdfEncryptionMode = EncryptionMode.Windows;
+                    PdfEncryptionMode = EncryptionMode.ReadOnly;
                 }
             }
         }
@@ -122,11 +122,11 @@ namespace SelvaRa.ViewModels.Pages.Configuration.Export
         {
             get
             {
-                return _selected.EnabledExportTypes.HasFlag(ExportFormat.Excel);
+                return _selected.EnabledExportTypes.HasFlag(ExportFormat.Xlsx);
             }
             set
             {
-                UpdateFlag(ExportFormat.Excel, value);
+                UpdateFlag(ExportFormat.Xlsx, value);
             }
         }
 
@@ -134,16 +134,16 @@ namespace SelvaRa.ViewModels.Pages.Configuration.Export
         {
             get
             {
-                return _selected.EnabledExportTypes.HasFlag(ExportFormat.ExcelEncrypted);
+                return _selected.EnabledExportTypes.HasFlag(ExportFormat.XlsxEncrypted);
             }
             set
             {
-                UpdateFlag(ExportFormat.ExcelEncrypted, value);
+                UpdateFlag(ExportFormat.XlsxEncrypted, value);
                 OnPropertyChanged(nameof(ShowExistingExcelPassword));
 
                 if (!value)
                 {
-                    ExcelEncryptionMode = EncryptionMode.Windows;
+                    ExcelEncryptionMode = EncryptionMode.ReadOnly;
                 }
             }
         }
@@ -408,25 +408,25 @@ namespace SelvaRa.ViewModels.Pages.Configuration.Export
             // A password counts as present only while the encrypted format is enabled and either
             // one already existed or a new one was typed.
             settings.HasPdfPassword = value.EnabledExportTypes.HasFlag(ExportFormat.PdfEncrypted) && (value.HasExistingPdfPassword || DefaultPdfPassword?.Length > 0);
-            settings.HasExcelPassword = value.EnabledExportTypes.HasFlag(ExportFormat.ExcelEncrypted) && (value.HasExistingExcelPassword || DefaultExcelPassword?.Length > 0);
+            settings.HasExcelPassword = value.EnabledExportTypes.HasFlag(ExportFormat.XlsxEncrypted) && (value.HasExistingExcelPassword || DefaultExcelPassword?.Length > 0);
             settings.PdfEncryptionMode = value.PdfMode;
             settings.ExcelEncryptionMode = value.ExcelMode;
         }
 
         protected override Permission GetRequiredPermission()
         {
-            var permission = Permission.View;
+            var permission = Permission.None;
 
             switch (_source)
             {
+                case AppSettingsSource.LocalPc:
+                    permission = Permission.None;
+                    break;
+                case AppSettingsSource.User:
+                    permission = Permission.CustomizeUserExportTypes;
+                    break;
                 case AppSettingsSource.Default:
-                    permission = Permission.View;
-                    break;
-                case AppSettingsSource.Local:
-                    permission = Permission.LocalExportTypesAccess;
-                    break;
-                case AppSettingsSource.Global:
-                    permission = Permission.GlobalExportTypesAccess;
+                    permission = Permission.SetDefaultExportTypes;
                     break;
             }
 

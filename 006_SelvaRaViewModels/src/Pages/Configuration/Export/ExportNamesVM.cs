@@ -298,18 +298,18 @@ namespace SelvaRa.ViewModels.Pages.Configuration.Export
         /// </summary>
         protected override Permission GetRequiredPermission()
         {
-            var permission = Permission.View;
+            var permission = Permission.None;
 
             switch (_source)
             {
+                case AppSettingsSource.LocalPc:
+                    permission = Permission.None;
+                    break;
+                case AppSettingsSource.User:
+                    permission = Permission.CustomizeUserExportPrefix;
+                    break;
                 case AppSettingsSource.Default:
-                    permission = Permission.View;
-                    break;
-                case AppSettingsSource.Local:
-                    permission = Permission.LocalExportPrefixesAccess;
-                    break;
-                case AppSettingsSource.Global:
-                    permission = Permission.GlobalExportPrefixesAccess;
+                    permission = Permission.SetDefaultExportPrefix;
                     break;
             }
 

@@ -441,22 +441,22 @@ namespace SelvaRa.ViewModels.Pages.Configuration.Export
         {
             // An unknown source falls through with no permission required, the same as the
             // Settings source.
-            var permission = Permission.NONE;
+            var permission = Permission.None;
 
             switch (_source)
             {
                 case AppSettingsSource.None: break;
 
-                case AppSettingsSource.Settings:
-                    permission = Permission.NONE;
+                case AppSettingsSource.Default:
+                    permission = Permission.None;
                     break;
 
-                case AppSettingsSource.Users:
-                    permission = Permission.MANAGE_USER_DEFAULT_EXPORT_PATH;
+                case AppSettingsSource.User:
+                    permission = Permission.CustomizeUserExportPath;
                     break;
 
-                case AppSettingsSource.Computers:
-                    permission = Permission.MANAGE_COMPUTER_DEFAULT_EXPORT_PATH;
+                case AppSettingsSource.LocalPc:
+                    permission = Permission.SetDefaultExportPath;
                     break;
             }
 

@@ -77,23 +77,23 @@ namespace SelvaRa.ViewModels.Pages.Configuration.General
 
         protected override Permission GetRequiredPermission()
         {
-            var result = Permission.NONE;
+            var result = Permission.None;
 
             switch (_source)
             {
                 case AppSettingsSource.None:
                     break;
 
-                case AppSettingsSource.Settings:
-                    result = Permission.NONE;
+                case AppSettingsSource.Default:
+                    result = Permission.None;
                     break;
 
-                case AppSettingsSource.Users:
-                    result = Permission.MANAGE_USER_IMPORT_SETTINGS;
+                case AppSettingsSource.User:
+                    result = Permission.CustomizeImportUtcOffset;
                     break;
 
-                case AppSettingsSource.Computers:
-                    result = Permission.MANAGE_COMPUTER_IMPORT_SETTINGS;
+                case AppSettingsSource.LocalPc:
+                    result = Permission.SetDefaultImportUtcOffset;
                     break;
             }
 

@@ -29,7 +29,7 @@ namespace SelvaRa.ViewModels.Pages.Configuration.General
             var date = new DateTime(DateTime.Now.Year, 8, 25);
             // Auto is left out of the list, so the user can only pick a concrete date format here.
             AvailableDateFormats = Enum.GetValues(typeof(DateFormatType))
-                .Cast<DateFormatType>().Where(p => p != DateFormatType.Auto)
+                .Cast<DateFormatType>().Where(p => p != DateFormatType.Undefined)
                 .Select(p => new SelectableItem<DateFormatType>(p, p.GetName() + " (" + date.ToString(DateFormatter.GetDateFormat(p)) + ")"))
                 .ToList().AsReadOnly();
 
@@ -37,7 +37,7 @@ namespace SelvaRa.ViewModels.Pages.Configuration.General
             // 12-hour style and whether seconds appear.
             var time = new DateTime(1, 1, 1, 13, 50, 30);
             AvailableTimeFormats = Enum.GetValues(typeof(TimeFormatType))
-                .Cast<TimeFormatType>().Where(p => p != TimeFormatType.Auto)
+                .Cast<TimeFormatType>().Where(p => p != TimeFormatType.Undefined)
                 .Select(p => new SelectableItem<TimeFormatType>(p, p.GetName() + " (" + time.ToString(DateFormatter.GetTimeFormat(p)) + ")"))
                 .ToList().AsReadOnly();
 
@@ -173,14 +173,14 @@ namespace SelvaRa.ViewModels.Pages.Configuration.General
             Permission result = Permission.None;
             switch (_source)
             {
-                case AppSettingsSource.Local:
+                case AppSettingsSource.LocalPc:
                     result = Permission.None;
                     break;
-                case AppSettingsSource.System:
-                    result = Permission.ViewSettings;
+                case AppSettingsSource.Default:
+                    result = Permission.SetDefaultLocale;
                     break;
                 case AppSettingsSource.User:
-                    result = Permission.ViewUsers;
+                    result = Permission.CustomizeUserLocale;
                     break;
             }
             return result;

@@ -23,7 +23,7 @@ namespace SelvaRa.ViewModels.Pages.Configuration.Report
             AvailableOrientations = new List<SelectableItem<PrintOrientation>>
             {
                 CreateOrientation(PrintOrientation.Portrait),
-                CreateOrientation(PrintOrientation.PortraitRotate180),
+                CreateOrientation(PrintOrientation.BestFit),
                 CreateOrientation(PrintOrientation.Landscape)
             }.AsReadOnly();
         }
@@ -155,18 +155,18 @@ namespace SelvaRa.ViewModels.Pages.Configuration.Report
         /// </summary>
         protected override Permission GetRequiredPermission()
         {
-            var permission = Permission.View;
+            var permission = Permission.None;
 
             switch (_source)
             {
+                case AppSettingsSource.LocalPc:
+                    permission = Permission.None;
+                    break;
+                case AppSettingsSource.User:
+                    permission = Permission.CustomizeUserPrintOptions;
+                    break;
                 case AppSettingsSource.Default:
-                    permission = Permission.View;
-                    break;
-                case AppSettingsSource.Local:
-                    permission = Permission.LocalPrintOptionsAccess;
-                    break;
-                case AppSettingsSource.Global:
-                    permission = Permission.GlobalPrintOptionsAccess;
+                    permission = Permission.SetDefaultPrintOptions;
                     break;
             }
 

@@ -12,7 +12,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography
         public AnalyzerHistoryVM(AnalyzerHistory history, GeographyFactory factory)
         {
             AnalyzerHistoryId = history.AnalyzerHistoryId;
-            StartDate = history.AsOfDate.ToDate();
+            StartDate = Objects.Formatting.DateFormatter.ToDate(history.AsOfDate);
             Location = factory.GetLocation(history.Location);
         }
 

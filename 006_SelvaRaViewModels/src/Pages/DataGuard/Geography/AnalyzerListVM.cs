@@ -62,7 +62,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography
 
         protected override void Add()
         {
-            AnalyzerDataService dataService = new AnalyzerDataService(DataSourceType.HvdSv);
+            AnalyzerDataService dataService = new AnalyzerDataService(DataSourceType.HvdsDb);
             // A null count fails the less-than test, so a new analyzer is refused.
             int? currentSvAnalyzers = dataService.FetchAnalyzerCount();
             int maxLicenseCount = ActiveSettings.Instance.AnalyzerLicenseCount;
@@ -94,7 +94,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography
             {
                 if (DialogEventBus.ShowQuestion(this, DsResources.Message_ConfirmDelete, SelectedItem.Name, DsResources.btn_Delete, DsResources.btn_Cancel))
                 {
-                    if (!LocationDataService.DeleteHvdsdbAnalyzer(SelectedItem.Analyzer, ActiveSettings.Instance.CurrentUser))
+                    if (!LocationDataService.DeleteHvdsdbAnalyzer(SelectedItem.Analyzer, ActiveSettings.Instance.CurrentUser, null))
                     {
                         DialogEventBus.ShowError(this, DsResources.Error_DeleteItemError);
                     }
@@ -155,7 +155,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography
             History = history.AsReadOnly();
             Location = history.FirstOrDefault()?.Location;
 
-            ProtocolDataService dataService = new ProtocolDataService(DataSourceType.HvdSv);
+            ProtocolDataService dataService = new ProtocolDataService(DataSourceType.HvdsDb);
             // A database query runs for each analyzer on every reload.
             HasData = dataService.AnalyzerHasData(analyzer.AnalyzerId);
         }

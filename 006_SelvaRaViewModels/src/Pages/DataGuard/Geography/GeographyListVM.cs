@@ -97,7 +97,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography
             }
         }
 
-        public virtual bool HasManagePermissions => ActiveSettings.Instance.HasPermission(Permission.AnalyzerProcess);
+        public virtual bool HasManagePermissions => ActiveSettings.Instance.HasPermission(Permission.ManageAnalyzerLocations);
 
         protected virtual bool CanAdd() => HasManagePermissions;
 

@@ -68,7 +68,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography
 				DsResources.btn_Delete, DsResources.btn_Cancel))
 			{
 				// Delete location from the database:
-				if (!LocationDataService.DeleteHvdsdbLocation(SelectedItem.Location, ActiveSettings.Instance.CurrentUser))
+				if (!LocationDataService.DeleteHvdsdbLocation(SelectedItem.Location, ActiveSettings.Instance.CurrentUser, null))
 				{
 					DialogEventBus.ShowError(this, DsResources.Error_DeleteItemError);
 				}

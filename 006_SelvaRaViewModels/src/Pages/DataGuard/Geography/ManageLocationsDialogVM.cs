@@ -30,7 +30,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography
 			Title = DsResources.ManageLocations;
 
 			// Load the location data:
-			_locationService = new LocationDataService(DataSourceType.Hvdsdb);
+			_locationService = new LocationDataService(DataSourceType.HvdsDb);
 			// The service context stays open for the dialog's whole life and is disposed only in
 			// OnClosed.
 			_locationService.OpenContext(newDatabase: true, newTableTransaction: true, newRecordTransaction: false);
@@ -207,7 +207,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography
 		protected override void OnAccept()
 		{
 			// Save the changes:
-			var result = _store.Save(ActiveSettings.Instance.CurrentUser);
+			var result = _store.Save(ActiveSettings.Instance.CurrentUser, null);
 			// Result is a flag set, so several failures can be reported at once.
 			if (result != LocationDataService.SaveGeoResult.OK)
 			{
@@ -258,7 +258,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography
 					msg = DsResources.Error_UnableToSaveChanges + "\n\n" + string.Join("\n", errors);
 				}
 
-				DialogEventBus.ShowError(this, errorMessage: msg, restrictToAllow: true);
+				DialogEventBus.ShowError(this, msg);
 				// Returning before base.OnAccept keeps the dialog open so the user can correct the
 				// data.
 				return;

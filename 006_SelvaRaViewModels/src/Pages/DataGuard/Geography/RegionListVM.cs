@@ -66,7 +66,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography
 				DsResources.btn_Delete, DsResources.btn_Cancel))
 			{
 				// Delete region from database:
-				if (!LocationDataService.DeleteHvdsdbRegion(SelectedItem.Region, ActiveSettings.Instance.CurrentUser))
+				if (!LocationDataService.DeleteHvdsdbRegion(SelectedItem.Region, ActiveSettings.Instance.CurrentUser, null))
 				{
 					DialogEventBus.ShowError(this, DsResources.Error_DeleteItemError);
 				}

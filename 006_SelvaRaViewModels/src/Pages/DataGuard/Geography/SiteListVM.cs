@@ -66,7 +66,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography
 				DsResources.btn_Delete, DsResources.btn_Cancel))
 			{
 				// Delete site from the database:
-				if (!LocationDataService.DeleteHvdsdbSite(SelectedItem.Site, ActiveSettings.Instance.CurrentUser))
+				if (!LocationDataService.DeleteHvdsdbSite(SelectedItem.Site, ActiveSettings.Instance.CurrentUser, null))
 				{
 					DialogEventBus.ShowError(this, DsResources.Error_DeleteItemError);
 				}

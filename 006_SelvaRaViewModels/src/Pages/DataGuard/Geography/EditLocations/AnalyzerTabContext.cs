@@ -41,7 +41,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography.EditLocations
                 _store.Analyzers
                 .OrderBy(p => EnumNames.GetName(p.AnalyzerTypeEnum))
                 .ThenBy(p => p.SerialNumber)
-                .Select(p => new EditAnalyzerVM(!p.IsNew && new Services.Database.ProtocolDataService(DataSourceType.Local).AnalyzerHasData(p.AnalyzerId), p))
+                .Select(p => new EditAnalyzerVM(!p.IsNew && new Services.Database.ProtocolDataService(DataSourceType.HvdsDb).AnalyzerHasData(p.AnalyzerId), p))
             );
             OnPropertyChanged(nameof(Items));
             // Reselection matches on type and serial, since the view models are rebuilt and the

@@ -153,7 +153,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography.EditLocations
                         Environment.NewLine +
                         LocalResources.Question_DiscardTheChanges,
                         messageType: DialogMessageType.Question,
-                        buttons: DialogButtons.YesNo)
+                        buttons: DialogButtons.AcceptDecline)
                     {
                         AcceptText = LocalResources.btn_Discard
                     };
@@ -231,7 +231,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography.EditLocations
                 LocalResources.Message_ConfirmDelete,
                 caption: LocalResources.Caption_ConfirmDelete,
                 messageType: DialogMessageType.Question,
-                buttons: DialogButtons.YesNo)
+                buttons: DialogButtons.AcceptDecline)
             {
                 AcceptText = LocalResources.btn_Delete
             };

@@ -1,0 +1,17 @@
+using SelvaRa.Library.Wpf.Dialogs;
+using SelvaRa.Reporting;
+using SelvaRa.ViewModels.Data;
+
+namespace SelvaRa.Dialogs
+{
+    public partial class GraphDialogExt : Dialog
+    {
+        public GraphDialogExt(GraphDialogExtVM context) : base(context)
+        {
+            InitializeComponent();
+            ReportBrowser.Attach(_browser, context);
+        }
+
+        void HandleSaveImage(object sender, System.Windows.RoutedEventArgs e) => ReportBrowser.SaveImage(_browser, (GraphDialogVM)Context);
+    }
+}

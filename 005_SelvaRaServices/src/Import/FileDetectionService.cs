@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using SelvaRa.Library.Logging;
+using SelvaRa.Library.Security;
+using SelvaRa.Localization;
+using SelvaRa.Objects.Data.Constants;
+using SelvaRa.Objects.Import.Common;
+using SelvaRa.Services.Import.Utilities;
+
+namespace SelvaRa.Services.Import
+{
+    /// <summary>
+    /// Tells which import a picked file is for, from its extension and, for the encrypted and CSV exports,
+    /// from the first lines the import services themselves read. A file no service reads gets the Unknown
+    /// source type and an error text, which ImportFileValidation then reports.
+    /// </summary>
+    public class FileDetectionService
+    {
+        private readonly BlowFish2 _blowFish = new BlowFish2();
+
+        public IEnumerable<ImportFile> DetectImportFiles(IEnumerable<string> filePaths)
+        {
+            return filePaths.Select(DetectImportFile).ToList();
+        }
+
+        public ImportFile DetectImportFile(string filePath)
+        {
+            var file = new ImportFile(filePath);
+            try
+            {
+                var name = Path.GetFileName(filePath).ToLowerInvariant();
+                if (name.EndsWith(".csv"))
+                    Set(file, CPImportService.DetectSourceType(File.ReadLines(filePath).FirstOrDefault()), AnalyzerType.CheckPoint);
+                else if (name.EndsWith(".tar.gz") || name.EndsWith(".zip"))
+                    Set(file, ImportSourceType.M500_Zip, AnalyzerType.M500);
+                else if (name.EndsWith(".arc"))
+                    Set(file, ImportSourceType.DP2_Archive, AnalyzerType.None);
+                else if (name.EndsWith(".bak"))
+                    Set(file, ImportSourceType.DP2_DB, AnalyzerType.None);
+                else if (name.EndsWith(".db"))
+                    Set(file, ImportSourceType.M9_DB, AnalyzerType.None);
+                else if (name.EndsWith(".enc"))
+                    DetectEncrypted(file, name, File.ReadAllBytes(filePath));
+                else if (File.ReadLines(filePath).FirstOrDefault()?.TrimStart().StartsWith("Analyst") == true)
+                    Set(file, ImportSourceType.DP_900, AnalyzerType._900);
+            }
+            catch (Exception ex)
+            {
+                Log.Error($"Could not detect the import type of '{filePath}'.", ex);
+                file.SourceType = ImportSourceType.Unknown;
+            }
+
+            if (file.SourceType == ImportSourceType.Unknown)
+                file.SourceTypeError = DsResources.Validation_InvalidImportFileType;
+            return file;
+        }
+
+        /// <summary>
+        /// Tries the line formats in turn: DP900 (lines with CRC trailers), M9 (ASCII length prefixes), then the
+        /// 500 RL (byte length prefixes); any other .enc file is an M500 single export.
+        /// </summary>
+        private void DetectEncrypted(ImportFile file, string name, byte[] data)
+        {
+            var dp900 = TryRead(() => DataPro900ImportService.DecryptLines(_blowFish, data, 4));
+            if (dp900?.FirstOrDefault()?.TrimStart().StartsWith("Analyst") == true)
+            {
+                Set(file, ImportSourceType.DP_900, dp900.Any(l => l.Contains("5310C")) ? AnalyzerType._5310C : AnalyzerType._900);
+                return;
+            }
+
+            var m9 = TryRead(() =>
+            {
+                var pos = 0;
+                return new List<string> { ImportUtilities.GetM9DecryptedLine(_blowFish, data, ref pos), ImportUtilities.GetM9DecryptedLine(_blowFish, data, ref pos) };
+            });
+            if (m9 != null && m9[0].Contains("Analyzer") || m9?[0].Contains("分析") == true)
+            {
+                file.AnalyzerType = m9.Any(l => l.Contains("5310")) ? AnalyzerType.M5310C : AnalyzerType.M9;
+                file.SourceType = name.Contains("error") ? ImportSourceType.M9_Error_History
+                    : name.Contains("audit") ? ImportSourceType.M9_Audit_History
+                    : name.Contains("cal") ? ImportSourceType.M9_Calibration_History
+                    : name.Contains("ver") ? ImportSourceType.M9_Verification_History
+                    : name.Contains("val") ? ImportSourceType.M9_Validation_History
+                    : ImportSourceType.M9_Data_History;
+                return;
+            }
+
+            var fhrl = TryRead(() =>
+            {
+                var bytes = data.ToList();
+                var pos = 0;
+                var rows = new List<string>();
+                while (pos < bytes.Count && rows.Count < 8)
+                    rows.Add(ImportUtilities.GetDecryptedLine(_blowFish, ref bytes, ref pos));
+                return rows;
+            });
+            if (fhrl != null && fhrl.Count > 1 && fhrl[1].Contains("500 RL"))
+            {
+                Set(file, fhrl.Any(l => l.IndexOf("Calibration", StringComparison.OrdinalIgnoreCase) >= 0)
+                    ? ImportSourceType.FHRL_Calibration_History : ImportSourceType.FHRL_Data_History,
+                    fhrl[1].Contains("500 RLe") ? AnalyzerType.FHRLe : AnalyzerType.FHRL);
+                return;
+            }
+
+            var fileType = new M500ImportUtilities().GetImportFileTypeFromName(Path.GetFileName(file.FilePath));
+            if (fileType != M500ImportFileType.NONE)
+            {
+                Set(file, ImportSourceType.M500_Single_File, AnalyzerType.M500);
+                file.ImportFileType = fileType;
+                file.FileVersion = M500ImportService.ParseFileVersion(Path.GetFileName(file.FilePath));
+            }
+        }
+
+        private static List<string> TryRead(Func<List<string>> read)
+        {
+            try
+            {
+                return read();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        private static void Set(ImportFile file, ImportSourceType sourceType, AnalyzerType analyzerType)
+        {
+            file.SourceType = sourceType;
+            file.AnalyzerType = analyzerType;
+        }
+    }
+}
