@@ -73,9 +73,10 @@ namespace SelvaRa.ViewModels
                 new MenuAction(DsResources.Data_RefreshAll, "RefreshAll", CreateIcon("refresh.png", "refresh_hover.png", "refresh_selected.png", "refresh_disabled.png"), RefreshAllCommand),
             }.AsReadOnly();
 
-            if (CurrentPage == null)
+            if (CurrentPage?.IsEnabled != true)
             {
-                // The first page the user may open is shown at start.
+                // At start, or when the user may no longer open the shown page, the first page the
+                // user may open is shown.
                 CurrentPage = _pages.Values.FirstOrDefault(p => p.IsEnabled);
             }
             else

@@ -482,7 +482,7 @@ namespace DSEServerTool
                             // The return value of this permission check is discarded, so it does
                             // not gate the file selection. That gating comes from
                             // HasRestorePermission in the CanExecute predicate.
-                            SelvaRa.Objects.Application.Settings.ActiveSettings.Instance.CurrentUser.HasPermission(SelvaRa.Objects.Data.Constants.Permission.RestoreSelvaRa);
+                            SelvaRa.Objects.Application.Settings.ActiveSettings.Instance.CurrentUser.HasPermission(SelvaRa.Objects.Data.Constants.Permission.RestoreDatabase);
                         }
                         string strCaption = Resources.DSUResource.ST_RestoreCaption;
                         string pathName = null;
@@ -645,7 +645,7 @@ namespace DSEServerTool
             // RunInitialLogin reads DataGuard and authentication settings from
             // ActiveSettings.Instance.
             ActiveSettings.Initialize(SettingsServiceFacade.Instance, new SecureString());
-            DsAuditTrail.Add(DsAuditEvent.SelvaRaStarted, null, Title,null,null,null, null);
+            DsAuditTrail.Add(DsAuditEvent.ApplicationStarted, null, Title,null,null,null, null);
             // The login runs as part of connecting. A cancelled login ends the process inside this
             // call, so true is returned only after a successful login.
             RunInitialLogin();
@@ -755,7 +755,7 @@ namespace DSEServerTool
               Log.Info("Application password needed = " +applicationPasswordNeeded.ToString());
               if (applicationPasswordNeeded)
               {
-                var eventArgs = new ApplicationPasswordEventArgs(sysConfig, ApplicationPasswordEventArgs.ApplicationPasswordAction.ApplicationPassword);
+                var eventArgs = new ApplicationPasswordEventArgs(sysConfig, ApplicationPasswordEventArgs.ApplicationPasswordAction.Login);
                 
                 // Only an explicit false ends the process. Any other result lets startup continue.
                 if (DialogEventBus.EditApplicationPassword(this, eventArgs)==false)
@@ -769,9 +769,9 @@ namespace DSEServerTool
             // values they were constructed with.
             if (ActiveSettings.Instance.CurrentUser != null)
             {
-                HasRestorePermission = ActiveSettings.Instance.CurrentUser.HasPermission(Permission.RestoreSelvaRa);
-                HasBackupPermission = ActiveSettings.Instance.CurrentUser.HasPermission(Permission.BackupSelvaRa);
-                HasArchivePermission = ActiveSettings.Instance.CurrentUser.HasPermission(Permission.ArchiveSelvaRa);
+                HasRestorePermission = ActiveSettings.Instance.CurrentUser.HasPermission(Permission.RestoreDatabase);
+                HasBackupPermission = ActiveSettings.Instance.CurrentUser.HasPermission(Permission.BackupDatabase);
+                HasArchivePermission = ActiveSettings.Instance.CurrentUser.HasPermission(Permission.ArchiveDatabase);
             }
 
             Log.Info("Has restore permission = " + HasRestorePermission);

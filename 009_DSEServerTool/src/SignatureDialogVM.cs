@@ -4,6 +4,7 @@ using SelvaRa.Library.Wpf.Dialogs;
 using SelvaRa.Localization;
 using SelvaRa.Objects.Application;
 using SelvaRa.Objects.Data;
+using Constants = SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Formatting;
 using SelvaRa.Services.Database;
 using SelvaRa.Services.DataGuard;
@@ -283,7 +284,7 @@ namespace DSEServerTool
 
 				if (isSuccess)
 				{
-					_request.Response = new SignatureResponse(this.SelectedAction.Value, _signer, this.SelectedReason);
+					_request.Response = new SignatureResponse(this.SelectedAction.Value, _signer, this.SelectedReason, null);
 					base.OnAccept();
 				}
 				else
@@ -321,7 +322,7 @@ namespace DSEServerTool
 					var agencyValidated = _request.ValidateUserFunc?.Invoke(user) ?? true;
 					if (agencyValidated)
 					{
-						_request.Response = new SignatureResponse(this.SelectedAction.Value, user, this.SelectedReason);
+						_request.Response = new SignatureResponse(this.SelectedAction.Value, user, this.SelectedReason, null);
 						if (secondaryAuthResult == AuthenticationResult.Success || _request.IgnoreExpiredPassword)
 						{
 							base.OnAccept();
@@ -344,7 +345,7 @@ namespace DSEServerTool
 					var reasonStr = SelvaRa.Objects.Formatting.StringFormat.FormatLabel(DsResources.Signature_Reason);
 					var reqPermissionStr = SelvaRa.Objects.Formatting.StringFormat.FormatLabel(DsResources.Signature_RequiredPermissions);
 					var auditInsertStr = string.Format("{0} {1} {2} {3}", reasonStr, this.SelectedAction.ToString(), reqPermissionStr, string.Join(", ", this.RequiredPermissions));
-					DsAuditTrail.Add(Constants.DsAuditEvent.InsufficientPermissions, user, auditInsertStr);
+					DsAuditTrail.Add(Constants.DsAuditEvent.MissingPermissions, user, auditInsertStr);
 					SelvaRa.Objects.Events.DialogEventBus.ShowError(this, DsResources.Signature_InvalidPermissions);
 				}
 			}
@@ -366,7 +367,7 @@ namespace DSEServerTool
 			switch (result)
 			{
 				case AuthenticationResult.Success:
-				case AuthenticationResult.PasswordExpiring:
+				case AuthenticationResult.SuperUser:
 					break;
 				/// Password Is Old, request change and allow login
 				case AuthenticationResult.PasswordExpired:
@@ -374,22 +375,22 @@ namespace DSEServerTool
 					_previousUser = user;
 					return AuthenticationResult.PasswordExpired;
 				/// Password is Potd, request change and allow login
-				case AuthenticationResult.Potd:
+				case AuthenticationResult.PasswordOfTheDay:
 					this.NewPasswordReason = DsResources.Signature_ChangeReason_Potd;
 					_previousUser = user;
 					return AuthenticationResult.PasswordExpired;
 				/// Un-expected Database Error
-				case AuthenticationResult.OperationFailure:
+				case AuthenticationResult.DatabaseError:
 					user = null;
 					SelvaRa.Objects.Events.DialogEventBus.ShowError(this, DsResources.Signature_DatabaseError);
-					return AuthenticationResult.InvalidUser;
-				case AuthenticationResult.InvalidUser:
-				case AuthenticationResult.WrongPassword:
-				case AuthenticationResult.AccountLocked:
+					return AuthenticationResult.Failed;
+				case AuthenticationResult.Failed:
+				case AuthenticationResult.FailedWithLockout:
+				case AuthenticationResult.AlreadyLocked:
 				default:
 					user = null;
 					SelvaRa.Objects.Events.DialogEventBus.ShowError(this, DsResources.Signature_InvalidID);
-					return AuthenticationResult.InvalidUser;
+					return AuthenticationResult.Failed;
 			}
 
 

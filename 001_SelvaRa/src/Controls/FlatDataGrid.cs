@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using SelvaRa.Library.Wpf.Controls;
 
 namespace SelvaRa.Controls
 {

@@ -1,17 +1,12 @@
-using ICons = SelvaRa.Icons;
 using library = SelvaRa.Library;
 using vm = SelvaRa.ViewModels;
-using loc = SelvaRa.Localization.UI;
 using obj = SelvaRa.Objects.Data;
 
 using System.Windows;
 
 using SelvaRa.Library.Wpf;
 using SelvaRa.Library.Wpf.Dialogs;
-using SelvaRa.ViewModels.Services;
-using SelvaRa.ViewModels.UI.Controls;
 using SelvaRa.ViewModels.Data;
-using SelvaRa.ViewModels.Data.Settings;
 
 namespace SelvaRa.Dialogs {
 	public partial class CreateReportDialog : Dialog {

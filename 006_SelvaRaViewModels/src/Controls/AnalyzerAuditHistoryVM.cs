@@ -38,6 +38,7 @@ using SelvaRa.ViewModels.Data;
 using SelvaRa.ViewModels.Data.Filters;
 using SelvaRa.ViewModels.Pages.DataGuard;
 using SelvaRa.ViewModels.Utilities;
+using AnalyzerType = SelvaRa.Objects.Data.Constants.AnalyzerType;
 
 namespace SelvaRa.ViewModels.Controls
 {

@@ -15,6 +15,7 @@ using SelvaRa.Localization;
 using SelvaRa.Objects.Export;
 using SelvaRa.Services.Export;
 using SelvaRa.Services.Validation;
+using Settings = SelvaRa.Objects.Application.Settings;
 
 namespace SelvaRa.ViewModels.Data {
     /// <summary>
@@ -608,7 +609,7 @@ namespace SelvaRa.ViewModels.Data {
         /// </summary>
         private void ValidatePath(string exportPath, out string error) {
             error = null;
-            SettingsValidation.ValidateExportPath(exportPath?.Trim(), out error, checkWrite: false);
+            SettingsValidation.ValidateExportPath(exportPath?.Trim(), out error);
             // When DataGuard is on and the user has none of the path permissions, a hint to
             // contact the administrator is appended to any error, since that user cannot correct
             // the path.

@@ -35,7 +35,7 @@ namespace SelvaRa.ViewModels.Data
         {
             this._options = args.Options;
 
-            this.AddStandardButtons(accept: true, cancel: true);
+            this.AddStandardButtons(showAccept: true, showCancel: true);
 
             // Both modes can be offered only when the allowed modes are exactly these two flags.
             // Any other combination leaves a single fixed mode.

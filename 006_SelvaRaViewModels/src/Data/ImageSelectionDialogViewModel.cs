@@ -16,7 +16,7 @@ namespace SelvaRa.ViewModels.Data
             this.FinalWidth = finalWidth;
             this.FinalHeight = finalHeight;
 
-            AddStandardButtons(accept: true, cancel: true);
+            AddStandardButtons(showAccept: true, showCancel: true);
         }
 
         public ImageSource FullImage { get; }

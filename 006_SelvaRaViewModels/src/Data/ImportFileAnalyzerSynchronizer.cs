@@ -5,6 +5,7 @@ using SelvaRa.ViewModels.Events;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using AnalyzerType = SelvaRa.Objects.Data.Constants.AnalyzerType;
 
 namespace SelvaRa.ViewModels.Data
 {

@@ -341,7 +341,7 @@ namespace SelvaRa.ViewModels.Data
                 SigReasons.Add(e.Reason);
                 var config = ConfigDataService.FetchDataGuardConfig();
                 config.SignatureReasons = string.Join(",", SigReasons);
-                ConfigDataService.SaveConfig(config, ActiveSettings.Instance.CurrentUser);
+                ConfigDataService.SaveConfig(config, ActiveSettings.Instance.CurrentUser, null);
                 SigReasons.Add(CommentReason);
                 AvailableReasons = SigReasons;
                 SelectedReason = SigReasons[suggested];

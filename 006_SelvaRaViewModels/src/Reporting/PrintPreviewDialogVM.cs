@@ -30,6 +30,14 @@ namespace SelvaRa.ViewModels.Reporting
             Criteria = criteria;
             IsSilent = cancellation != null;
 
+            // A signature made from the preview swaps the report's JSON; the view renders it again.
+            criteria.ReloadRequested += (s, e) =>
+            {
+                OnPropertyChanged(nameof(Json));
+                OnPropertyChanged(nameof(RenderScript));
+                ReloadRequested?.Invoke(this, EventArgs.Empty);
+            };
+
             if (!IsSilent)
             {
                 // The caller's actions (sign, export, ...) come first, then print, PDF and close.
@@ -55,6 +63,11 @@ namespace SelvaRa.ViewModels.Reporting
         /// through <see cref="OnPdfCompleted"/>.
         /// </summary>
         public event EventHandler<EventArgs<string>> PdfRequested;
+
+        /// <summary>
+        /// Asks the view to run <see cref="RenderScript"/> again for the report's new JSON.
+        /// </summary>
+        public event EventHandler ReloadRequested;
 
         #endregion
 

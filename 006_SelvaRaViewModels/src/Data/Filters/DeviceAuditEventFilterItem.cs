@@ -132,11 +132,11 @@ namespace SelvaRa.ViewModels.Data.Filters
                 }
                 
                 var m500UndefinedUnknown = new SearchFilter(DeviceAuditPropertyType.AnalyzerType, SearchComparisonType.IS_CONTAINED, ConstantsUtil.M500AnalyzerTypes.Cast<int>().ToList())
-                    .And(new SearchFilter(DeviceAuditPropertyType.ActionId, SearchComparisonType.StartsWith, 419)
+                    .And(new SearchFilter(DeviceAuditPropertyType.ActionId, SearchComparisonType.GEQ, 419)
                     .Or(new SearchFilter(DeviceAuditPropertyType.ActionId, SearchComparisonType.IS_CONTAINED, UndefinedM500AuditEventIds)));
                 
                 var m9Unknown = new SearchFilter(DeviceAuditPropertyType.AnalyzerType, SearchComparisonType.IS_CONTAINED, ConstantsUtil.M9AnalyzerTypes.Cast<int>().ToList())
-                    .And(new SearchFilter(DeviceAuditPropertyType.ActionId, SearchComparisonType.StartsWith, 364));
+                    .And(new SearchFilter(DeviceAuditPropertyType.ActionId, SearchComparisonType.GEQ, 364));
                 // Unknown events are ORed onto any named matches, so searching for the unknown
                 // text also returns unnamed events.
                 currentFilter = currentFilter != null ? currentFilter.Or(m500UndefinedUnknown).Or(m9Unknown) : m500UndefinedUnknown.Or(m9Unknown);

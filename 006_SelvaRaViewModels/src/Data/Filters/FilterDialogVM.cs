@@ -15,7 +15,7 @@ namespace SelvaRa.ViewModels.Data.Filters
             // The dialog edits a copy, so cancelling leaves the original filter as it was.
             Filter = _originalFilter.Copy();
 
-            this.AddStandardButtons(accept: true, cancel: true);
+            this.AddStandardButtons(showAccept: true, showCancel: true);
         }
 
         public override bool CanAccept()

@@ -75,13 +75,17 @@ namespace SelvaRa.ViewModels.Pages.Configuration
                 return false;
             }
 
+            // A copy is saved, so later edits don't change the settings the service holds.
+            var value = CreateNew();
+            ApplyValues(_selected, ref value);
             var currentSettings = _service.FetchAppSettings(_source);
-            SetSettingsData(currentSettings, _selected);
+            SetSettingsData(currentSettings, value);
 
             var success = _service.SaveAppSettings(_source, currentSettings, ActiveSettings.Instance.CurrentUser, null);
             if (success)
             {
-                ApplyValues(_selected, ref _stored);
+                ApplyValues(value, ref _stored);
+                ApplyValues(value, ref _selected);
             }
             else
             {

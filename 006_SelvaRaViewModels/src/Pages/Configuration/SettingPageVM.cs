@@ -3,7 +3,6 @@ using SelvaRa.Library.Wpf;
 using SelvaRa.Localization;
 using SelvaRa.Objects.Application.Settings;
 using SelvaRa.Objects.Events;
-using SelvaRa.Objects.Formatting;
 using SelvaRa.Services.Database;
 using SelvaRa.ViewModels.Controls;
 using SelvaRa.ViewModels.Pages.Configuration.DataDisplay;
@@ -177,7 +176,14 @@ namespace SelvaRa.ViewModels.Pages.Configuration
                 }
             }
 
-            Sources = sources.Select(p => new SelectableItem<AppSettingsSource>(p, EnumNames.GetName(p))).ToList().AsReadOnly();
+            // The defaults are the global settings, this PC's are the computer's, and the user's are
+            // labelled with the user's name.
+            string GetLabel(AppSettingsSource source) =>
+                source == AppSettingsSource.Default ? DsResources.Global
+                : source == AppSettingsSource.LocalPc ? DsResources.Computer
+                : settings.CurrentUser.FullName;
+
+            Sources = sources.Select(p => new SelectableItem<AppSettingsSource>(p, GetLabel(p))).ToList().AsReadOnly();
 
             if (!sources.Contains(SelectedSource) || !Groups.Any())
             {

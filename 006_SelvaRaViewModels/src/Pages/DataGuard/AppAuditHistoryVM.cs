@@ -30,6 +30,7 @@ using SelvaRa.Services.Search;
 using SelvaRa.ViewModels.Controls;
 using SelvaRa.ViewModels.Data;
 using SelvaRa.ViewModels.Data.Filters;
+using AppType = SelvaRa.Objects.Data.Constants.AppType;
 
 namespace SelvaRa.ViewModels.Pages.DataGuard
 {
@@ -359,8 +360,8 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             // follows what the grid shows.
             var pagedProvider = new PagedItemProvider<AppAudit>(pageSize, (index, size) => FetchAudits(index, size));
             var filters = FilterSelection.GetFilterDescriptions();
-            ExportServiceFacade.ExportAppAuditTrail(pagedProvider, _appType, filters, PageSource.TotalItemCount, Settings.CurrentUser, compliantExport: compliantExport,
-                generateReport: (items) => GenerateReportConfig(items, ReportSettingsType.Pdf));
+            ExportServiceFacade.ExportAppAuditTrail(pagedProvider, _appType, filters, PageSource.TotalItemCount, Settings.CurrentUser, null, compliantExport,
+                (items) => GenerateReportConfig(items, ReportSettingsType.Print));
         }
 
         public bool ShowPrintButton => Settings.HasPermission(_printPermission) &&

@@ -455,16 +455,16 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 		{
 			SupportsArchiveData = true;
 			List<FilterOption> list = new List<FilterOption>();
-			list.Add(new FilterOption(LocalizationKeysGenerated.Timestamp, new DateFilterItem(LocalizationKeysGenerated.Timestamp, new SearchFilterProperties(Objects.Data.Constants.AuditTrailReportPropertyType.ReportDate, Objects.Data.Constants.DateComparisonType.EqualTo))));
-			list.Add(new FilterOption(LocalizationKeysGenerated.ReportName, new TextFilterItem(LocalizationKeysGenerated.ReportName, new SearchFilterProperties(Objects.Data.Constants.AuditTrailReportPropertyType.Name, Objects.Data.Constants.DateComparisonType.EqualTo))));
-			list.Add(new FilterOption(LocalizationKeysGenerated.Data_Count, new IntegerFilterItem(LocalizationKeysGenerated.Data_Count, new SearchFilterProperties(Objects.Data.Constants.AuditTrailReportPropertyType.AuditCount, Objects.Data.Constants.DateComparisonType.EqualTo))));
+			list.Add(new FilterOption(LocalizationKeysGenerated.Timestamp, new DateFilterItem(LocalizationKeysGenerated.Timestamp, new SearchFilterProperties(Objects.Data.Search.Constants.AuditTrailReportPropertyType.CreatedOn, Objects.Data.Search.Constants.DateComparisonType.Day_Only))));
+			list.Add(new FilterOption(LocalizationKeysGenerated.ReportName, new TextFilterItem(LocalizationKeysGenerated.ReportName, new SearchFilterProperties(Objects.Data.Search.Constants.AuditTrailReportPropertyType.Name, Objects.Data.Search.Constants.DateComparisonType.Day_Only))));
+			list.Add(new FilterOption(LocalizationKeysGenerated.Data_Count, new IntegerFilterItem(LocalizationKeysGenerated.Data_Count, new SearchFilterProperties(Objects.Data.Search.Constants.AuditTrailReportPropertyType.Count, Objects.Data.Search.Constants.DateComparisonType.Day_Only))));
 			if (Settings.IsDataGuardEnabled)
 			{
-				list.Add(new FilterOption(LocalizationKeysGenerated.SampleReport_CreatedBy, new TextFilterItem(LocalizationKeysGenerated.SampleReport_CreatedBy, new SearchFilterProperties(Objects.Data.Constants.AuditTrailReportPropertyType.CreatedBy, Objects.Data.Constants.DateComparisonType.EqualTo))));
-				list.Add(new FilterOption(LocalizationKeysGenerated.Signature, new TextFilterItem(LocalizationKeysGenerated.Signature, new SearchFilterProperties(Objects.Data.Constants.AuditTrailReportPropertyType.Signature, SignatureExpression, Objects.Data.Constants.DateComparisonType.EqualTo))));
+				list.Add(new FilterOption(LocalizationKeysGenerated.SampleReport_CreatedBy, new TextFilterItem(LocalizationKeysGenerated.SampleReport_CreatedBy, new SearchFilterProperties(Objects.Data.Search.Constants.AuditTrailReportPropertyType.CreatedBy, Objects.Data.Search.Constants.DateComparisonType.Day_Only))));
+				list.Add(new FilterOption(LocalizationKeysGenerated.Signature, new TextFilterItem(LocalizationKeysGenerated.Signature, new SearchFilterProperties(Objects.Data.Search.Constants.AuditTrailReportPropertyType.Signature, SignatureExpression, Objects.Data.Search.Constants.DateComparisonType.Day_Only))));
 				// Added only when DataGuard is enabled, because signatures and workflow state
 				// exist only under it.
-				list.Add(new DisplayFilterOption(LocalizationKeysGenerated.Settings_SignatureWorkflow, new BooleanFilterItem(LocalizationKeysGenerated.Settings_SignatureWorkflow, new SearchFilterProperties(Objects.Data.Constants.AuditTrailReportPropertyType.WorkflowComplete, Objects.Data.Constants.DateComparisonType.EqualTo), LocalizationKeysGenerated.Signature_WorkflowComplete), Settings.DisplayWorkflowComplete));
+				list.Add(new DisplayFilterOption(LocalizationKeysGenerated.Settings_SignatureWorkflow, new BooleanFilterItem(LocalizationKeysGenerated.Settings_SignatureWorkflow, new SearchFilterProperties(Objects.Data.Search.Constants.AuditTrailReportPropertyType.WorkflowComplete, Objects.Data.Search.Constants.DateComparisonType.Day_Only), LocalizationKeysGenerated.Signature_WorkflowComplete), Settings.DisplayWorkflowComplete));
 			}
 			FilterSelection = new FilterControlViewModel(list.AsReadOnly());
 			FilterSelection.FiltersChanged += delegate
@@ -483,11 +483,11 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 			{
 				PageSource.ReloadItems();
 			};
-			Sorter.AddSortOption("Name", Objects.Data.Constants.AuditTrailReportPropertyType.Name);
-			Sorter.AddSortOption("ReportDate", Objects.Data.Constants.AuditTrailReportPropertyType.ReportDate);
-			Sorter.AddSortOption("AuditCount", Objects.Data.Constants.AuditTrailReportPropertyType.AuditCount);
-			Sorter.AddSortOption("CreatedBy", Objects.Data.Constants.AuditTrailReportPropertyType.CreatedBy);
-			Sorter.DefaultSort = new SortItem(Objects.Data.Constants.AuditTrailReportPropertyType.ReportDate, Objects.Data.Constants.OrderByType.Descending);
+			Sorter.AddSortOption("Name", Objects.Data.Search.Constants.AuditTrailReportPropertyType.Name);
+			Sorter.AddSortOption("ReportDate", Objects.Data.Search.Constants.AuditTrailReportPropertyType.CreatedOn);
+			Sorter.AddSortOption("AuditCount", Objects.Data.Search.Constants.AuditTrailReportPropertyType.Count);
+			Sorter.AddSortOption("CreatedBy", Objects.Data.Search.Constants.AuditTrailReportPropertyType.CreatedBy);
+			Sorter.DefaultSort = new SortItem(Objects.Data.Search.Constants.AuditTrailReportPropertyType.CreatedOn, Objects.Data.Search.Constants.OrderByType.Descending);
 			base._bindManager.RebindOnSettingChanged = true;
 			Settings.PropertyChanged += ActiveSettings_PropertyChanged;
 			DisplayState = new SplitContentState
@@ -698,7 +698,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 			}
 			List<SearchFilter> searchFilters = FilterSelection.GetSearchFilters();
 			List<SortItem> activeSort = Sorter.GetActiveSort();
-			PagedResult<AuditTrailReport> pagedResult = DataServiceUtil.FetchPagedSearch(SearchDataFactory.CreateAuditReportSearch(pageIndex, pageSize, searchFilters, activeSort), DataSourceManager.ActiveDataSource);
+			PagedResult<AuditTrailReport> pagedResult = DataServiceUtil.FetchPagedSearch<AuditTrailReport>(SearchDataFactory.CreateAuditReportSearch(pageIndex, pageSize, searchFilters, activeSort), DataSourceManager.ActiveDataSource);
 			totalNumElements = pagedResult.TotalRowCount;
 			return from p in pagedResult.Rows
 				   select new AuditTrailReportVM(p, _workflow);

@@ -3,6 +3,7 @@ using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.DataPro.Constants;
 using SelvaRa.Objects.Formatting;
+using AppType = SelvaRa.Objects.Data.Constants.AppType;
 
 namespace SelvaRa.ViewModels.Pages.DataGuard
 {

@@ -366,9 +366,9 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             if (activation)
             {
                 SystemConfig systemConfig = ConfigDataService.FetchSystemConfig();
-                systemConfig.AuthenticationMode = UseSelvaRaAuthentication ? Objects.Data.Constants.AuthenticationMode.SelvaRa : Objects.Data.Constants.AuthenticationMode.ActiveDirectory;
+                systemConfig.AuthenticationMode = (int)(UseSelvaRaAuthentication ? Objects.Data.Constants.AuthenticationMode.SelvaRa : Objects.Data.Constants.AuthenticationMode.ActiveDirectory);
                 // If the config save fails, the dialog stays open and nothing else is applied.
-                if (!ConfigDataService.SaveConfig(systemConfig))
+                if (!ConfigDataService.SaveConfig(systemConfig, ActiveSettings.Instance.CurrentUser))
                 {
                     DialogEventBus.ShowError(this, DsResources.Error_UnexpectedSaveError);
                     return;
@@ -454,7 +454,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                         requiredSigner = user;
                     }
 
-                    var signatureRequest = new SignatureRequest(Objects.Data.Constants.SignatureActionType.ResetPassword, permissionRequired)
+                    var signatureRequest = new SignatureRequest(Objects.Data.Constants.SignatureActionType.ChangePassword, permissionRequired)
                     {
                         IgnoreExpiredPassword = _isSelfEdit // if editing self, they can change even if it is expired
                     };
@@ -482,7 +482,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 
             // Activation never saves the user through here. The image is only written when a new
             // one was picked through the select command.
-            if (!activation && !UserDataService.SaveUser(user, ActiveSettings.Instance.CurrentUser, saveImage: _signatureImageChanged))
+            if (!activation && !UserDataService.SaveUser(user, ActiveSettings.Instance.CurrentUser, imageChanged: _signatureImageChanged))
             {
                 DialogEventBus.ShowError(this, DsResources.Error_UnexpectedSaveError);
                 return;

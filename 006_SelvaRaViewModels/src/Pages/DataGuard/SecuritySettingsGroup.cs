@@ -413,7 +413,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             var config = CreateConfigFromUI();
             try
             {
-                if (ConfigDataService.SaveConfig(config, ActiveSettings.Instance.CurrentUser))
+                if (ConfigDataService.SaveConfig(config, ActiveSettings.Instance.CurrentUser, null))
                 {
                     // Must run before _savedConfig is replaced, because the services receive both
                     // the previous and the new config.

@@ -186,6 +186,9 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 
         #region Edit
 
+        private bool CanEditUser() => SelectedUser != null && ActiveSettings.Instance.HasAnyPermissions(Permission.ChangeUserStatus,
+            Permission.ChangeUserPassword, Permission.ChangeUserAccessLevel, Permission.ChangeUserRole);
+
         private void EditUser()
         {
             if (!CanEditUser())
@@ -232,7 +235,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                 {
                     filterOptions = new List<SearchFilter>()
                     {
-                        new SearchFilter(UserPropertyType.CreatedByUserId, SearchComparisonType.Equals, curSettings.CurrentUser?.UserId, null)
+                        new SearchFilter(UserPropertyType.CreatedByUserId, SearchComparisonType.EQU, curSettings.CurrentUser?.UserId, null)
                     };
                 }
 
@@ -307,7 +310,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             {
                 filterOptions = new List<SearchFilter>()
                 {
-                    new SearchFilter(UserPropertyType.CreatedByUserId, SearchComparisonType.Equals, curSettings.CurrentUser?.UserId, null)
+                    new SearchFilter(UserPropertyType.CreatedByUserId, SearchComparisonType.EQU, curSettings.CurrentUser?.UserId, null)
                 };
             }
 
@@ -362,8 +365,8 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             FirstName = user.FirstName;
             MiddleInitial = user.MiddleInitial;
             LastName = user.LastName;
-            LastAccessDate = user.LastLoginDate.ToTimestamp();
-            LastFailedLogin = user.LastFailedLoginDate.ToTimestamp();
+            LastAccessDate = DateFormatter.ToTimestamp(user.LastLoginDate);
+            LastFailedLogin = DateFormatter.ToTimestamp(user.LastFailedLoginDate);
         }
 
         public int UserId { get; }

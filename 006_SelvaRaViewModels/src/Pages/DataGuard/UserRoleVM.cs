@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using SelvaRa.Library;
 using SelvaRa.Objects.Data;
+using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Formatting;
 using SelvaRa.Services.Database;
 

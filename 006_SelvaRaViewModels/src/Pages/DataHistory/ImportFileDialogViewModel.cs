@@ -18,6 +18,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using AnalyzerType = SelvaRa.Objects.Data.Constants.AnalyzerType;
 
 namespace SelvaRa.ViewModels.Pages.DataHistory
 {

@@ -34,6 +34,9 @@ using System.Runtime.Remoting.Messaging;
 using System.Windows;
 using System.Windows.Input;
 using SelvaRa.Objects.Data.Constants;
+using ProtocolType = SelvaRa.Objects.Data.Constants.ProtocolType;
+using AnalyzerType = SelvaRa.Objects.Data.Constants.AnalyzerType;
+using SampleType = SelvaRa.Objects.Data.Constants.SampleType;
 
 namespace SelvaRa.ViewModels.Pages.DataHistory
 {
@@ -120,7 +123,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
       Sorter.SortOrderChanged += (s, e) => PageSource.ReloadItems();
       Sorter.AddSortOption("Name", ProtocolResultPropertyType.Name);
       Sorter.AddSortOption("TestDate", ProtocolResultPropertyType.StartedDate);
-      Sorter.AddSortOption("AnalyzerType", ProtocolResultPropertyType.AnalyzerType, customTranslation: analyzerTypeSort);
+      Sorter.AddSortOption("AnalyzerType", ProtocolResultPropertyType.AnalyzerType, customEnumOrder: analyzerTypeSort);
       Sorter.AddSortOption("AnalyzerSN", ProtocolResultPropertyType.AnalyzerSerialNumber);
       Sorter.AddSortOption("AnalyzerName", ProtocolResultPropertyType.AnalyzerName);
       Sorter.DefaultSort = new SortItem(ProtocolResultPropertyType.StartedDate, OrderByType.Descending);
@@ -369,7 +372,8 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
       ExportServiceFacade.ExportProtocolResult(
         SelectedProtocol?.ProtocolResult,
         Settings.CurrentUser,
-        configCreator: (items) => GenerateReportConfig(items, type: ReportSettingsType.Export));
+        null,
+         (items) => GenerateReportConfig(items, type: ReportSettingsType.Export));
     }
     #endregion
     #region Print
@@ -403,7 +407,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
         // The preview offers a sign button. After a successful signature, the run is fetched again
         // and its report JSON is swapped into the open preview, so the printed report shows the
         // new signature without reopening the dialog.
-        ButtonContext action = new ButtonContext(SignButtonLabel);
+        ButtonContext action = new ButtonContext(SignButtonLabel, null);
         RelayCommand signCommand = new RelayCommand(
           p =>
           {
@@ -438,7 +442,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
       string protocolSummary = "";
       if (protocol.HasSummary())
       {
-        protocolSummary = ReportService.SerializeToJson(ProtocolSummaryFactory.Create(protocol, groupOpsByBatch: true));
+        protocolSummary = ReportService.SerializeToJson(ProtocolSummaryFactory.Create(protocol, isForReport: true));
       }
 
       // The operator name appears on the report only when data guard is enabled.
@@ -974,9 +978,9 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
           UpdateCell(SampleResultColumn.Toc, NumberFormat.TocLod(vial.tocAvg, vial.AnalyzerType, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
           UpdateCell(SampleResultColumn.Ic, NumberFormat.IC(vial.icAvg, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
           UpdateCell(SampleResultColumn.Tc, NumberFormat.TC(vial.tcAvg, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.RCond, NumberFormat.Conductivity(vial.rCondAvg, appendUnits: true, decimals: 4, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.RCond, NumberFormat.Conductivity(vial.rCondAvg, appendUnits: true, sigFigs: 4, fallback: "---"), HorizontalAlignment.Center);
           UpdateCell(SampleResultColumn.Temp, NumberFormat.Temperature(vial.tempAvg, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.TCond, NumberFormat.Conductivity(vial.tCondAvg, appendUnits: true, decimals: 4, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.TCond, NumberFormat.Conductivity(vial.tCondAvg, appendUnits: true, sigFigs: 4, fallback: "---"), HorizontalAlignment.Center);
         }
       }
       protected class VialResultStdDevDGRowContext : ProtocolSampleResultDGRowContext
@@ -990,9 +994,9 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
           UpdateCell(SampleResultColumn.Toc, NumberFormat.TocNoLod(vial.tocStd, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
           UpdateCell(SampleResultColumn.Ic, NumberFormat.IC(vial.icStd, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
           UpdateCell(SampleResultColumn.Tc, NumberFormat.TC(vial.tcStd, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.RCond, NumberFormat.Conductivity(vial.rCondStd, appendUnits: true, decimals: 4, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.RCond, NumberFormat.Conductivity(vial.rCondStd, appendUnits: true, sigFigs: 4, fallback: "---"), HorizontalAlignment.Center);
           UpdateCell(SampleResultColumn.Temp, NumberFormat.TemperatureStdDev(vial.tempStd, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.TCond, NumberFormat.Conductivity(vial.tCondStd, appendUnits: true, decimals: 4, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.TCond, NumberFormat.Conductivity(vial.tCondStd, appendUnits: true, sigFigs: 4, fallback: "---"), HorizontalAlignment.Center);
         }
       }
       protected class VialResultRsdDGRowContext : ProtocolSampleResultDGRowContext

@@ -6,6 +6,7 @@ using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Formatting;
 using SelvaRa.Objects.Results;
+using ProtocolType = SelvaRa.Objects.Data.Constants.ProtocolType;
 
 namespace SelvaRa.ViewModels.Pages.DataHistory
 {

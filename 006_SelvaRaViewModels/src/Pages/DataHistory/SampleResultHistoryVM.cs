@@ -33,6 +33,9 @@ using SelvaRa.ViewModels.Controls;
 using SelvaRa.ViewModels.Data;
 using SelvaRa.ViewModels.Data.Filters;
 using SelvaRa.ViewModels.Utilities;
+using AnalyzerType = SelvaRa.Objects.Data.Constants.AnalyzerType;
+using ProtocolType = SelvaRa.Objects.Data.Constants.ProtocolType;
+using SampleType = SelvaRa.Objects.Data.Constants.SampleType;
 
 namespace SelvaRa.ViewModels.Pages.DataHistory
 {
@@ -167,7 +170,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
                 DisplayDataType.RejectedReps));
 
             //---------------------------------------------
-            var results = new FilterOption(DsResources.Results, null);
+            var results = new FilterOption(DsResources.Results, (List<FilterOption>)null);
             options.Add(results);
 
             results.Add(new DisplayFilterOption(
@@ -220,7 +223,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
 
             //Geography
 
-            var geography = new FilterOption(DsResources.Filter_Geography, null);
+            var geography = new FilterOption(DsResources.Filter_Geography, (List<FilterOption>)null);
             options.Add(geography);
 
             // The geography filters start with no choices; ReloadGeographyInternal fills them
@@ -704,7 +707,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
             // total is what makes every CanX check below report false.
             if (!Settings.HasPermission(Permission.ViewUserResultHistory))
             {
-                return new PagedResult<SampleResult>(new List<SampleResult>(), 0, 0, PageSize);
+                return new PagedResult<SampleResult>(new List<SampleResult>(), 0, 0, PageSize, 0);
             }
 
             var searchFilters = FilterSelection.GetSearchFilters();

@@ -3,6 +3,8 @@ using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.DataPro.Constants;
 using SelvaRa.Objects.Formatting;
+using AnalyzerType = SelvaRa.Objects.Data.Constants.AnalyzerType;
+using SampleType = SelvaRa.Objects.Data.Constants.SampleType;
 
 namespace SelvaRa.ViewModels.Pages.DataHistory
 {

@@ -28,6 +28,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Windows.Input;
+using AnalyzerType = SelvaRa.Objects.Data.Constants.AnalyzerType;
 
 namespace SelvaRa.ViewModels.Pages.DataHistory {
     public class SamplesReportHistoryVM : DataTabContext {
@@ -320,7 +321,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory {
                 // A random file name under the temp directory gives each preview its own PDF.
                 reportConfig.PdfPath = System.IO.Path.Combine(AppConstants.ApplicationTempDir, System.IO.Path.GetRandomFileName());
 
-                ButtonContext action = new ButtonContext(SignButtonLabel);
+                ButtonContext action = new ButtonContext(SignButtonLabel, null);
 
                 // The preview's sign button re-fetches the report after signing and swaps only the
                 // JSON into the open preview. This keeps the same PDF path while the signatures

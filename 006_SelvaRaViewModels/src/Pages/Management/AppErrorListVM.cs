@@ -27,6 +27,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Input;
+using AppType = SelvaRa.Objects.Data.Constants.AppType;
 
 namespace SelvaRa.ViewModels.Pages.Management
 {

@@ -162,7 +162,7 @@ namespace SelvaRa.ViewModels.Pages.Management
                     // Join integrity check trigger events.
                     if (ActiveSettings.Instance.HasIntegrityFailure)
                     {
-                        EventBus.OnCrcFailureDetected(this, preValidated: true);
+                        EventBus.OnCrcFailureDetected(this);
                     }
                 }
             }
@@ -212,7 +212,7 @@ namespace SelvaRa.ViewModels.Pages.Management
                     // Join integrity check trigger events.
                     if (ActiveSettings.Instance.HasIntegrityFailure)
                     {
-                        EventBus.OnCrcFailureDetected(this, preValidated: true);
+                        EventBus.OnCrcFailureDetected(this);
                     }
                 }
             }
@@ -249,7 +249,7 @@ namespace SelvaRa.ViewModels.Pages.Management
                         args.ArchivePath,
                         args.ArchiveBackupPath,
                         ActiveSettings.Instance.CurrentUser,
-                        auditForData: false,
+                        isAuto: false,
                         progress);
 
                     CloseWaitDialog(start, result.Canceled, progress);

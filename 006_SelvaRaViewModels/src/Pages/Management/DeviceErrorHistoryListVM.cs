@@ -32,6 +32,7 @@ using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Windows.Input;
+using AnalyzerType = SelvaRa.Objects.Data.Constants.AnalyzerType;
 #endregion
 
 namespace SelvaRa.ViewModels.Pages.Management

@@ -132,7 +132,7 @@ namespace SelvaRa.ViewModels.Pages.Management
         {
             if (!string.IsNullOrEmpty(label))
                 Label = SelvaRa.Objects.Formatting.StringFormat.FormatLabel(label);
-            Value = SelvaRa.Objects.Formatting.StringFormat.FallbackIfNull(value, SelvaRa.Objects.Formatting.KnownFormat.DoubleDash);
+            Value = SelvaRa.Objects.Formatting.StringFormat.FallbackIfNull(value, SelvaRa.Library.KnownFormat.DoubleDash);
         }
 
         public string Label { get; }

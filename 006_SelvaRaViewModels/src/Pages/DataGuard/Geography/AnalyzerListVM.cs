@@ -115,7 +115,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography
             Analyzer = analyzer;
             AnalyzerId = analyzer.AnalyzerId;
             _factory = factory;
-            Name = StringFormat.Analyzer(analyzer);
+            Name = Objects.Formatting.StringFormat.Analyzer(analyzer);
             AnalyzerName = analyzer.AnalyzerName;
             AnalyzerType = EnumNames.GetName(analyzer.AnalyzerTypeEnum);
             SerialNumber = analyzer.SerialNumber;

@@ -33,7 +33,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography
 			_locationService = new LocationDataService(DataSourceType.HvdsDb);
 			// The service context stays open for the dialog's whole life and is disposed only in
 			// OnClosed.
-			_locationService.OpenContext(newDatabase: true, newTableTransaction: true, newRecordTransaction: false);
+			_locationService.OpenContext();
 
 			// All four tabs share this one store, so edits on one tab are visible to the others
 			// and are saved in a single call.
@@ -209,7 +209,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography
 			// Save the changes:
 			var result = _store.Save(ActiveSettings.Instance.CurrentUser, null);
 			// Result is a flag set, so several failures can be reported at once.
-			if (result != LocationDataService.SaveGeoResult.OK)
+			if (result != LocationDataService.SaveGeoResult.Success)
 			{
 				string msg;
 				// An unexpected save error gets a generic message and skips the reload and the
@@ -228,27 +228,27 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography
 					AnalyzersTab.ReloadList();
 
 					var errors = new List<string>();
-					if (result.HasFlag(LocationDataService.SaveGeoResult.NumberOfAnalyzers))
+					if (result.HasFlag(LocationDataService.SaveGeoResult.TooManyAnalyzers))
 					{
 						errors.Add(DsResources.Error_NumberOfAnalyzersExceeded);
 					}
 
-					if (result.HasFlag(LocationDataService.SaveGeoResult.DuplicateAnalyzers))
+					if (result.HasFlag(LocationDataService.SaveGeoResult.DuplicateAnalyzerID))
 					{
 						errors.Add(DsResources.Error_DuplicateAnalyzersFound);
 					}
 
-					if (result.HasFlag(LocationDataService.SaveGeoResult.DuplicateLocations))
+					if (result.HasFlag(LocationDataService.SaveGeoResult.DuplicateLocationName))
 					{
 						errors.Add(DsResources.Error_DuplicateLocationsFound);
 					}
 
-					if (result.HasFlag(LocationDataService.SaveGeoResult.DuplicateSites))
+					if (result.HasFlag(LocationDataService.SaveGeoResult.DuplicateSiteName))
 					{
 						errors.Add(DsResources.Error_DuplicateSitesFound);
 					}
 
-					if (result.HasFlag(LocationDataService.SaveGeoResult.DuplicateRegions))
+					if (result.HasFlag(LocationDataService.SaveGeoResult.DuplicateRegionName))
 					{
 						errors.Add(DsResources.Error_DuplicateRegionsFound);
 					}

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
+using AnalyzerType = SelvaRa.Objects.Data.Constants.AnalyzerType;
 
 namespace SelvaRa.ViewModels.Pages.DataGuard.Geography.EditLocations
 {
@@ -261,7 +262,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography.EditLocations
         {
             get
             {
-                return GetNotifyProperty<ICommand>() ?? SetNotifyProperty<ICommand>(
+                return GetNotifyProperty<ICommand>(() => 
                     new RelayCommand((p) =>
                     {
                         // New rows default to today, so adding two in a row on one day flags both
@@ -288,7 +289,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography.EditLocations
         {
             get
             {
-                return GetNotifyProperty<ICommand>() ?? SetNotifyProperty<ICommand>(
+                return GetNotifyProperty<ICommand>(() => 
                     new RelayCommand<EditAnalyzerHistory>(p =>
                     {
                         var idx = History.IndexOf(p);

@@ -152,6 +152,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography.EditLocations
                         LocalResources.Warning_ChangesNotApplied + Environment.NewLine +
                         Environment.NewLine +
                         LocalResources.Question_DiscardTheChanges,
+                        caption: null,
                         messageType: DialogMessageType.Question,
                         buttons: DialogButtons.AcceptDecline)
                     {

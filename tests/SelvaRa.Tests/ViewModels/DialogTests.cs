@@ -1,0 +1,48 @@
+using System;
+using System.Linq;
+using System.Security;
+using SelvaRa.Objects.Application;
+using SelvaRa.Objects.Application.Settings;
+using SelvaRa.Objects.Data.Constants;
+using SelvaRa.ViewModels.Data;
+using Xunit;
+
+namespace SelvaRa.Tests.ViewModels
+{
+    [Collection("LanguageManagerTests")]
+    public class DialogTests
+    {
+        [Fact]
+        public void TheSignatureDialogRefusesAnEmptyUserIdOrPassword()
+        {
+            ActiveSettings.Initialize(new SettingsService(), new SecureString());
+            var vm = new SignatureDialogVM(new SignatureRequest(SignatureActionType.ReviewProtocol, Permission.SignUserProtocol));
+
+            vm.UserID = "";
+            Assert.False(vm.CanAccept());
+            Assert.NotEmpty(ErrorsOf.Property(vm, nameof(vm.UserID)));
+
+            vm.UserID = "ann";
+            Assert.False(vm.CanAccept());
+            Assert.NotEmpty(ErrorsOf.Property(vm, nameof(vm.Password)));
+
+            var password = new SecureString();
+            password.AppendChar('x');
+            vm.Password = password;
+            Assert.True(vm.CanAccept());
+        }
+
+        [Fact]
+        public void TheTimeZoneDialogKeepsOnlyAZoneOfTheSystem()
+        {
+            var zone = TimeZoneInfo.GetSystemTimeZones().First();
+            var vm = new SelectTimeZoneDialogVM(zone);
+            Assert.Equal(zone.Id, vm.SelectedTimeZoneId);
+
+            vm.SelectedTimeZoneId = "No/Such_Zone";
+            Assert.Equal(zone.Id, vm.SelectedTimeZoneId);
+
+            Assert.Null(new SelectTimeZoneDialogVM(null).SelectedTimeZoneId);
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System.Linq;
+using System.Security;
+using SelvaRa.Objects.Application.Settings;
+using SelvaRa.ViewModels.Pages.Configuration.Export;
+using Xunit;
+
+namespace SelvaRa.Tests.ViewModels
+{
+    /// <summary>
+    /// ActiveSettings is process-wide, so these run in the serial collection.
+    /// </summary>
+    [Collection("LanguageManagerTests")]
+    public class SettingsGroupTests
+    {
+        [Fact]
+        public void UndoRestoresTheSavedValuesAndSaveStoresTheEditsInTheGroupsSource()
+        {
+            var service = new SettingsService();
+            service.Settings[AppSettingsSource.LocalPc].ExportPrefixes.SampleResults = "Stored";
+            ActiveSettings.Initialize(service, new SecureString());
+
+            var group = new ExportNamesVM(service, AppSettingsSource.LocalPc);
+            Assert.Equal("Stored", group.SampleResults);
+            Assert.False(group.HasChanges);
+
+            group.SampleResults = "Edited";
+            Assert.True(group.HasChanges);
+            group.UndoChangesCommand.Execute(null);
+            Assert.Equal("Stored", group.SampleResults);
+            Assert.False(group.HasChanges);
+
+            group.SampleResults = "  Saved ";
+            group.SaveChangesCommand.Execute(null);
+            Assert.Equal(AppSettingsSource.LocalPc, service.Saved.Single());
+            Assert.Equal("Saved", service.Settings[AppSettingsSource.LocalPc].ExportPrefixes.SampleResults);
+            Assert.False(group.HasChanges);
+
+            group.ResetToDefaultsCommand.Execute(null);
+            Assert.True(group.MatchesDefaults);
+            Assert.True(group.HasChanges);
+        }
+    }
+}
