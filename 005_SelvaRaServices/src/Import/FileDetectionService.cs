@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using SelvaRa.Library.Logging;
 using SelvaRa.Library.Security;
+using SelvaRa.Library.Zip;
 using SelvaRa.Localization;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Import.Common;
@@ -37,6 +38,8 @@ namespace SelvaRa.Services.Import
                     Set(file, ImportSourceType.M500_Zip, AnalyzerType.M500);
                 else if (name.EndsWith(".arc"))
                     Set(file, ImportSourceType.DP2_Archive, AnalyzerType.None);
+                else if (name.EndsWith(".bak") && ZipUtilities.IsZipFile(filePath))
+                    Set(file, ImportSourceType.M500_Zip, AnalyzerType.M500);
                 else if (name.EndsWith(".bak"))
                     Set(file, ImportSourceType.DP2_DB, AnalyzerType.None);
                 else if (name.EndsWith(".db"))

@@ -110,7 +110,7 @@ namespace SelvaRa.Tests.Services
         /// A DP900 .enc record: two length bytes, the encrypted line, two continuation bytes, then 0xFF 0xFF, the
         /// CRC16 of the length bytes and line as four hex digits, and CR LF.
         /// </summary>
-        private static byte[] Dp900Record(string line, bool breakCrc = false)
+        internal static byte[] Dp900Record(string line, bool breakCrc = false)
         {
             var cipher = new BlowFish(BlowFish2.KeyPlaceholder);
             var plain = Encoding.UTF8.GetBytes(line);

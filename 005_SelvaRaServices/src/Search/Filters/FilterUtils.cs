@@ -255,7 +255,7 @@ namespace SelvaRa.Services.Search.Filters
                     Expression.Constant(
                         Expression
                             .Lambda<Func<DateTime>>(Expression.Call(
-                                Expression.Property(Expression.Property(expr, type.GetProperty("Value")), type.GetProperty("Date")),
+                                Expression.Property(Expression.Property(expr, typeof(DateTimeOffset?).GetProperty("Value")), typeof(DateTimeOffset).GetProperty("Date")),
                                 typeof(DateTime).GetMethod("AddDays"),
                                 Expression.Constant(1.0)))
                             .Compile()()),
@@ -276,9 +276,16 @@ namespace SelvaRa.Services.Search.Filters
                 return rhsAdjusted;
             }
 
-            if (type != typeof(DateTime) || type != typeof(DateTimeOffset))
+            if (type != typeof(DateTime) && type != typeof(DateTimeOffset))
             {
                 throw new ArgumentException("lhs must be of type DateTime or DateTimeOffset", nameof(lhs));
+            }
+
+            // Both sides are compared as DateTimeOffset?, the type AddDay gives.
+            if (lhs.Type != typeof(DateTimeOffset?))
+            {
+                lhs = Expression.Convert(lhs, typeof(DateTimeOffset?));
+                rhs = Expression.Convert(rhs, typeof(DateTimeOffset?));
             }
 
             var rhs2 = AddDay(rhs);
