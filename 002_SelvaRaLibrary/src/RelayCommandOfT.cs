@@ -41,5 +41,21 @@ namespace SelvaRa.Library
 		{
 			_canExecuteChanged?.Invoke(this, EventArgs.Empty);
 		}
+
+		/// <summary>
+		/// Raises CanExecuteChanged of the given command, where it can be asked to.
+		/// </summary>
+		public static void RequeryCanExecute(ICommand command)
+		{
+			(command as IRequeryableCommand)?.SignalCanExecuteChanged();
+		}
+
+		/// <summary>
+		/// Asks WPF to query CanExecute of every command again.
+		/// </summary>
+		public static void RequestRequeryAllCommands()
+		{
+			CommandManager.InvalidateRequerySuggested();
+		}
 	}
 }

@@ -5844,5 +5844,53 @@ namespace SelvaRa.Localization {
                 return ResourceManager.GetString("tRes", resourceCulture);
             }
         }
+        
+        public static string About {
+            get {
+                return ResourceManager.GetString("About", resourceCulture);
+            }
+        }
+        
+        public static string ApplicationPassword {
+            get {
+                return ResourceManager.GetString("ApplicationPassword", resourceCulture);
+            }
+        }
+        
+        public static string Settings {
+            get {
+                return ResourceManager.GetString("Settings", resourceCulture);
+            }
+        }
+        
+        public static string Settings_DisplayedAppData {
+            get {
+                return ResourceManager.GetString("Settings_DisplayedAppData", resourceCulture);
+            }
+        }
+        
+        public static string Settings_DisplayedPrintData {
+            get {
+                return ResourceManager.GetString("Settings_DisplayedPrintData", resourceCulture);
+            }
+        }
+        
+        public static string Settings_DisplayedExportData {
+            get {
+                return ResourceManager.GetString("Settings_DisplayedExportData", resourceCulture);
+            }
+        }
+        
+        public static string Print {
+            get {
+                return ResourceManager.GetString("Print", resourceCulture);
+            }
+        }
+        
+        public static string CloseArchive {
+            get {
+                return ResourceManager.GetString("CloseArchive", resourceCulture);
+            }
+        }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+
 namespace SelvaRa.Objects.Events
 {
     /// <summary>
@@ -10,5 +12,16 @@ namespace SelvaRa.Objects.Events
         public string ReportTemplate { get; set; }
         public bool Landscape { get; set; }
         public string PdfPath { get; set; }
+
+        /// <summary>
+        /// Raised when the report's data changed (a signature was added) and an open preview must
+        /// render it again.
+        /// </summary>
+        public event EventHandler ReloadRequested;
+
+        public void SignalReload()
+        {
+            ReloadRequested?.Invoke(this, EventArgs.Empty);
+        }
     }
 }

@@ -19,6 +19,7 @@ namespace SelvaRa.Library.Wpf.Dialogs
 			Title = title;
 			CancellationSource = cancellationSource;
 			Buttons = new ObservableCollection<ButtonContext>();
+			LeftButtonGroup = new ObservableCollection<ButtonContext>();
 			AcceptCommand = new RelayCommand(p => OnAccept(), p => CanAccept());
 			CancelCommand = new RelayCommand(p => OnCancel());
 			OtherCommand = new RelayCommand(p => OnOther());
@@ -54,19 +55,25 @@ namespace SelvaRa.Library.Wpf.Dialogs
 
 		public ObservableCollection<ButtonContext> Buttons { get; }
 
+		/// <summary>
+		/// Buttons shown at the dialog's left, apart from the standard ones.
+		/// </summary>
+		public ObservableCollection<ButtonContext> LeftButtonGroup { get; }
+
 		public ICommand AcceptCommand { get; }
 		public ICommand CancelCommand { get; }
 		public ICommand OtherCommand { get; }
 
 		/// <summary>
-		/// Adds the accept, cancel and other buttons; a null text keeps the default wording.
+		/// Adds the accept, cancel and other buttons; a null text keeps the default wording. With
+		/// leftAlignAccept the accept button joins the left group.
 		/// </summary>
 		protected void AddStandardButtons(bool showAccept = true, bool showCancel = true, bool showOther = false,
-			string acceptText = null, string cancelText = null, string otherText = null)
+			string acceptText = null, string cancelText = null, string otherText = null, bool leftAlignAccept = false)
 		{
 			Buttons.Clear();
 			if (showAccept)
-				Buttons.Add(new ButtonContext(acceptText ?? "OK", AcceptCommand) { IsDefault = true });
+				(leftAlignAccept ? LeftButtonGroup : Buttons).Add(new ButtonContext(acceptText ?? "OK", AcceptCommand) { IsDefault = true });
 			if (showOther)
 				Buttons.Add(new ButtonContext(otherText ?? "Other", OtherCommand));
 			if (showCancel)

@@ -57,10 +57,10 @@ namespace SelvaRa.ViewModels.Data.Filters
                 case SearchComparisonType.NEQ:
                     events = AuditEvents.Where(p => !p.Item1.Equals(Value1, StringComparison.CurrentCultureIgnoreCase));
                     break;
-                case SearchComparisonType.StartsWith:
+                case SearchComparisonType.GEQ:
                     events = AuditEvents.Where(p => p.Item1.StartsWith(Value1, StringComparison.CurrentCultureIgnoreCase));
                     break;
-                case SearchComparisonType.EndsWith:
+                case SearchComparisonType.LEQ:
                     events = AuditEvents.Where(p => p.Item1.EndsWith(Value1, StringComparison.CurrentCultureIgnoreCase));
                     break;
             }
@@ -112,11 +112,11 @@ namespace SelvaRa.ViewModels.Data.Filters
                     unknown = !unknownName.Equals(Value1, StringComparison.CurrentCultureIgnoreCase);
                     break;
 
-                case SearchComparisonType.StartsWith:
+                case SearchComparisonType.GEQ:
                     unknown = unknownName.StartsWith(Value1, StringComparison.CurrentCultureIgnoreCase);
                     break;
 
-                case SearchComparisonType.EndsWith:
+                case SearchComparisonType.LEQ:
                     unknown = unknownName.EndsWith(Value1, StringComparison.CurrentCultureIgnoreCase);
                     break;
             }

@@ -237,8 +237,8 @@ namespace SelvaRa.ViewModels.Data.Filters
                     AddComparison(SearchComparisonType.NOT_CONTAINS);
                     AddComparison(SearchComparisonType.EQU);
                     AddComparison(SearchComparisonType.NEQ);
-                    AddComparison(SearchComparisonType.StartsWith);
-                    AddComparison(SearchComparisonType.EndsWith);
+                    AddComparison(SearchComparisonType.GEQ);
+                    AddComparison(SearchComparisonType.LEQ);
                     break;
                 case FilterValueType.Date:
                 case FilterValueType.Integer:
@@ -291,9 +291,9 @@ namespace SelvaRa.ViewModels.Data.Filters
                         return DsResources.Filter_Is;
                     case SearchComparisonType.NEQ:
                         return DsResources.Filter_IsNot;
-                    case SearchComparisonType.StartsWith:
+                    case SearchComparisonType.GEQ:
                         return DsResources.Filter_StartsWith;
-                    case SearchComparisonType.EndsWith:
+                    case SearchComparisonType.LEQ:
                         return DsResources.Filter_EndsWith;
                     default:
                         return DsResources.Undefined;

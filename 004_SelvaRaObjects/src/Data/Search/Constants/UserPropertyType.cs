@@ -38,6 +38,9 @@ namespace SelvaRa.Objects.Data.Search.Constants
         LastAccessDate,
 
         [PropertyInfo("LastFailedLoginDate")]
-        LastFailedLogin
+        LastFailedLogin,
+
+        [PropertyInfo("CreatedById")]
+        CreatedByUserId
     }
 }
