@@ -1,5 +1,4 @@
 using SelvaRa.Library.Wpf.Dialogs;
-using SelvaRa.Library.Wpf.Dialogs;
 
 namespace SelvaRa.Dialogs
 {

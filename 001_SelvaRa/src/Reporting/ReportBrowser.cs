@@ -31,6 +31,7 @@ namespace SelvaRa.Reporting
                     context.OnPdfCompleted(context.Criteria.PdfPath, false);
             });
 
+            context.ReloadRequested += (s, e) => browser.Dispatcher.Invoke(() => browser.ExecuteScriptAsync(context.RenderScript));
             context.PrintRequested += (s, e) => browser.Print();
             context.PdfRequested += async (s, e) =>
             {

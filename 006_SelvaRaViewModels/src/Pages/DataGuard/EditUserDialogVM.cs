@@ -48,6 +48,42 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
         private IEnumerable<UserAccessLevelItem> _accessLevelItems;
         #endregion
 
+        #region Constructors
+
+        /// <summary>
+        /// Edits the given user, or creates it when it is new. A new user made while DataGuard is
+        /// not yet enabled is the first administrator of its activation, who also picks the
+        /// authentication mode.
+        /// </summary>
+        public EditUserDialogVM(User user)
+            : base(user.IsNew ? DsResources.DsAuditEvent_AddUser : DsResources.DsAuditEvent_EditUser)
+        {
+            _editUser = user;
+            var config = ConfigDataService.FetchDataGuardConfig();
+            _userValidation = new UserValidation(config, UserDataService.FetchUsersForValidation());
+            _passwordValidation = new PasswordValidation(config);
+            _isSelfEdit = !user.IsNew && user.UserId == ActiveSettings.Instance.CurrentUser?.UserId;
+            _editMode = user.IsNew
+                ? (ActiveSettings.Instance.IsDataGuardEnabled ? Mode.Create : Mode.Activation)
+                : (_isSelfEdit || CanChangeStatus || CanChangeRole || CanChangeAccessLevel || ActiveSettings.Instance.HasPermission(Objects.Data.Constants.Permission.ChangeUserPassword)
+                    ? Mode.EditUser : Mode.ViewOnly);
+
+            AvailableRoles = UserRoleDataService.FetchAllUserRoles().Select(p => new SelectableItem<int>(p.UserRoleId, p.Description)).ToList();
+            AvailableStatuses = Enum.GetValues(typeof(Objects.Data.Constants.AccountStatus)).Cast<Objects.Data.Constants.AccountStatus>()
+                .Select(p => new SelectableItem<Objects.Data.Constants.AccountStatus>(p, EnumNames.GetName(p))).ToList();
+            AvailableAccessLevels = Enum.GetValues(typeof(Objects.Data.Constants.AccessLevelType)).Cast<Objects.Data.Constants.AccessLevelType>()
+                .Select(p => new SelectableItem<Objects.Data.Constants.AccessLevelType>(p, EnumNames.GetName(p))).ToList();
+
+            _isInitialSwitchToAD = true;
+            SetNotifyProperty(ActiveSettings.Instance.AuthenticationMode == Objects.Data.Constants.AuthenticationMode.SelvaRa, NotifyType.None, nameof(UseSelvaRaAuthentication));
+            UsernameLabel = UseSelvaRaAuthentication ? DsResources.UserID : DsResources.WindowsUsername;
+            BindData(user);
+
+            AddStandardButtons(acceptText: _editMode == Mode.ViewOnly ? null : DsResources.btn_Save, showAccept: _editMode != Mode.ViewOnly);
+        }
+
+        #endregion
+
         #region Public Bound Properties
 
         public bool UseSelvaRaAuthentication
