@@ -27,6 +27,7 @@ namespace SelvaRa
     public partial class App : Application
     {
         DialogEventManager _dialogEventManager;
+        Log4NetLogHandler _logHandler;
         SelvaRaViewModel _shell;
         string _title;
         bool _showingRestore;
@@ -36,7 +37,7 @@ namespace SelvaRa
         {
             // Logging first: the library's log entries go to log4net, configured in App.config.
             log4net.Config.XmlConfigurator.Configure();
-            Log.EntryAdded += HandleLogEntryAdded;
+            _logHandler = new Log4NetLogHandler();
             DispatcherUnhandledException += HandleDispatcherUnhandledException;
             AppDomain.CurrentDomain.UnhandledException += HandleDomainUnhandledException;
             base.OnStartup(e);
@@ -69,6 +70,7 @@ namespace SelvaRa
             // Settings are read before the integrity check, the audit entry and the login, which
             // all read ActiveSettings.Instance.
             ActiveSettings.Initialize(SettingsServiceFacade.Instance, new SecureString());
+            LanguageManager.LoadLanguage(ActiveSettings.Instance.Language, ActiveSettings.Instance.DecimalSeparator);
             splashContext.Close();
             if (!ActiveSettings.Instance.IsConnectionAllowed)
             {
@@ -114,6 +116,7 @@ namespace SelvaRa
             SystemEvents.SessionSwitch -= HandleSessionSwitch;
             _shell?.Dispose();
             _dialogEventManager?.Dispose();
+            _logHandler?.Dispose();
             Log.Info("SelvaRa exits with code " + e.ApplicationExitCode);
             base.OnExit(e);
         }
@@ -269,36 +272,6 @@ namespace SelvaRa
         {
             Log.Fatal(sender, "Unhandled exception", e.ExceptionObject as Exception);
             Environment.Exit((int)ExitCode.DomainUncaughtException);
-        }
-
-        static void HandleLogEntryAdded(object sender, LogEventArgs e)
-        {
-            log4net.Core.Level level;
-            switch (e.LogLevel)
-            {
-                case "TRACE":
-                    level = log4net.Core.Level.Trace;
-                    break;
-                case "INFO":
-                    level = log4net.Core.Level.Info;
-                    break;
-                case "WARN":
-                    level = log4net.Core.Level.Warn;
-                    break;
-                case "ERROR":
-                    level = log4net.Core.Level.Error;
-                    break;
-                case "FATAL":
-                    level = log4net.Core.Level.Fatal;
-                    break;
-                default:
-                    level = log4net.Core.Level.Debug;
-                    break;
-            }
-
-            var log = log4net.LogManager.GetLogger(typeof(App));
-            var logEvent = new log4net.Core.LoggingEvent(typeof(Log), log4net.LogManager.GetRepository(), log.Logger.Name, level, e.MessageObject, e.Exception);
-            log.Logger.Log(logEvent);
         }
         #endregion
     }

@@ -212,6 +212,8 @@ namespace SelvaRa.Objects.Application.Settings
         public AppSettingsSource GetExportTypeSource() => GetSource(Permission.CustomizeUserExportTypes);
 
         LocaleDisplaySettings Locale => From(Permission.CustomizeUserLocale).Locale;
+        public Language Language => Locale.Language;
+        public DecimalSeparatorType DecimalSeparator => Locale.DecimalSeparator;
         public DateFormatType DateFormat => Locale.DateFormat;
         public TimeFormatType TimeFormat => Locale.TimeFormat;
         public bool ShowSeconds => Locale.ShowSeconds;
