@@ -3721,6 +3721,12 @@ namespace SelvaRa.Localization {
             }
         }
         
+        public static string Permission_SelvaRaUtility {
+            get {
+                return ResourceManager.GetString("Permission_SelvaRaUtility", resourceCulture);
+            }
+        }
+        
         public static string Permission_CreateSamplesReport {
             get {
                 return ResourceManager.GetString("Permission_CreateSamplesReport", resourceCulture);

@@ -240,6 +240,8 @@ namespace SelvaRa.Objects.Formatting
                     return DsResources.Permission_ConfigureArchiveSettings;
                 case Permission.ConfigureBackupSettings:
                     return DsResources.Permission_ConfigureBackupSettings;
+                case Permission.SelvaRaUtility:
+                    return DsResources.Permission_SelvaRaUtility;
                 case Permission.SetDefaultExportTypes:
                     return DsResources.Permission_SetDefaultExportTypes;
                 case Permission.CustomizeUserExportTypes:

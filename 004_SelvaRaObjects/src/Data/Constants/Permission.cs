@@ -38,6 +38,7 @@ namespace SelvaRa.Objects.Data.Constants
         RestoreDatabase,
         ConfigureArchiveSettings,
         ConfigureBackupSettings,
+        SelvaRaUtility,
 
         /// <summary>
         /// The next members run on from here: CustomizeUserExportTypes is 64 and
