@@ -25,7 +25,10 @@ namespace SelvaRa.Tests.Library
                 {
                     Assert.Equal("pre-secret-post", decrypted.Value);
                 }
-                Assert.ThrowsAny<Exception>(() => Aes.DecryptText(cipher, Aes.GenerateKey(), iv));
+                // Another key fails on the padding, or (about once in 256) yields other text.
+                string wrong = null;
+                try { wrong = Aes.DecryptText(cipher, Aes.GenerateKey(), iv); } catch (Exception) { }
+                Assert.NotEqual("pre-secret-post", wrong);
                 Assert.Throws<ArgumentNullException>(() => Aes.Encrypt(new byte[0], key, iv));
             }
 
