@@ -60,7 +60,7 @@ namespace SelvaRa.Services.Import
             // types is selected.
             if (!selectedDataTypes.HasFlag(ImportDataType.All)) // Not selecting all, so find only matching files
                 validFiles.AddRange(importFiles.Where(x => (x.SourceType == ImportSourceType.FHRL_Data_History && selectedDataTypes.HasFlag(ImportDataType.Data_History)) ||
-                    (x.SourceType == ImportSourceType.FHRL_Calibration_History && selectedDataTypes.HasAnyFlag(ImportDataType.Validation_History | ImportDataType.Validation_History | ImportDataType.Calibration_History)))); //Match ChemSet Data Type from UI
+                    (x.SourceType == ImportSourceType.FHRL_Calibration_History && selectedDataTypes.HasAnyFlag(ImportDataType.Verification_History | ImportDataType.Validation_History | ImportDataType.Calibration_History)))); //Match ChemSet Data Type from UI
             else validFiles.AddRange(importFiles); //Select All
 
             // Each file is imported on its own, and its outcome is recorded on the file by
@@ -215,7 +215,7 @@ namespace SelvaRa.Services.Import
             // Protocols are filtered by type against the selected flags, and DeviceData keeps
             // every protocol type.
             var protocolRecords = parser.ParseProtocols(rows).Where(
-                g => (g.ProtocolTypeId == ProtocolType.Validation && selectedDataTypes.HasFlag(ImportDataType.Validation_History)) ||
+                g => (g.ProtocolTypeId == ProtocolType.Verification && selectedDataTypes.HasFlag(ImportDataType.Verification_History)) ||
                      (g.ProtocolTypeId == ProtocolType.Validation && selectedDataTypes.HasFlag(ImportDataType.Validation_History)) ||
                      (g.ProtocolTypeId == ProtocolType.Calibration && selectedDataTypes.HasFlag(ImportDataType.Calibration_History)) ||
                      selectedDataTypes.HasAnyFlag(ImportDataType.All));

@@ -266,10 +266,10 @@ namespace SelvaRa.Services.Import
                         FillAuditHistory(importContainer, rows);
                         break;
                     case ImportSourceType.M9_Calibration_History:
-                        FillProtocolHistory(importContainer, rows, ProtocolType.User);
+                        FillProtocolHistory(importContainer, rows, ProtocolType.Calibration);
                         break;
                     case ImportSourceType.M9_Validation_History:
-                        FillProtocolHistory(importContainer, rows, ProtocolType.Calibration);
+                        FillProtocolHistory(importContainer, rows, ProtocolType.Validation);
                         break;
                     case ImportSourceType.M9_Verification_History:
                         FillProtocolHistory(importContainer, rows, ProtocolType.Verification);
@@ -520,10 +520,10 @@ namespace SelvaRa.Services.Import
                     // Removes protocol records whose type was not selected. Types not listed here
                     // are kept regardless of the selection.
                     archive.ProtocolRecords.RemoveAll(x =>
-                            x.ProtocolTypeId == ProtocolType.None && !selectedDataTypes.HasFlag(ImportDataType.Data_History) ||
-                            x.ProtocolTypeId == ProtocolType.User && !selectedDataTypes.HasFlag(ImportDataType.Calibration_History) ||
-                            x.ProtocolTypeId == ProtocolType.Calibration && !selectedDataTypes.HasFlag(ImportDataType.Validation_History) ||
-                            x.ProtocolTypeId == ProtocolType.Verification && !selectedDataTypes.HasFlag(ImportDataType.Verification_History));
+                            x.ProtocolTypeId == ProtocolType.User && !selectedDataTypes.HasFlag(ImportDataType.Data_History) ||
+                            x.ProtocolTypeId == ProtocolType.Calibration && !selectedDataTypes.HasFlag(ImportDataType.Calibration_History) ||
+                            x.ProtocolTypeId == ProtocolType.Verification && !selectedDataTypes.HasFlag(ImportDataType.Verification_History) ||
+                            x.ProtocolTypeId == ProtocolType.Validation && !selectedDataTypes.HasFlag(ImportDataType.Validation_History));
                 }
 
                 var summaryData = tableData.ContainsKey("prot_result") ? ImportUtilities.GetRecords<M9ArchiveProtocolSummaryRecord>(tableData["prot_result"], _timeZone) : new List<M9ArchiveProtocolSummaryRecord>();
@@ -609,10 +609,10 @@ namespace SelvaRa.Services.Import
                     // Removes protocol records whose type was not selected. Types not listed here
                     // are kept regardless of the selection.
                     dbContainer.ProtocolRecords.RemoveAll(x => 
-                            x.ProtocolTypeId == ProtocolType.None && !selectedDataTypes.HasFlag(ImportDataType.Data_History) ||
-                            x.ProtocolTypeId == ProtocolType.User && !selectedDataTypes.HasFlag(ImportDataType.Calibration_History) ||
-                            x.ProtocolTypeId == ProtocolType.Calibration && !selectedDataTypes.HasFlag(ImportDataType.Validation_History) ||
-                            x.ProtocolTypeId == ProtocolType.Verification && !selectedDataTypes.HasFlag(ImportDataType.Verification_History));
+                            x.ProtocolTypeId == ProtocolType.User && !selectedDataTypes.HasFlag(ImportDataType.Data_History) ||
+                            x.ProtocolTypeId == ProtocolType.Calibration && !selectedDataTypes.HasFlag(ImportDataType.Calibration_History) ||
+                            x.ProtocolTypeId == ProtocolType.Verification && !selectedDataTypes.HasFlag(ImportDataType.Verification_History) ||
+                            x.ProtocolTypeId == ProtocolType.Validation && !selectedDataTypes.HasFlag(ImportDataType.Validation_History));
                 }
 
                 var summaryData = sqlService.FetchDBProtocolSummaryRecords(connectionString);

@@ -215,7 +215,7 @@ namespace SelvaRa.Services.Parsing
 			string summaryRow = null;
 			if (fi != null && fi.ProtocolType == ProtocolType.Calibration)
 				summaryRow = rows.LastOrDefault(p => p.StartsWith("Calibration,"));
-			else if (fi != null && fi.ProtocolType == ProtocolType.Validation)
+			else if (fi != null && fi.ProtocolType == ProtocolType.Verification)
 				summaryRow = rows.LastOrDefault(p => p.StartsWith("Verification,"));
 
 			// Stays null for other protocol types, when no summary row exists, or when the row
@@ -510,7 +510,7 @@ namespace SelvaRa.Services.Parsing
 				case 2:
 					if (Regex.IsMatch(groupNameList[0], @"^\s*Reagent\s+Water\s+Blank.*")
 						&& Regex.IsMatch(groupNameList[1], @"^\s*\d+\s+(?:ppb|ppm)\s+Sucrose\s+Standard.*"))
-						return new DP900FileInfo(ProtocolType.Validation, "Accuracy/Precision", new List<SampleType> { SampleType.Blank, SampleType.Accuracy });
+						return new DP900FileInfo(ProtocolType.Verification, "Accuracy/Precision", new List<SampleType> { SampleType.Blank, SampleType.Accuracy });
 					else if (Regex.IsMatch(groupNameList[0], @"^\s*Reagent\s+Water\s+Blank.*")
 						&& Regex.IsMatch(groupNameList[1], @"^\s*\d+\s*(?:ppb|ppm)C\s+SDBS.*"))
 						return new DP900FileInfo(ProtocolType.Validation, "SDBS Suitability", new List<SampleType> { SampleType.Blank, SampleType.Rss });
@@ -531,7 +531,7 @@ namespace SelvaRa.Services.Parsing
 					{
 						var protocolType = hasRobustness
 							? ProtocolType.Validation
-							: ProtocolType.Validation;
+							: ProtocolType.Verification;
 						var name = hasRobustness
 							? "Robustness"
 							: "System Suitability";
@@ -542,7 +542,7 @@ namespace SelvaRa.Services.Parsing
 					if (Regex.IsMatch(groupNameList[0], @"^\s*Verification\s+Blank.*")
 						&& groupName.Success
 						&& Regex.IsMatch(groupNameList[2], @"^\s*\d+\s+(?:ppb|ppm)\s+IC\s+Verification.*"))
-						return new DP900FileInfo(ProtocolType.Validation, groupName.Groups[1].Value, new List<SampleType> { SampleType.Blank, SampleType.TOC_Verification, SampleType.IC_Verification });
+						return new DP900FileInfo(ProtocolType.Verification, groupName.Groups[1].Value, new List<SampleType> { SampleType.Blank, SampleType.TOC_Verification, SampleType.IC_Verification });
 					break;
 				case 4:
 					if (Regex.IsMatch(groupNameList[0], @"^\s*Linearity\s+Blank.*") &&
@@ -554,7 +554,7 @@ namespace SelvaRa.Services.Parsing
 						&& Regex.IsMatch(groupNameList[1], @"^\s*\d+\s+(?:ppb|ppm)\s+TOC\s+Autoreagent\s+Ver\s+Std.*")
 						&& Regex.IsMatch(groupNameList[2], @"^\s*\d+\s+(?:ppb|ppm)\s+TOC\s+Autoreagent\s+Ver\s+Std.*")
 						&& Regex.IsMatch(groupNameList[3], @"^\s*\d+\s+(?:ppb|ppm)\s+IC\s+Autoreagent\s+Ver\s+Std.*"))
-						return new DP900FileInfo(ProtocolType.Validation, "Autoreagent Verification", new List<SampleType> { SampleType.Blank, SampleType.TOC_Verification, SampleType.TOC_Verification, SampleType.IC_Verification });
+						return new DP900FileInfo(ProtocolType.Verification, "Autoreagent Verification", new List<SampleType> { SampleType.Blank, SampleType.TOC_Verification, SampleType.TOC_Verification, SampleType.IC_Verification });
 					else if (Regex.IsMatch(groupNameList[0], @"^\s*Reagent\s+Water\s+Blank.*")
 						&& Regex.IsMatch(groupNameList[1], @"^\s*\d*\s*\b(?:ppb|ppm)?\b\s*Methanol\s+Standard.*")
 						&& Regex.IsMatch(groupNameList[2], @"^\s*\d*\s*\b(?:ppb|ppm)?\b\s*Nicotinamide\s+Standard.*")

@@ -28,10 +28,10 @@ namespace SelvaRa.Tests.Services
     public class ImportFormatTests
     {
         // What the import dialog passes with every data type ticked.
-        private const ImportDataType Ticked = ImportDataType.Data_History | ImportDataType.Calibration_History | ImportDataType.Verification_History
+        internal const ImportDataType Ticked = ImportDataType.Data_History | ImportDataType.Calibration_History | ImportDataType.Verification_History
             | ImportDataType.Validation_History | ImportDataType.Error_History | ImportDataType.Audit_Trail;
 
-        private class M9 : M9ImportService { public M9() { _timeZone = TimeZoneInfo.Utc; } }
+        internal class M9 : M9ImportService { public M9() { _timeZone = TimeZoneInfo.Utc; } }
         private class Nh : NHImportService { public Nh() { _timeZone = TimeZoneInfo.Utc; } }
 
         private static readonly BlowFish Cipher = new BlowFish(BlowFish2.KeyPlaceholder);
@@ -57,10 +57,10 @@ namespace SelvaRa.Tests.Services
         private static string ErrorRow(string row, bool breakCrc = false) => row + "," + (breakCrc ? "1" : Crc(row));
 
         /// <summary>M9 lines: five ASCII digits of length, then the encrypted line.</summary>
-        private static byte[] M9Lines(params string[] lines) =>
+        internal static byte[] M9Lines(params string[] lines) =>
             lines.SelectMany(l => { var data = Encrypt(l); return Encoding.ASCII.GetBytes(data.Length.ToString("D5")).Concat(data); }).ToArray();
 
-        private static string Write(TempFile dir, string name, byte[] content)
+        internal static string Write(TempFile dir, string name, byte[] content)
         {
             Directory.CreateDirectory(dir.Path);
             var path = Path.Combine(dir.Path, name);
@@ -148,7 +148,7 @@ namespace SelvaRa.Tests.Services
             }
         }
 
-        private static readonly string[] M9Header =
+        internal static readonly string[] M9Header =
         {
             "Sievers M9 Analyzer", "Firmware Version = 1.13.0", "Serial Number = M9-0042", "Location = Lab 3", "Date = 2024-03-05 16:00:00", ""
         };
@@ -193,7 +193,7 @@ namespace SelvaRa.Tests.Services
             Assert.False(M9ImportService.CheckFwVersion(rows, type, new Version(version), Language.English));
         }
 
-        private static string[] M9Table(string name, string version, params string[] rows) =>
+        internal static string[] M9Table(string name, string version, params string[] rows) =>
             new[] { name, version, rows.Length.ToString(), "columns" }.Concat(rows).ToArray();
 
         [Fact]
@@ -235,7 +235,7 @@ namespace SelvaRa.Tests.Services
             return true;
         });
 
-        private static string M9Database(TempFile dir, string name, string auditVersion)
+        internal static string M9Database(TempFile dir, string name, string auditVersion, string moreSql = "")
         {
             Assert.True(NativeSQLite.Value);
             name += Guid.NewGuid().ToString("N");
@@ -257,7 +257,7 @@ insert into ""user"" values(1, 'Jo', 'Smith', 'x', 'jsmith', 1, 'Q', '2024-01-01
 create table error(id integer); create table prot_result(id integer); create table run_vial(id integer); create table result(id integer);
 create table metadata(tag text, data text);
 insert into metadata values('audit_trail_table_version', @audit), ('error_table_version', '1.0.2'), ('result_protocol_table_version', '1.0.6'),
-  ('result_vial_table_version', '1.0.12'), ('result_data_table_version', '1.0.3'), ('user_table_version', '1.0.3'), ('protocol_result_table_version', '1.0.1');";
+  ('result_vial_table_version', '1.0.12'), ('result_data_table_version', '1.0.3'), ('user_table_version', '1.0.3'), ('protocol_result_table_version', '1.0.1');" + moreSql;
                 command.Parameters.AddWithValue("@audit", auditVersion);
                 command.ExecuteNonQuery();
             }
@@ -291,7 +291,7 @@ insert into metadata values('audit_trail_table_version', @audit), ('error_table_
             }
         }
 
-        private static readonly string[] Dp900Lines =
+        internal static readonly string[] Dp900Lines =
         {
             "Analyst: Jo, Smith", "Software Origin: DataPro 900", "Serial Number: 900123", "Firmware Version: 1.0",
             "Calibration Started,2024-03-05 09:55:00", "Calibration Ended,2024-03-05 10:30:00",

@@ -17,7 +17,7 @@ namespace SelvaRa.Tests.Services
     /// </summary>
     public class ImportParsingTests
     {
-        private class Fhrl : FHRLImportService
+        internal class Fhrl : FHRLImportService
         {
             public Fhrl() { _timeZone = TimeZoneInfo.Utc; }
         }
