@@ -340,7 +340,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
         // an empty graph.
         if (!string.IsNullOrWhiteSpace(json))
         {
-          DialogEventBus.ShowGraph(this, new GraphData { Json = json, Settings = graphSettings, ProtocolResult = result });
+          DialogEventBus.ShowGraph(this, new GraphData { Json = json, Settings = graphSettings, ProtocolResult = result }, allowReporting: true);
         }
         else
         {
