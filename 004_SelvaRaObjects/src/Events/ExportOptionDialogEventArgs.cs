@@ -23,7 +23,7 @@ namespace SelvaRa.Objects.Events
         /// The formats the caller can produce; the dialog offers only these.
         /// </summary>
         public ExportFormat FormatMask { get; set; } = ExportFormat.Text | ExportFormat.Csv | ExportFormat.Pdf
-            | ExportFormat.PdfEncrypted | ExportFormat.Xlsx | ExportFormat.XlsxEncrypted | ExportFormat.Jpg | ExportFormat.Png;
+            | ExportFormat.PdfEncrypted | ExportFormat.Xlsx | ExportFormat.XlsxEncrypted;
         public ExportFormat SelectedFormat { get; set; }
         public string Prefix { get; set; }
 
