@@ -99,13 +99,6 @@ namespace SelvaRa.Services.Validation
 			{
 				// Each pair means the second permission cannot be granted without the first; one
 				// message is added per missing pair, so several can appear at once.
-				CheckDependentPermission(Permission.ManageDataGuardSettings, Permission.SetDefaultLocale);
-				CheckDependentPermission(Permission.ManageDataGuardSettings, Permission.ChangeUserPassword);
-				CheckDependentPermission(Permission.ManageAnalyzerLocations, Permission.ManageAnalyzerLocations);
-				CheckDependentPermission(Permission.ManageAnalyzerLocations, Permission.ManageAnalyzerLocations);
-				CheckDependentPermission(Permission.ManageAnalyzerLocations, Permission.ManageAnalyzerLocations);
-				CheckDependentPermission(Permission.ManageAnalyzerLocations, Permission.ManageAnalyzerLocations);
-				CheckDependentPermission(Permission.ManageAnalyzerLocations, Permission.ManageAnalyzerLocations);
 				CheckDependentPermission(Permission.LoadArchiveFile, Permission.ExportArchiveData);
 				CheckDependentPermission(Permission.LoadArchiveFile, Permission.PrintArchiveData);
 				CheckDependentPermission(Permission.ViewUserResultHistory, Permission.ExportUserResultHistory);
@@ -120,17 +113,6 @@ namespace SelvaRa.Services.Validation
 				CheckDependentPermission(Permission.ViewVerificationHistory, Permission.ExportVerificationHistory);
 				CheckDependentPermission(Permission.ViewVerificationHistory, Permission.PrintVerificationHistory);
 				CheckDependentPermission(Permission.ViewVerificationHistory, Permission.SignVerification);
-				CheckDependentPermission(Permission.ViewVerificationHistory, Permission.ExportVerificationHistory);
-				CheckDependentPermission(Permission.ViewVerificationHistory, Permission.PrintVerificationHistory);
-				CheckDependentPermission(Permission.ViewValidationHistory, Permission.ExportValidationHistory);
-				CheckDependentPermission(Permission.ViewValidationHistory, Permission.PrintValidationHistory);
-				CheckDependentPermission(Permission.ViewUserResultHistory, Permission.ExportUserResultHistory);
-				CheckDependentPermission(Permission.ViewUserResultHistory, Permission.PrintUserResultHistory);
-				CheckDependentPermission(Permission.ViewCalibrationHistory, Permission.ExportCalibrationHistory);
-				CheckDependentPermission(Permission.ViewCalibrationHistory, Permission.PrintCalibrationHistory);
-				CheckDependentPermission(Permission.ViewUserResultHistory, Permission.ExportUserResultHistory);
-				CheckDependentPermission(Permission.ViewUserResultHistory, Permission.PrintUserResultHistory);
-				CheckDependentPermission(Permission.RestoreDatabase, Permission.RestoreDatabase);
 
 				// For the complex dependency permission view data, we don't need each collection of permissions to have a one to one match. Just 1 from the list is all it needs.
 				if (permissions.Contains(Permission.ViewUserResultHistory))

@@ -329,25 +329,68 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
         }
 
         /// <summary>
-        /// Permissions offered for the built-in supervisor role; its whitelist names none of this
-        /// product's permissions, so none is offered.
+        /// Permissions offered for the built-in supervisor role: viewing, printing, exporting and
+        /// signing results, protocols and reports, creating reports, import, archive load and the
+        /// user-level Customize settings. The schema scripts seed role 2 with exactly these.
         /// </summary>
         private bool IsAvaliableSupervisorPermission(Permission p)
         {
             switch (p)
             {
+                case Permission.SignUserProtocol:
+                case Permission.SignCalibration:
+                case Permission.SignValidation:
+                case Permission.SignVerification:
+                case Permission.SignUserResultReports:
+                case Permission.CreateUserResultReports:
+                    return true;
+
                 default:
-                    return false;
+                    return IsAvaliableOperatorPermission(p);
             };
         }
         /// <summary>
-        /// Permissions offered for the built-in operator role; as for the supervisor, none is
-        /// offered.
+        /// Permissions offered for the built-in operator role: those of the supervisor less signing
+        /// and the management of reports (creating them). The schema scripts seed role 3 with
+        /// exactly these.
         /// </summary>
         private bool IsAvaliableOperatorPermission(Permission p)
         {
             switch (p)
             {
+                case Permission.ImportDataFile:
+                case Permission.LoadArchiveFile:
+                case Permission.PrintArchiveData:
+                case Permission.ExportArchiveData:
+                case Permission.ViewProtocolSignatures:
+                case Permission.ViewUserResultHistory:
+                case Permission.ExportUserResultHistory:
+                case Permission.PrintUserResultHistory:
+                case Permission.ViewCalibrationHistory:
+                case Permission.ExportCalibrationHistory:
+                case Permission.PrintCalibrationHistory:
+                case Permission.ViewValidationHistory:
+                case Permission.ExportValidationHistory:
+                case Permission.PrintValidationHistory:
+                case Permission.ViewVerificationHistory:
+                case Permission.ExportVerificationHistory:
+                case Permission.PrintVerificationHistory:
+                case Permission.ViewUserResultReports:
+                case Permission.ExportUserResultReports:
+                case Permission.PrintUserResultReports:
+                case Permission.CustomizeUserLocale:
+                case Permission.CustomizeUserExportTypes:
+                case Permission.CustomizeUserExportPath:
+                case Permission.CustomizeUserExportPrefix:
+                case Permission.CustomizeUserPrintOptions:
+                case Permission.CustomizeUserReportHeader:
+                case Permission.CustomizeUserDefaultReportGraphs:
+                case Permission.CustomizeUserDisplayedAppData:
+                case Permission.CustomizeUserDisplayedPrintData:
+                case Permission.CustomizeUserDisplayedExportData:
+                case Permission.CustomizeImportUtcOffset:
+                    return true;
+
                 default:
                     return false;
             };
