@@ -16,6 +16,7 @@ using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Events;
 using SelvaRa.Services.Database;
+using SelvaRa.Services.Sql;
 using SelvaRa.ViewModels;
 using SelvaRa.ViewModels.Data;
 using SelvaRa.ViewModels.Events;
@@ -29,6 +30,7 @@ namespace SelvaRa
         DialogEventManager _dialogEventManager;
         Log4NetLogHandler _logHandler;
         SelvaRaViewModel _shell;
+        ScheduleAgent _scheduleAgent;
         string _title;
         bool _showingRestore;
 
@@ -100,6 +102,13 @@ namespace SelvaRa
                 return;
             }
 
+            // The saved auto import, backup and archive schedules run where those jobs may run.
+            if (ActiveSettings.Instance.IsServerInstall)
+            {
+                _scheduleAgent = new ScheduleAgent();
+                _scheduleAgent.Start();
+            }
+
             EventBus.CrcFailureDetected += HandleCrcFailureDetected;
             EventBus.DsDatabaseRestored += HandleDsDatabaseRestored;
             ViewModelEventBus.ReloadUIRequested += HandleReloadUIRequested;
@@ -114,6 +123,7 @@ namespace SelvaRa
         protected override void OnExit(ExitEventArgs e)
         {
             SystemEvents.SessionSwitch -= HandleSessionSwitch;
+            _scheduleAgent?.Dispose();
             _shell?.Dispose();
             _dialogEventManager?.Dispose();
             _logHandler?.Dispose();
