@@ -185,12 +185,10 @@ namespace SelvaRa.Services.Import
                 }
             }
 
-            // WPC backup files always count as processed, whatever their result. These queries are
-            // lazy and are re-evaluated each time they are enumerated, so they see the result
-            // changes made below.
+            // These queries are lazy and are re-evaluated each time they are enumerated, so they
+            // see the result changes made below.
             var processedFiles = importFiles.Where(p => p.ImportResult?.Action.HasFlag(ImportAction.Added) == true 
-                                                        || p.ImportResult?.Action.HasFlag(ImportAction.PartialAddOrUpdate) == true 
-                                                        || p.ImportFileType == M500ImportFileType.ONLINE_DATA_HISTORY);
+                                                        || p.ImportResult?.Action.HasFlag(ImportAction.PartialAddOrUpdate) == true);
             var ignoredFiles = importFiles.Except(processedFiles);
             
             var filePaths = string.Join(Environment.NewLine, importFiles.Select(p => p.FilePath));

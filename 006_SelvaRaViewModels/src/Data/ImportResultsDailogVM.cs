@@ -42,7 +42,7 @@ namespace SelvaRa.ViewModels.Data
                 FileName = container.Name;
 
                 var action = _result?.Action ?? ImportAction.NotExecuted;
-                var isNotSupportType = action == ImportAction.SkippedUnsynchronized;
+                var isNotSupportType = action == ImportAction.Empty;
                 var cancelled = action.HasFlag(ImportAction.Canceled);
                 // A duplicate flag counts only when nothing was added or updated; a file that was
                 // both duplicated and added is treated as imported.

@@ -50,11 +50,8 @@ namespace SelvaRa.Services.Import.Utilities
         {
             var dataType = fileType.DataGroupType();
             // A type is included when the selection overlaps its group, or whenever the selection
-            // holds PostData. Types grouped as Tests or Results are always included, whatever was
-            // selected. ResultSummary is never included, even if its group is selected.
-            return ((selectedDataTypes.HasAnyFlag(dataType | ImportDataType.Data_History)) ||
-                (dataType.HasAnyFlag(ImportDataType.Data_History | ImportDataType.Data_History))) &&
-                fileType != M500ImportFileType.ONLINE_DATA_HISTORY;
+            // holds All.
+            return selectedDataTypes.HasAnyFlag(dataType | ImportDataType.All);
         }
 
         /// <summary>
@@ -128,11 +125,11 @@ namespace SelvaRa.Services.Import.Utilities
                 switch (fileType.DataGroupType())
                 {
                     case ImportDataType.Calibration_History:
-                        return ProtocolType.User;
+                        return ProtocolType.Calibration;
                     case ImportDataType.Verification_History:
-                        return ProtocolType.User;
+                        return ProtocolType.Verification;
                     case ImportDataType.Validation_History:
-                        return ProtocolType.User;
+                        return ProtocolType.Validation;
                 }
             }
             return ProtocolType.User;
