@@ -2,12 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using SelvaRa.Library.Logging;
 using SelvaRa.Library.Security;
 using SelvaRa.Library.Zip;
 using SelvaRa.Localization;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Import.Common;
+using SelvaRa.Objects.Import.Extensions;
+using SelvaRa.Objects.Import.M500;
+using SelvaRa.Services.Import.Factory.M500;
 using SelvaRa.Services.Import.Utilities;
 
 namespace SelvaRa.Services.Import
@@ -35,11 +39,11 @@ namespace SelvaRa.Services.Import
                 if (name.EndsWith(".csv"))
                     Set(file, CPImportService.DetectSourceType(File.ReadLines(filePath).FirstOrDefault()), AnalyzerType.CheckPoint);
                 else if (name.EndsWith(".tar.gz") || name.EndsWith(".zip"))
-                    Set(file, ImportSourceType.M500_Zip, AnalyzerType.M500);
+                    DetectM500Archive(file);
                 else if (name.EndsWith(".arc"))
                     Set(file, ImportSourceType.DP2_Archive, AnalyzerType.None);
                 else if (name.EndsWith(".bak") && ZipUtilities.IsZipFile(filePath))
-                    Set(file, ImportSourceType.M500_Zip, AnalyzerType.M500);
+                    DetectM500Archive(file);
                 else if (name.EndsWith(".bak"))
                     Set(file, ImportSourceType.DP2_DB, AnalyzerType.None);
                 else if (name.EndsWith(".db"))
@@ -113,7 +117,39 @@ namespace SelvaRa.Services.Import
                 Set(file, ImportSourceType.M500_Single_File, AnalyzerType.M500);
                 file.ImportFileType = fileType;
                 file.FileVersion = M500ImportService.ParseFileVersion(Path.GetFileName(file.FilePath));
+                var constants = Directory.GetFiles(Path.GetDirectoryName(Path.GetFullPath(file.FilePath)), SystemConstants + "*.enc").FirstOrDefault();
+                SetM500Analyzer(file, constants, constants == null ? null
+                    : new M500ImportUtilities().GetSingleFileEncryptedData(new ImportFile(constants) { SourceType = ImportSourceType.M500_Single_File }));
             }
+        }
+
+        private static readonly string SystemConstants = M500ImportFileType.SYSTEM_CONSTANTS.PrefixFileName();
+
+        /// <summary>
+        /// A vault backup or .tar.gz of an M500: its analyzer stands in its systemConstants entry.
+        /// </summary>
+        private static void DetectM500Archive(ImportFile file)
+        {
+            file.SourceType = ImportSourceType.M500_Zip;
+            var entries = ZipUtilities.IsGZTarFile(file.FilePath) ? ZipUtilities.ExtractGZTarArchive(file.FilePath, new List<string> { string.Empty })
+                : ZipUtilities.ExtractZipArchive(file.FilePath, new List<string> { SystemConstants });
+            var constants = entries.FirstOrDefault(e => Path.GetFileName(e.Key).StartsWith(SystemConstants));
+            SetM500Analyzer(file, constants.Key, constants.Value);
+        }
+
+        /// <summary>
+        /// An M500's data files don't name their analyzer: its serial and type (M500 or M500e) stand in the
+        /// systemConstants file exported with them, else in the vault_&lt;serial&gt;_ name that M500ImportService gives
+        /// the backup it takes from an analyzer.
+        /// </summary>
+        private static void SetM500Analyzer(ImportFile file, string constantsName, byte[] constants)
+        {
+            var container = new M500ImportContainer();
+            if (constants != null)
+                M500RecordBuilderFactory.Create(M500ImportFileType.SYSTEM_CONSTANTS, M500ImportService.ParseFileVersion(constantsName)).FillContainer(constants, container, out _);
+            var vault = Regex.Match(Path.GetFileName(file.FilePath), @"^vault_(.+)_\d{4}(_\d\d){5}\.");
+            file.AnalyzerType = container.SystemConstants.FirstOrDefault()?.AnalyzerType ?? AnalyzerType.M500;
+            file.AnalyzerSerialNumber = container.SystemConstants.FirstOrDefault()?.SerialNumber ?? (vault.Success ? vault.Groups[1].Value : null);
         }
 
         private static List<string> TryRead(Func<List<string>> read)

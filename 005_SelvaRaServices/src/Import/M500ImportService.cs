@@ -186,7 +186,10 @@ namespace SelvaRa.Services.Import
         private void ImportZipFile(ImportFile importFile, ImportDataType selectedDataTypes, ImportAnalyzer analyzer = null)
         {
             string zipFilePath = importFile.FilePath;
-            List<string> filenames = ZipUtilities.ExtractZipArchiveNames(zipFilePath);
+            // A .tar.gz is read into memory whole, its .enc files by name wherever they sit; a zip entry by entry.
+            var tarFiles = ZipUtilities.IsGZTarFile(zipFilePath) ? ZipUtilities.ExtractGZTarArchive(zipFilePath, new List<string> { string.Empty })
+                .ToDictionary(p => Path.GetFileName(p.Key), p => p.Value) : null;
+            List<string> filenames = tarFiles?.Keys.ToList() ?? ZipUtilities.ExtractZipArchiveNames(zipFilePath);
             List<string> extractedFiles = _hvUtils.GetFilteredFilenames(filenames, selectedDataTypes);
 
             var name = analyzer?.Name;
@@ -203,7 +206,7 @@ namespace SelvaRa.Services.Import
             List<M500MethodRecord> methods = null;
             if (!string.IsNullOrEmpty(methodsFile))
             {
-                var methodData = ZipUtilities.ExtractFileFromZipArchive(zipFilePath, methodsFile);
+                var methodData = tarFiles?[methodsFile] ?? ZipUtilities.ExtractFileFromZipArchive(zipFilePath, methodsFile);
                 var version = ParseFileVersion(methodsFile);
                 methods = GetMethods(methodData, version);
             }
@@ -229,7 +232,7 @@ namespace SelvaRa.Services.Import
             foreach (var file in dataFiles)
             {
                 StartImportFileProgressStep(file);
-                var fileData = ZipUtilities.ExtractFileFromZipArchive(zipFilePath, file.FilePath);
+                var fileData = tarFiles?[file.FilePath] ?? ZipUtilities.ExtractFileFromZipArchive(zipFilePath, file.FilePath);
                 if (fileData != null)
                 {
                     ImportResults(file, fileData, methods, _progress);

@@ -1,9 +1,15 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
+using ICSharpCode.SharpZipLib.GZip;
+using ICSharpCode.SharpZipLib.Tar;
+using SelvaRa.Library.Zip;
 using SelvaRa.Localization;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Import.Common;
+using SelvaRa.Objects.Import.M500;
+using SelvaRa.Services.Import.Factory.M500;
 using SelvaRa.Services.Import.Utilities;
 using SelvaRa.Tests.Library;
 using SelvaRa.ViewModels.Data;
@@ -17,6 +23,75 @@ namespace SelvaRa.Tests.Services
     /// </summary>
     public class ImportDetectionTests
     {
+        private static string M500Row(string row, string delimiter = ",") => row + delimiter + ImportFormatTests.Crc(row);
+
+        /// <summary>An M500 single-file export: a 34-byte header (here naming no firmware) before the records.</summary>
+        private static byte[] M500Single(byte[] records) => Enumerable.Repeat((byte)32, M500ImportUtilities.ExportHeaderSize).Concat(records).ToArray();
+
+        private static readonly byte[] SystemConstants =
+            ImportFormatTests.M500Records(1056, M500Row("SERIAL NUMBER\tstring\tM5001234", "\t"), M500Row("SEMICONDUCTOR TYPE\tint\t1", "\t"));
+
+        private static ProtocolType ParsedProtocolType(ImportFile file, byte[] data)
+        {
+            var container = new M500ImportContainer();
+            M500RecordBuilderFactory.Create(file.ImportFileType.Value, file.FileVersion).FillContainer(data, container, out _);
+            return container.ProtocolRecords.Single().ProtocolTypeId;
+        }
+
+        [Fact]
+        public void AnM500ExportTakesItsAnalyzerFromTheSystemConstantsBesideItAndABackupFromItsName()
+        {
+            using (var dir = new TempFile())
+            using (var zip = new TempFile())
+            {
+                var single = ImportFormatTests.Write(dir, "TOC_Zero_v101.enc",
+                    M500Single(ImportFormatTests.M500Records(192, M500Row("0f8fad5b-d9cb-469f-a165-70867728950e,20240305143000,1,2,0.5,0.4,25,0"))));
+                Assert.Null(ImportFormatTests.Detect(single).AnalyzerSerialNumber);
+
+                var constants = ImportFormatTests.Write(dir, "systemConstants_v101.enc", M500Single(SystemConstants));
+                var file = ImportFormatTests.Detect(single);
+                Assert.Equal((ImportSourceType.M500_Single_File, AnalyzerType.M500e, "M5001234"), (file.SourceType, file.AnalyzerType, file.AnalyzerSerialNumber));
+                Assert.Equal(ProtocolType.Calibration, ParsedProtocolType(file, new M500ImportUtilities().GetSingleFileEncryptedData(file)));
+
+                // A backup as M500ImportService.ImportFromAnalyzer names it, holding no systemConstants.
+                File.Delete(constants);
+                var vault = Path.Combine(zip.Path, "vault_M5009999_2024_03_05_14_30_00.bak");
+                Directory.CreateDirectory(zip.Path);
+                Assert.True(ZipUtilities.ZipDirectory(dir.Path, vault, false, fileFilter: ".+\\.enc"));
+                file = ImportFormatTests.Detect(vault);
+                Assert.Equal((ImportSourceType.M500_Zip, AnalyzerType.M500, "M5009999"), (file.SourceType, file.AnalyzerType, file.AnalyzerSerialNumber));
+            }
+        }
+
+        [Fact]
+        public void AnM500TarGzIsReadForItsAnalyzerAndItsProtocols()
+        {
+            using (var dir = new TempFile())
+            {
+                Directory.CreateDirectory(dir.Path);
+                var path = Path.Combine(dir.Path, "backup.tar.gz");
+                var resistance = ImportFormatTests.M500Records(208, M500Row("0f8fad5b-d9cb-469f-a165-70867728950e,20240305143000,100,0.1,10,10.2,2,Pass,25,0"));
+                using (var output = new TarOutputStream(new GZipOutputStream(File.Create(path)), Encoding.UTF8))
+                {
+                    foreach (var (name, bytes) in new[] { ("data/systemConstants_v101.enc", SystemConstants), ("data/Resistance_Ver_v102.enc", resistance) })
+                    {
+                        var header = TarEntry.CreateTarEntry(name);
+                        header.Size = bytes.Length;
+                        output.PutNextEntry(header);
+                        output.Write(bytes, 0, bytes.Length);
+                        output.CloseEntry();
+                    }
+                }
+
+                var file = ImportFormatTests.Detect(path);
+                Assert.Equal((ImportSourceType.M500_Zip, AnalyzerType.M500e, "M5001234"), (file.SourceType, file.AnalyzerType, file.AnalyzerSerialNumber));
+
+                // As M500ImportService.ImportZipFile reads a .tar.gz.
+                var entry = new ImportFile("Resistance_Ver_v102.enc") { ImportFileType = M500ImportFileType.RESISTANCE_VERIFICATION, FileVersion = 102 };
+                Assert.Equal(ProtocolType.Verification, ParsedProtocolType(entry, ZipUtilities.ExtractGZTarArchive(path, new System.Collections.Generic.List<string> { "data/Resistance" }).Single().Value));
+            }
+        }
+
         [Fact]
         public void AnM500FileIsImportedWhenItsGroupOrAllIsTicked()
         {

@@ -31,12 +31,12 @@ namespace SelvaRa.Tests.Services
         private const ImportDataType Ticked = ImportDataType.Data_History | ImportDataType.Calibration_History | ImportDataType.Verification_History
             | ImportDataType.Validation_History | ImportDataType.Error_History | ImportDataType.Audit_Trail;
 
-        private class M9 : M9ImportService { public M9() { _timeZone = TimeZoneInfo.Utc; } }
-        private class Nh : NHImportService { public Nh() { _timeZone = TimeZoneInfo.Utc; } }
+        internal class M9 : M9ImportService { public M9() { _timeZone = TimeZoneInfo.Utc; } }
+        internal class Nh : NHImportService { public Nh() { _timeZone = TimeZoneInfo.Utc; } }
 
         private static readonly BlowFish Cipher = new BlowFish(BlowFish2.KeyPlaceholder);
 
-        private static byte[] Encrypt(string text, int size = 0)
+        internal static byte[] Encrypt(string text, int size = 0)
         {
             var plain = Encoding.UTF8.GetBytes(text);
             var data = new byte[Math.Max(size, (plain.Length + 7) / 8 * 8)];
@@ -46,9 +46,9 @@ namespace SelvaRa.Tests.Services
         }
 
         /// <summary>M500 records: each row encrypted into a fixed-size record.</summary>
-        private static byte[] M500Records(int size, params string[] rows) => rows.SelectMany(r => Encrypt(r, size)).ToArray();
+        internal static byte[] M500Records(int size, params string[] rows) => rows.SelectMany(r => Encrypt(r, size)).ToArray();
 
-        private static string Crc(string text)
+        internal static string Crc(string text)
         {
             var bytes = Encoding.UTF8.GetBytes(text);
             return Crc16.Calculate(0, bytes, (uint)bytes.Length).ToString();
@@ -57,10 +57,10 @@ namespace SelvaRa.Tests.Services
         private static string ErrorRow(string row, bool breakCrc = false) => row + "," + (breakCrc ? "1" : Crc(row));
 
         /// <summary>M9 lines: five ASCII digits of length, then the encrypted line.</summary>
-        private static byte[] M9Lines(params string[] lines) =>
+        internal static byte[] M9Lines(params string[] lines) =>
             lines.SelectMany(l => { var data = Encrypt(l); return Encoding.ASCII.GetBytes(data.Length.ToString("D5")).Concat(data); }).ToArray();
 
-        private static string Write(TempFile dir, string name, byte[] content)
+        internal static string Write(TempFile dir, string name, byte[] content)
         {
             Directory.CreateDirectory(dir.Path);
             var path = Path.Combine(dir.Path, name);
@@ -68,7 +68,7 @@ namespace SelvaRa.Tests.Services
             return path;
         }
 
-        private static ImportFile Detect(string path) => new FileDetectionService().DetectImportFile(path);
+        internal static ImportFile Detect(string path) => new FileDetectionService().DetectImportFile(path);
 
         private static readonly string[] ErrorRows =
         {
@@ -148,12 +148,12 @@ namespace SelvaRa.Tests.Services
             }
         }
 
-        private static readonly string[] M9Header =
+        internal static readonly string[] M9Header =
         {
             "Sievers M9 Analyzer", "Firmware Version = 1.13.0", "Serial Number = M9-0042", "Location = Lab 3", "Date = 2024-03-05 16:00:00", ""
         };
 
-        private const string M9HistoryTitle = "Result ID\tSample Name\tRep Number\tDate Started\tDate Completed\tTOC(ppb)\tIC(ppb)\tTC(ppb)\trCond(uS/cm)\tTemp(C)\ttCond(uS/cm)\tAcid Flow Rate(uL/min)\tOxidizer Flow Rate(uL/min)\tFlush Time (seconds)\tICR\tCond Compensation\tLinear Coefficient\tReference Temperature\tMax Percent Difference\tProtocol ID\tDate Created\tProtocol Result Tag\tValue 1\tValue 2\tValue 3";
+        internal const string M9HistoryTitle = "Result ID\tSample Name\tRep Number\tDate Started\tDate Completed\tTOC(ppb)\tIC(ppb)\tTC(ppb)\trCond(uS/cm)\tTemp(C)\ttCond(uS/cm)\tAcid Flow Rate(uL/min)\tOxidizer Flow Rate(uL/min)\tFlush Time (seconds)\tICR\tCond Compensation\tLinear Coefficient\tReference Temperature\tMax Percent Difference\tProtocol ID\tDate Created\tProtocol Result Tag\tValue 1\tValue 2\tValue 3";
 
         private static string M9Row(int rep, string started) =>
             $"{rep}\tWater\t{rep}\t{started}\t{started}\t12.5\t3.1\t15.6\t1.05\t25.0\t0.9\t1.2\t0.5\t60\tFalse\tNone\t2\t25\t1\t7\t{started}\tT\t\t\t";
@@ -193,7 +193,7 @@ namespace SelvaRa.Tests.Services
             Assert.False(M9ImportService.CheckFwVersion(rows, type, new Version(version), Language.English));
         }
 
-        private static string[] M9Table(string name, string version, params string[] rows) =>
+        internal static string[] M9Table(string name, string version, params string[] rows) =>
             new[] { name, version, rows.Length.ToString(), "columns" }.Concat(rows).ToArray();
 
         [Fact]
