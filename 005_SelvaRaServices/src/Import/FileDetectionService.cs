@@ -13,6 +13,7 @@ using SelvaRa.Objects.Import.Extensions;
 using SelvaRa.Objects.Import.M500;
 using SelvaRa.Services.Import.Factory.M500;
 using SelvaRa.Services.Import.Utilities;
+using SelvaRa.Services.Parsing;
 
 namespace SelvaRa.Services.Import
 {
@@ -41,13 +42,17 @@ namespace SelvaRa.Services.Import
                 else if (name.EndsWith(".tar.gz") || name.EndsWith(".zip"))
                     DetectM500Archive(file);
                 else if (name.EndsWith(".arc"))
-                    Set(file, ImportSourceType.DP2_Archive, AnalyzerType.None);
+                    DetectArchive(file, File.ReadAllBytes(filePath));
                 else if (name.EndsWith(".bak") && ZipUtilities.IsZipFile(filePath))
                     DetectM500Archive(file);
                 else if (name.EndsWith(".bak"))
                     Set(file, ImportSourceType.DP2_DB, AnalyzerType.None);
                 else if (name.EndsWith(".db"))
+                {
                     Set(file, ImportSourceType.M9_DB, AnalyzerType.None);
+                    if (!M9ImportService.CheckDbVersion(filePath))
+                        file.SourceTypeError = DsResources.Import_ErrorFileVersion;
+                }
                 else if (name.EndsWith(".enc"))
                     DetectEncrypted(file, name, File.ReadAllBytes(filePath));
                 else if (File.ReadLines(filePath).FirstOrDefault()?.TrimStart().StartsWith("Analyst") == true)
@@ -66,7 +71,7 @@ namespace SelvaRa.Services.Import
 
         /// <summary>
         /// Tries the line formats in turn: DP900 (lines with CRC trailers), M9 (ASCII length prefixes), then the
-        /// 500 RL (byte length prefixes); any other .enc file is an M500 single export.
+        /// 500 RL and NH (byte length prefixes); any other .enc file is an M500 single export.
         /// </summary>
         private void DetectEncrypted(ImportFile file, string name, byte[] data)
         {
@@ -77,37 +82,61 @@ namespace SelvaRa.Services.Import
                 return;
             }
 
-            var m9 = TryRead(() =>
-            {
-                var pos = 0;
-                return new List<string> { ImportUtilities.GetM9DecryptedLine(_blowFish, data, ref pos), ImportUtilities.GetM9DecryptedLine(_blowFish, data, ref pos) };
-            });
+            var m9 = TryRead(() => M9Lines(data, 7));
             if (m9 != null && m9[0].Contains("Analyzer") || m9?[0].Contains("分析") == true)
             {
-                file.AnalyzerType = m9.Any(l => l.Contains("5310")) ? AnalyzerType.M5310C : AnalyzerType.M9;
-                file.SourceType = name.Contains("error") ? ImportSourceType.M9_Error_History
+                file.AnalyzerType = m9.Take(2).Any(l => l.Contains("5310")) ? AnalyzerType.M5310C : AnalyzerType.M9;
+                file.AnalyzerSerialNumber = m9[2].Split('=')[1].Trim();
+                var language = ImportUtilities.GetLanguageFromM9HeaderTag(m9[0]);
+                file.CultureInfo = LanguageManager.GetCulture(language);
+                var byName = name.Contains("error") ? ImportSourceType.M9_Error_History
                     : name.Contains("audit") ? ImportSourceType.M9_Audit_History
                     : name.Contains("cal") ? ImportSourceType.M9_Calibration_History
                     : name.Contains("ver") ? ImportSourceType.M9_Verification_History
                     : name.Contains("val") ? ImportSourceType.M9_Validation_History
                     : ImportSourceType.M9_Data_History;
+                // The header's column titles tell the kind of history, and M9ImportService's check passes only the
+                // kind whose titles they are, from a supported firmware. The three protocol histories share their
+                // titles, so the name tells them apart; a refused file keeps the kind its name suggests.
+                var protocols = byName == ImportSourceType.M9_Verification_History || byName == ImportSourceType.M9_Validation_History
+                    ? byName : ImportSourceType.M9_Calibration_History;
+                var version = new Version(m9[1].Split('=')[1].Trim());
+                var kind = new[] { ImportSourceType.M9_Data_History, ImportSourceType.M9_Error_History, ImportSourceType.M9_Audit_History, protocols }
+                    .FirstOrDefault(k => M9ImportService.CheckFwVersion(m9, k, version, language));
+                file.SourceType = kind == ImportSourceType.None ? byName : kind;
+                if (kind == ImportSourceType.None)
+                    file.SourceTypeError = DsResources.Import_ErrorFileVersion;
                 return;
             }
 
-            var fhrl = TryRead(() =>
+            List<string> Lines(int count) => TryRead(() =>
             {
                 var bytes = data.ToList();
                 var pos = 0;
                 var rows = new List<string>();
-                while (pos < bytes.Count && rows.Count < 8)
+                while (pos < bytes.Count && rows.Count < count)
                     rows.Add(ImportUtilities.GetDecryptedLine(_blowFish, ref bytes, ref pos));
                 return rows;
             });
+            var fhrl = Lines(8);
             if (fhrl != null && fhrl.Count > 1 && fhrl[1].Contains("500 RL"))
             {
                 Set(file, fhrl.Any(l => l.IndexOf("Calibration", StringComparison.OrdinalIgnoreCase) >= 0)
                     ? ImportSourceType.FHRL_Calibration_History : ImportSourceType.FHRL_Data_History,
                     fhrl[1].Contains("500 RLe") ? AnalyzerType.FHRLe : AnalyzerType.FHRL);
+                return;
+            }
+
+            // The NH (900 and 5310C) header, as NHImportService reads it: the analyzer on line 1 and the date on
+            // line 6, or, in an audit trail, on lines 0 and 5. A protocol history frames each protocol's title in the
+            // dashed lines NHParser looks for.
+            var audit = fhrl?.Count > 6 && fhrl[5].TrimStart().StartsWith("Date:");
+            if ((audit || fhrl?.Count > 6 && fhrl[6].TrimStart().StartsWith("Date:")) && fhrl.Take(2).Any(l => l.Contains("900") || l.Contains("5310")))
+            {
+                Set(file, audit ? ImportSourceType.M900_Audit_Trail
+                    : Lines(int.MaxValue).Any(l => l.StartsWith("---")) ? ImportSourceType.M900_Calibration_History : ImportSourceType.M900_Data_History,
+                    fhrl.Take(2).Any(l => l.Contains("5310")) ? AnalyzerType._5310C : AnalyzerType._900);
+                file.AnalyzerSerialNumber = fhrl[audit ? 3 : 4].Split('=')[1].Trim();
                 return;
             }
 
@@ -150,6 +179,32 @@ namespace SelvaRa.Services.Import
             var vault = Regex.Match(Path.GetFileName(file.FilePath), @"^vault_(.+)_\d{4}(_\d\d){5}\.");
             file.AnalyzerType = container.SystemConstants.FirstOrDefault()?.AnalyzerType ?? AnalyzerType.M500;
             file.AnalyzerSerialNumber = container.SystemConstants.FirstOrDefault()?.SerialNumber ?? (vault.Success ? vault.Groups[1].Value : null);
+        }
+
+        /// <summary>
+        /// An M9 archive holds the analyzer's tables in M9 lines, as M9ImportService reads them; any other archive is
+        /// a DataPro 2 one. Neither names its analyzer, which is entered in the dialog.
+        /// </summary>
+        private void DetectArchive(ImportFile file, byte[] data)
+        {
+            var rows = TryRead(() => M9Lines(data, int.MaxValue));
+            if (rows != null && TryRead(() => M9Parser.ParseArchive(rows).Keys.ToList())?.Count > 0)
+            {
+                Set(file, ImportSourceType.M9_Archive, AnalyzerType.None);
+                if (!M9ImportService.CheckArchiveTableVersions(file.FilePath, _blowFish))
+                    file.SourceTypeError = DsResources.Import_ErrorFileVersion;
+            }
+            else
+                Set(file, ImportSourceType.DP2_Archive, AnalyzerType.None);
+        }
+
+        private List<string> M9Lines(byte[] data, int count)
+        {
+            var pos = 0;
+            var rows = new List<string>();
+            while (pos < data.Length && rows.Count < count)
+                rows.Add(ImportUtilities.GetM9DecryptedLine(_blowFish, data, ref pos));
+            return rows;
         }
 
         private static List<string> TryRead(Func<List<string>> read)

@@ -204,9 +204,9 @@ namespace SelvaRa.ViewModels.Data
         public bool CanEditSerialNumber => !this.ImportFile.HasKnownSerialNumber;
         public string AnalyzerSerialNumber
         {
-            // For M9Series analyzers or ImC and ImVt sources, the serial number is shown as the
-            // localized "auto" text instead of the stored one. Validation receives this same text.
-            get => this.AnalyzerType != AnalyzerType.None && this.SourceType != ImportSourceType.M9_Archive && this.SourceType != ImportSourceType.M9_Archive ? 
+            // Until an analyzer type is chosen, the serial number is shown as the localized "auto"
+            // text instead of the stored one. Validation receives this same text.
+            get => this.AnalyzerType != AnalyzerType.None ? 
                 this.ImportFile.AnalyzerSerialNumber : DsResources.Import_Auto;
             set
             {

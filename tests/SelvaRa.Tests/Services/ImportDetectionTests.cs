@@ -12,6 +12,7 @@ using SelvaRa.Objects.Import.M500;
 using SelvaRa.Services.Import.Factory.M500;
 using SelvaRa.Services.Import.Utilities;
 using SelvaRa.Tests.Library;
+using SelvaRa.Tests.ViewModels;
 using SelvaRa.ViewModels.Data;
 using Xunit;
 
@@ -101,6 +102,59 @@ namespace SelvaRa.Tests.Services
             Assert.Equal(new[] { "Errors_v103.enc" }, utilities.GetFilteredFilenames(names, ImportDataType.Error_History));
             Assert.Equal(new[] { "Grab_v104.enc", "Result_v104.enc" }, utilities.GetFilteredFilenames(names, ImportDataType.Data_History));
             Assert.Equal(names, utilities.GetFilteredFilenames(names, ImportDataType.All));
+        }
+
+        [Fact]
+        public void AnNhProtocolHistoryIsKnownByItsHeaders()
+        {
+            using (var dir = new TempFile())
+            {
+                var path = ImportFormatTests.Write(dir, "history.enc", ImportParsingTests.EncryptLines(
+                    "Sievers", "900 TOC Analyzer", "", "Firmware Version=2.1", "Serial Number=NH900", "Location=Lab 1", "Date:2024-03-05 14:00:00", "",
+                    "----------", "Single Point Calibration Results", "----------",
+                    "900 TOC Analyzer", "Firmware Version=2.1", "Serial Number=NH900", "Location=Lab 1", "2024-03-05 14:00:00", "", "Calibration: Pass"));
+
+                var file = ImportFormatTests.Detect(path);
+                Assert.Equal((ImportSourceType.M900_Calibration_History, AnalyzerType._900, "NH900"), (file.SourceType, file.AnalyzerType, file.AnalyzerSerialNumber));
+            }
+        }
+
+        [Fact]
+        public void AnM9ArchiveIsKnownByItsTablesAndTakesTheSerialEnteredForIt()
+        {
+            using (var dir = new TempFile())
+            {
+                var path = ImportFormatTests.Write(dir, "backup.arc", ImportFormatTests.M9Lines(ImportFormatTests.M9Table("audit", "1.0.2", "1,2024-03-05 14:00:00,1,5,old,new,note,11")));
+                var file = ImportFormatTests.Detect(path);
+                Assert.Equal((ImportSourceType.M9_Archive, AnalyzerType.None, false), (file.SourceType, file.AnalyzerType, file.HasSourceError));
+
+                // The dialog's row: the archive names no analyzer, so its first type is chosen and its serial entered.
+                var row = new ImportFileVM(file) { AnalyzerSerialNumber = "0042" };
+                Assert.Equal((AnalyzerType.M9, "0042", "0042"), (file.AnalyzerType, file.AnalyzerSerialNumber, row.AnalyzerSerialNumber));
+                Assert.Empty(ErrorsOf.Property(row, nameof(row.AnalyzerSerialNumber)));
+
+                var newer = ImportFormatTests.Detect(ImportFormatTests.Write(dir, "newer.arc",
+                    ImportFormatTests.M9Lines(ImportFormatTests.M9Table("audit", "1.0.9", "1,2024-03-05 14:00:00,1,5,old,new,note,11"))));
+                Assert.Equal((ImportSourceType.M9_Archive, DsResources.Import_ErrorFileVersion), (newer.SourceType, newer.SourceTypeError));
+                Assert.Equal(ImportSourceType.DP2_Archive, ImportFormatTests.Detect(ImportFormatTests.Write(dir, "dp2.arc", Encoding.ASCII.GetBytes("0102030405060708A1B2"))).SourceType);
+            }
+        }
+
+        [Fact]
+        public void AnM9HistoryTakesItsKindAndLanguageFromItsHeaderAndAnOlderFirmwareIsRefused()
+        {
+            using (var dir = new TempFile())
+            {
+                var chinese = new[] { "Sievers M9 分析仪", "Firmware Version = 1.13.0", "Serial Number = M9-0042", "Location = Lab 3", "Date = 2024-03-05 16:00:00", "",
+                    "输入日期\t错误级别\t错误号\t错误描述\t确认\t确认日期\t确认人\t模块ID\t任务名称\t文件名称\t行号" };
+                var file = ImportFormatTests.Detect(ImportFormatTests.Write(dir, "export.enc", ImportFormatTests.M9Lines(chinese)));
+                Assert.Equal((ImportSourceType.M9_Error_History, AnalyzerType.M9, "M9-0042", "zh-Hans", false),
+                    (file.SourceType, file.AnalyzerType, file.AnalyzerSerialNumber, file.CultureInfo.Name, file.HasSourceError));
+
+                var older = ImportFormatTests.M9Header.Select(l => l.Replace("1.13.0", "1.12.9")).Concat(new[] { ImportFormatTests.M9HistoryTitle }).ToArray();
+                file = ImportFormatTests.Detect(ImportFormatTests.Write(dir, "older.enc", ImportFormatTests.M9Lines(older)));
+                Assert.Equal((ImportSourceType.M9_Data_History, DsResources.Import_ErrorFileVersion), (file.SourceType, file.SourceTypeError));
+            }
         }
 
         [Fact]

@@ -31,12 +31,12 @@ namespace SelvaRa.Tests.Services
         private const ImportDataType Ticked = ImportDataType.Data_History | ImportDataType.Calibration_History | ImportDataType.Verification_History
             | ImportDataType.Validation_History | ImportDataType.Error_History | ImportDataType.Audit_Trail;
 
-        internal class M9 : M9ImportService { public M9() { _timeZone = TimeZoneInfo.Utc; } }
-        internal class Nh : NHImportService { public Nh() { _timeZone = TimeZoneInfo.Utc; } }
+        private class M9 : M9ImportService { public M9() { _timeZone = TimeZoneInfo.Utc; } }
+        private class Nh : NHImportService { public Nh() { _timeZone = TimeZoneInfo.Utc; } }
 
         private static readonly BlowFish Cipher = new BlowFish(BlowFish2.KeyPlaceholder);
 
-        internal static byte[] Encrypt(string text, int size = 0)
+        private static byte[] Encrypt(string text, int size = 0)
         {
             var plain = Encoding.UTF8.GetBytes(text);
             var data = new byte[Math.Max(size, (plain.Length + 7) / 8 * 8)];
