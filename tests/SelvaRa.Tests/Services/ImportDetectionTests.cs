@@ -1,4 +1,4 @@
-using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -89,7 +89,7 @@ namespace SelvaRa.Tests.Services
 
                 // As M500ImportService.ImportZipFile reads a .tar.gz.
                 var entry = new ImportFile("Resistance_Ver_v102.enc") { ImportFileType = M500ImportFileType.RESISTANCE_VERIFICATION, FileVersion = 102 };
-                Assert.Equal(ProtocolType.Verification, ParsedProtocolType(entry, ZipUtilities.ExtractGZTarArchive(path, new System.Collections.Generic.List<string> { "data/Resistance" }).Single().Value));
+                Assert.Equal(ProtocolType.Verification, ParsedProtocolType(entry, ZipUtilities.ExtractGZTarArchive(path, new List<string> { "data/Resistance" }).Single().Value));
             }
         }
 
