@@ -46,9 +46,9 @@ namespace SelvaRa.Tests.Services
         }
 
         /// <summary>M500 records: each row encrypted into a fixed-size record.</summary>
-        private static byte[] M500Records(int size, params string[] rows) => rows.SelectMany(r => Encrypt(r, size)).ToArray();
+        internal static byte[] M500Records(int size, params string[] rows) => rows.SelectMany(r => Encrypt(r, size)).ToArray();
 
-        private static string Crc(string text)
+        internal static string Crc(string text)
         {
             var bytes = Encoding.UTF8.GetBytes(text);
             return Crc16.Calculate(0, bytes, (uint)bytes.Length).ToString();
@@ -68,7 +68,7 @@ namespace SelvaRa.Tests.Services
             return path;
         }
 
-        private static ImportFile Detect(string path) => new FileDetectionService().DetectImportFile(path);
+        internal static ImportFile Detect(string path) => new FileDetectionService().DetectImportFile(path);
 
         private static readonly string[] ErrorRows =
         {
@@ -153,7 +153,7 @@ namespace SelvaRa.Tests.Services
             "Sievers M9 Analyzer", "Firmware Version = 1.13.0", "Serial Number = M9-0042", "Location = Lab 3", "Date = 2024-03-05 16:00:00", ""
         };
 
-        private const string M9HistoryTitle = "Result ID\tSample Name\tRep Number\tDate Started\tDate Completed\tTOC(ppb)\tIC(ppb)\tTC(ppb)\trCond(uS/cm)\tTemp(C)\ttCond(uS/cm)\tAcid Flow Rate(uL/min)\tOxidizer Flow Rate(uL/min)\tFlush Time (seconds)\tICR\tCond Compensation\tLinear Coefficient\tReference Temperature\tMax Percent Difference\tProtocol ID\tDate Created\tProtocol Result Tag\tValue 1\tValue 2\tValue 3";
+        internal const string M9HistoryTitle = "Result ID\tSample Name\tRep Number\tDate Started\tDate Completed\tTOC(ppb)\tIC(ppb)\tTC(ppb)\trCond(uS/cm)\tTemp(C)\ttCond(uS/cm)\tAcid Flow Rate(uL/min)\tOxidizer Flow Rate(uL/min)\tFlush Time (seconds)\tICR\tCond Compensation\tLinear Coefficient\tReference Temperature\tMax Percent Difference\tProtocol ID\tDate Created\tProtocol Result Tag\tValue 1\tValue 2\tValue 3";
 
         private static string M9Row(int rep, string started) =>
             $"{rep}\tWater\t{rep}\t{started}\t{started}\t12.5\t3.1\t15.6\t1.05\t25.0\t0.9\t1.2\t0.5\t60\tFalse\tNone\t2\t25\t1\t7\t{started}\tT\t\t\t";
