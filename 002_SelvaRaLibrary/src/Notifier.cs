@@ -105,8 +105,7 @@ namespace SelvaRa.Library
 
 		private static bool IsSilent(NotifyType type)
 		{
-			return type == NotifyType.None || type == NotifyType.WithoutEvent || type == NotifyType.Field
-				|| type == NotifyType.Internal || type == NotifyType.PrivateOnly || type == NotifyType.OnlyValidate;
+			return type == NotifyType.None || type == NotifyType.WithoutEvent;
 		}
 
 		private static bool IsForced(NotifyType type)
