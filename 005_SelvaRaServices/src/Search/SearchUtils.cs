@@ -93,16 +93,16 @@ namespace SelvaRa.Services.Search
           
           if (property != null)
           {
-            if (comparisonType == SearchComparisonType.CONTAINS ||
-              comparisonType == SearchComparisonType.NOT_CONTAINS)
+            if (comparisonType == SearchComparisonType.IS_CONTAINED ||
+              comparisonType == SearchComparisonType.IS_NOT_CONTAINED)
             {
               if (filter.Value1 is IEnumerable collection)
               {
                 exp = CreateContainedInExpression(property, collection);
 
-                // NotContains is the negation of Contains, so a row whose value is absent from the
-                // collection matches.
-                if (filter.ComparisonType == SearchComparisonType.NOT_CONTAINS)
+                // IsNotContained is the negation of IsContained, so a row whose value is absent from
+                // the collection matches.
+                if (filter.ComparisonType == SearchComparisonType.IS_NOT_CONTAINED)
                 {
                   exp = Expression.Not(exp);
                 }
@@ -110,7 +110,7 @@ namespace SelvaRa.Services.Search
               else
               {
                 throw new ArgumentException(
-                  "CONTAINS filter value must be an IEnumerable");
+                  "IS_CONTAINED filter value must be an IEnumerable");
               }
             }
             else
@@ -205,8 +205,8 @@ namespace SelvaRa.Services.Search
         return Expression.Call(anyMethod, convertCall, lambda);
       }
 
-      if (test == SearchComparisonType.CONTAINS ||
-        test == SearchComparisonType.NOT_CONTAINS)
+      if (test == SearchComparisonType.IS_CONTAINED ||
+        test == SearchComparisonType.IS_NOT_CONTAINED)
       {
         throw new ArgumentException(
           "CreateExpression cannot be used for is contained comparisons");
@@ -221,7 +221,7 @@ namespace SelvaRa.Services.Search
           Expression.Equal(rhs, Expression.Constant("")),
           Expression.Equal(lhs, Expression.Constant(null)));
         var isContains = Expression.OrElse(Expression.Call(lhs,
-          typeof(string).GetMethod("Contains"), rhs), emptyCreated);
+          typeof(string).GetMethod("Contains", new[] {typeof(string)}), rhs), emptyCreated);
         var isEquals = Expression.OrElse(Expression.Call(lhs,
           typeof(string).GetMethod("Equals", new[] {typeof(string)}), rhs),
           emptyCreated);

@@ -124,7 +124,7 @@ namespace SelvaRa.Tests.Model
         /// The query of DataServiceUtil.FetchPagedSearch: the search, the page's own filters, then
         /// FetchPagedResult's sort and page, which its Count and ToList would run.
         /// </summary>
-        static string PagedSearchSql<T>(HVDSContext ctx, SearchData search, IEnumerable<IQueryableFilter<T>> filters = null) where T : ObjectBase
+        internal static string PagedSearchSql<T>(HVDSContext ctx, SearchData search, IEnumerable<IQueryableFilter<T>> filters = null) where T : ObjectBase
         {
             var query = ctx.Set<T>().AsSearchQuery(search.Filters, search.NavProps);
             if (filters != null)
