@@ -20,8 +20,10 @@ namespace SelvaRa.Tests.ViewModels
             { AppSettingsSource.User, new AppSettings() },
         };
         public readonly List<AppSettingsSource> Saved = new List<AppSettingsSource>();
+        public Activations Activations;
+        public readonly List<Permission> Permissions = new List<Permission>();
 
-        public SystemConfig FetchSystemConfig() => new SystemConfig();
+        public SystemConfig FetchSystemConfig() => new SystemConfig { ActivationKey = "key" };
         public DataGuardConfig FetchDataGuardConfig() => new DataGuardConfig();
         public DatabaseConfig FetchDatabaseConfig() => new DatabaseConfig();
         public AppSettings FetchAppSettings(AppSettingsSource source) => Settings[source];
@@ -32,11 +34,11 @@ namespace SelvaRa.Tests.ViewModels
             return true;
         }
         public User FetchUser(int userId) => new User { UserId = userId };
-        public IEnumerable<Permission> FetchUserPermissions(int userId) => new Permission[0];
+        public IEnumerable<Permission> FetchUserPermissions(int userId) => Permissions;
         public bool IsSuperUser(User user) => false;
         public int GetPasswordKey() => 0;
         public bool IsCrcIntegrityValid() => true;
-        public Activations GetActivations(SystemConfig config) => null;
+        public Activations GetActivations(SystemConfig config) => Activations;
     }
 
     static class ErrorsOf

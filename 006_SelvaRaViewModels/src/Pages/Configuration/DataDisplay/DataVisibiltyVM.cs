@@ -276,7 +276,7 @@ namespace SelvaRa.ViewModels.Pages.Configuration.DataDisplay
             {
                 case AppSettingsSource.None: break;
 
-                case AppSettingsSource.Default:
+                case AppSettingsSource.LocalPc:
                     permission = Permission.None;
                     break;
 
@@ -299,7 +299,7 @@ namespace SelvaRa.ViewModels.Pages.Configuration.DataDisplay
                     }
                     break;
 
-                case AppSettingsSource.LocalPc:
+                case AppSettingsSource.Default:
                     switch (_dataTarget)
                     {
                         case DisplayDataTarget.Application:

@@ -447,7 +447,7 @@ namespace SelvaRa.ViewModels.Pages.Configuration.Export
             {
                 case AppSettingsSource.None: break;
 
-                case AppSettingsSource.Default:
+                case AppSettingsSource.LocalPc:
                     permission = Permission.None;
                     break;
 
@@ -455,7 +455,7 @@ namespace SelvaRa.ViewModels.Pages.Configuration.Export
                     permission = Permission.CustomizeUserExportPath;
                     break;
 
-                case AppSettingsSource.LocalPc:
+                case AppSettingsSource.Default:
                     permission = Permission.SetDefaultExportPath;
                     break;
             }

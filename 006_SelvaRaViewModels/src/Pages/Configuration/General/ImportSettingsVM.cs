@@ -84,7 +84,7 @@ namespace SelvaRa.ViewModels.Pages.Configuration.General
                 case AppSettingsSource.None:
                     break;
 
-                case AppSettingsSource.Default:
+                case AppSettingsSource.LocalPc:
                     result = Permission.None;
                     break;
 
@@ -92,7 +92,7 @@ namespace SelvaRa.ViewModels.Pages.Configuration.General
                     result = Permission.CustomizeImportUtcOffset;
                     break;
 
-                case AppSettingsSource.LocalPc:
+                case AppSettingsSource.Default:
                     result = Permission.SetDefaultImportUtcOffset;
                     break;
             }
