@@ -18,9 +18,9 @@ namespace SelvaRa.ViewModels
     {
         /// <summary>
         /// Builds the menu categories and their page options for the current user, and the
-        /// actions (import, open and close an archive, refresh). A page the user may not open is
-        /// disabled; the DataGuard pages show only with DataGuard, the application password page
-        /// only without it.
+        /// actions (import, open and close an archive, refresh). A page or action the user may not
+        /// use is disabled; the DataGuard pages show only with DataGuard, the application password
+        /// page only without it.
         /// </summary>
         void BuildMenu()
         {
@@ -67,8 +67,8 @@ namespace SelvaRa.ViewModels
                 database,
                 config,
                 help,
-                new MenuAction(DsResources.btn_Import, "Import", CreateIcon("import.png", "import_hover.png", "import_selected.png", "import_disabled.png"), ImportDataFileCommand),
-                new MenuAction(DsResources.Permission_LoadArchiveFile, "OpenArchive", CreateIcon("open.png", "open_hover.png", "open_selected.png", "open_disabled.png"), OpenArchiveCommand),
+                new MenuAction(DsResources.btn_Import, "Import", CreateIcon("import.png", "import_hover.png", "import_selected.png", "import_disabled.png"), ImportDataFileCommand) { IsEnabled = Has(Permission.ImportDataFile) },
+                new MenuAction(DsResources.Permission_LoadArchiveFile, "OpenArchive", CreateIcon("open.png", "open_hover.png", "open_selected.png", "open_disabled.png"), OpenArchiveCommand) { IsEnabled = Has(Permission.LoadArchiveFile) },
                 new MenuAction(DsResources.CloseArchive, "CloseArchive", CreateIcon("close.png", "close_hover.png", "close_selected.png", "close_disabled.png"), CloseArchiveCommand),
                 new MenuAction(DsResources.Data_RefreshAll, "RefreshAll", CreateIcon("refresh.png", "refresh_hover.png", "refresh_selected.png", "refresh_disabled.png"), RefreshAllCommand),
             }.AsReadOnly();

@@ -1,15 +1,23 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Security;
+using SelvaRa.Library;
 using SelvaRa.Objects.Application;
 using SelvaRa.Objects.Application.Settings;
 using SelvaRa.Objects.Data.Constants;
+using SelvaRa.ViewModels;
+using SelvaRa.ViewModels.Main;
+using SelvaRa.ViewModels.Pages;
 using SelvaRa.ViewModels.Pages.Configuration;
+using SelvaRa.ViewModels.Pages.Help;
 using Xunit;
 
 namespace SelvaRa.Tests.ViewModels
 {
     /// <summary>
-    /// What a DataGuard user may use on the settings page. ActiveSettings is
+    /// What a DataGuard user may use in the shell and on the settings page. ActiveSettings is
     /// process-wide, so these run in the serial collection.
     /// </summary>
     [Collection("LanguageManagerTests")]
@@ -48,6 +56,33 @@ namespace SelvaRa.Tests.ViewModels
                 ActiveSettings.Instance.SetCurrentUser(3);
                 Assert.Equal(new[] { permission }, permissions.Where((p, i) => !page.Groups.ElementAt(i).IsReadOnly).ToArray());
             }
+        }
+
+        /// <summary>
+        /// The shell's pages need PresentationFramework, which Mono lacks, so its constructor can't
+        /// run here: the shell's own BuildMenu runs over About pages standing in for every page.
+        /// </summary>
+        static IEnumerable<MenuCategory> BuildMenu()
+        {
+            var shell = (SelvaRaViewModel)FormatterServices.GetUninitializedObject(typeof(SelvaRaViewModel));
+            typeof(Notifier).GetConstructor(new System.Type[0]).Invoke(shell, null);
+            var pages = System.Enum.GetValues(typeof(PageType)).Cast<PageType>().ToDictionary(p => p, p => (PageContent)new AboutVM());
+            typeof(SelvaRaViewModel).GetField("_pages", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(shell, pages);
+            typeof(SelvaRaViewModel).GetMethod("BuildMenu", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(shell, null);
+            return shell.MenuItems;
+        }
+
+        [Fact]
+        public void ImportAndOpenArchiveNeedTheirPermissions()
+        {
+            bool[] ActionsEnabled(IEnumerable<MenuCategory> menu) =>
+                new[] { "Import", "OpenArchive" }.Select(tag => menu.Single(p => p.Tag == tag).IsEnabled).ToArray();
+
+            SignInUnderDataGuard();
+            Assert.Equal(new[] { false, false }, ActionsEnabled(BuildMenu()));
+
+            SignInUnderDataGuard(Permission.ImportDataFile, Permission.LoadArchiveFile);
+            Assert.Equal(new[] { true, true }, ActionsEnabled(BuildMenu()));
         }
     }
 }
