@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using System.Security;
 using SelvaRa.Library;
+using SelvaRa.Localization;
 using SelvaRa.Objects.Application;
 using SelvaRa.Objects.Application.Settings;
 using SelvaRa.Objects.Data.Constants;
@@ -36,6 +37,8 @@ namespace SelvaRa.Tests.ViewModels
         public void EachGlobalSettingsGroupIsOpenOnlyToItsSetDefaultPermission()
         {
             var service = SignInUnderDataGuard();
+            // The locale group lists the languages the app supports, which the app's start sets.
+            LanguageManager.SetSupportedLanguages(Language.English);
             var page = new SettingPageVM(service);
             page.BindData();
             Assert.Equal(AppSettingsSource.Default, page.SelectedSource);
