@@ -20,7 +20,7 @@ namespace SelvaRa.ViewModels
         /// Builds the menu categories and their page options for the current user, and the
         /// actions (import, open and close an archive, refresh). A page or action the user may not
         /// use is disabled; the DataGuard pages show only with DataGuard, the application password
-        /// page only without it.
+        /// page only without it. A category expands the sidebar.
         /// </summary>
         void BuildMenu()
         {
@@ -36,11 +36,11 @@ namespace SelvaRa.ViewModels
                 _pages[pageType].IsEnabled = isEnabled && isVisible;
             }
 
-            var data = new MenuCategory(DsResources.History, "Data", CreateIcon("data.png", "data_hover.png", "data_selected.png", "data_disabled.png"));
+            var data = new MenuCategory(DsResources.History, "Data", CreateIcon("data.png", "data_hover.png", "data_selected.png", "data_disabled.png"), ExpandCommand);
             AddPage(data, PageType.SampleResults, Has(Permission.ViewUserResultHistory, Permission.ViewUserResultReports));
             AddPage(data, PageType.ProtocolResults, Has(Permission.ViewUserResultHistory, Permission.ViewCalibrationHistory, Permission.ViewVerificationHistory, Permission.ViewValidationHistory));
 
-            var guard = new MenuCategory(DsResources.DataGuard, "DataGuard", CreateIcon("dataguard.png", "dataguard_hover.png", "dataguard_selected.png", "dataguard_disabled.png"));
+            var guard = new MenuCategory(DsResources.DataGuard, "DataGuard", CreateIcon("dataguard.png", "dataguard_hover.png", "dataguard_selected.png", "dataguard_disabled.png"), ExpandCommand);
             AddPage(guard, PageType.Users, Has(Permission.ViewUserList, Permission.AddUser), dataGuard);
             AddPage(guard, PageType.UserRoles, Has(Permission.ManageRoles), dataGuard);
             AddPage(guard, PageType.Analyzers, Has(Permission.ManageAnalyzerLocations), dataGuard);
@@ -48,16 +48,16 @@ namespace SelvaRa.ViewModels
             AddPage(guard, PageType.AuditTrail, Has(Permission.ViewAnalyzerAuditTrail, Permission.ViewSelvaRaAuditTrail), dataGuard);
             AddPage(guard, PageType.ApplicationPassword, true, !dataGuard);
 
-            var database = new MenuCategory(DsResources.Database, "Database", CreateIcon("database.png", "database_hover.png", "database_selected.png", "database_disabled.png"));
+            var database = new MenuCategory(DsResources.Database, "Database", CreateIcon("database.png", "database_hover.png", "database_selected.png", "database_disabled.png"), ExpandCommand);
             AddPage(database, PageType.Database, Has(Permission.ArchiveDatabase, Permission.BackupDatabase, Permission.RestoreDatabase, Permission.ConfigureArchiveSettings, Permission.ConfigureBackupSettings));
             AddPage(database, PageType.AutoImports, Has(Permission.ImportDataFile), settings.IsServerInstall);
             AddPage(database, PageType.Errors, Has(Permission.ViewAnalyzerErrorHistory, Permission.ViewSelvaRaErrorHistory));
             AddPage(database, PageType.Activations, Has(Permission.ActivateFeatures));
 
-            var config = new MenuCategory(_pages[PageType.Settings].Name, "Settings", CreateIcon("settings.png", "settings_hover.png", "settings_selected.png", "settings_disabled.png"));
+            var config = new MenuCategory(_pages[PageType.Settings].Name, "Settings", CreateIcon("settings.png", "settings_hover.png", "settings_selected.png", "settings_disabled.png"), ExpandCommand);
             AddPage(config, PageType.Settings, true);
 
-            var help = new MenuCategory(DsResources.Help, "Help", CreateIcon("help.png", "help_hover.png", "help_selected.png", "help_disabled.png"));
+            var help = new MenuCategory(DsResources.Help, "Help", CreateIcon("help.png", "help_hover.png", "help_selected.png", "help_disabled.png"), ExpandCommand);
             AddPage(help, PageType.About, true);
 
             MenuItems = new List<MenuCategory>

@@ -278,6 +278,11 @@ namespace SelvaRa.ViewModels
         }
 
         /// <summary>
+        /// A menu category expands the sidebar, which shows the category's pages
+        /// </summary>
+        ICommand ExpandCommand => GetNotifyProperty<ICommand>(() => new RelayCommand(p2 => IsExpanded = true));
+
+        /// <summary>
         /// Import Data Files 
         /// <para/> Show the DataImport Dialog
         /// </summary>
