@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Security;
@@ -71,6 +72,9 @@ namespace SelvaRa
             // all read ActiveSettings.Instance.
             ActiveSettings.Initialize(SettingsServiceFacade.Instance, new SecureString());
             LanguageManager.LoadLanguage(ActiveSettings.Instance.Language, ActiveSettings.Instance.DecimalSeparator);
+            // The locale is applied again whenever the settings change: at a login (a user's own
+            // locale under DataGuard) and when saved settings are read again.
+            ActiveSettings.Instance.PropertyChanged += HandleActiveSettingsChanged;
             splashContext.Close();
             if (!ActiveSettings.Instance.IsConnectionAllowed)
             {
@@ -214,6 +218,11 @@ namespace SelvaRa
         void HandleReloadUIRequested(object sender, ReloadUiEventArgs e)
         {
             Dispatcher.Invoke(() => ReloadShell(e.ForceLogin));
+        }
+
+        void HandleActiveSettingsChanged(object sender, PropertyChangedEventArgs e)
+        {
+            Dispatcher.Invoke(() => LanguageManager.LoadLanguage(ActiveSettings.Instance.Language, ActiveSettings.Instance.DecimalSeparator));
         }
 
         void HandleCrcFailureDetected(object sender, CrcFailureEventArgs e)

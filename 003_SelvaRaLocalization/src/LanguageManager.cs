@@ -33,6 +33,11 @@ namespace SelvaRa.Localization
         public static CultureInfo CurrentCulture { get; private set; }
 
         /// <summary>
+        /// Gets the decimal separator the current culture was loaded with.
+        /// </summary>
+        private static DecimalSeparatorType CurrentDecimalSeparator { get; set; }
+
+        /// <summary>
         /// Static constructor.
         /// </summary>
         static LanguageManager()
@@ -65,11 +70,10 @@ namespace SelvaRa.Localization
         public static bool LoadLanguage(
             Language language, DecimalSeparatorType decimalSeparator = DecimalSeparatorType.Default)
         {
-            // This returns false when the requested language is already current, even if a
-            // different separator is asked for. It also returns false while SupportedLanguages is
-            // null, which is the case until SetSupportedLanguages is called or if it is passed
-            // null.
-            if (CurrentLanguage != language && SupportedLanguages?.Contains(language) == true)
+            // This returns false when the requested language and separator are already current. It
+            // also returns false while SupportedLanguages is null, which is the case until
+            // SetSupportedLanguages is called or if it is passed null.
+            if ((CurrentLanguage != language || CurrentDecimalSeparator != decimalSeparator) && SupportedLanguages?.Contains(language) == true)
                 {
                 try
                     {
@@ -114,6 +118,7 @@ namespace SelvaRa.Localization
             // Both fields must be set before EnsureLanguage, because it reads CurrentCulture.
             CurrentLanguage = language;
             CurrentCulture = info;
+            CurrentDecimalSeparator = decimalSeparator;
             EnsureLanguage();
         }
 

@@ -34,11 +34,14 @@ namespace SelvaRa.Tests.Localization
                 Assert.Equal("fr-FR", CultureInfo.CurrentCulture.Name);
                 Assert.Equal(".", LanguageManager.CurrentCulture.NumberFormat.NumberDecimalSeparator);
 
-                // The current language again, or one not supported, is refused and changes nothing.
-                Assert.False(LanguageManager.LoadLanguage(Language.French, DecimalSeparatorType.Comma));
+                // The current language and separator again, or a language not supported, is refused
+                // and changes nothing; another separator for the current language is applied.
+                Assert.False(LanguageManager.LoadLanguage(Language.French, DecimalSeparatorType.Period));
                 Assert.False(LanguageManager.LoadLanguage(Language.Japanese));
                 Assert.Equal(Language.French, LanguageManager.CurrentLanguage);
                 Assert.Equal(".", LanguageManager.CurrentCulture.NumberFormat.NumberDecimalSeparator);
+                Assert.True(LanguageManager.LoadLanguage(Language.French, DecimalSeparatorType.Comma));
+                Assert.Equal(",", LanguageManager.CurrentCulture.NumberFormat.NumberDecimalSeparator);
             }
             finally
             {
