@@ -197,6 +197,8 @@ namespace SelvaRa
         /// </summary>
         void ReloadShell(bool forceLogin)
         {
+            // An activation changes what the login and the shell offer.
+            ActiveSettings.Instance.Reload();
             if (forceLogin)
             {
                 var loginResult = RunLogin(false);
