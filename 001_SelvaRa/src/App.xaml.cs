@@ -117,6 +117,8 @@ namespace SelvaRa
 
         protected override void OnExit(ExitEventArgs e)
         {
+            if (ActiveSettings.Instance?.IsConnectionAllowed == true)
+                DsAuditTrail.Add(DsAuditEvent.ApplicationClosed, ActiveSettings.Instance.CurrentUser, _title);
             SystemEvents.SessionSwitch -= HandleSessionSwitch;
             _shell?.Dispose();
             _dialogEventManager?.Dispose();
