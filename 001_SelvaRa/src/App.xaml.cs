@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Security;
@@ -73,6 +74,9 @@ namespace SelvaRa
             // all read ActiveSettings.Instance.
             ActiveSettings.Initialize(SettingsServiceFacade.Instance, new SecureString());
             LanguageManager.LoadLanguage(ActiveSettings.Instance.Language, ActiveSettings.Instance.DecimalSeparator);
+            // The locale is applied again whenever the settings change: at a login (a user's own
+            // locale under DataGuard) and when saved settings are read again.
+            ActiveSettings.Instance.PropertyChanged += HandleActiveSettingsChanged;
             splashContext.Close();
             if (!ActiveSettings.Instance.IsConnectionAllowed)
             {
@@ -122,6 +126,8 @@ namespace SelvaRa
 
         protected override void OnExit(ExitEventArgs e)
         {
+            if (ActiveSettings.Instance?.IsConnectionAllowed == true)
+                DsAuditTrail.Add(DsAuditEvent.ApplicationClosed, ActiveSettings.Instance.CurrentUser, _title);
             SystemEvents.SessionSwitch -= HandleSessionSwitch;
             _scheduleAgent?.Dispose();
             _shell?.Dispose();
@@ -203,6 +209,8 @@ namespace SelvaRa
         /// </summary>
         void ReloadShell(bool forceLogin)
         {
+            // An activation changes what the login and the shell offer.
+            ActiveSettings.Instance.Reload();
             if (forceLogin)
             {
                 var loginResult = RunLogin(false);
@@ -224,6 +232,11 @@ namespace SelvaRa
         void HandleReloadUIRequested(object sender, ReloadUiEventArgs e)
         {
             Dispatcher.Invoke(() => ReloadShell(e.ForceLogin));
+        }
+
+        void HandleActiveSettingsChanged(object sender, PropertyChangedEventArgs e)
+        {
+            Dispatcher.Invoke(() => LanguageManager.LoadLanguage(ActiveSettings.Instance.Language, ActiveSettings.Instance.DecimalSeparator));
         }
 
         void HandleCrcFailureDetected(object sender, CrcFailureEventArgs e)
