@@ -93,8 +93,8 @@ namespace SelvaRa.Services.Search
           
           if (property != null)
           {
-            if (comparisonType == SearchComparisonType.CONTAINS ||
-              comparisonType == SearchComparisonType.NOT_CONTAINS)
+            if (comparisonType == SearchComparisonType.IS_CONTAINED ||
+              comparisonType == SearchComparisonType.IS_NOT_CONTAINED)
             {
               if (filter.Value1 is IEnumerable collection)
               {
@@ -102,7 +102,7 @@ namespace SelvaRa.Services.Search
 
                 // NotContains is the negation of Contains, so a row whose value is absent from the
                 // collection matches.
-                if (filter.ComparisonType == SearchComparisonType.NOT_CONTAINS)
+                if (filter.ComparisonType == SearchComparisonType.IS_NOT_CONTAINED)
                 {
                   exp = Expression.Not(exp);
                 }
@@ -205,8 +205,8 @@ namespace SelvaRa.Services.Search
         return Expression.Call(anyMethod, convertCall, lambda);
       }
 
-      if (test == SearchComparisonType.CONTAINS ||
-        test == SearchComparisonType.NOT_CONTAINS)
+      if (test == SearchComparisonType.IS_CONTAINED ||
+        test == SearchComparisonType.IS_NOT_CONTAINED)
       {
         throw new ArgumentException(
           "CreateExpression cannot be used for is contained comparisons");

@@ -232,8 +232,8 @@ namespace SelvaRa.Tests.Services
         {
             new object[] { new SearchFilter(AppAuditPropertyType.ActionId, SearchComparisonType.BETWEEN, 2, 3), new[] { 2, 3 } },
             new object[] { new SearchFilter(AppAuditPropertyType.ActionId, SearchComparisonType.OUTSIDE, 2, 2), new[] { 1, 3 } },
-            new object[] { new SearchFilter(AppAuditPropertyType.ActionId, SearchComparisonType.CONTAINS, new[] { 1, 3 }), new[] { 1, 3 } },
-            new object[] { new SearchFilter(AppAuditPropertyType.ActionId, SearchComparisonType.NOT_CONTAINS, new[] { 1, 3 }), new[] { 2 } },
+            new object[] { new SearchFilter(AppAuditPropertyType.ActionId, SearchComparisonType.IS_CONTAINED, new[] { 1, 3 }), new[] { 1, 3 } },
+            new object[] { new SearchFilter(AppAuditPropertyType.ActionId, SearchComparisonType.IS_NOT_CONTAINED, new[] { 1, 3 }), new[] { 2 } },
             new object[] { new SearchFilter(AppAuditPropertyType.Timestamp, SearchComparisonType.EQU, March5), new[] { 2 } },
             new object[] { new SearchFilter(AppAuditPropertyType.Timestamp, SearchComparisonType.GRT, March5), new[] { 3 } },
             new object[] { new SearchFilter(AppAuditPropertyType.Timestamp, SearchComparisonType.LEQ, March5), new[] { 1, 2 } },

@@ -45,7 +45,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
         public AppAuditHistoryVM(string header, AppType appType) : base(header)
         {
             _appType = appType;
-            if (_appType == AppType.DataPro2)
+            if (_appType == AppType.SelvaRa)
             {
                 _viewPermission = Permission.ViewSelvaRaAuditTrail;
                 _printPermission = Permission.PrintSelvaRaAuditTrail;
@@ -164,9 +164,9 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             SupportsArchiveData = true;
             _bindManager.RebindOnSettingChanged = true;
 
-            // SelvaRaPlus screens rebind when their audit trail changes. Other app types
+            // SelvaRa screens rebind when their audit trail changes. Other app types
             // recompute visibility whenever the data source or data changes.
-            if (_appType == AppType.DataPro2)
+            if (_appType == AppType.SelvaRa)
             {
                 EventBus.DsAuditTrailUpdated += HandleDsAuditTrailUpdated;
             }
@@ -191,7 +191,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             var appTypeId = SearchUtils.GetEntityPropertyAsExpression(parameter, "AppTypeId");
             var actionId = SearchUtils.GetEntityPropertyAsExpression(parameter, "ActionId");
             var dsPlusEvents = Enum.GetValues(typeof(DsAuditEvent)).Cast<int>().Select(
-                p => Tuple.Create(EnumNames.GetName((DsAuditEvent)p), p, AppType.DataPro2));
+                p => Tuple.Create(EnumNames.GetName((DsAuditEvent)p), p, AppType.SelvaRa));
             var dpEvents = Enum.GetValues(typeof(DpAuditEvent)).Cast<int>().Select(
                 p => Tuple.Create(EnumNames.GetName((DpAuditEvent)p), p, AppType.DataPro2));
             // The tuples carry the app type, so an action id shared by both apps still yields two
@@ -492,17 +492,17 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 
         public void UpdateVisibility(object sender, EventArgs e)
         {
-            // SelvaRaPlus is always treated as having data. Only other app types query for it.
+            // SelvaRa is always treated as having data. Only other app types query for it.
             var hasAny = true;
-            if (_appType != AppType.DataPro2)
+            if (_appType != AppType.SelvaRa)
             {
                 List<SearchFilter> filters = new List<SearchFilter>()
                 {
                     new SearchFilter(AppAuditPropertyType.AppType, SearchComparisonType.EQU, _appType)
                 };
-                // The Archive source is checked first. The compare archive is consulted only when
-                // it is the active source and the archive has nothing.
-                hasAny = DataServiceUtil.HasAny<AppAudit>(DataSourceType.HvdsArchiveViewDb, filters);
+                // The active source is checked first. The archive database is consulted only when
+                // it is the active source and nothing was found.
+                hasAny = DataServiceUtil.HasAny<AppAudit>(DataSourceManager.ActiveDataSource, filters);
                 if (!hasAny && DataSourceManager.ActiveDataSource == DataSourceType.HvdsArchiveDb)
                 {
                     hasAny = DataServiceUtil.HasAny<AppAudit>(DataSourceType.HvdsArchiveDb, filters);
@@ -540,9 +540,9 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 
         private AppAuditEntryVM LoadItem(AppAuditEntryVM item)
         {
-            // A single row is reloaded from the Archive source, whatever source is active. A
+            // A single row is reloaded from the active source, like the page it belongs to. A
             // missing entry yields null.
-            var audit = new AuditDataService(DataSourceType.HvdsArchiveViewDb).FetchAppAuditEntry(item.AppAuditId);
+            var audit = new AuditDataService(DataSourceManager.ActiveDataSource).FetchAppAuditEntry(item.AppAuditId);
             if (audit == null)
             {
                 return null;
