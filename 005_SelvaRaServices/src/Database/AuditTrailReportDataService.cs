@@ -224,7 +224,7 @@ namespace SelvaRa.Services.Database
                         // The audit text records the required review and approval counts from the
                         // workflow in force when signing completed.
                         var details = string.Format(DsResources.Report_SignedByRequired, workflowStatus.Workflow.RequiredReviews, workflowStatus.Workflow.RequiredApprovals);
-                        var appAudit = DsAuditTrail.Create(DsAuditEvent.SignAuditReport,
+                        var appAudit = DsAuditTrail.Create(DsAuditEvent.CompleteWorkflowAuditReport,
                                                            ActiveSettings.Instance.CurrentUser,
                                                            details,
                                                            report.Name, // reference
@@ -308,7 +308,7 @@ namespace SelvaRa.Services.Database
                             }
 
                             var details = string.Format(DsResources.Report_SignedByRequiredAuto, newConfig.RequiredReviewSignatures, newConfig.RequiredApproveSignatures);
-                            var appAuditRecord = DsAuditTrail.Create(DsAuditEvent.CompleteWorkflowAuditReport,
+                            var appAuditRecord = DsAuditTrail.Create(DsAuditEvent.AutoCompleteWorkflowAuditReport,
                                                                ActiveSettings.Instance.CurrentUser,
                                                                details,
                                                                report.Name, // reference

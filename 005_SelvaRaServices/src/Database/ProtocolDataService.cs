@@ -492,7 +492,7 @@ namespace SelvaRa.Services.Database
                         // The audit text records the required review and approval counts of the
                         // workflow in effect when the manual completion was made.
                         string auditStr = string.Format(DsResources.Report_SignedByRequired, workflowStatus.Workflow.RequiredReviews, workflowStatus.Workflow.RequiredApprovals);
-                        var audit = DsAuditTrail.Create(DsAuditEvent.CompleteWorkflowAuditReport, Objects.Application.Settings.ActiveSettings.Instance.CurrentUser, auditStr, report.Name);
+                        var audit = DsAuditTrail.Create(DsAuditEvent.CompleteWorkflowProtocol, Objects.Application.Settings.ActiveSettings.Instance.CurrentUser, auditStr, report.Name);
                         ctx.AppAudits.Add(audit);
                         var success = ctx.SaveChanges();
                         if (success > 0)
@@ -541,7 +541,7 @@ namespace SelvaRa.Services.Database
                         {
                             report.WorkflowComplete = true;
                             var statusMessage = string.Format(DsResources.Report_SignedByRequiredAuto, newConfig.RequiredReviewSignatures, newConfig.RequiredApproveSignatures);
-                            var audit = DsAuditTrail.Create(DsAuditEvent.CompleteWorkflowAuditReport, Objects.Application.Settings.ActiveSettings.Instance.CurrentUser, statusMessage, report.Name);
+                            var audit = DsAuditTrail.Create(DsAuditEvent.AutoCompleteWorkflowProtocol, Objects.Application.Settings.ActiveSettings.Instance.CurrentUser, statusMessage, report.Name);
                             ctx.AppAudits.Add(audit);
                         }
                         // Saving each batch of 5000 before querying again keeps the tracked set

@@ -168,7 +168,7 @@ namespace SelvaRa.Services.Database
                     var reportDetails = string.Format(DsResources.Report_SignedByRequired, workflowStatus.Workflow.RequiredReviews, workflowStatus.Workflow.RequiredApprovals);
 
                     // create audit trail
-                    var auditTrail = DsAuditTrail.Create(DsAuditEvent.CompleteWorkflowAuditReport,
+                    var auditTrail = DsAuditTrail.Create(DsAuditEvent.CompleteWorkflowSampleReport,
                         ActiveSettings.Instance.CurrentUser, reportDetails, report.Name);
 
                     ctx.AppAudits.Add(auditTrail);
@@ -218,7 +218,7 @@ namespace SelvaRa.Services.Database
                         var reportDetails = string.Format(DsResources.Report_SignedByRequiredAuto, newConfig.RequiredReviewSignatures, newConfig.RequiredApproveSignatures);
 
                         // create audit trail
-                        var auditTrail = DsAuditTrail.Create(DsAuditEvent.AutoCompleteWorkflowAuditReport, ActiveSettings.Instance.CurrentUser, reportDetails, report.Name);
+                        var auditTrail = DsAuditTrail.Create(DsAuditEvent.AutoCompleteWorkflowSampleReport, ActiveSettings.Instance.CurrentUser, reportDetails, report.Name);
                         ctx.AppAudits.Add(auditTrail);
                     }
 

@@ -242,7 +242,7 @@ namespace SelvaRa.Services.Export
             {
                 case AppType.DataPro2:
                     options.Prefix = ActiveSettings.Instance.DataProAuditsPrefix;
-                    auditEvent = DsAuditEvent.ExportAnalyzerAuditTrail;
+                    auditEvent = DsAuditEvent.ExportDataPro2AuditTrail;
                     break;
 
                 case AppType.SelvaRa:
