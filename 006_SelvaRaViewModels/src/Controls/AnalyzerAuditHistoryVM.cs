@@ -339,11 +339,11 @@ namespace SelvaRa.ViewModels.Controls
         {
             get
             {
-                // Access permission is required first. On a source database the separate export
+                // Access permission is required first. On a source database the archive export
                 // permission is not needed. An enabled data export type is also required.
                 if (Settings.HasPermission(Permission.ExportAnalyzerAuditTrail))
                 {
-                    if (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.ExportAnalyzerAuditTrail))
+                    if (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.ExportArchiveData))
                     {
                         return Settings.EnabledExportTypes.HasDataExportType();
                     }
@@ -386,11 +386,11 @@ namespace SelvaRa.ViewModels.Controls
         }
 
         /// <summary>
-        /// Same rule as export: the access permission always, and the print permission only when
-        /// not on a source database.
+        /// Same rule as export: the access permission always, and the archive print permission only
+        /// when not on a source database.
         /// </summary>
         public Boolean ShowPrintButton => Settings.HasPermission(Permission.PrintAnalyzerAuditTrail) &&
-                                          (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.PrintAnalyzerAuditTrail));
+                                          (DataSourceManager.IsSourceDatabase || Settings.HasPermission(Permission.PrintArchiveData));
 
         private Boolean CanPrint()
         {
