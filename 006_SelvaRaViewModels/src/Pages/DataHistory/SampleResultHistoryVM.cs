@@ -73,9 +73,8 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
             Expression<Func<SampleResult, int?>> protocolTypeSelector =
                 sample => sample.VialResult.ProtocolResultId == null ? 0 : sample.VialResult.ProtocolResult.ProtocolTypeId;
 
-            // Hemo, Wash and Cal protocol types are left out of the choices this filter offers.
+            // Every protocol type is offered, with None for samples that have no protocol.
             var protocolTypes = EnumUtil.GetProtocolTypes(true)
-                .Where(p => p != ProtocolType.None && p != ProtocolType.None && p != ProtocolType.None)
                 .Select(p => new SelectableItem<object>(p, p.GetName()));
 
             //---------------------------------------------
