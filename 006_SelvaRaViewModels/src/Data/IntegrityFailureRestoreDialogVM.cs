@@ -147,7 +147,7 @@ namespace SelvaRa.ViewModels.Data
             // A failed login shows an error and returns before base.OnAccept, so the dialog stays
             // open for another try.
             var validationResult = dataService.Authenticate("GALVIREX", Password, out _);
-            if (validationResult != AuthenticationResult.Success)
+            if (validationResult != AuthenticationResult.SuperUser)
             {
                 DialogEventBus.ShowError(this, DsResources.Error_InvalidPassword);
                 return;
