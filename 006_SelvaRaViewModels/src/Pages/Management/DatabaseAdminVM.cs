@@ -180,7 +180,8 @@ namespace SelvaRa.ViewModels.Pages.Management
         public void Restore()
         {
             // Restore
-            var args = new RestoreDialogEventArgs();
+            // The dialog opens on the saved backup folder; a failed read leaves it empty.
+            var args = new RestoreDialogEventArgs { BackupPath = ConfigDataService.FetchDatabaseConfig()?.BackupPath };
             if (DialogEventBus.SelectRestoreOptions(this, args))
             {
                 bool canceled = false;
@@ -229,7 +230,10 @@ namespace SelvaRa.ViewModels.Pages.Management
 
         public void Archive() // This is hard triggered by user only (button on page or button on prompt)
         {
-            var args = new ArchiveDialogEventArgs();
+            // The dialog opens on the saved archive folders, which a user without the archive
+            // settings permission can't change.
+            var config = ConfigDataService.FetchDatabaseConfig();
+            var args = new ArchiveDialogEventArgs { ArchivePath = config?.ArchivePath, ArchiveBackupPath = config?.ArchiveBackupPath };
             while (DialogEventBus.SelectArchiveOptions(this, args))
             {
                 if (!ArchiveDataService.HasDataToArchive(args.ArchiveStartDate))
