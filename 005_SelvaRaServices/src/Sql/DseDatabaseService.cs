@@ -626,10 +626,10 @@ namespace SelvaRa.Services.Sql
                     success = BackupDb(hvCatalog, backupFilePath) && (validResult || !isCrcCheckAFailure);
                     waitHandle.Set();
                 });
-                // Protocol archives keep Protocol activity alive, and scheduled-style backups that
-                // hold no data lock keep Data activity alive. A manual backup leaves this null.
+                // Archives keep the Archive lock's activity alive, and scheduled-style backups that
+                // hold no data lock keep Import activity alive. A manual backup leaves this null.
                 DataProcessingType? activityToResetApiTimeout = null;
-                if (lockDataProtocols) activityToResetApiTimeout = DataProcessingType.Import;
+                if (lockDataProtocols) activityToResetApiTimeout = DataProcessingType.Archive;
                 else if (!lockDataOperations) activityToResetApiTimeout = DataProcessingType.Import;
                 // -1 is an infinite wait, which happens only for a manual backup. That reason
                 // takes both locks, so neither activity needs a keep-alive.
