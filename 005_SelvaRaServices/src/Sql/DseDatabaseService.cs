@@ -626,13 +626,13 @@ namespace SelvaRa.Services.Sql
                     success = BackupDb(hvCatalog, backupFilePath) && (validResult || !isCrcCheckAFailure);
                     waitHandle.Set();
                 });
-                // Archives keep the Archive lock's activity alive, and scheduled-style backups that
-                // hold no data lock keep Import activity alive. A manual backup leaves this null.
+                // Archive and manual backups keep the Archive lock's activity alive, and scheduled
+                // backups that hold no data lock keep Import activity alive. A restore's backup
+                // leaves this null.
                 DataProcessingType? activityToResetApiTimeout = null;
                 if (lockDataProtocols) activityToResetApiTimeout = DataProcessingType.Archive;
                 else if (!lockDataOperations) activityToResetApiTimeout = DataProcessingType.Import;
-                // -1 is an infinite wait, which happens only for a manual backup. That reason
-                // takes both locks, so neither activity needs a keep-alive.
+                // -1 is an infinite wait, which happens only for a restore's backup.
                 var waitTimeout = activityToResetApiTimeout.HasValue ? 300000 : -1;
                 // The backup runs on a worker thread while this thread wakes every 300000 ms (five
                 // minutes) to mark the chosen activity as still busy. When no activity needs that,
