@@ -73,8 +73,10 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
             Expression<Func<SampleResult, int?>> protocolTypeSelector =
                 sample => sample.VialResult.ProtocolResultId == null ? 0 : sample.VialResult.ProtocolResult.ProtocolTypeId;
 
-            // Every protocol type is offered, with None for samples that have no protocol.
+            // Every protocol type this product imports is offered, with None for samples that have
+            // no protocol; HV_Pharma, which no import gives and which has no name, is left out.
             var protocolTypes = EnumUtil.GetProtocolTypes(true)
+                .Where(p => p != ProtocolType.HV_Pharma)
                 .Select(p => new SelectableItem<object>(p, p.GetName()));
 
             //---------------------------------------------
