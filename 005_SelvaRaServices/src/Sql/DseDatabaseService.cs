@@ -626,12 +626,12 @@ namespace SelvaRa.Services.Sql
                     success = BackupDb(hvCatalog, backupFilePath) && (validResult || !isCrcCheckAFailure);
                     waitHandle.Set();
                 });
-                // Archive and manual backups keep the Archive lock's activity alive, and scheduled
-                // backups that hold no data lock keep Import activity alive. A restore's backup
-                // leaves this null.
+                // Each backup keeps the lock it runs under alive: a manual backup the Import lock it
+                // took above, an archive's backup the archive's Archive lock, and a scheduled backup
+                // the Backup lock that the schedule agent holds. A restore's backup leaves this null.
                 DataProcessingType? activityToResetApiTimeout = null;
-                if (lockDataProtocols) activityToResetApiTimeout = DataProcessingType.Archive;
-                else if (!lockDataOperations) activityToResetApiTimeout = DataProcessingType.Import;
+                if (lockDataProtocols) activityToResetApiTimeout = locked ? DataProcessingType.Import : DataProcessingType.Archive;
+                else if (!lockDataOperations) activityToResetApiTimeout = DataProcessingType.Backup;
                 // -1 is an infinite wait, which happens only for a restore's backup.
                 var waitTimeout = activityToResetApiTimeout.HasValue ? 300000 : -1;
                 // The backup runs on a worker thread while this thread wakes every 300000 ms (five
