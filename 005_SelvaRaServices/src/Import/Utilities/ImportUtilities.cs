@@ -298,7 +298,7 @@ namespace SelvaRa.Services.Import.Utilities
 
             if (str.Contains("分析装置"))
             {
-                return Language.Chinese_Traditional;
+                return Language.Japanese;
             }
 
             if (str.Contains("分析仪"))
