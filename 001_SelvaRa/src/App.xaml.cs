@@ -52,7 +52,7 @@ namespace SelvaRa
             var splashContext = new SplashDialogViewModel(_title);
             new SplashScreen(splashContext).Show();
 
-            LanguageManager.SetSupportedLanguages(Enum.GetValues(typeof(Language)).Cast<Language>().Where(p => p != Language.Undefined).ToArray());
+            LanguageManager.SetSupportedLanguages(AppConstants.SupportedLanguages);
             LanguageManager.LoadLanguage(LanguageManager.GetLanguage(CultureInfo.InstalledUICulture.Name));
 
             CefUtil.EnsureCefInitialized();

@@ -29,6 +29,11 @@ namespace SelvaRa.Objects.Application
         public const string DefaultServerInstance = "HVDSSERVER";
 
         /// <summary>
+        /// The languages the app offers: the ones EnumNames.GetName can name.
+        /// </summary>
+        public static readonly Language[] SupportedLanguages = { Language.English, Language.Japanese, Language.Chinese_Simplified };
+
+        /// <summary>
         /// Comes from the entry assembly. GetEntryAssembly returns null in some hosts, for example
         /// unit-test runners, and then this throws.
         /// </summary>

@@ -69,11 +69,12 @@ namespace SelvaRa.Services.DataGuard
         /// </summary>
         public void SetSelectedOptions(IEnumerable<int> optionIds)
         {
+            // Every pick starts unmarked, so an item unticked and ticked again is kept.
+            foreach(var item in _user.UserAccessLevelItems)
+                item.IsMarkedForDeletion = false;
             switch (AccessLevel)
             {
                 case AccessLevelType.Region:
-                    foreach(var item in _user.UserAccessLevelItems)
-                        item.IsMarkedForDeletion = false;
                     // Items with no id for this level are marked too, since they cannot match any
                     // pick.
                     foreach(var item in _user.UserAccessLevelItems.Where(p => p.RegionId == null || !optionIds.Contains(p.RegionId.Value)))

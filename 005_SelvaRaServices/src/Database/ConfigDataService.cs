@@ -602,7 +602,7 @@ namespace SelvaRa.Services.Database
                 AutoImportEnabled = false,
                 ImportInterval = 30,
                 ImportStartDate = null,
-                ImportDataTypes = (int)ImportDataType.All
+                ImportDataTypes = (int)ImportDataType.All - 1 // 255: every type's bit, not the All flag
             };
         }
 

@@ -47,11 +47,11 @@ namespace SelvaRa.Services.Import
                 }
             }
 
-            // The import runs once for all validated analyzers, using the data types from the
-            // default configuration.
+            // The import runs once for all validated analyzers, using the data types saved on the
+            // Auto imports page (or the defaults when none are saved).
             if (importFiles.Count() > 0)
             {
-                var config = ConfigDataService.GetDefaultDatabaseConfig();
+                var config = ConfigDataService.FetchDatabaseConfig() ?? ConfigDataService.GetDefaultDatabaseConfig();
                 var importService = new ImportServiceController(progress, token);
                 bool result = importService.ImportFromAnalyzers(importFiles, (ImportDataType)config.ImportDataTypes, null, true, null);
 

@@ -492,7 +492,7 @@ namespace SelvaRa.Services.Import
             // every other type is skipped.
             if ((protocolType == ProtocolType.Calibration && selectedDataTypes.HasFlag(ImportDataType.Calibration_History)) ||
                 (protocolType == ProtocolType.Validation && selectedDataTypes.HasFlag(ImportDataType.Validation_History)) ||
-                (protocolType == ProtocolType.Verification && selectedDataTypes.HasFlag(ImportDataType.Validation_History)) ||
+                (protocolType == ProtocolType.User && selectedDataTypes.HasFlag(ImportDataType.Data_History)) ||
                 (protocolType == ProtocolType.Verification && selectedDataTypes.HasFlag(ImportDataType.Verification_History)))
             {
                 return true;

@@ -80,7 +80,7 @@ namespace SelvaRa.Tests.Services
             "Suitability: 98%", "Verification,Passed" }).ToArray();
 
         [Fact]
-        public void Dp900SystemSuitabilityIsAVerificationAndRobustnessAValidation()
+        public void Dp900ProtocolsAreTypedAndEachComesInUnderItsOwnTick()
         {
             using (var dir = new TempFile())
             {
@@ -89,9 +89,17 @@ namespace SelvaRa.Tests.Services
                 var protocol = new DataPro900ImportService().CreateImportContainer(file, ImportDataType.Verification_History).ProtocolRecords.Single();
                 Assert.Equal(("System Suitability", ProtocolType.Verification, true), (protocol.Name, protocol.ProtocolTypeId, protocol.Passed));
 
+                // A verification needs its own tick.
+                Assert.Empty(new DataPro900ImportService().CreateImportContainer(file, ImportDataType.Validation_History).ProtocolRecords);
+
                 File.WriteAllLines(file.FilePath, Dp900SystemSuitability.Select(l => l.Replace("Benzoquinone Standard,Standard", "Benzoquinone Standard,Robustness")));
                 protocol = new DataPro900ImportService().CreateImportContainer(file, ImportDataType.Validation_History).ProtocolRecords.Single();
                 Assert.Equal(("Robustness", ProtocolType.Validation), (protocol.Name, protocol.ProtocolTypeId));
+
+                // A grab run, matching no known layout, is a result.
+                File.WriteAllLines(file.FilePath, Dp900SystemSuitability.Take(5).Concat(new[] { "Tap Water,Sample,L1,1,1,False,2024-03-05 10:00:00,0.5,0.1,0.6,Auto,Auto,1,1,False,,,False" }));
+                protocol = new DataPro900ImportService().CreateImportContainer(file, ImportDataType.Data_History).ProtocolRecords.Single();
+                Assert.Equal(("DataPro 900 Grab_20240305_100000", ProtocolType.User), (protocol.Name, protocol.ProtocolTypeId));
             }
         }
     }

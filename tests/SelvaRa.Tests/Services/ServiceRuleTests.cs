@@ -288,6 +288,24 @@ namespace SelvaRa.Tests.Services
         }
 
         [Theory]
+        [InlineData(AccessLevelType.Region)]
+        [InlineData(AccessLevelType.Site)]
+        [InlineData(AccessLevelType.Location)]
+        [InlineData(AccessLevelType.Analyzer)]
+        public void AnAccessItemUntickedAndTickedAgainIsKept(AccessLevelType level)
+        {
+            var item = new UserAccessLevelItem { UserAccessLevelItemId = 4, RegionId = 1, SiteId = 1, LocationId = 1, AnalyzerId = 1 };
+            var user = new User { AccessLevelType = (int)level };
+            user.UserAccessLevelItems.Add(item);
+            var service = new UserAccessLevelService(user);
+            service.SetSelectedOptions(new int[0]);
+            Assert.True(item.IsMarkedForDeletion);
+            service.SetSelectedOptions(new[] { 1 });
+            Assert.False(item.IsMarkedForDeletion);
+            Assert.Equal(new[] { 1 }, service.GetSelectedOptionIds());
+        }
+
+        [Theory]
         [InlineData(false, 30, 400, false, false)]
         [InlineData(true, 30, 29, false, false)]
         [InlineData(true, 30, 30, false, true)]

@@ -2,6 +2,7 @@ using System.Linq;
 using System.Security;
 using SelvaRa.Objects.Application.Settings;
 using SelvaRa.ViewModels.Pages.Configuration.Export;
+using SelvaRa.ViewModels.Pages.Management;
 using Xunit;
 
 namespace SelvaRa.Tests.ViewModels
@@ -38,6 +39,17 @@ namespace SelvaRa.Tests.ViewModels
             group.ResetToDefaultsCommand.Execute(null);
             Assert.True(group.MatchesDefaults);
             Assert.True(group.HasChanges);
+        }
+
+        [Fact]
+        public void OnTheDefaultConfigurationAutoImportsTicksEverySixTypesWithNoUnsavedChanges()
+        {
+            // No database serves this machine, so the page loads the default configuration, as
+            // it does when no configuration row is stored.
+            ActiveSettings.Initialize(new SettingsService(), new SecureString());
+            var group = new AutoImportsSettings();
+            Assert.Equal(6, group.DataTypes.Count(t => t.IsSelected));
+            Assert.False(group.HasChanges);
         }
     }
 }

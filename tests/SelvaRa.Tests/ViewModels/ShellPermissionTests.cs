@@ -38,10 +38,11 @@ namespace SelvaRa.Tests.ViewModels
         {
             var service = SignInUnderDataGuard();
             // The locale group lists the languages the app supports, which the app's start sets.
-            LanguageManager.SetSupportedLanguages(Language.English);
+            LanguageManager.SetSupportedLanguages(AppConstants.SupportedLanguages);
             var page = new SettingPageVM(service);
             page.BindData();
             Assert.Equal(AppSettingsSource.Default, page.SelectedSource);
+            Assert.Equal(9, page.Groups.Count());
             Assert.All(page.Groups, group => Assert.True(group.IsReadOnly));
 
             // In the order of the page's groups: locale, import, print, export paths, export

@@ -431,6 +431,8 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                 user.UserRoleId = UserRole.Value;
                 user.AccessLevelType = (int)AccessLevel.Value;
                 user.ForcePasswordExpiration = UseSelvaRaAuthentication && SetPasswordToExpired;
+                // The creator is recorded so a user without ViewUserList still sees the accounts they added.
+                user.CreatedById = ActiveSettings.Instance.CurrentUser?.UserId;
                 // Only in SelvaRa mode is a single hashed password entry seeded. Directory users
                 // get no password history.
                 user.UserPasswordHistories.Clear();

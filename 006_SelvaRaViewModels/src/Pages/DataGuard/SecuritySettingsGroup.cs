@@ -618,6 +618,8 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                 UserNameMinLength = UserIDLengthMin,
                 UserNameMaxLength = UserIDLengthMax,
                 PasswordMinLength = PasswordLengthMin,
+                // The page has no control for the maximum, so the stored one is kept.
+                PasswordMaxLength = _savedConfig.PasswordMaxLength,
                 PasswordMinUpperCase = RequiredUpperCase,
                 PasswordMinLowerCase = RequiredLowerCase,
                 PasswordMinNumeric = RequiredNumerics,
