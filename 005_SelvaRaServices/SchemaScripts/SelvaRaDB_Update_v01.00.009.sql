@@ -540,9 +540,17 @@ IF NOT EXISTS (SELECT 1 FROM [dbo].[DataGuardConfig])
 		[DataGuardTabTimeoutEnabled], [DataGuardTabTimeout], [IsCommentRequired], [RequiredReviewSignatures], [RequiredApproveSignatures], [SignatureReasons])
 	VALUES (1, 90, 1, 3, 8, 20, 6, 20, 1, 0, 1, 0, 5, 0, 0, 60, 0, 1, 1, N'Reviewed Reason,Approved Reason,Rejected Reason');
 SET IDENTITY_INSERT [dbo].[UserRole] ON;
-INSERT INTO [dbo].[UserRole] ([UserRoleId], [Description]) SELECT v.[Id], v.[Description] FROM (VALUES (1, N'Administrator'), (2, N'Supervisor'), (3, N'Operator')) v ([Id], [Description])
+INSERT INTO [dbo].[UserRole] ([UserRoleId], [Description]) SELECT v.[Id], v.[Description] FROM (VALUES (-1, N'Super User'), (1, N'Administrator'), (2, N'Supervisor'), (3, N'Operator')) v ([Id], [Description])
 	WHERE NOT EXISTS (SELECT 1 FROM [dbo].[UserRole] x WHERE x.[UserRoleId] = v.[Id]);
 SET IDENTITY_INSERT [dbo].[UserRole] OFF;
+SET IDENTITY_INSERT [dbo].[User] ON;
+IF NOT EXISTS (SELECT 1 FROM [dbo].[User] WHERE [UserId] = -1)
+	INSERT INTO [dbo].[User] ([UserId], [UserRoleId], [UserName], [LastUpdatedDate], [CreatedDate], [PasswordChangedDate], [Status], [FailedLoginAttempts], [ForcePasswordExpiration], [AccessLevelType])
+	VALUES (-1, -1, N'GALVIREX', SYSDATETIMEOFFSET(), SYSDATETIMEOFFSET(), SYSDATETIMEOFFSET(), 0, 0, 0, 0);
+SET IDENTITY_INSERT [dbo].[User] OFF;
+IF NOT EXISTS (SELECT 1 FROM [dbo].[DatabaseConfig])
+	INSERT INTO [dbo].[DatabaseConfig] ([AutoArchiveEnabled], [ArchiveInterval], [ArchiveAfter], [AutoBackupEnabled], [BackupInterval], [AutoImportEnabled], [ImportInterval], [ImportDataTypes])
+	VALUES (0, 30, 60, 0, 30, 0, 30, 255);
 INSERT INTO [dbo].[UserRolePermission] ([UserRoleId], [PermissionTypeId]) SELECT v.[RoleId], v.[Id] FROM (VALUES (1, 1), (1, 11), (1, 12), (1, 20), (1, 21), (1, 22), (1, 23), (1, 30), (1, 31), (1, 32), (1, 33), (1, 34), (1, 35), (1, 36), (1, 40), (1, 41), (1, 42), (1, 50), (1, 51), (1, 52), (1, 53), (1, 54), (1, 55), (1, 63), (1, 64), (1, 65), (1, 66), (1, 67), (1, 68), (1, 71), (1, 72), (1, 73), (1, 74), (1, 75), (1, 76), (1, 89), (1, 90), (1, 91), (1, 92), (1, 93), (1, 100), (1, 101), (1, 102), (1, 103), (1, 110), (1, 111), (1, 112), (1, 113), (1, 120), (1, 121), (1, 122), (1, 123), (1, 130), (1, 131), (1, 132), (1, 140), (1, 141), (1, 142), (1, 143), (1, 150), (1, 151), (1, 152), (1, 153), (1, 160), (1, 161), (1, 162), (1, 163), (1, 170), (1, 171), (1, 172), (1, 180), (1, 181), (1, 182), (1, 183), (1, 184), (1, 185), (1, 190), (1, 191), (1, 200), (1, 201), (1, 202), (1, 203), (1, 204), (2, 12), (2, 20), (2, 21), (2, 22), (2, 23), (2, 64), (2, 66), (2, 68), (2, 72), (2, 74), (2, 76), (2, 89), (2, 90), (2, 91), (2, 92), (2, 93), (2, 100), (2, 101), (2, 102), (2, 103), (2, 110), (2, 111), (2, 112), (2, 113), (2, 120), (2, 121), (2, 122), (2, 123), (2, 181), (2, 183), (2, 185), (2, 191), (2, 200), (2, 201), (2, 202), (2, 203), (2, 204), (3, 12), (3, 20), (3, 21), (3, 22), (3, 23), (3, 64), (3, 66), (3, 68), (3, 72), (3, 74), (3, 76), (3, 89), (3, 90), (3, 91), (3, 92), (3, 100), (3, 101), (3, 102), (3, 110), (3, 111), (3, 112), (3, 120), (3, 121), (3, 122), (3, 181), (3, 183), (3, 185), (3, 191), (3, 200), (3, 202), (3, 203)) v ([RoleId], [Id])
 	WHERE NOT EXISTS (SELECT 1 FROM [dbo].[UserRolePermission] x WHERE x.[UserRoleId] = v.[RoleId]);
 IF NOT EXISTS (SELECT 1 FROM [dbo].[SystemConfig])

@@ -227,7 +227,7 @@ namespace SelvaRa.Services.Database
                                 var protocolResultExts = protocols.Where(p => p.ProtocolResultExt != null)
                                     .Select(p => p.ProtocolResultExt);
                                 success &= DseDatabaseService.BulkInsertOrUpdate(hvCtx, protocolResultExts,
-                                   updateIdentityKeys: false, options: sqlBulkCopyOption);
+                                   updateIdentityKeys: false, options: sqlBulkCopyOption, isKeyIdentity: false);
 
                                 var protocolResultSummaries = protocols.SelectMany(p => p.ProtocolResultSummaries);
                                 success &= DseDatabaseService.BulkInsertOrUpdate(hvCtx, protocolResultSummaries,
@@ -394,7 +394,7 @@ namespace SelvaRa.Services.Database
                         if (vialResultExts.Any())
                         {
                             success &= DseDatabaseService.BulkInsertOrUpdate(ctx, vialResultExts,
-                                updateIdentityKeys: false, options: sqlBulkCopyOption);
+                                updateIdentityKeys: false, options: sqlBulkCopyOption, isKeyIdentity: false);
                         }
 
                         var sampleResults = vrs.SelectMany(vr => vr.SampleResults);

@@ -1154,7 +1154,7 @@ namespace SelvaRa.Services.Import
                     DeviceErrorDataService.SaveDeviceErrors(errorHistory, progress?.StartAggregateSubProgress());
 
                     //Audit updated errors
-                    if ((action & ImportAction.PartialAddOrUpdate) > 0)
+                    if (action.HasFlag(ImportAction.Updated))
                         DsAuditTrail.Add(DsAuditEvent.ImportFiles,
                             ActiveSettings.Instance.CurrentUser,
                             string.Format(DsResources.Audit_ErrorRecordsUpdated, updates, analyzerType),

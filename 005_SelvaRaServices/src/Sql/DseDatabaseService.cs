@@ -1074,7 +1074,7 @@ namespace SelvaRa.Services.Sql
                     var lastDeviceAuditTime = ctx.DeviceAudits.OrderBy(p => p.TimeStamp).FirstOrDefault()?.TimeStamp;
                     // Installer audit entries are left out, so an install alone does not count as
                     // the oldest record.
-                    var lastAppRunAuditTime = ctx.AppAudits.Where(p => p.AppTypeId != (int)AppType.SelvaRa).OrderBy(p => p.Timestamp).FirstOrDefault()?.Timestamp;
+                    var lastAppRunAuditTime = ctx.AppAudits.Where(p => p.AppTypeId != (int)AppType.SelvaRa || p.ActionId != (int)DsAuditEvent.ApplicationInstall).OrderBy(p => p.Timestamp).FirstOrDefault()?.Timestamp;
                     var lastErrorTime = ctx.DeviceErrorHistories.OrderBy(p => p.EventDate).FirstOrDefault()?.EventDate;
 
                     recordDate = lastSampleTime;

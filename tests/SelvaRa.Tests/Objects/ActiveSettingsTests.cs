@@ -32,13 +32,14 @@ namespace SelvaRa.Tests.Objects
             }
 
             public SystemConfig FetchSystemConfig() => new SystemConfig { ActivationKey = "key", AuthenticationMode = 1 };
-            public DataGuardConfig FetchDataGuardConfig() => new DataGuardConfig { SignatureReasons = "Review,Approve", RequiredReviewSignatures = 1 };
+            public DataGuardConfig DataGuard = new DataGuardConfig { SignatureReasons = "Review,Approve", RequiredReviewSignatures = 1 };
+            public DataGuardConfig FetchDataGuardConfig() => DataGuard;
             public DatabaseConfig FetchDatabaseConfig() => new DatabaseConfig { ArchivePath = @"C:\Archive" };
             public AppSettings FetchAppSettings(AppSettingsSource source) => Settings[source];
             public bool SaveAppSettings(AppSettingsSource source, AppSettings settings, User signer, string comments) => true;
             public User FetchUser(int userId) => new User { UserId = userId };
             public IEnumerable<Permission> FetchUserPermissions(int userId) => Permissions;
-            public bool IsSuperUser(User user) => false;
+            public bool IsSuperUser(User user) => user.UserId == -1;
             public int GetPasswordKey() => 42;
             public bool IsCrcIntegrityValid() => true;
             public Activations GetActivations(SystemConfig config) => Activations;
@@ -84,6 +85,36 @@ namespace SelvaRa.Tests.Objects
             {
                 EventBus.CurrentUserChanged -= count;
             }
+        }
+
+        [Fact]
+        public void ASavedDataGuardConfigIsInForceAtOnce()
+        {
+            var service = new Service();
+            ActiveSettings.Initialize(service, new SecureString());
+            var changed = new List<string>();
+            ActiveSettings.Instance.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+
+            service.DataGuard = new DataGuardConfig { SignatureReasons = "Review,Approve,Reject", RequiredReviewSignatures = 2 };
+            EventBus.OnDataGuardConfigUpdated();
+
+            Assert.Equal(new[] { "Review", "Approve", "Reject" }, ActiveSettings.Instance.SignatureReasons);
+            Assert.Equal(2, ActiveSettings.Instance.RequiredReviews);
+            Assert.Contains(nameof(ActiveSettings.RequiredReviews), changed);
+        }
+
+        [Fact]
+        public void TheSuperUserSignsInWithEveryPermission()
+        {
+            var service = new Service { Activations = new Activations { Features = { SoftwareFeature.DataGuard } } };
+            ActiveSettings.Initialize(service, new SecureString());
+
+            ActiveSettings.Instance.SetCurrentUser(-1);
+
+            Assert.Equal(-1, ActiveSettings.Instance.CurrentUser.UserId);
+            Assert.True(ActiveSettings.Instance.HasPermission(Permission.ManageRoles));
+            ActiveSettings.Instance.SetCurrentUser(0);
+            Assert.Null(ActiveSettings.Instance.CurrentUser);
         }
     }
 }

@@ -4,11 +4,13 @@ using System.Linq;
 using System.Reflection;
 using System.Security;
 using Newtonsoft.Json.Linq;
+using SelvaRa.Localization;
 using SelvaRa.Objects.Application;
 using SelvaRa.Objects.Application.Settings;
 using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Report;
+using SelvaRa.Services.Export.Providers;
 using SelvaRa.Services.Report;
 using Xunit;
 using AnalyzerType = SelvaRa.Objects.Data.Constants.AnalyzerType;
@@ -28,7 +30,8 @@ namespace SelvaRa.Tests.Services
             public SystemConfig FetchSystemConfig() => new SystemConfig();
             public DataGuardConfig FetchDataGuardConfig() => new DataGuardConfig();
             public DatabaseConfig FetchDatabaseConfig() => new DatabaseConfig();
-            public AppSettings FetchAppSettings(AppSettingsSource source) => new AppSettings();
+            public DisplayDataType ExportDisplay = AppSettings.GetDefaultVisibility();
+            public AppSettings FetchAppSettings(AppSettingsSource source) => new AppSettings { ExportDisplay = ExportDisplay };
             public bool SaveAppSettings(AppSettingsSource source, AppSettings settings, User signer, string comments) => false;
             public User FetchUser(int userId) => null;
             public IEnumerable<Permission> FetchUserPermissions(int userId) => new Permission[0];
@@ -90,6 +93,21 @@ namespace SelvaRa.Tests.Services
             Assert.Equal((int)ReportType.Charts, (int)printable["reportTypeId"]);
             Assert.False((bool)printable["settings"]["headerFooterEnabled"]);
             Assert.Equal("not json", ReportService.SetPrintableViewOptions("not json", ReportType.Charts));
+        }
+
+        [Fact]
+        public void ExportedSamplesGiveTheLinearCoefficientOnlyToTheLinearAlgorithm()
+        {
+            ActiveSettings.Initialize(new Settings { ExportDisplay = DisplayDataType.CondAlgorith }, new SecureString());
+            string Algorithm(VialCondAlgorithm algorithm)
+            {
+                var vial = new VialResult { CondAlgorithmId = (int)algorithm, CondLinearCoefficient = 2.1m };
+                var rows = new DataHistoryRowProvider(new[] { new SampleResult { VialResult = vial } }).Select(r => r.ToList()).ToList();
+                return (string)rows[1][rows[0].FindIndex(c => (string)c.Value == DsResources.CondAlgorithm)].Value;
+            }
+
+            Assert.Contains(DsResources.Export_LinearCoefficient, Algorithm(VialCondAlgorithm.Linear));
+            Assert.DoesNotContain(DsResources.Export_LinearCoefficient, Algorithm(VialCondAlgorithm.UPW));
         }
 
         private static void AuditReport()

@@ -12,7 +12,7 @@ using Xunit;
 namespace SelvaRa.Tests.Services
 {
     /// <summary>
-    /// The built-in roles 1-3: the rows the schema scripts seed, the permissions the role dialog
+    /// The built-in roles 1-3 and the super user's role -1: the rows the schema scripts seed, the permissions the role dialog
     /// offers for the supervisor and the operator, and the dependencies a role is checked for.
     /// </summary>
     public class RoleSeedTests
@@ -38,7 +38,8 @@ namespace SelvaRa.Tests.Services
         {
             var text = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SchemaScripts", script));
             Assert.Matches(@"IF NOT EXISTS \(SELECT 1 FROM \[dbo\]\.\[SystemConfig\]\)\s+INSERT INTO \[dbo\]\.\[SystemConfig\] \(\[AuthenticationMode\]\) VALUES \(0\);", text);
-            Assert.Contains("INSERT INTO [dbo].[UserRole] ([UserRoleId], [Description]) SELECT v.[Id], v.[Description] FROM (VALUES (1, N'Administrator'), (2, N'Supervisor'), (3, N'Operator'))", text);
+            Assert.Contains("INSERT INTO [dbo].[UserRole] ([UserRoleId], [Description]) SELECT v.[Id], v.[Description] FROM (VALUES (-1, N'Super User'), (1, N'Administrator'), (2, N'Supervisor'), (3, N'Operator'))", text);
+            Assert.Contains("VALUES (-1, -1, N'GALVIREX',", text);
 
             var values = Regex.Match(text, @"INSERT INTO \[dbo\]\.\[UserRolePermission\] .*? FROM \(VALUES (.*?)\) v ").Groups[1].Value;
             var seeded = Regex.Matches(values, @"\((\d+), (\d+)\)").Cast<Match>()

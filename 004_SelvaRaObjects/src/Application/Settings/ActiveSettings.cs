@@ -41,6 +41,7 @@ namespace SelvaRa.Objects.Application.Settings
             _service = service;
             SecureKey = secureKey;
             EventBus.CrcFailureDetected += (s, e) => HasIntegrityFailure = true;
+            EventBus.DataGuardConfigUpdated += (s, e) => Reload();
         }
 
         /// <summary>
@@ -102,7 +103,7 @@ namespace SelvaRa.Objects.Application.Settings
 
         void LoadUser(int userId)
         {
-            CurrentUser = userId > 0 ? _service.FetchUser(userId) : null;
+            CurrentUser = userId != 0 ? _service.FetchUser(userId) : null;
             _permissions = CurrentUser == null ? new HashSet<Permission>() : new HashSet<Permission>(_service.FetchUserPermissions(userId));
             _isSuperUser = CurrentUser != null && _service.IsSuperUser(CurrentUser);
             _user = CurrentUser == null ? null : _service.FetchAppSettings(AppSettingsSource.User);

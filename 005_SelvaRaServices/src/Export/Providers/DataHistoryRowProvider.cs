@@ -179,9 +179,9 @@ namespace SelvaRa.Services.Export.Providers
 
             if (disp.CondAlgorith)
             {
-                // Only the TCondPhaseI algorithm adds its linear coefficient, e.g. "TCondPhaseI
+                // Only the Linear algorithm adds its linear coefficient, e.g. "Linear
                 // (linear coefficient 2%)".
-                if (vial.CondAlgorithmEnum == VialCondAlgorithm.UPW)
+                if (vial.CondAlgorithmEnum == VialCondAlgorithm.Linear)
                 {
                     string linearCoef = NumberFormat.Percent(vial.CondLinearCoefficient, true);
                     string value = $"{vial.CondAlgorithmEnum.GetName()} ({DsResources.Export_LinearCoefficient} {linearCoef})";
