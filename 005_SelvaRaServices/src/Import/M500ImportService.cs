@@ -1154,7 +1154,7 @@ namespace SelvaRa.Services.Import
                     DeviceErrorDataService.SaveDeviceErrors(errorHistory, progress?.StartAggregateSubProgress());
 
                     //Audit updated errors
-                    if (action.HasFlag(ImportAction.Updated))
+                    if (updates > 0)
                         DsAuditTrail.Add(DsAuditEvent.ImportFiles,
                             ActiveSettings.Instance.CurrentUser,
                             string.Format(DsResources.Audit_ErrorRecordsUpdated, updates, analyzerType),
