@@ -1,17 +1,19 @@
 using System;
 using System.Windows.Input;
+using System.Windows.Threading;
 
 namespace SelvaRa.Library
 {
 	/// <summary>
 	/// A command that runs a delegate. CanExecuteChanged follows the WPF requery, and
-	/// SignalCanExecuteChanged raises it at once for this command.
+	/// SignalCanExecuteChanged raises it for this command, on the dispatcher of the thread that made it.
 	/// </summary>
 	public class RelayCommand<T> : ICommand, IRequeryableCommand
 	{
 		private readonly Action<T> _execute;
 		private readonly Predicate<T> _canExecute;
 		private EventHandler _canExecuteChanged;
+		private readonly Dispatcher _dispatcher = Dispatcher.CurrentDispatcher;
 
 		public RelayCommand(Action<T> execute) : this(execute, null) { }
 
@@ -39,7 +41,10 @@ namespace SelvaRa.Library
 
 		public void SignalCanExecuteChanged()
 		{
-			_canExecuteChanged?.Invoke(this, EventArgs.Empty);
+			if (_dispatcher.CheckAccess())
+				_canExecuteChanged?.Invoke(this, EventArgs.Empty);
+			else
+				_dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(SignalCanExecuteChanged));
 		}
 
 		/// <summary>

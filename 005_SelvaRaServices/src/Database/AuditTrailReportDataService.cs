@@ -276,7 +276,7 @@ namespace SelvaRa.Services.Database
                                                      (p.Signatures.Where(s => s.Action == (int)SignatureActionType.ReviewAuditTrail).Any() ||
                                                       p.Signatures.Where(s => s.Action == (int)SignatureActionType.ApproveAuditTrail).Any()) &&
                                                      ((p.Signatures.Where(s => s.Action == (int)SignatureActionType.ReviewAuditTrail).Count() >= newConfig.RequiredReviewSignatures && newConfig.RequiredApproveSignatures == 0) ||
-                                                      p.Signatures.Where(s => s.Action == (int)SignatureActionType.ApproveAuditTrail).Count() >= newConfig.RequiredApproveSignatures))
+                                                      (newConfig.RequiredApproveSignatures > 0 && p.Signatures.Where(s => s.Action == (int)SignatureActionType.ApproveAuditTrail).Count() >= newConfig.RequiredApproveSignatures)))
                                          .Take(5000)
                                          .ToList();
 

@@ -535,7 +535,7 @@ namespace SelvaRa.Services.Database
                         && (p.Signatures.Where(s => s.Action == (int)SignatureActionType.ReviewProtocol).Any() || p.Signatures.Where(s => s.Action == (int)SignatureActionType.ApproveProtocol).Any())
                             && ((p.Signatures.Where(s => s.Action == (int)SignatureActionType.ReviewProtocol).Count() >= newConfig.RequiredReviewSignatures
                                  && newConfig.RequiredApproveSignatures == 0)
-                                || p.Signatures.Where(s => s.Action == (int)SignatureActionType.ApproveProtocol).Count() >= newConfig.RequiredApproveSignatures))
+                                || (newConfig.RequiredApproveSignatures > 0 && p.Signatures.Where(s => s.Action == (int)SignatureActionType.ApproveProtocol).Count() >= newConfig.RequiredApproveSignatures)))
                                 .Take(BATCH_SIZE).ToList();
                         foreach (var report in reports)
                         {

@@ -210,7 +210,7 @@ namespace SelvaRa.Services.Database
                     reports = ctx.SampleResultReports.Where(p => !p.WorkflowComplete && 
                                                                  (p.Signatures.Any(s => s.Action == (int) SignatureActionType.ReviewSampleResults) || p.Signatures.Any(s => s.Action == (int) SignatureActionType.ApproveSampleResults)) && 
                                                                    ((p.Signatures.Count(s => s.Action == (int) SignatureActionType.ReviewSampleResults) >= newConfig.RequiredReviewSignatures && newConfig.RequiredApproveSignatures == 0) ||
-                                                                    (p.Signatures.Count(s => s.Action == (int) SignatureActionType.ApproveSampleResults) >= newConfig.RequiredApproveSignatures))).Take(5000).ToList();
+                                                                    (newConfig.RequiredApproveSignatures > 0 && p.Signatures.Count(s => s.Action == (int) SignatureActionType.ApproveSampleResults) >= newConfig.RequiredApproveSignatures))).Take(5000).ToList();
                     foreach (var report in reports)
                     {
                         report.WorkflowComplete = true;

@@ -190,6 +190,11 @@ namespace SelvaRa.Services.Export
                 Prefix = ActiveSettings.Instance.AnalyzerErrorsPrefix
             };
 
+            if (disablePdf)
+            {
+                options.FormatMask = options.FormatMask.ClearFlags(PdfFormats);
+            }
+
             //start export
             if (DialogEventBus.SelectExportOptions(null, options))
             {
@@ -214,6 +219,11 @@ namespace SelvaRa.Services.Export
             {
                 Prefix = ActiveSettings.Instance.AnalyzerAuditsPrefix
             };
+
+            if (disablePdf)
+            {
+                options.FormatMask = options.FormatMask.ClearFlags(PdfFormats);
+            }
 
             //start export
             if (DialogEventBus.SelectExportOptions(null, options))
@@ -255,6 +265,11 @@ namespace SelvaRa.Services.Export
                     break;
             }
 
+            if (disablePdf)
+            {
+                options.FormatMask = options.FormatMask.ClearFlags(PdfFormats);
+            }
+
             //start export
             if (DialogEventBus.SelectExportOptions(null, options))
             {
@@ -293,6 +308,11 @@ namespace SelvaRa.Services.Export
                 default:
                     options.Prefix = ActiveSettings.Instance.AnalyzerErrorsPrefix;
                     break;
+            }
+
+            if (disablePdf)
+            {
+                options.FormatMask = options.FormatMask.ClearFlags(PdfFormats);
             }
 
             //start export

@@ -118,10 +118,11 @@ namespace SelvaRa.Services.Search
 		{
 			var navProps = new List<string> { $"{nameof(Objects.Data.User.UserRole)}.{nameof(Objects.Data.UserRole.UserRolePermissions)}" };
 
-			// The caller's filters are copied before the retired-user filter is added, so the
-			// passed collection is not changed and retired (deleted) users never appear in results.
+			// The caller's filters are copied before the retired-user and stored-user filters are added, so the
+			// passed collection is not changed and retired (deleted) users and ids of 0 or below never appear in results.
 			var filterList = filters?.ToList() ?? new List<SearchFilter>();
 			filterList.Add(new SearchFilter(Objects.Data.Search.Constants.UserPropertyType.AccountStatus, SelvaRa.Objects.Data.Search.Constants.SearchComparisonType.NEQ, (short)Objects.Data.Constants.AccountStatus.Retired));
+			filterList.Add(new SearchFilter(Objects.Data.Search.Constants.UserPropertyType.UserId, SelvaRa.Objects.Data.Search.Constants.SearchComparisonType.GRT, 0));
 
 			return new SearchData(pageIndex, pageSize, filterList, sortItems, navProps);
 		}

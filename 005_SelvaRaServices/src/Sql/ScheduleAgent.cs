@@ -20,6 +20,7 @@ namespace SelvaRa.Services.Sql
     public class ScheduleAgent : IDisposable
     {
         public const int CheckMinutes = 5;
+        private const int LockRetrySeconds = 5;
 
         private readonly ScheduleInfo[] _schedules =
         {
@@ -79,8 +80,8 @@ namespace SelvaRa.Services.Sql
         }
 
         /// <summary>
-        /// The attempt is recorded first; the job runs only while it holds the data lock, which
-        /// the auto paths of the services leave to their caller.
+        /// The attempt is recorded first; the job waits for the data lock and runs only while it
+        /// holds it, which the auto paths of the services leave to their caller.
         /// </summary>
         private void Run(ScheduleInfo info, DatabaseConfig config)
         {
@@ -88,10 +89,10 @@ namespace SelvaRa.Services.Sql
             {
                 Log.Info("Scheduled job due: " + info);
                 DataProcessingService.MarkLastAutoStart(info.Type);
-                if (!DataProcessingService.SetDataProcessLock(info.Type))
+                while (!DataProcessingService.SetDataProcessLock(info.Type))
                 {
-                    Log.Info("Scheduled job skipped, another data process is running: " + info.Type);
-                    return;
+                    Log.Info("Scheduled job waiting, another data process is running: " + info.Type);
+                    if (_cancel.Token.WaitHandle.WaitOne(TimeSpan.FromSeconds(LockRetrySeconds))) return;
                 }
 
                 try

@@ -192,7 +192,7 @@ namespace SelvaRa.Tests.Model
                 Assert.Contains("OFFSET 20 ROWS FETCH NEXT 20 ROWS ONLY", reports);
                 Assert.Contains("FROM [dbo].[Signature] AS [Extent2] LEFT OUTER JOIN [dbo].[Image] AS [Extent3] ON [Extent2].[ImageId] = [Extent3].[ImageId]", reports);
                 var users = PagedSearchSql<User>(hvds, SearchDataFactory.CreateUserSearch(0, 10, null, new[] { new SortItem(UserPropertyType.Username) }));
-                Assert.Contains($"WHERE {(short)AccountStatus.Retired} <> [Extent1].[Status] ORDER BY row_number() OVER (ORDER BY [Extent1].[UserName] ASC)", users);
+                Assert.Contains($"WHERE ({(short)AccountStatus.Retired} <> [Extent1].[Status]) AND ([Extent1].[UserId] > 0) ORDER BY row_number() OVER (ORDER BY [Extent1].[UserName] ASC)", users);
                 Assert.Contains("LEFT OUTER JOIN [dbo].[UserRolePermission]", users);
 
                 // AuditDataService.FindNewDp2Audits: AppTypeId 1 ANDed with the OR chain of the import keys.

@@ -42,10 +42,12 @@ namespace SelvaRa.Tests.Services
             Assert.Contains("VALUES (-1, -1, N'GALVIREX',", text);
 
             var values = Regex.Match(text, @"INSERT INTO \[dbo\]\.\[UserRolePermission\] .*? FROM \(VALUES (.*?)\) v ").Groups[1].Value;
-            var seeded = Regex.Matches(values, @"\((\d+), (\d+)\)").Cast<Match>()
+            var seeded = Regex.Matches(values, @"\((-?\d+), (\d+)\)").Cast<Match>()
                 .ToLookup(m => int.Parse(m.Groups[1].Value), m => (Permission)int.Parse(m.Groups[2].Value));
-            Assert.Equal(new[] { 1, 2, 3 }, seeded.Select(g => g.Key));
-            Assert.Equal(Enum.GetValues(typeof(Permission)).Cast<Permission>().Where(p => p != Permission.None).ToArray(), seeded[1].ToArray());
+            Assert.Equal(new[] { -1, 1, 2, 3 }, seeded.Select(g => g.Key));
+            var every = Enum.GetValues(typeof(Permission)).Cast<Permission>().Where(p => p != Permission.None).ToArray();
+            Assert.Equal(every, seeded[-1].ToArray());
+            Assert.Equal(every, seeded[1].ToArray());
             // Roles 2 and 3 hold exactly what the dialog offers them, so none is dropped when edited.
             Assert.Equal(Supervisor, seeded[2].ToArray());
             Assert.Equal(Operator, seeded[3].ToArray());

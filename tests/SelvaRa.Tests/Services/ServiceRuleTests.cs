@@ -3,13 +3,16 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
+using System.Security;
 using System.Text;
 using OfficeOpenXml;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
+using SelvaRa.Objects.Application.Settings;
 using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Data.Search.Constants;
+using SelvaRa.Objects.Events;
 using SelvaRa.Objects.Export;
 using SelvaRa.Objects.Scheduling;
 using SelvaRa.Objects.Search;
@@ -22,6 +25,7 @@ using SelvaRa.Services.Search.Filters;
 using SelvaRa.Services.Sql;
 using SelvaRa.Services.Validation;
 using SelvaRa.Tests.Library;
+using SelvaRa.Tests.ViewModels;
 using Xunit;
 using AnalyzerType = SelvaRa.Objects.Data.Constants.AnalyzerType;
 
@@ -120,6 +124,25 @@ namespace SelvaRa.Tests.Services
 
                 Assert.False(PdfService.EncryptPdf(full.Path + ".missing", "s3cret", EncryptionMode.Full));
             }
+        }
+
+        [Fact]
+        public void AnAnalyzerErrorExportWithPdfDisabledOffersNoPdfFormat()
+        {
+            ActiveSettings.Initialize(new SettingsService(), new SecureString());
+            var offered = ExportFormat.None;
+            EventHandler<ExportOptionDialogEventArgs> select = (sender, e) => offered = e.FormatMask;
+            DialogEventBus.SelectExportOptionsRequested += select;
+            try
+            {
+                ExportServiceFacade.ExportDeviceErrorHistory(new DeviceErrorHistory[0], new string[0], 0, null, null, true, null);
+            }
+            finally
+            {
+                DialogEventBus.SelectExportOptionsRequested -= select;
+            }
+
+            Assert.Equal(ExportFormat.Csv, offered & (ExportFormat.Csv | ExportFormat.Pdf | ExportFormat.PdfEncrypted));
         }
 
         [Fact]

@@ -1,5 +1,10 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using System.Security;
+using System.Threading;
+using System.Windows.Threading;
+using SelvaRa.Library;
 using SelvaRa.Objects.Application.Settings;
 using SelvaRa.ViewModels.Pages.Configuration.Export;
 using SelvaRa.ViewModels.Pages.Management;
@@ -50,6 +55,28 @@ namespace SelvaRa.Tests.ViewModels
             var group = new AutoImportsSettings();
             Assert.Equal(6, group.DataTypes.Count(t => t.IsSelected));
             Assert.False(group.HasChanges);
+        }
+
+        [Fact]
+        public void ACommandSignalledFromAnotherThreadRaisesCanExecuteChangedOnItsOwnDispatcher()
+        {
+            RelayCommand command = null;
+            int raisedOn = 0;
+            var made = new ManualResetEventSlim();
+            var owner = new Thread(() =>
+            {
+                command = new RelayCommand(_ => { });
+                // CanExecuteChanged's add also joins WPF's CommandManager, which Mono lacks: the handler goes in its field.
+                EventHandler raised = (s, e) => { raisedOn = Thread.CurrentThread.ManagedThreadId; Dispatcher.CurrentDispatcher.InvokeShutdown(); };
+                typeof(RelayCommand<object>).GetField("_canExecuteChanged", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(command, raised);
+                made.Set();
+                Dispatcher.Run();
+            }) { IsBackground = true };
+            owner.Start();
+            made.Wait();
+            command.SignalCanExecuteChanged();
+            Assert.True(owner.Join(5000));
+            Assert.Equal(owner.ManagedThreadId, raisedOn);
         }
     }
 }

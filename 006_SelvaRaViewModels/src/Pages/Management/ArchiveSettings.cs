@@ -290,7 +290,7 @@ namespace SelvaRa.ViewModels.Pages.Management
             SetErrors(error, nameof(ArchivePath));
 
             error = null;
-            if (!string.IsNullOrEmpty(ArchiveBackupPath))
+            if (IsAutoArchiveEnabled || !string.IsNullOrEmpty(ArchiveBackupPath))
             {
                 DatabaseConfigValidation.ValidatePath(ArchiveBackupPath, out error, true, DsResources.Settings_ArchivePath);
             }

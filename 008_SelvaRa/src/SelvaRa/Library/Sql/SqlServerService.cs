@@ -602,10 +602,10 @@ RECONFIGURE;", connection, null);
             // These pieces go inside an N'...' literal built by sp_executesql. QUOTENAME with a
             // quote character wraps the password in quotes and doubles any quotes inside it, so
             // parameter values never enter the SQL text raw.
-            string setApplicationRoleCommand = @" APPLICATION ROLE ' + QUOTENAME(@userID) + N' WITH PASSWORD = N' + QUOTENAME(@password,'''') + N', DEFAULT_SCHEMA = ' + QUOTENAME(@schema) + N';\n";
+            string setApplicationRoleCommand = " APPLICATION ROLE ' + QUOTENAME(@userID) + N' WITH PASSWORD = N' + QUOTENAME(@password,'''') + N', DEFAULT_SCHEMA = ' + QUOTENAME(@schema) + N';\n";
             // CREATE runs when DATABASE_PRINCIPAL_ID finds no principal with that name; otherwise
             // ALTER resets the password and schema.
-            string sql = @"IF DATABASE_PRINCIPAL_ID(''' + @userID + N''') IS NULL\n     CREATE" + setApplicationRoleCommand + @" ELSE\n     ALTER" + setApplicationRoleCommand;
+            string sql = "IF DATABASE_PRINCIPAL_ID(''' + @userID + N''') IS NULL\n     CREATE" + setApplicationRoleCommand + " ELSE\n     ALTER" + setApplicationRoleCommand;
 
             // Batch for sp_executesql: the outer parameters are passed on so the dynamic statement
             // is built from QUOTENAME'd values.
