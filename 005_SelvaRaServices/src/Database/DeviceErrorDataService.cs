@@ -126,7 +126,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
+                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, proxyCreationEnabled: false))
                 {
                     var keys = items.Where(x => x.TimeStamp.HasValue && x.IsAcknowledged).Select(x =>
                         new

@@ -737,7 +737,7 @@ namespace SelvaRa.Services.Database
             {
                 if (analyzerId > 0)
                 {
-                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
+                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, proxyCreationEnabled: false))
                     {
                         var importKeys = items.Select(x => x.ImportKey).ToList();
                         return ctx.VialResults.Where(vr => vr.AnalyzerId == analyzerId && importKeys.Contains(vr.ImportKey))
@@ -763,7 +763,7 @@ namespace SelvaRa.Services.Database
         {
             try
             {
-                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
+                using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, proxyCreationEnabled: false))
                 {
                     var importKeys = items.Distinct().ToList();
                     return ctx.ProtocolResultExts.AsNoTracking()

@@ -685,7 +685,7 @@ namespace SelvaRa.Services.Import
                 };
             }
 
-            using (HVDSContext hvContext = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
+            using (HVDSContext hvContext = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, proxyCreationEnabled: false))
             {
                 foreach (var runProtocol in protocolIdsWithoutResults)
                 {
@@ -765,7 +765,7 @@ namespace SelvaRa.Services.Import
             }
 
             // check the updatable errors:
-            foreach (var group in deviceErrors.Except(newErrors).Where(p => !p.IsAcknowledged).GroupBy(p => p.AnalyzerSerialNumber))
+            foreach (var group in deviceErrors.Except(newErrors).Where(p => p.IsAcknowledged).GroupBy(p => p.AnalyzerSerialNumber))
             {
                 var updateCount = 0;
                 Analyzer analyzer = analyzers.FirstOrDefault(p => p.SerialNumber == group.Key);
@@ -891,7 +891,7 @@ namespace SelvaRa.Services.Import
                 // The lookup runs only for a positive analyzer id. A null or zero id returns null.
                 if (analyzerId > 0)
                 {
-                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
+                    using (var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, proxyCreationEnabled: false))
                     {
                         var importKeys = items.Select(x => x.StartedDate.ToUnixTimeSeconds()).ToList();
                         // Stored vials are found by analyzer and by the Unix-seconds start keys of
@@ -941,7 +941,7 @@ namespace SelvaRa.Services.Import
                 var protocols = skipped.Select(p => $"{DateFormatter.ToTimestamp(p.StartedDate, "---")} [{p.AnalyzerSerialNumber}] {p.ProtocolName}");
                 var msg = importFile.FilePath + "\n" + string.Join("\n", protocols);
                 // The audit is written with no user.
-                DsAuditTrail.Add(DsAuditEvent.DatabaseFullRestore, null, msg);
+                DsAuditTrail.Add(DsAuditEvent.SkippedUnsynchronized, null, msg);
             }
         }
 

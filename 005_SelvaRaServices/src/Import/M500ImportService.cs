@@ -137,7 +137,7 @@ namespace SelvaRa.Services.Import
                         return 6;
                     case ImportDataType.Audit_Trail:
                         return 5;
-                    case ImportDataType.None:
+                    case ImportDataType.IButton_History:
                         return 7;
                     case ImportDataType.Signatures:
                         return 8;
@@ -173,7 +173,7 @@ namespace SelvaRa.Services.Import
                 case ImportDataType.Signatures:
                     name = DsResources.Import_AnalyzerSignatures;
                     break;
-                case ImportDataType.None:
+                case ImportDataType.IButton_History:
                     name = DsResources.Import_AnalyzerVialSets;
                     break;
                 default:

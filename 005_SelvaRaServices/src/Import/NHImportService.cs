@@ -69,7 +69,7 @@ namespace SelvaRa.Services.Import
         private void ImportResultFile(ImportFile importFile, ImportDataType selectedDataTypes)
         {
             var saveAttempted = false;
-            var importResultAction = ImportAction.Added;
+            var importResultAction = ImportAction.NotExecuted;
             string userMessage = null;
             var loaded = false;
             NHImportContainer import = null;
@@ -112,7 +112,7 @@ namespace SelvaRa.Services.Import
                     }
 
                     // Set after any of the three cases. An unmatched SourceType still counts as
-                    // attempted, with the action left at New.
+                    // attempted, with the action left at NotExecuted.
                     saveAttempted = true;
                 }
             }

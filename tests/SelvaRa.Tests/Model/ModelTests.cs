@@ -6,6 +6,7 @@ using System.Data.Entity.Core.Mapping;
 using System.Data.Entity.Core.Metadata.Edm;
 using System.Data.Entity.Infrastructure;
 using System.Data.SqlClient;
+using System.Data.SqlTypes;
 using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
@@ -15,6 +16,7 @@ using LinqKit;
 using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Data.Search.Constants;
+using SelvaRa.Objects.Import.Extensions;
 using SelvaRa.Objects.Search;
 using SelvaRa.Objects.Search.Filters;
 using SelvaRa.Services.Database;
@@ -319,6 +321,24 @@ namespace SelvaRa.Tests.Model
                 Assert.Equal(scripted.Count, scripted.Distinct().Count());
                 Assert.Empty(model.Except(scripted));
                 Assert.Empty(scripted.Except(model));
+            }
+        }
+
+        [Fact]
+        public void ReadingsBelowAndAboveTheLimitFitTheirColumns()
+        {
+            var sample = new SampleResult();
+            sample.ConvertLodValues(SelvaRa.Objects.Data.Constants.AnalyzerType.M500, "< 0.03", "> 60", "> 38", false);
+
+            using (var ctx = Create(DataSourceType.HvdsDb))
+            {
+                var columns = ((IObjectContextAdapter)ctx).ObjectContext.MetadataWorkspace.GetItems<EntityType>(DataSpace.SSpace).Single(t => t.Name == "SampleResult").Properties;
+                foreach (var reading in new[] { ("TOC", sample.TOC), ("RCond", sample.RCond), ("TCond", sample.TCond) })
+                {
+                    var facets = columns[reading.Item1].TypeUsage.Facets;
+                    // What SQL Server does with the parameter: an overflow throws.
+                    SqlDecimal.ConvertToPrecScale(new SqlDecimal(reading.Item2.Value), (byte)facets["Precision"].Value, (byte)facets["Scale"].Value);
+                }
             }
         }
     }

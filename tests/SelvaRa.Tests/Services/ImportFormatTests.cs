@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using SelvaRa.Library;
 using SelvaRa.Library.Progress;
@@ -349,6 +350,9 @@ insert into metadata values('audit_trail_table_version', @audit), ('error_table_
 
                 var badFile = new ImportFile(bad.Path) { SourceType = ImportSourceType.M900_Data_History, AnalyzerType = AnalyzerType._900 };
                 Assert.Throws<InvalidOperationException>(() => new Nh().CreateImportContainer(badFile, Ticked));
+                // Imported (Import's per-file step, without its database calls), the file is shown as not loaded rather than Added.
+                typeof(NHImportService).GetMethod("ImportResultFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new Nh(), new object[] { badFile, Ticked });
+                Assert.Equal((false, ImportAction.NotExecuted, DsResources.Import_ErrorLoading), (badFile.ImportResult.Success, badFile.ImportResult.Action, badFile.ImportResult.Error));
             }
         }
 
