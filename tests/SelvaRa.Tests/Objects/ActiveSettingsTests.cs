@@ -37,7 +37,7 @@ namespace SelvaRa.Tests.Objects
             public DatabaseConfig FetchDatabaseConfig() => new DatabaseConfig { ArchivePath = @"C:\Archive" };
             public AppSettings FetchAppSettings(AppSettingsSource source) => Settings[source];
             public bool SaveAppSettings(AppSettingsSource source, AppSettings settings, User signer, string comments) => true;
-            public User FetchUser(int userId) => new User { UserId = userId };
+            public User FetchUser(int userId) => new User { UserId = userId, UserRoleId = 3 };
             public IEnumerable<Permission> FetchUserPermissions(int userId) => Permissions;
             public bool IsSuperUser(User user) => user.UserId == -1;
             public int GetPasswordKey() => 42;
@@ -115,6 +115,21 @@ namespace SelvaRa.Tests.Objects
             Assert.True(ActiveSettings.Instance.HasPermission(Permission.ManageRoles));
             ActiveSettings.Instance.SetCurrentUser(0);
             Assert.Null(ActiveSettings.Instance.CurrentUser);
+        }
+
+        [Fact]
+        public void AnEditToTheSignedInUsersRoleIsInForceAtOnce()
+        {
+            var service = new Service { Activations = new Activations { Features = { SoftwareFeature.DataGuard } } };
+            ActiveSettings.Initialize(service, new SecureString());
+            ActiveSettings.Instance.SetCurrentUser(7);
+            service.Permissions = new List<Permission> { Permission.ManageRoles };
+
+            EventBus.OnUserRoleUpdated(null, new UserRole { UserRoleId = 4 }, DbAction.Modify);
+            Assert.False(ActiveSettings.Instance.HasPermission(Permission.ManageRoles));
+
+            EventBus.OnUserRoleUpdated(null, new UserRole { UserRoleId = 3 }, DbAction.Modify);
+            Assert.True(ActiveSettings.Instance.HasPermission(Permission.ManageRoles));
         }
     }
 }

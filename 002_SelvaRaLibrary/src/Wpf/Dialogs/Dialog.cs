@@ -43,8 +43,8 @@ namespace SelvaRa.Library.Wpf.Dialogs
 			Dispatcher.Invoke(() =>
 			{
 				_closedByContext = true;
-				// DialogResult can be set only on a window shown modally.
-				if (IsVisible && System.Windows.Interop.ComponentDispatcher.IsThreadModal)
+				// DialogResult can be set only on a window shown modally, and a null result would not close it.
+				if (e.Value.HasValue && IsVisible && System.Windows.Interop.ComponentDispatcher.IsThreadModal)
 				{
 					try { DialogResult = e.Value; return; }
 					catch (InvalidOperationException) { }

@@ -42,6 +42,12 @@ namespace SelvaRa.Objects.Application.Settings
             SecureKey = secureKey;
             EventBus.CrcFailureDetected += (s, e) => HasIntegrityFailure = true;
             EventBus.DataGuardConfigUpdated += (s, e) => Reload();
+            // Subscribed before any page, so pages re-reading permissions on a role change see the new ones.
+            EventBus.UserRoleUpdated += (s, e) =>
+            {
+                if (CurrentUser != null && e.Value?.UserRoleId == CurrentUser.UserRoleId)
+                    LoadUser(CurrentUser.UserId);
+            };
         }
 
         /// <summary>

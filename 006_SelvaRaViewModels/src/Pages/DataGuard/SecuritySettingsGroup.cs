@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows.Data;
 using System.Windows.Input;
 using SelvaRa.Library;
 using SelvaRa.Library.Logging;
@@ -48,7 +49,12 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             EventBus.CurrentUserChanged += HandleCurrentUserChanged;
 
             SignatureReasons = new ObservableCollection<SignatureReasonVM>();
+            // The settings are reloaded from worker threads on data updates, so every change to
+            // SignatureReasons takes _signatureReasonsLock.
+            BindingOperations.EnableCollectionSynchronization(SignatureReasons, _signatureReasonsLock);
         }
+
+        private readonly object _signatureReasonsLock = new object();
 
         /// <summary>
         /// Evaluated on every read. HandleCurrentUserChanged raises the notification, because the
@@ -128,14 +134,17 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                 // The stored string is never read back. The getter always rebuilds the text from
                 // the collection.
                 SetNotifyProperty(value, Notifier.NotifyType.Validate);
-                SignatureReasons.Clear();
-                if (value != null)
+                lock (_signatureReasonsLock)
                 {
-                    // Split on commas. An empty string gives one empty reason, and a reason
-                    // containing a comma comes back as separate entries.
-                    foreach (string entry in value.Split(','))
+                    SignatureReasons.Clear();
+                    if (value != null)
                     {
-                        SignatureReasons.Add(new SignatureReasonVM(entry));
+                        // Split on commas. An empty string gives one empty reason, and a reason
+                        // containing a comma comes back as separate entries.
+                        foreach (string entry in value.Split(','))
+                        {
+                            SignatureReasons.Add(new SignatureReasonVM(entry));
+                        }
                     }
                 }
                 SignalCanExecuteChanges();
@@ -509,7 +518,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             if (canChange == true)
             {
                 // save new option
-                SignatureReasons.Add(new SignatureReasonVM(p.Reason));
+                lock (_signatureReasonsLock) SignatureReasons.Add(new SignatureReasonVM(p.Reason));
             }
         }
 
@@ -544,7 +553,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             var opts = GetSelectedReasons();
             foreach (var opt in opts)
             {
-                SignatureReasons.Remove(opt);
+                lock (_signatureReasonsLock) SignatureReasons.Remove(opt);
             }
 
             // Selects the item now at the same position, clamped to the end. For example, removing

@@ -22,6 +22,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
+using System.Windows.Data;
 using System.Windows.Input;
 using SelvaRa.Library;
 using SelvaRa.Services.Search;
@@ -50,6 +51,9 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             System.Linq.Expressions.Expression<Func<User, int>> accountStatus = SearchUtils.EnumNameOrder<User, Objects.Data.Constants.AccountStatus>(user => user.Status);
             System.Linq.Expressions.Expression<Func<User, int>> accessLevel = SearchUtils.EnumNameOrder<User, AccessLevelType>(user => user.AccessLevelType);
             Users = new ObservableCollection<UserVM>();
+            // Data updates rebind the page from worker threads, so every change to Users takes
+            // _usersLock.
+            BindingOperations.EnableCollectionSynchronization(Users, _usersLock);
             // The sorter works on the same collection the page shows, so any change of sort order
             // must rebind to refill it.
             Sorter = new SortingViewModel(Users, false);
@@ -83,6 +87,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
         public SortingViewModel Sorter { get; }
 
         private ObservableCollection<UserVM> Users { get; }
+        private readonly object _usersLock = new object();
 
         /// <summary>
         /// RaiseOnEqualityChecks is used so that selecting the same user again still notifies the
@@ -288,11 +293,14 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 
         protected override void BindDataInternal()
         {
-            Users.Clear();
-            // All rows are loaded in one page, so the list is not paged.
-            foreach (User user in FetchUsers(0, int.MaxValue).Rows)
+            lock (_usersLock)
             {
-                Users.Add(new UserVM(user));
+                Users.Clear();
+                // All rows are loaded in one page, so the list is not paged.
+                foreach (User user in FetchUsers(0, int.MaxValue).Rows)
+                {
+                    Users.Add(new UserVM(user));
+                }
             }
 
             // Permissions may have changed since the last bind, so the toolbar visibility is

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows.Data;
 using System.Windows.Input;
 using SelvaRa.Library;
 using SelvaRa.Library.Wpf.Dialogs;
@@ -33,6 +34,9 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             // Sorter sorts and reloads this same collection, so it must exist before the sorter is
             // built.
             UserRoles = new ObservableCollection<UserRoleVM>();
+            // Role and data updates rebind the page from worker threads, so every change to
+            // UserRoles takes _userRolesLock.
+            BindingOperations.EnableCollectionSynchronization(UserRoles, _userRolesLock);
             Sorter = new SortingViewModel(UserRoles, false);
             // Any sort change reloads the whole list from the data source with the new order
             // rather than sorting in memory.
@@ -59,6 +63,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
         public SortingViewModel Sorter { get; }
 
         private ObservableCollection<UserRoleVM> UserRoles { get; }
+        private readonly object _userRolesLock = new object();
 
         /// <summary>
         /// Represents the selected user role view model in the user interface.
@@ -200,10 +205,13 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
         {
             // The list is rebuilt from scratch on every bind; the earlier selection id is read
             // before being replaced, and falls back to the first row, or null when empty.
-            UserRoles.Clear();
+            lock (_userRolesLock)
+            {
+                UserRoles.Clear();
 
-            foreach (var f in FetchUserRoles().Rows)
-                UserRoles.Add(new UserRoleVM(f));
+                foreach (var f in FetchUserRoles().Rows)
+                    UserRoles.Add(new UserRoleVM(f));
+            }
 
             // Re-select item if found
             SelectedUserRole = UserRoles.FirstOrDefault(p => p.UserRoleId == SelectedUserRole?.UserRoleId) ?? UserRoles.FirstOrDefault();
@@ -261,11 +269,11 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 
                 // A role that no longer exists in the store is dropped from the list.
                 if (userRole == null)
-                    UserRoles.Remove(userRoleVM);
+                    lock (_userRolesLock) UserRoles.Remove(userRoleVM);
                 else
                 {
                     var viewModel = new UserRoleVM(userRole);
-                    UserRoles[index] = viewModel;
+                    lock (_userRolesLock) UserRoles[index] = viewModel;
 
                     if (isSelected)
                         SelectedUserRole = viewModel;

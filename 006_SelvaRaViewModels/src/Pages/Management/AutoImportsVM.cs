@@ -190,15 +190,9 @@ namespace SelvaRa.ViewModels.Pages.Management {
                     // edits the live rows.
                     _storedAnalyzerList = AnalyzerList.Select(p => new AutoImportAnalyzerVM(p)).ToList();
                 } else {
-                    var analyzerVms = new ObservableCollection<AutoImportAnalyzerVM>();
                     foreach (var analyzer in _storedAnalyzerList) {
-                        analyzerVms.Add(new AutoImportAnalyzerVM(analyzer));
+                        AnalyzerList.Add(new AutoImportAnalyzerVM(analyzer));
                     }
-
-                    // A new collection replaces the old one here, so it is not registered by
-                    // EnableCollectionSynchronization. The rows rebuilt from the stored copies
-                    // have no AnalyzerChanged handler attached.
-                    AnalyzerList = analyzerVms;
                 }
             }
         }

@@ -109,9 +109,8 @@ namespace SelvaRa.Services.Sql
 							if (!this.VerifyDbCrc(includedColumns, crcColumn, reader))
 							{
 								Log.Info($"Invalid record found in '{tableName}' table.");
-								// Assumes an int primary key. Any other key type makes GetInt32
-								// throw.
-								long failedId = primaryKey != null ? reader.GetInt32(primaryKey.GetOridinal(reader)) : -1;
+								// Keys are int or bigint, so the key is read as a long.
+								long failedId = primaryKey != null ? Convert.ToInt64(reader.GetValue(primaryKey.GetOridinal(reader))) : -1;
 								return new VerifyCrcResult(tableName, failedId);
 							}
 						}
