@@ -110,6 +110,7 @@ namespace SelvaRa.Controls
             }
             else
             {
+                item.CommandParameter = option;
                 AddSubItems(item, option);
             }
 
@@ -191,7 +192,7 @@ namespace SelvaRa.Controls
                     case NotifyCollectionChangedAction.Remove:
 
                         // The items are copied into a list first. Each item is matched by
-                        // CommandParameter, which only leaf items carry.
+                        // CommandParameter, which every item carries.
                         IList<MenuItem> allItems = _menuOptions.Items.Cast<MenuItem>().ToList();
 
                         foreach (FilterOption option in e.OldItems.Cast<FilterOption>())
