@@ -145,14 +145,21 @@ namespace SelvaRa.Library.Async
         {
             if (disposing)
             {
-                // The worker stops after its current task, and items still in the queue are not
-                // taken.
+                // The worker stops after its current task, and items still in the queue are
+                // aborted.
                 _shutdown = true;
                 _taskQueue.CompleteAdding();
 
                 // The processing task is disposed only if it finished within DisposeTimeout.
                 if (_processingTask != null && _processingTask.Wait(DisposeTimeout))
                     _processingTask.Dispose();
+
+                IAsyncTask pendingTask;
+                while (_taskQueue.TryTake(out pendingTask))
+                {
+                    if (pendingTask != null && pendingTask.CanExecute())
+                        pendingTask.Abort("Task scheduler disposed");
+                }
 
                 _taskQueue.Dispose();
                 IsDisposed = true;

@@ -45,5 +45,24 @@ namespace SelvaRa.Tests.Library
             scheduler.Dispose();
             Assert.Throws<ObjectDisposedException>(() => scheduler.EnqueueTask(AsyncTask.CreateTask(() => { })));
         }
+
+        [Fact]
+        public void DisposeAbortsTheTasksStillQueued()
+        {
+            using (var started = new ManualResetEventSlim())
+            using (var gate = new ManualResetEventSlim())
+            {
+                var scheduler = new AsyncTaskScheduler { DisposeTimeout = 0 };
+                scheduler.Initialize();
+                scheduler.EnqueueTask(AsyncTask.CreateTask(() => { started.Set(); gate.Wait(5000); }));
+                var queued = scheduler.EnqueueTask(AsyncTask.CreateTask(() => { }));
+                Assert.True(started.Wait(5000));
+
+                scheduler.Dispose();
+                gate.Set();
+                Assert.True(queued.Wait(5000));
+                Assert.Equal(AsyncTaskStatus.Aborted, queued.Status);
+            }
+        }
     }
 }
