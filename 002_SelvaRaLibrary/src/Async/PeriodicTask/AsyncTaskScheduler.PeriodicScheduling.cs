@@ -18,7 +18,7 @@ namespace SelvaRa.Library.Async.PeriodicTask
         {
             get
             {
-                lock (_periodicTaskList) { return _periodicTaskList.Select(task => task.MainTask); }
+                lock (_periodicTaskList) { return _periodicTaskList.Select(task => task.MainTask).ToArray(); }
             }
         }
 
