@@ -53,7 +53,7 @@ namespace SelvaRa.Library.Imaging
 		{
 			// Reference: https://devblogs.microsoft.com/dotnet/converting-bitmap-and-bitmapsource/
 			var extension = Path.GetExtension(filename)?.Trim().Trim('.').Trim().ToLower();
-			// The stream stays open for the decoder, which with Default caching may read it after
+			// OnLoad caching decodes the pixels while the stream is open, so it is closed before
 			// this method returns. FileShare.Read lets other readers open the file meanwhile.
 			Stream memoryStream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.Read);
 			BitmapDecoder decoder;
@@ -61,27 +61,28 @@ namespace SelvaRa.Library.Imaging
 			{
 				case "jpg":
 				case "jpeg":
-					decoder = new JpegBitmapDecoder(memoryStream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.Default);
+					decoder = new JpegBitmapDecoder(memoryStream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
 					break;
 
 				case "tif":
 				case "tiff":
-					decoder = new TiffBitmapDecoder(memoryStream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.Default);
+					decoder = new TiffBitmapDecoder(memoryStream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
 					break;
 
 				case "png":
-					decoder = new PngBitmapDecoder(memoryStream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.Default);
+					decoder = new PngBitmapDecoder(memoryStream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
 					break;
 
 				// The decoder is chosen by extension, not content. Unknown or missing extensions
 				// are decoded as BMP.
 				default:
-					decoder = new BmpBitmapDecoder(memoryStream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.Default);
+					decoder = new BmpBitmapDecoder(memoryStream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
 					break;
 			}
 
 			// Only the first frame is returned. Later pages of a multi-page TIFF are ignored.
 			var bitmapImage = decoder.Frames[0];
+			memoryStream.Dispose();
 
 			return bitmapImage;
 		}
