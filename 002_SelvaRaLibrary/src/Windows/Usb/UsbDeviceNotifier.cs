@@ -189,8 +189,9 @@ namespace SelvaRa.Library.Windows.Usb
         {
             try
             {
-                // Some device-change messages carry no data pointer, and those are ignored.
-                if ((msg == UsbNotification.WmDevicechange) && (lParam != IntPtr.Zero))
+                // Messages with no data pointer, or with a record of another device type, are ignored.
+                if ((msg == UsbNotification.WmDevicechange) && (lParam != IntPtr.Zero)
+                    && (Marshal.ReadInt32(lParam, 4) == UsbNotification.DbtDevtypDeviceinterface))
                 {
                     DevBroadcastDeviceInterface devIf =
                         (DevBroadcastDeviceInterface)

@@ -25,7 +25,7 @@ namespace SelvaRa.Library.Windows.Usb
         public const int WmDevicechange = 0x0219; // device change event   
 
         private static readonly Guid _GuidDevinterfaceUSBDevice = new Guid("A5DCBF10-6530-11D2-901F-00C04FB951ED"); // USB devices
-        private const int DbtDevtypDeviceinterface = 5; // device interface class
+        internal const int DbtDevtypDeviceinterface = 5; // device interface class
         #endregion
         #region Internal Static Methods
         internal static IntPtr RegisterUsbDeviceNotification(IntPtr windowHandle)
