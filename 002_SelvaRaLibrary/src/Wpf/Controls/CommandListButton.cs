@@ -64,6 +64,8 @@ namespace SelvaRa.Library.Wpf.Controls
 
 		protected override void OnChecked(RoutedEventArgs e)
 		{
+			base.OnChecked(e);
+
 			// Capturing the subtree makes a press anywhere outside raise
 			// PreviewMouseDownOutsideCapturedElement, which unchecks the button and closes the
 			// list.
@@ -78,6 +80,8 @@ namespace SelvaRa.Library.Wpf.Controls
 
 		protected override void OnUnchecked(RoutedEventArgs e)
 		{
+			base.OnUnchecked(e);
+
 			ReleaseMouseCapture();
 			RemoveHandler(Mouse.PreviewMouseDownOutsideCapturedElementEvent, new MouseButtonEventHandler(HandleClickOutsideOfControl));
 
