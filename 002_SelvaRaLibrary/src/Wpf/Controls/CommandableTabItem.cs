@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -30,12 +31,28 @@ namespace SelvaRa.Library.Wpf.Controls
 
 		private static void CommandChanged(DependencyObject d, DependencyPropertyChangedEventArgs  e)
 		{
-			(d as CommandableTabItem).CommandManager.UpdateCommand();
+			var tabItem = d as CommandableTabItem;
+			if (e.OldValue is ICommand oldCommand)
+			{
+				oldCommand.CanExecuteChanged -= tabItem._canExecuteChangedHandler;
+			}
+			tabItem.CommandManager.UpdateCommand();
+			if (e.NewValue is ICommand newCommand)
+			{
+				newCommand.CanExecuteChanged += tabItem._canExecuteChangedHandler;
+			}
+			tabItem.CoerceValue(IsEnabledProperty);
 		}
 
 		private static void CommandArgumentsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			(d as CommandableTabItem).CommandManager.UpdateCanExecute();
+			d.CoerceValue(IsEnabledProperty);
+		}
+
+		private void OnCommandCanExecuteChanged(object sender, EventArgs e)
+		{
+			CoerceValue(IsEnabledProperty);
 		}
 
 		private static void OnIsEnabledChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -54,6 +71,7 @@ namespace SelvaRa.Library.Wpf.Controls
 			// Must exist before any property can change, because CommandChanged and
 			// CommandArgumentsChanged dereference it.
 			CommandManager = new CommandSourceManager(this);
+			_canExecuteChangedHandler = OnCommandCanExecuteChanged;
 			Loaded += OnLoaded;
 			Unloaded += OnUnloaded;
 			DataContextChanged += HandleDataContextChanged;
@@ -115,6 +133,7 @@ namespace SelvaRa.Library.Wpf.Controls
 		/// </summary>
 		protected override bool IsEnabledCore => base.IsEnabledCore && CommandManager.CanExecute;
 		private CommandSourceManager CommandManager { get; }
+		private readonly EventHandler _canExecuteChangedHandler;
 
 		/// <summary>
 		/// Any mouse button press runs the command, and only if CanExecute allows it for the
