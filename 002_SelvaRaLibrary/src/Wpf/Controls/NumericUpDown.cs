@@ -237,7 +237,7 @@ public class NumericUpDown : Control
     private string Decimal
     {
         get
-        { return CultureInfo.CurrentUICulture.NumberFormat.NumberDecimalSeparator; }
+        { return CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator; }
     }
 
     /// <summary>Occurs when the <see cref="Value"/> changes.</summary>
