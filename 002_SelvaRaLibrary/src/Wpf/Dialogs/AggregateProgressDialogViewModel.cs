@@ -19,7 +19,7 @@ namespace SelvaRa.Library.Wpf.Dialogs
             // Seeds the bar with the sub-task's last report so it reflects progress made before
             // the subscription. A null report leaves the defaults.
             var subTask = (progress.SubProgress as ProgressTracker);
-            HandleSecondaryProgressUpdated(this, subTask.LastProgressReport);
+            HandleSecondaryProgressUpdated(this, subTask?.LastProgressReport);
             // Set after seeding, so the bar starts visible even if the last report was complete.
             ShowSecondaryProgress = true;
             progress.SecondaryProgressUpdated += HandleSecondaryProgressUpdated;
