@@ -243,6 +243,8 @@ namespace SelvaRa.Library.Wpf.Paging
             lock (_reloadLock)
             {
                 // reset the counters
+                // Moves to page 1 without a reload, so shrinking TotalPages below cannot refill the items.
+                SetNotifyProperty(1, NotifyType.None, nameof(CurrentPage));
                 _items.Clear();
                 TotalItemCount = 0;
                 // Clamped to 1 by the CurrentPage setter.
