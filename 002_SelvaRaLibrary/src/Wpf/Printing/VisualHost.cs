@@ -92,6 +92,12 @@ namespace SelvaRa.Library.Wpf.Printing
 
         protected override Size ArrangeOverride(Size finalSize)
         {
+            foreach (Visual child in _children)
+            {
+                var element = child as UIElement;
+                if (element != null)
+                    element.Arrange(new Rect(finalSize));
+            }
             return base.ArrangeOverride(finalSize);
         }
     }
