@@ -322,14 +322,20 @@ namespace SelvaRa.Objects.Events
             // Without this the dialog would never see completion and would stay open.
             var task = Task.Run(() =>
             {
-                action(tracker, tracker.CancellationToken);
-                var progress = tracker.LastProgressReport;
-                if (progress?.IsComplete != true && progress?.IsCanceled != true)
+                try
                 {
-                    // An action that returns early after cancellation is reported as canceled, not
-                    // complete.
-                    var canceled = tracker.CancellationToken.IsCancellationRequested;
-                    tracker.Report(canceled ? ProgressData.ProgressCanceled : ProgressData.ProgressComplete);
+                    action(tracker, tracker.CancellationToken);
+                }
+                finally
+                {
+                    var progress = tracker.LastProgressReport;
+                    if (progress?.IsComplete != true && progress?.IsCanceled != true)
+                    {
+                        // An action that returns early after cancellation is reported as canceled, not
+                        // complete.
+                        var canceled = tracker.CancellationToken.IsCancellationRequested;
+                        tracker.Report(canceled ? ProgressData.ProgressCanceled : ProgressData.ProgressComplete);
+                    }
                 }
             });
             ShowProgress(caller, progressTitle, tracker);
@@ -351,12 +357,18 @@ namespace SelvaRa.Objects.Events
 
             var task = Task.Run(() =>
             {
-                action(tracker, tracker.CancellationToken);
-                var progress = tracker.LastProgressReport;
-                if (progress?.IsComplete != true && progress?.IsCanceled != true)
+                try
                 {
-                    var canceled = tracker.CancellationToken.IsCancellationRequested;
-                    tracker.Report(canceled ? ProgressData.ProgressCanceled : ProgressData.ProgressComplete);
+                    action(tracker, tracker.CancellationToken);
+                }
+                finally
+                {
+                    var progress = tracker.LastProgressReport;
+                    if (progress?.IsComplete != true && progress?.IsCanceled != true)
+                    {
+                        var canceled = tracker.CancellationToken.IsCancellationRequested;
+                        tracker.Report(canceled ? ProgressData.ProgressCanceled : ProgressData.ProgressComplete);
+                    }
                 }
             });
             ShowProgress(caller, progressTitle, tracker);

@@ -1,9 +1,12 @@
 using System;
 using System.Linq;
 using System.Security;
+using System.Threading;
+using SelvaRa.Library.Wpf.Dialogs;
 using SelvaRa.Objects.Application;
 using SelvaRa.Objects.Application.Settings;
 using SelvaRa.Objects.Data.Constants;
+using SelvaRa.Objects.Events;
 using SelvaRa.ViewModels.Data;
 using Xunit;
 
@@ -43,6 +46,28 @@ namespace SelvaRa.Tests.ViewModels
             Assert.Equal(zone.Id, vm.SelectedTimeZoneId);
 
             Assert.Null(new SelectTimeZoneDialogVM(null).SelectedTimeZoneId);
+        }
+
+        [Fact]
+        public void TheProgressDialogClosesWhenItsTaskThrows()
+        {
+            var caller = new object();
+            var closed = false;
+            EventHandler<ProgressDialogEventArgs> show = (s, e) =>
+            {
+                if (s == caller) closed = SpinWait.SpinUntil(() => e.ProgressTracker.LastProgressReport?.IsComplete == true, 5000);
+            };
+            DialogEventBus.ProgressDialogRequested += show;
+            try
+            {
+                DialogEventBus.WaitForTaskWithProgress(caller, (progress, token) => throw new InvalidOperationException(), "Export");
+            }
+            finally
+            {
+                DialogEventBus.ProgressDialogRequested -= show;
+            }
+
+            Assert.True(closed);
         }
     }
 }
