@@ -330,7 +330,7 @@ namespace SelvaRa.Objects.Formatting
                 case SampleType.ICCal_Deprecated:
                 case SampleType.IC_Calibration:
                 case SampleType.IC_Verification:
-                    result = IC(expOrAdj);
+                    result = IC(expOrAdj, appendUnits, fallback);
                     break;
 
                 case SampleType.CondCalVer_Deprecated:
@@ -341,7 +341,7 @@ namespace SelvaRa.Objects.Formatting
 
                 // all remaining cal types use TOC
                 default:
-                    result = TocLod(expOrAdj, vial.AnalyzerType);
+                    result = TocLod(expOrAdj, vial.AnalyzerType, appendUnits, fallback: fallback);
                     break;
             }
             return result ?? fallback;
@@ -435,7 +435,7 @@ namespace SelvaRa.Objects.Formatting
                 // The ppm decision uses the already rounded 3-sig-fig text, not the raw value. For
                 // example, 1234.5 ppb gives "1234", which is at least 1000, so it is reformatted
                 // as 1.2345 and shown as "1.23 ppm".
-                if (Math.Abs(decimal.Parse(concentration)) >= 1000)
+                if (Math.Abs(decimal.Parse(concentration, NumberStyles.Float, LanguageManager.CurrentCulture)) >= 1000)
                 {
                     // Only values shown with units are scaled to ppm. Without units the text stays
                     // in ppb.

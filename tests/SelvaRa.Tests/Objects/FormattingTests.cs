@@ -22,6 +22,8 @@ namespace SelvaRa.Tests.Objects
                 Assert.Equal("5,00 ppb", NumberFormat.Concentration(5m, true));
                 // 1234.5 ppb rounds to "1234" at three figures and so is shown in ppm.
                 Assert.Equal("1,23 ppm", NumberFormat.Concentration(1234.5m, true));
+                // 999.7 ppb rounds to "1E+03" at three figures, which is read back as 1000.
+                Assert.Equal("1,00 ppm", NumberFormat.Concentration(999.7m, true));
                 Assert.Equal("25,0 °C", NumberFormat.Temperature(25m));
                 Assert.Equal("1,500 μS/cm", NumberFormat.Conductivity(1.5m));
 
