@@ -782,7 +782,7 @@ namespace SelvaRa.Objects.Formatting
                 var uri = kv.Value;
                 if (uri.Segments.Length <= testpath.Segments.Length && uri.IsBaseOf(testpath))
                 {
-                    return kv.Key + "/" + string.Join("", testpath.Segments.Skip(uri.Segments.Length));
+                    return kv.Key + "/" + Uri.UnescapeDataString(string.Join("", testpath.Segments.Skip(uri.Segments.Length)));
                 }
             }
 
