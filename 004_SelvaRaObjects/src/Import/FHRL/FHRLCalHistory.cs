@@ -28,11 +28,12 @@ namespace SelvaRa.Objects.Import.FHRL
         }
 
         /// <summary>
-        /// Clears only the header ids; protocol records and the other fields stay as they are.
+        /// Clears the header ids and protocol records; the other fields stay as they are.
         /// </summary>
         public void Clear()
         {
             HeaderIds.Clear();
+            ProtocolRecords.Clear();
         }
     }
 }
