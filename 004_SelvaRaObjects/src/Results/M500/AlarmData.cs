@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Formatting;
@@ -78,10 +79,9 @@ namespace SelvaRa.Objects.Results.M500
             var sampleCell = string.Format(SelvaRa.Localization.M500Resources.Summary_NewConstant, SelvaRa.Localization.M500Resources.Summary_SampleCell);
             string sampleCellValue = FallbackValue;
             // A constant that cannot be parsed keeps FallbackValue, so a missing or non-numeric
-            // result shows as the fallback rather than failing. Parsing uses the current culture;
-            // for example "1.2345" on a comma-decimal culture either fails or reads as a different
-            // number.
-            if (double.TryParse(newVal[0].Result, out var sampleCellTemp))
+            // result shows as the fallback rather than failing. Parsing uses the invariant culture,
+            // so "1.2345" reads the same on every culture.
+            if (double.TryParse(newVal[0].Result, NumberStyles.Float, CultureInfo.InvariantCulture, out var sampleCellTemp))
             {
                 // Shown with four decimals; for example 0.1 is shown as "0.1000".
                 sampleCellValue = string.Format("{0:0.0000}", sampleCellTemp);
@@ -91,7 +91,7 @@ namespace SelvaRa.Objects.Results.M500
             // old calc constant
             var oldCell = string.Format(SelvaRa.Localization.M500Resources.Summary_OldConstant, SelvaRa.Localization.M500Resources.Summary_SampleCell);
             string oldCellValue = FallbackValue;
-            if (double.TryParse(oldVal[0].Result, out double oldCellTemp))
+            if (double.TryParse(oldVal[0].Result, NumberStyles.Float, CultureInfo.InvariantCulture, out double oldCellTemp))
             {
                 oldCellValue = string.Format("{0:0.0000}", oldCellTemp);
             }
