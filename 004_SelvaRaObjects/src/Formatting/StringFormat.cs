@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -403,7 +404,7 @@ namespace SelvaRa.Objects.Formatting
                     {
                         // When the first argument does not parse, 2.0 is used. For example "x,abc"
                         // formats as if "x,2" had been given.
-                        if (!double.TryParse(args[0], out double arg0))
+                        if (!double.TryParse(args[0], NumberStyles.Float, CultureInfo.InvariantCulture, out double arg0))
                         {
                             arg0 = 2.0;
                         }

@@ -711,9 +711,10 @@ namespace SelvaRa.Services.Import
                     foreach (var item in record.SummaryData)
                     {
                         string itemResult = item.Value?.Trim();
-                        // Numeric summary values are normalised with en-US parsing. The analyzer's
-                        // not-applicable sentinel becomes an empty string. Text values are kept
-                        // trimmed as they are.
+                        // Numeric summary values are normalised with en-US parsing and stored with
+                        // the invariant culture's separators, which their readers expect. The
+                        // analyzer's not-applicable sentinel becomes an empty string. Text values are
+                        // kept trimmed as they are.
                         if (decimal.TryParse(itemResult, style, culture, out var dec))
                         {
                             if (ParseUtil.IsM500NAValue(dec))
@@ -721,7 +722,7 @@ namespace SelvaRa.Services.Import
                                 itemResult = string.Empty;
                             }
                             else
-                                itemResult = dec.ToString();
+                                itemResult = dec.ToString(CultureInfo.InvariantCulture);
                         }
 
                         result.ProtocolResultSummaryItems.Add(new ProtocolResultSummaryItem

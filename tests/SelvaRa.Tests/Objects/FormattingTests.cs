@@ -1,8 +1,12 @@
 using System;
+using System.Linq;
 using SelvaRa.Localization;
+using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Formatting;
+using SelvaRa.Objects.Results.M500;
 using Xunit;
+using AnalyzerType = SelvaRa.Objects.Data.Constants.AnalyzerType;
 
 namespace SelvaRa.Tests.Objects
 {
@@ -26,6 +30,10 @@ namespace SelvaRa.Tests.Objects
                 Assert.Equal("1,00 ppm", NumberFormat.Concentration(999.7m, true));
                 Assert.Equal("25,0 °C", NumberFormat.Temperature(25m));
                 Assert.Equal("1,500 μS/cm", NumberFormat.Conductivity(1.5m));
+                // A stored M500 cell constant is invariant text, shown with the language's separator.
+                var items = new[] { "condStd", "condStd", "condStd", "cellConstDiff", "cellConstDiff", "cellConstDiff", "new", "old" }
+                    .Select(d => new ProtocolResultSummaryItem { Description = d, Result = "1.2345" });
+                Assert.Equal("1,2345", new SpCondCalTest(new ProtocolResult(), items).Calculations.ElementAt(2).Result);
 
                 Assert.True(LanguageManager.LoadLanguage(Language.English, DecimalSeparatorType.Comma));
                 Assert.Equal("1,50 ppb", NumberFormat.Concentration(1.5m, true));

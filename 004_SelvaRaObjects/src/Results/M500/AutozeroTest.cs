@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
@@ -74,7 +75,7 @@ namespace SelvaRa.Objects.Results.M500
                 var newValue = FallbackValue;
                 // Values that do not parse are shown as the "not available" text. Values that do
                 // parse are shown with five decimals, for example 0.0123 becomes "0.01230".
-                if (double.TryParse(newOffset[i].Result, out double newDoubleValue))
+                if (double.TryParse(newOffset[i].Result, NumberStyles.Float, CultureInfo.InvariantCulture, out double newDoubleValue))
                 {
                     newValue = $"{newDoubleValue:0.00000}";
                 }
@@ -82,7 +83,7 @@ namespace SelvaRa.Objects.Results.M500
 
                 var oldDescription = string.Format(M500Resources.Summary_OldOffset, variables[i]);
                 var oldValue = FallbackValue;
-                if (double.TryParse(oldOffset[i].Result, out double oldDoubleValue))
+                if (double.TryParse(oldOffset[i].Result, NumberStyles.Float, CultureInfo.InvariantCulture, out double oldDoubleValue))
                 {
                     oldValue = $"{oldDoubleValue:0.00000}";
                 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Formatting;
@@ -39,15 +40,15 @@ namespace SelvaRa.Objects.Results.M500
 
             var description = string.Format(Localization.M500Resources.Summary_NewConstant, Localization.M500Resources.Summary_SampleCell);
             var result = FallbackValue;
-            // Parsing uses the current culture; an unparsable constant shows FallbackValue, and a
+            // Parsing uses the invariant culture; an unparsable constant shows FallbackValue, and a
             // parsed one is shown to four decimals, e.g. 0.10004 becomes "0.1000".
-            if (double.TryParse(cellConstNew[0].Result, out var resultSc))
+            if (double.TryParse(cellConstNew[0].Result, NumberStyles.Float, CultureInfo.InvariantCulture, out var resultSc))
                 result = $"{resultSc:0.0000}";
             calculations.Add(new ProtocolTestResult(description, result));
 
             description = string.Format(Localization.M500Resources.Summary_OldConstant, Localization.M500Resources.Summary_SampleCell);
             result = FallbackValue;
-            if (double.TryParse(cellConstOld[0].Result, out var resultScOld))
+            if (double.TryParse(cellConstOld[0].Result, NumberStyles.Float, CultureInfo.InvariantCulture, out var resultScOld))
                 result = $"{resultScOld:0.0000}";
             calculations.Add(new ProtocolTestResult(description, result));
 
