@@ -8,6 +8,7 @@ using System.Text;
 using OfficeOpenXml;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
+using SelvaRa.Objects.Application;
 using SelvaRa.Objects.Application.Settings;
 using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
@@ -18,6 +19,7 @@ using SelvaRa.Objects.Scheduling;
 using SelvaRa.Objects.Search;
 using SelvaRa.Objects.Search.Filters;
 using SelvaRa.Services.DataGuard;
+using SelvaRa.Services.DataGuard.Audit;
 using SelvaRa.Services.Export;
 using SelvaRa.Services.Report;
 using SelvaRa.Services.Search;
@@ -326,6 +328,15 @@ namespace SelvaRa.Tests.Services
             service.SetSelectedOptions(new[] { 1 });
             Assert.False(item.IsMarkedForDeletion);
             Assert.Equal(new[] { 1 }, service.GetSelectedOptionIds());
+        }
+
+        [Fact]
+        public void DisablingTwoSidedPrintingIsAuditedAsNotAllowed()
+        {
+            var disabled = new AppSettings();
+            disabled.PrintOptions.IsTwoSidedPrintingDisabled = true;
+            var audit = new AppSettingsAuditFactory().GetAudits(new AppSettings(), disabled, true, null, null, null).Single();
+            Assert.EndsWith(bool.FalseString, audit.NewValue);
         }
 
         [Theory]

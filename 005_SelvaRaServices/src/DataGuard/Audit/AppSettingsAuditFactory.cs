@@ -88,7 +88,7 @@ namespace SelvaRa.Services.DataGuard.Audit
                 var oldValues = new List<string>();
                 var newValues = new List<string>();
 
-                AddIfNotEqual(oldPrintOptions.IsTwoSidedPrintingDisabled, newPrintOptions.IsTwoSidedPrintingDisabled, DsResources.Settings_AllowTwoSidedPrinting, oldValues, newValues);
+                AddIfNotEqual(!oldPrintOptions.IsTwoSidedPrintingDisabled, !newPrintOptions.IsTwoSidedPrintingDisabled, DsResources.Settings_AllowTwoSidedPrinting, oldValues, newValues);
                 AddIfNotEqual(oldPrintOptions.IncludeSignatureBlockInReport, newPrintOptions.IncludeSignatureBlockInReport, DsResources.Settings_IncludeSignatureBlock, oldValues, newValues);
 
                 // add audit
