@@ -541,9 +541,9 @@ namespace SelvaRa.Services.DataGuard.Audit
                         }
                     case EntityState.Deleted:
                         {
-                            // The check is on the foreign key, but the site passed on is the
-                            // navigation property, which may be null if that site is not loaded.
-                            if (location.SiteId != null)
+                            // The site passed on is the navigation property, which may be null if
+                            // that site is not loaded, so both it and the foreign key are checked.
+                            if (location.SiteId != null && location.Site != null)
                             {
                                 changes.RemovedChild(location.Site, location);
                             }
@@ -609,9 +609,9 @@ namespace SelvaRa.Services.DataGuard.Audit
                         }
                     case EntityState.Deleted:
                         {
-                            // The check is on the foreign key, but the region passed on is the
-                            // navigation property.
-                            if (site.RegionId != null)
+                            // The region passed on is the navigation property, so both it and the
+                            // foreign key are checked.
+                            if (site.RegionId != null && site.Region != null)
                             {
                                 changes.RemovedChild(site.Region, site);
                             }
