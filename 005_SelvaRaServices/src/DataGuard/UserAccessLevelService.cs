@@ -86,7 +86,7 @@ namespace SelvaRa.Services.DataGuard
                     {
                         // The lookup is attached so the new item can show its description before
                         // it is saved.
-                        var newItem = new UserAccessLevelItem { UserId = _user.UserId, RegionId = newId, Region = _regions.First(p => p.RegionId == newId) };
+                        var newItem = new UserAccessLevelItem { UserId = _user.UserId, RegionId = newId, Region = GetRegions().First(p => p.RegionId == newId) };
                         _user.UserAccessLevelItems.Add(newItem);
                     }
                     break;
@@ -96,7 +96,7 @@ namespace SelvaRa.Services.DataGuard
 
                     foreach(var newId in optionIds.Where(id => !_user.UserAccessLevelItems.Any(p => p.SiteId == id)))
                     {
-                        var newItem = new UserAccessLevelItem { UserId = _user.UserId, SiteId = newId, Site = _sites.First(p => p.SiteId == newId) };
+                        var newItem = new UserAccessLevelItem { UserId = _user.UserId, SiteId = newId, Site = GetSites().First(p => p.SiteId == newId) };
                         _user.UserAccessLevelItems.Add(newItem);
                     }
                     break;
@@ -106,7 +106,7 @@ namespace SelvaRa.Services.DataGuard
 
                     foreach(var newId in optionIds.Where(id => !_user.UserAccessLevelItems.Any(p => p.LocationId == id)))
                     {
-                        var newItem = new UserAccessLevelItem { UserId = _user.UserId, LocationId = newId, Location = _locations.First(p => p.LocationId == newId) };
+                        var newItem = new UserAccessLevelItem { UserId = _user.UserId, LocationId = newId, Location = GetLocations().First(p => p.LocationId == newId) };
                         _user.UserAccessLevelItems.Add(newItem);
                     }
                     break;
@@ -116,7 +116,7 @@ namespace SelvaRa.Services.DataGuard
 
                     foreach(var newId in optionIds.Where(id => !_user.UserAccessLevelItems.Any(p => p.AnalyzerId == id)))
                     {
-                        var newItem = new UserAccessLevelItem { UserId = _user.UserId, AnalyzerId = newId, Analyzer = _analyzers.First(p => p.AnalyzerId == newId) };
+                        var newItem = new UserAccessLevelItem { UserId = _user.UserId, AnalyzerId = newId, Analyzer = GetAnalyzers().First(p => p.AnalyzerId == newId) };
                         _user.UserAccessLevelItems.Add(newItem);
                     }
                     break;
