@@ -179,7 +179,7 @@ namespace SelvaRa.Services.Database
                     return true;
                 }
             }
-            catch (System.Data.SqlClient.SqlException ex)
+            catch (Exception ex) when (ex is System.Data.SqlClient.SqlException || ex.GetBaseException() is System.Data.SqlClient.SqlException)
             {
                 // The setting may still be null if the context failed to open, so the type name
                 // falls back to a fixed label.
