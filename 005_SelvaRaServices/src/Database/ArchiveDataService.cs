@@ -13,6 +13,7 @@ using SelvaRa.Services.Sql;
 using SelvaRa.Services.Validation;
 using System;
 using System.Data.Entity;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -404,9 +405,9 @@ namespace SelvaRa.Services.Database
 
             try
             {
-                // The cutoff is written into SQL as month/day/year text. The server reads it as a
-                // date, and the time of day is dropped.
-                var archiveDateValue = archiveDate.ToString("MM/dd/yyyy");
+                // The cutoff is written into SQL as year, month and day text with no separators.
+                // The server reads it as a date, and the time of day is dropped.
+                var archiveDateValue = archiveDate.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
                 protocolWhere = protocolWhere ?? $"WHERE [StartedDate] < '{archiveDateValue}'";
                 var extWhere = $"WHERE [ProtocolResultId] IN (SELECT [ProtocolResultId] FROM [{sourceCatalog}]..[ProtocolResult] {protocolWhere})";
                 var sumWhere = $"WHERE [ProtocolResultId] IN (SELECT [ProtocolResultId] FROM [{sourceCatalog}]..[ProtocolResult] {protocolWhere})";
@@ -493,7 +494,7 @@ namespace SelvaRa.Services.Database
 
             try
             {
-                var archiveDateValue = archiveDate.ToString("MM/dd/yyyy");
+                var archiveDateValue = archiveDate.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
 
                 if (vialWhere != null)
                 {
@@ -620,7 +621,7 @@ namespace SelvaRa.Services.Database
 
             try
             {
-                var archiveDateValue = archiveDate.ToString("MM/dd/yyyy");
+                var archiveDateValue = archiveDate.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
                 appAuditWhere = appAuditWhere ?? $"WHERE [Timestamp] < '{archiveDateValue}'";
 
                 var recordCount = DseDatabaseService.Count<AppAudit>(ctx, HvdsCatalog, appAuditWhere);
@@ -671,7 +672,7 @@ namespace SelvaRa.Services.Database
 
             try
             {
-                var archiveDateValue = archiveDate.ToString("MM/dd/yyyy");
+                var archiveDateValue = archiveDate.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
                 var appErrorWhere = $"WHERE [Timestamp] < '{archiveDateValue}'";
 
                 var recordCount = DseDatabaseService.Count<AppError>(ctx, HvdsCatalog, appErrorWhere);
@@ -722,7 +723,7 @@ namespace SelvaRa.Services.Database
 
             try
             {
-                var archiveDateValue = archiveDate.ToString("MM/dd/yyyy");
+                var archiveDateValue = archiveDate.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
                 deviceAuditWhere = deviceAuditWhere ?? $"WHERE [Timestamp] < '{archiveDateValue}'";
 
                 var recordCount = DseDatabaseService.Count<DeviceAudit>(ctx, HvdsCatalog, deviceAuditWhere);
@@ -770,7 +771,7 @@ namespace SelvaRa.Services.Database
 
             try
             {
-                var archiveDateValue = archiveDate.ToString("MM/dd/yyyy");
+                var archiveDateValue = archiveDate.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
                 var deviceErrorWhere = $"WHERE [EventDate] < '{archiveDateValue}'";
 
                 var recordCount = DseDatabaseService.Count<DeviceErrorHistory>(ctx, HvdsCatalog, deviceErrorWhere);
@@ -821,7 +822,7 @@ namespace SelvaRa.Services.Database
 
             try
             {
-                var archiveDateValue = archiveDate.ToString("MM/dd/yyyy");
+                var archiveDateValue = archiveDate.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
                 var include = $" INNER JOIN [{sourceCatalog}]..[SampleResultReportItem] ON [SampleResultReport].[SampleResultReportId] = [SampleResultReportItem].[SampleResultReportId] ";
                 var include2 = $" INNER JOIN [{sourceCatalog}]..[SampleResult] ON [SampleResultReportItem].[SampleResultId] = [SampleResult].[SampleResultId] ";
                 var include3 = $" INNER JOIN [{sourceCatalog}]..[VialResult] ON [VialResult].[VialResultId] = [SampleResult].[VialResultId] ";
@@ -929,7 +930,7 @@ namespace SelvaRa.Services.Database
 
             try
             {
-                var archiveDateValue = archiveDate.ToString("MM/dd/yyyy");
+                var archiveDateValue = archiveDate.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
                 var reportItemInclude = $" INNER JOIN [{sourceCatalog}]..[AuditTrailReportItem] ON [AuditTrailReport].[AuditTrailReportId] = [AuditTrailReportItem].[AuditTrailReportId] ";
                 var appAuditInclude = $" INNER JOIN [{sourceCatalog}]..[AppAudit] ON [AuditTrailReportItem].[AppAuditId] = [AppAudit].[AppAuditId] ";
                 var deviceAuditInclude = $" INNER JOIN [{sourceCatalog}]..[DeviceAudit] ON [AuditTrailReportItem].[DeviceAuditId] = [DeviceAudit].[DeviceAuditId] ";
@@ -1028,12 +1029,12 @@ namespace SelvaRa.Services.Database
                 ctx.Database.Connection.ChangeDatabase(HvdsCatalog);
                 // SingleOrDefault throws when more than one row exists. Such a case ends up in the
                 // catch below and returns false.
-                var schemaVersion = ctx.DBInfoes.SingleOrDefault()?.SchemaVersion;
+                var schemaVersion = ctx.DBInfoes.AsNoTracking().SingleOrDefault()?.SchemaVersion;
 
                 // Update the DbInfo table with archive information
                 ctx.Database.Connection.ChangeDatabase(ArchiveCatalog);
                 var dbInfo = ctx.DBInfoes.SingleOrDefault() ??
-                    new DBInfo() { DBInfo_ID = 1 };
+                    ctx.DBInfoes.Add(new DBInfo() { DBInfo_ID = 1 });
 
                 dbInfo.IsArchive = true;
                 dbInfo.ArchiveTimestamp = DateTimeOffset.Now;
