@@ -49,34 +49,39 @@ namespace SelvaRa.Services.Database
                     x.AppAuditId
                 }).ToList();
 
-                var predicate = PredicateBuilder.New<AppAudit>();
-
-                foreach (var importKey in importKeys)
+                // Each batch of 250 keeps the OR chain, and so the SQL statement, within a bounded
+                // size per query.
+                var existingRecords = importKeys.Batch(250).SelectMany(keyBatch =>
                 {
-                    // The database query leaves out the timestamp, so it only narrows the
-                    // candidates. The time is checked later in memory with SameTimeStamp. For
-                    // AppTypeId 3 entries without an OrigKeyId, the import's AppAuditId is matched
-                    // against either the stored OrigKeyId or the stored AppAuditId.
-                    predicate = predicate.Or(existingAudit =>
-                        existingAudit.AppTypeId == importKey.AppTypeId &&
-                        existingAudit.ActionId == importKey.ActionId &&
-                        ((importKey.OrigKeyId != 0 && existingAudit.OrigKeyId == importKey.OrigKeyId) ||
-                         (importKey.AppTypeId == 3 && importKey.OrigKeyId == 0 &&
-                          (importKey.AppAuditId == existingAudit.OrigKeyId || importKey.AppAuditId == existingAudit.AppAuditId))));
-                }
+                    var predicate = PredicateBuilder.New<AppAudit>();
 
-                var existingRecords = context.AppAudits
-                    .AsNoTracking()
-                    .Where(predicate)
-                    .Select(audit => new
+                    foreach (var importKey in keyBatch)
                     {
-                        audit.AppTypeId,
-                        audit.Timestamp,
-                        audit.ActionId,
-                        audit.OrigKeyId,
-                        audit.AppAuditId
-                    })
-                    .ToList();
+                        // The database query leaves out the timestamp, so it only narrows the
+                        // candidates. The time is checked later in memory with SameTimeStamp. For
+                        // AppTypeId 3 entries without an OrigKeyId, the import's AppAuditId is matched
+                        // against either the stored OrigKeyId or the stored AppAuditId.
+                        predicate = predicate.Or(existingAudit =>
+                            existingAudit.AppTypeId == importKey.AppTypeId &&
+                            existingAudit.ActionId == importKey.ActionId &&
+                            ((importKey.OrigKeyId != 0 && existingAudit.OrigKeyId == importKey.OrigKeyId) ||
+                             (importKey.AppTypeId == 3 && importKey.OrigKeyId == 0 &&
+                              (importKey.AppAuditId == existingAudit.OrigKeyId || importKey.AppAuditId == existingAudit.AppAuditId))));
+                    }
+
+                    return context.AppAudits
+                        .AsNoTracking()
+                        .Where(predicate)
+                        .Select(audit => new
+                        {
+                            audit.AppTypeId,
+                            audit.Timestamp,
+                            audit.ActionId,
+                            audit.OrigKeyId,
+                            audit.AppAuditId
+                        })
+                        .ToList();
+                }).ToList();
 
                 // At this point all existing records from the DB are in memory and we can do manual filtering with LINQ to Objects
                 var existingKeys = existingRecords.Select(
@@ -216,29 +221,32 @@ namespace SelvaRa.Services.Database
                         EventCode = x.ActionId
                     }).ToList();
 
-                    var predicate = PredicateBuilder.New<DeviceAudit>();
-                    // Narrows the search to one analyzer and to the actions being imported. Time
-                    // is matched in memory afterwards.
-                    predicate = predicate.And(audit => audit.AnalyzerId == analyzerId);
-
-                    var predicate2 = PredicateBuilder.New<DeviceAudit>();
-                    foreach (var importKey in importKeys)
+                    var existingAudits = importKeys.Select(k => k.EventCode).Distinct().Batch(500).SelectMany(codeBatch =>
                     {
-                        predicate2 = predicate2.Or(
-                            audit => audit.ActionId == importKey.EventCode);
-                    }
-                    predicate = predicate.And(predicate2);
+                        var predicate = PredicateBuilder.New<DeviceAudit>();
+                        // Narrows the search to one analyzer and to the actions being imported. Time
+                        // is matched in memory afterwards.
+                        predicate = predicate.And(audit => audit.AnalyzerId == analyzerId);
 
-                    var existingAudits = context.DeviceAudits
-                        .AsNoTracking()
-                        .Where(predicate)
-                        .Select(
-                        audit => new
+                        var predicate2 = PredicateBuilder.New<DeviceAudit>();
+                        foreach (var eventCode in codeBatch)
                         {
-                            audit.TimeStamp,
-                            audit.ActionId
-                        })
-                        .ToList();
+                            predicate2 = predicate2.Or(
+                                audit => audit.ActionId == eventCode);
+                        }
+                        predicate = predicate.And(predicate2);
+
+                        return context.DeviceAudits
+                            .AsNoTracking()
+                            .Where(predicate)
+                            .Select(
+                            audit => new
+                            {
+                                audit.TimeStamp,
+                                audit.ActionId
+                            })
+                            .ToList();
+                    }).ToList();
 
                     // At this point all existing records from the DB are in memory and we can do manual filtering with LINQ to Objects
                     var existingKeys = existingAudits.Select(
@@ -250,7 +258,7 @@ namespace SelvaRa.Services.Database
 
                     return items.Where(
                         x =>
-                            !existingKeys.Any(
+                            !x.TimeStamp.HasValue || !existingKeys.Any(
                             t => SameTimeStamp(t.EventDate, x.TimeStamp.Value) && t.EventCode == x.ActionId));
                 }
             }
