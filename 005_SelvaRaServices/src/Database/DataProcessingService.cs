@@ -4,6 +4,7 @@ using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Data;
 using SelvaRa.Services.DataAccess;
 using System.Linq;
+using System.Data;
 
 namespace SelvaRa.Services.Database
 {
@@ -91,7 +92,7 @@ namespace SelvaRa.Services.Database
             try
             {
                 using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true, true);
-                using (ctx.Database.BeginTransaction())
+                using (ctx.Database.BeginTransaction(IsolationLevel.Serializable))
                 {
                     try
                     {
@@ -244,7 +245,8 @@ namespace SelvaRa.Services.Database
         {
             if (timestamp != null)
             {
-                return (DateTimeOffset.Now - timestamp) >= LockTimeout;
+                using var ctx = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb);
+                return (DataServiceUtil.FetchServerTimestamp(ctx) - timestamp) >= LockTimeout;
             }
             return true;
         }
