@@ -203,11 +203,11 @@ namespace SelvaRa.Services.Database
 
                         // Stored event dates and import timestamps are compared to the whole
                         // second, so an import entry matches a stored row with the same error code
-                        // whose date falls in the same second. An entry without a timestamp throws
-                        // here when Value is read.
-                        var recordsToInsert = items.Where(x => !existingKeys.Any(t =>
+                        // whose date falls in the same second. An entry without a timestamp counts
+                        // as new.
+                        var recordsToInsert = items.Where(x => !x.TimeStamp.HasValue || !existingKeys.Any(t =>
                             SameTimeStamp(t.EventDate.Value, x.TimeStamp.Value) &&
-                            t.EventCode == x.ErrorCode));
+                            t.EventCode == x.ErrorCode)).ToList();
                         return recordsToInsert;
                     }
                 }
