@@ -265,9 +265,12 @@ namespace SelvaRa.Services.Database
                 using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb, true))
                 using (var transaction = context.Database.BeginTransaction())
                 {
-                    // A false result from validation is not checked here; the transaction is still
-                    // committed and true is returned.
-                    SaveUser(context, out bool hasAudits, user, signer, comments, imageChanged);
+                    // A false result from validation returns false before the commit, so the
+                    // transaction is rolled back when disposed.
+                    if (!SaveUser(context, out bool hasAudits, user, signer, comments, imageChanged))
+                    {
+                        return false;
+                    }
                     transaction.Commit();
 
 
@@ -434,7 +437,7 @@ namespace SelvaRa.Services.Database
 
             // Validation runs after all fields are set but before SaveChanges. Returning false
             // here leaves the access level changes already saved above inside the open
-            // transaction; the caller then commits that transaction.
+            // transaction; the caller decides whether to commit that transaction.
             var validation = new UserValidation(config, validationUsers);
             if (!validation.IsValid(saveUser))
             {
@@ -673,7 +676,7 @@ namespace SelvaRa.Services.Database
                     // ignoreUserId lets an edited user keep its own name. With null, the
                     // comparison p.UserId != null is translated to SQL and may not match every
                     // row, so the null case depends on how the provider translates it.
-                    return context.Users.Any(p => p.UserId != ignoreUserId && string.Equals(p.UserName, username, StringComparison.InvariantCultureIgnoreCase));
+                    return context.Users.Any(p => p.UserId != ignoreUserId && p.UserName.ToLower() == username.ToLower());
                 }
             }
             catch
@@ -696,13 +699,12 @@ namespace SelvaRa.Services.Database
             {
                 using (var context = DataServiceUtil.CreateHvContext(DataSourceType.HvdsDb))
                 {
-                    var compare = StringComparison.InvariantCultureIgnoreCase;
                     // A name match needs all three parts equal, ignoring case; null parts compare
                     // as the provider's SQL does for nulls.
                     return context.Users.Any(p => p.UserId != ignoreUserId
-                      && string.Equals(p.FirstName, first, compare)
-                      && string.Equals(p.MiddleInitial, middle, compare)
-                      && string.Equals(p.LastName, last, compare));
+                      && p.FirstName.ToLower() == first.ToLower()
+                      && p.MiddleInitial.ToLower() == middle.ToLower()
+                      && p.LastName.ToLower() == last.ToLower());
                 }
             }
             catch
