@@ -208,6 +208,10 @@ namespace SelvaRa.Services.Database
 						existing.IsMarkedForDeletion = true;
 					}
 				}
+				else
+				{
+					existing.IsMarkedForDeletion = false;
+				}
 			}
 
 			foreach (var assigned in permissions)

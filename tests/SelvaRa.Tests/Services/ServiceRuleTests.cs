@@ -18,6 +18,7 @@ using SelvaRa.Objects.Export;
 using SelvaRa.Objects.Scheduling;
 using SelvaRa.Objects.Search;
 using SelvaRa.Objects.Search.Filters;
+using SelvaRa.Services.Database;
 using SelvaRa.Services.DataGuard;
 using SelvaRa.Services.DataGuard.Audit;
 using SelvaRa.Services.Export;
@@ -337,6 +338,19 @@ namespace SelvaRa.Tests.Services
             disabled.PrintOptions.IsTwoSidedPrintingDisabled = true;
             var audit = new AppSettingsAuditFactory().GetAudits(new AppSettings(), disabled, true, null, null, null).Single();
             Assert.EndsWith(bool.FalseString, audit.NewValue);
+        }
+
+        [Fact]
+        public void ARolePermissionRemovedAndAssignedAgainIsKept()
+        {
+            var saved = new UserRolePermission { UserRolePermissionId = 4, PermissionTypeId = (int)Permission.AddUser };
+            var role = new UserRole();
+            role.UserRolePermissions.Add(saved);
+            UserRoleDataService.SetPermissions(role, new Permission[0]);
+            Assert.True(saved.IsMarkedForDeletion);
+            UserRoleDataService.SetPermissions(role, new[] { Permission.AddUser });
+            Assert.False(saved.IsMarkedForDeletion);
+            Assert.Single(role.UserRolePermissions);
         }
 
         [Theory]
