@@ -39,9 +39,9 @@ namespace SelvaRa.Services.Export
                 // A null cell is written as "---", so it cannot be told apart from a literal
                 // "---".
                 string value = cell.Value?.ToString() ?? "---";
-                // Quoting follows the usual CSV rule. For example, a"b becomes "a""b". Only
-                // Environment.NewLine is checked, so a lone "\n" on Windows stays unquoted.
-                if (value.Contains("\"") || value.Contains(",") || value.Contains(Environment.NewLine))
+                // Quoting follows the usual CSV rule. For example, a"b becomes "a""b". Any line
+                // break is checked, so a lone "\n" or "\r" is quoted as well.
+                if (value.Contains("\"") || value.Contains(",") || value.Contains("\n") || value.Contains("\r"))
                 {
                     string tmpValue = value.Replace("\"", "\"\"");
                     value = $"\"{tmpValue}\"";
