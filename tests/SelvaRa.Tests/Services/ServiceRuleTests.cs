@@ -5,6 +5,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Security;
 using System.Text;
+using System.Threading.Tasks;
 using OfficeOpenXml;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
@@ -22,6 +23,7 @@ using SelvaRa.Services.Database;
 using SelvaRa.Services.DataGuard;
 using SelvaRa.Services.DataGuard.Audit;
 using SelvaRa.Services.Export;
+using SelvaRa.Services.Export.Providers;
 using SelvaRa.Services.Report;
 using SelvaRa.Services.Search;
 using SelvaRa.Services.Search.Filters;
@@ -146,6 +148,15 @@ namespace SelvaRa.Tests.Services
             }
 
             Assert.Equal(ExportFormat.Csv, offered & (ExportFormat.Csv | ExportFormat.Pdf | ExportFormat.PdfEncrypted));
+        }
+
+        [Fact]
+        public void APageThatFailsToLoadEndsTheEnumerationWithItsError()
+        {
+            var pages = new PagedItemProvider<AppAudit>(10, (index, size) => throw new TimeoutException());
+            var read = Task.Run(() => pages.ToList());
+            Assert.Same(read, Task.WhenAny(read, Task.Delay(TimeSpan.FromSeconds(10))).Result);
+            Assert.IsType<TimeoutException>(read.Exception.InnerException);
         }
 
         [Fact]

@@ -1,7 +1,9 @@
 using SelvaRa.Library.Data.Queries;
 using SelvaRa.Objects.Data;
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -27,12 +29,14 @@ namespace SelvaRa.Services.Export.Providers
             PagedResult<T> bufferedResult = null;
             int pageIndex = 0;
             int? pageCount = null;
+            ExceptionDispatchInfo loadError = null;
 
             PagedResult<T> GetBufferedResult()
             {
                 // Blocks until the pending load, or the signal that there are no more pages, has
                 // set the handle.
                 loadHandle.WaitOne();
+                loadError?.Throw();
                 PagedResult<T> result = bufferedResult;
                 // Starts loading the next page before returning the current one, so fetching
                 // overlaps with consumption.
@@ -53,9 +57,19 @@ namespace SelvaRa.Services.Export.Providers
                     {
                         // The page index is advanced inside the task. Each load only starts after
                         // the previous one has signalled.
-                        bufferedResult = FetchPagedItems(pageIndex++, _pageSize);
-                        pageCount = bufferedResult.PageCount;
-                        loadHandle.Set();
+                        try
+                        {
+                            bufferedResult = FetchPagedItems(pageIndex++, _pageSize);
+                            pageCount = bufferedResult.PageCount;
+                        }
+                        catch (Exception ex)
+                        {
+                            loadError = ExceptionDispatchInfo.Capture(ex);
+                        }
+                        finally
+                        {
+                            loadHandle.Set();
+                        }
                     });
                 }
                 else
