@@ -322,7 +322,7 @@ namespace SelvaRa.Services.Import
                                 // A signature is added only when no stored ResultSigned signature
                                 // has the same wall-clock second and reason, so importing the same
                                 // file again adds no duplicates.
-                                if (rp.Signatures.Any(p => RemoveTimeOffset(p.Timestamp) == RemoveTimeOffset(rpSignature.TimeStamp.Value)
+                                if (rpSignature.IsValid && rp.Signatures.Any(p => RemoveTimeOffset(p.Timestamp) == RemoveTimeOffset(rpSignature.TimeStamp.Value)
                                     && p.Action == (int)SignatureActionType.ReviewProtocol
                                     && p.Reason == (rpSignature.Reason ?? string.Empty)) == false)
                                 {
