@@ -110,7 +110,7 @@ namespace SelvaRa.Services.Import
                             break;
                     }
                     // Reached only if saving did not throw. Errors caught inside the Create
-                    // methods are logged there and do not reach this catch.
+                    // methods are logged there and then rethrown to the catch below.
                     success = true;
                 }
             }
@@ -345,9 +345,10 @@ namespace SelvaRa.Services.Import
             catch (Exception ex)
             {
                 Log.Error(this, "Exception in CreateProtocolResults()", ex);
-                // On any error the list is emptied and returned rather than thrown, so nothing is
+                // On any error the list is emptied and the exception rethrown, so nothing is
                 // saved for this file.
                 protocolResults?.Clear();
+                throw;
             }
             return protocolResults;
         }
@@ -403,6 +404,7 @@ namespace SelvaRa.Services.Import
             {
                 Log.Error(this, "Exception in CreateVialResults()", ex);
                 results?.Clear();
+                throw;
             }
             return results;
         }
