@@ -63,7 +63,7 @@ namespace SelvaRa.Services.Import.Factory.M500
                     var lastDelimiterPos = recordString.LastIndexOf(Delimiter);
                     int? calcCrcVal;
 
-                    if (int.TryParse(recordString.Substring(lastDelimiterPos + 1), out var crcVal))
+                    if (int.TryParse(recordString.Substring(lastDelimiterPos + Delimiter.Length), out var crcVal))
                     {
                         calcCrcVal = crcVal;
                     }
