@@ -278,11 +278,14 @@ namespace SelvaRa.Services.Import
             StartImportFileProgressStep(importFile);
 
             var fileData = _hvUtils.GetSingleFileEncryptedData(importFile);
-            // Data that cannot be read leaves the file with no result set here. The caller's
-            // success check treats a null result as not failed.
+            // Data that cannot be read gives the file a failed result.
             if (fileData != null)
             {
                 ImportResults(importFile, fileData, methods, _progress);
+            }
+            else
+            {
+                SetResult(importFile, false, ImportAction.NotExecuted, DsResources.Import_ErrorLoading);
             }
 
             _progress?.StepComplete();

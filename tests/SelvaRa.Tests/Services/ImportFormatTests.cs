@@ -149,6 +149,19 @@ namespace SelvaRa.Tests.Services
             }
         }
 
+        [Fact]
+        public void AnM500SingleFileThatCannotBeReadIsReportedAsFailed()
+        {
+            using (var dir = new TempFile())
+            {
+                // Too short to hold the export header.
+                var file = new ImportFile(Write(dir, "Errors_v103.enc", new byte[10]))
+                    { SourceType = ImportSourceType.M500_Single_File, ImportFileType = M500ImportFileType.ERROR_HISTORY, FileVersion = 103 };
+                typeof(M500ImportService).GetMethod("ImportSingleFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new M500ImportService(), new object[] { file, null });
+                Assert.Equal((false, DsResources.Import_ErrorLoading), (file.ImportResult.Success, file.ImportResult.Error));
+            }
+        }
+
         internal static readonly string[] M9Header =
         {
             "Sievers M9 Analyzer", "Firmware Version = 1.13.0", "Serial Number = M9-0042", "Location = Lab 3", "Date = 2024-03-05 16:00:00", ""
