@@ -38,12 +38,13 @@ namespace SelvaRa.Services.Import
             ProtocolType protocolType = (ProtocolType)protocol.ProtocolTypeId;
 
             ResultSummaryCollection collection = null;
+            ResultSummaryInfo resultItems = new ResultSummaryInfo();
             // The null-conditional is redundant for a list created above, but the count check
             // matters: with no imported rows, no typed handler runs and only the user-criteria
             // fallback can produce a result.
             if (sysResults?.Count > 0)
             {
-                ResultSummaryInfo resultItems = PopulateVerificationResults(sysResults);
+                resultItems = PopulateVerificationResults(sysResults);
 
                 switch (protocolType)
                 {
@@ -70,10 +71,9 @@ namespace SelvaRa.Services.Import
             // then add it anyway.
             if (collection == null && protocol.HasUserCriteriaSteps)
             {
-                // Here resultItems is null. HandleUserProtocolResults only reads it when the
-                // protocol has influent/effluent steps, and then the foreach in
-                // PopulateInfluentEffluentResults would dereference null.
-                collection = GetUserProtocolResult(protocol, null);
+                // Here resultItems holds the imported rows, or is empty when there were none.
+                // HandleUserProtocolResults only reads it when the protocol has influent/effluent steps.
+                collection = GetUserProtocolResult(protocol, resultItems);
             }
 
             // The method never returns null. Callers get an empty collection when nothing matched.
@@ -531,10 +531,9 @@ namespace SelvaRa.Services.Import
                 summary.AddCalculation("SystemResult_calcMeasuredResponse", GetValue(resultItems, prefix + "VER MEASURED RESPONSE"));
 
                 summary.AddCalculation("SystemResult_calcMeterError", GetValue(resultItems, prefix + "VER " + meterType + " ERROR"));
-                // Even for the resistance prefix, the pass flag is read from a "SAMPLE CELL COND
-                // VER ..." tag. In the resistance case that becomes "SAMPLE CELL COND VER MEASURE
-                // ERROR RESULT", not the RESISTANCE tag tested at the top.
-                isPassed = GetBooleanResult(resultItems, "SAMPLE CELL COND VER " + meterType + " ERROR RESULT").GetValueOrDefault();
+                // The pass flag is read with the same prefix. In the resistance case that becomes
+                // "RESISTANCE VER MEASURE ERROR RESULT", the tag tested at the top.
+                isPassed = GetBooleanResult(resultItems, prefix + "VER " + meterType + " ERROR RESULT").GetValueOrDefault();
                 summary.AddOverallResult("SystemResult_MeterErrorWithin1tenth", ConvertToPassFail(isPassed, UndefinedValue));
                 resultCollection.Add(summary);
 
@@ -595,18 +594,18 @@ namespace SelvaRa.Services.Import
             bool twentyfivePpmPass = GetBooleanResult(resultItems, "AUTOREAGENT VER 25 PASSED").GetValueOrDefault();
             bool isPassed = tenPpmPass && twentyfivePpmPass;
 
-            // Both rows take the same combined verdict, so a failure at either concentration marks
-            // both rows failed. There must be at least two vial results for the sample names at
+            // Each row takes its own concentration's verdict, and the protocol takes the combined
+            // one. There must be at least two vial results for the sample names at
             // indexes 0 and 1. The limit of 5 and the ppm labels are fixed here rather than read
             // from the record.
             summary.AddOverallResult(
                 "SystemResult_XPercentDifferenceWithinYPercent," +
                     protocol.VialResults.ElementAt(0).SampleName + "," + 5 + ",10 ppm",
-                ConvertToPassFail(isPassed, UndefinedValue));
+                ConvertToPassFail(tenPpmPass, UndefinedValue));
             summary.AddOverallResult(
                 "SystemResult_XPercentDifferenceWithinYPercent," +
                     protocol.VialResults.ElementAt(1).SampleName + "," + 5 + ",25 ppm",
-                ConvertToPassFail(isPassed, UndefinedValue));
+                ConvertToPassFail(twentyfivePpmPass, UndefinedValue));
 
             resultCollection.Add(summary);
 

@@ -9,11 +9,15 @@ using SelvaRa.Library;
 using SelvaRa.Library.Progress;
 using SelvaRa.Library.Security;
 using SelvaRa.Library.Zip;
+using Data = SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
+using SelvaRa.Objects.Data.Constants.M9;
 using SelvaRa.Localization;
 using DataPro = SelvaRa.Objects.DataPro;
 using SelvaRa.Objects.Import.Common;
 using SelvaRa.Objects.Import.M500;
+using SelvaRa.Objects.Import.M9;
+using SelvaRa.Objects.Import.M9.DB;
 using SelvaRa.Services.DataAccess.Archive;
 using SelvaRa.Services.Import;
 using SelvaRa.Services.Import.Factory.M500;
@@ -303,6 +307,36 @@ insert into metadata values('audit_trail_table_version', @audit), ('error_table_
 
                 Assert.False(M9ImportService.CheckDbVersion(M9Database(dir, "newer", "1.0.9")));
             }
+        }
+
+        private static Data.ProtocolResult M9Protocol(ProtocolType type, string name, params SampleType[] vials)
+        {
+            var protocol = new Data.ProtocolResult { ProtocolTypeId = (int)type, Name = name, ProtocolResultExt = new Data.ProtocolResultExt() };
+            foreach (var vial in vials) protocol.VialResults.Add(new Data.VialResult { SampleTypeId = (int)vial, SampleName = vial.ToString() });
+            return protocol;
+        }
+
+        private static List<IProtocolSummaryM9ImportRecord> M9Tags(params (M9ProtocolSummaryTag Tag, string Value)[] tags) =>
+            tags.Select(t => (IProtocolSummaryM9ImportRecord)new M9ProtocolSummary { TagId = (int)t.Tag, Value1 = t.Value }).ToList();
+
+        [Fact]
+        public void M9SummaryVerdictsComeFromTheirOwnTagsAndAUserProtocolNeedsNoRows()
+        {
+            var service = new M9DBResultSummaryImportService();
+
+            // The M9 reports a conductivity verification's meter check under the resistance tags.
+            var conductivity = M9Protocol(ProtocolType.Verification, "Sample Conductivity Verification", SampleType.Sample, SampleType.Sample);
+            service.ParseProtocolResults(M9Tags((M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_PASSED, "true"), (M9ProtocolSummaryTag.SAMPLE_CELL_COND_VER_METER_ERROR_RESULT, "true")), conductivity);
+            Assert.True(conductivity.IsPassed);
+
+            var autoreagent = M9Protocol(ProtocolType.Verification, "Autoreagent Verification", SampleType.Sample, SampleType.Sample);
+            var summary = service.ParseProtocolResults(M9Tags((M9ProtocolSummaryTag.AUTOREAGENT_VER_10_PASSED, "true"), (M9ProtocolSummaryTag.AUTOREAGENT_VER_25_PASSED, "false")), autoreagent).Single();
+            Assert.Equal(new[] { "SystemResult_Passed", "SystemResult_Failed" },
+                summary.ProtocolResultSummaryItems.Where(i => i.ResultType == (short)TestResultType.Result).OrderBy(i => i.Order).Select(i => i.Result));
+            Assert.False(autoreagent.IsPassed);
+
+            var user = M9Protocol(ProtocolType.User, "Loop", SampleType.Influent, SampleType.Effluent, SampleType.Sample_Criteria);
+            Assert.Single(service.ParseProtocolResults(M9Tags(), user));
         }
 
         internal static readonly string[] Dp900Lines =
