@@ -381,19 +381,18 @@ namespace SelvaRa.Services.Import
             {
                 try
                 {
-                    // FirstOrDefault does not throw when no description matches. It returns the
-                    // enum's default value, so unmatched text gets that id. The catch below only
-                    // runs if an exception is raised while matching.
-                    record.ActionId = (int)m9AuditActions.FirstOrDefault(x => x.Description(_cultureInfo).Trim() == record.Action.Trim());
+                    // First throws when no description matches, so unmatched text is handled by
+                    // the fallback mapping in the catch below.
+                    record.ActionId = (int)m9AuditActions.First(x => x.Description(_cultureInfo).Trim() == record.Action.Trim());
                 }
                 catch (Exception ex)
                 {
                     // New actions added locally in firmware
                     Log.Error("Exception in M9 FillAuditHistory", ex);
 
-                    // The fallback only applies when the culture name is exactly "zh.Hans". Action
-                    // texts not listed below keep whatever ActionId they already had.
-                    if (cultureName == "zh.Hans") 
+                    // The fallback only applies to the "zh-Hans" culture. Action texts not listed
+                    // below keep whatever ActionId they already had.
+                    if (cultureName == "zh-Hans") 
                     {
                         // Audit actions from zh.Hans (if not M9AuditAction enum) duplicated here if not present inside the m9AuditActions
                         switch (record.Action.Trim())
@@ -1283,7 +1282,7 @@ namespace SelvaRa.Services.Import
                         {
                             RepeatNum = sampleRecord.RepNum,
                             IsReject = false,
-                            Timestamp = sampleRecord.CompletedDate.Value,
+                            Timestamp = sampleRecord.CompletedDate ?? sampleRecord.StartedDate ?? sampleRecord.DateCreated.Value,
                             TC = sampleRecord.TC,
                             IC = sampleRecord.IC,
                             Temp = dataTempIsZero ? (decimal?)null : sampleRecord.Temp,

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -306,6 +307,21 @@ insert into metadata values('audit_trail_table_version', @audit), ('error_table_
                 Assert.Empty(db.ErrorRecords);
 
                 Assert.False(M9ImportService.CheckDbVersion(M9Database(dir, "newer", "1.0.9")));
+            }
+        }
+
+        [Fact]
+        public void M9AuditActionsAFirmwareAddsInChineseAreMappedByTheirText()
+        {
+            using (var dir = new TempFile())
+            {
+                var chinese = new CultureInfo("zh-Hans");
+                var path = Write(dir, "audit.enc", M9Lines(M9Header.Concat(new[] { "title", "admin\t2024-03-05 14:00:00\t开始单点验证\t\t" }).ToArray()));
+                var file = new ImportFile(path) { SourceType = ImportSourceType.M9_Audit_History, AnalyzerType = AnalyzerType.M9, CultureInfo = chinese };
+                var service = new M9();
+                typeof(M9ImportService).GetField("_cultureInfo", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(service, chinese);
+                var audit = service.CreateImportContainer(file, Ticked, new ProgressTracker(null)).DeviceAuditHistory.Records.Single();
+                Assert.Equal((int)M9AuditAction.START_SINGLE_POINT_VER_ACTION, audit.ActionId);
             }
         }
 
