@@ -610,7 +610,7 @@ namespace SelvaRa.Services.Import
                     {
                         // This assumes the first vial has at least one rep time and the last vial
                         // has a completed date. A missing value throws, and all protocol results
-                        // from the file are cleared.
+                        // from the file are cleared before the exception is rethrown.
                         startTime = record.Vials.First().RepTimes.First().Value;
                         completedDate = record.Vials.Last().CompletedDate.Value;
                         switch (record.FileType)
@@ -745,6 +745,7 @@ namespace SelvaRa.Services.Import
                 // Any failure drops every protocol result from the file rather than saving a
                 // partial set.
                 protocolResults.Clear();
+                throw;
             }
 
             return protocolResults;
@@ -803,6 +804,7 @@ namespace SelvaRa.Services.Import
             {
                 Log.Error(this, "Exception in CreateVialResults()", exception);
                 vialResults.Clear();
+                throw;
             }
 
             return vialResults;
@@ -842,6 +844,7 @@ namespace SelvaRa.Services.Import
             {
                 Log.Error(this, "Exception in CreateAuditResults()", exception);
                 auditResults.Clear();
+                throw;
             }
 
             return auditResults;
@@ -901,6 +904,7 @@ namespace SelvaRa.Services.Import
             {
                 Log.Error(this, "Exception in CreateDeviceErrorHistory()", exception);
                 deviceErrorHistory.Clear();
+                throw;
             }
 
             return deviceErrorHistory;
@@ -1082,7 +1086,7 @@ namespace SelvaRa.Services.Import
             catch (Exception exception)
             {
                 Log.Error(this, "Exception in CreateVialSets()", exception);
-                // Unlike the other Create methods, errors are rethrown here. ImportResults then
+                // Like the other Create methods, errors are rethrown here. ImportResults then
                 // reports a save error instead of silently saving nothing.
                 throw;
             }
@@ -1230,8 +1234,8 @@ namespace SelvaRa.Services.Import
                 action = ImportAction.Empty;
             }
 
-            // This returns true even if a section threw inside its Create method, because those
-            // methods log, clear their lists and return empty. Only cancellation gives false here.
+            // A section whose Create method fails has thrown to ImportResults. Only cancellation
+            // gives false here.
             return true;
         }
         #endregion

@@ -669,7 +669,7 @@ namespace SelvaRa.Services.Import
 
         /// <summary>
         /// Turns exported audit rows into DeviceAudit entities, skipping rows already stored for
-        /// this analyzer. Any failure returns an empty list instead of throwing.
+        /// this analyzer. Any failure is logged and rethrown.
         /// </summary>
         private List<DeviceAudit> CreateAuditResults(string analyzerSerialNumber, AnalyzerType analyzerType, M9DataContainer<M9DeviceAuditRecord> data)
         {
@@ -707,6 +707,7 @@ namespace SelvaRa.Services.Import
                 // After any failure nothing from this file is saved for audits, rather than a
                 // partial set.
                 deviceAudits.Clear();
+                throw;
             }
 
             return deviceAudits;
@@ -748,6 +749,7 @@ namespace SelvaRa.Services.Import
             {
                 Log.Error(this, $"Exception in CreateAuditResults()", ex);
                 deviceAudits.Clear();
+                throw;
             }
             return deviceAudits;
         }
@@ -787,13 +789,14 @@ namespace SelvaRa.Services.Import
             {
                 Log.Error(this, $"Exception in CreateAuditResults()", ex);
                 deviceAudits.Clear();
+                throw;
             }
             return deviceAudits;
         }
 
         /// <summary>
         /// Builds error entities for new rows. It also refreshes acknowledgement data on stored
-        /// errors that are now acknowledged in the file. Any failure returns an empty list.
+        /// errors that are now acknowledged in the file. Any failure is logged and rethrown.
         /// </summary>
         private List<DeviceErrorHistory> CreateDeviceErrorHistory(string analyzerSerialNumber, AnalyzerType analyzerType, M9DataContainer<M9ErrorHistoryRecord> data)
         {
@@ -831,7 +834,7 @@ namespace SelvaRa.Services.Import
                     {
                         // A stored error is matched to its file row by the rounded timestamp and
                         // the error code. First() throws if no row in the batch matches, and the
-                        // whole list is then cleared.
+                        // whole list is then cleared and the exception rethrown.
                         var updatedRecord = batch.Where(x => updatedError.EventDate == x.TimeStamp?.RoundTimestamp() && updatedError.ErrorCode == ((IErrorImportRecord)x).ErrorCode).First();
                         updatedError.AcknowledgedDate = updatedRecord.DateAcknowledged;
                         updatedError.AcknowledgedBy = updatedRecord.AcknowledgedBy;
@@ -843,6 +846,7 @@ namespace SelvaRa.Services.Import
             {
                 Log.Error(this, $"Exception in CreateDeviceErrorHistory()", ex);
                 errors.Clear();
+                throw;
             }
 
             return errors;
@@ -895,6 +899,7 @@ namespace SelvaRa.Services.Import
             {
                 Log.Error(this, $"Exception in CreateDeviceErrorHistory()", ex);
                 deviceErrors.Clear();
+                throw;
             }
             return deviceErrors;
         }
@@ -945,6 +950,7 @@ namespace SelvaRa.Services.Import
             {
                 Log.Error(this, $"Exception in CreateDeviceErrorHistory()", ex);
                 deviceErrors.Clear();
+                throw;
             }
             return deviceErrors;
         }
@@ -952,7 +958,7 @@ namespace SelvaRa.Services.Import
         /// <summary>
         /// Builds protocol results from exported protocol history. The file has no per-vial or
         /// per-sample times, so those timestamps are estimated from the protocol start and marked
-        /// with HasEstimatedTimestamps. Unlike the other creators, this one rethrows after logging.
+        /// with HasEstimatedTimestamps. Like the other creators, this one rethrows after logging.
         /// </summary>
         private List<ProtocolResult> CreateProtocolResults(string analyzerSerialNumber, AnalyzerType analyzerType, M9DataContainer<M9ProtocolRecord> data)
         {
@@ -1079,8 +1085,7 @@ namespace SelvaRa.Services.Import
         /// <summary>
         /// Builds protocol results from archive or DB records. Protocols already stored with lower
         /// precedence are rebuilt and replace the stored ones, and vials already stored are
-        /// refreshed instead of duplicated. Any failure leaves an empty list, and the action still
-        /// gets the flags computed here.
+        /// refreshed instead of duplicated. Any failure is logged and rethrown.
         /// </summary>
         private List<ProtocolResult> CreateProtocolResults(string analyzerSerialNumber, AnalyzerType analyzerType, IEnumerable<IProtocolM9ImportRecord> protocolRecords, ref ImportAction action)
         {
@@ -1193,7 +1198,7 @@ namespace SelvaRa.Services.Import
                             vialResult.Analyzer = analyzer.AnalyzerId == 0 ? analyzer : null;
                             vialResult.VialResultExt = new VialResultExt();
                             // Value throws if a stored vial has no sample type. The catch then
-                            // empties the protocol list.
+                            // empties the protocol list and rethrows.
                             vialResult.SampleTypeId = (int?)ImportUtilities.ConvertFromM9SampleType(vialResult.SampleTypeId.Value);
                             vialResult.VialModeId = (int)ImportUtilities.ConvertFromM9ProtocolIdToVialMode(record.DataProProtocolId, record.OrigProtocolTypeId);
 
@@ -1225,10 +1230,10 @@ namespace SelvaRa.Services.Import
             {
                 Log.Error(this, $"Exception in CreateProtocolResults()", ex);
                 protocolResults.Clear();
+                throw;
             }
 
-            // Both success and failure are reflected in the action. Callers also OR in
-            // GetImportAction on the same inputs.
+            // Callers also OR in GetImportAction on the same inputs.
             action |= GetImportAction(protocolResults, protocolRecords);
 
             return protocolResults;
@@ -1236,7 +1241,7 @@ namespace SelvaRa.Services.Import
 
         /// <summary>
         /// Builds one VialResult per new vial from sample history. Each vial is saved as a
-        /// single-step sample with no rejects. Any failure returns an empty list.
+        /// single-step sample with no rejects. Any failure is logged and rethrown.
         /// </summary>
         private List<VialResult> CreateVialResults(string analyzerSerialNumber, AnalyzerType analyzerType, M9DataContainer<M9DataHistoryVial> data)
         {
@@ -1298,6 +1303,7 @@ namespace SelvaRa.Services.Import
             {
                 Log.Error(this, $"Exception in CreateVialResults()", ex);
                 vialResults.Clear();
+                throw;
             }
             return vialResults;
         }

@@ -310,7 +310,7 @@ namespace SelvaRa.Services.Import
             catch (Exception e)
             {
                 Log.Error(this, "Exception in CreateProtocolResults()", e);
-                results.Clear();
+                throw;
             }
 
             return results;
@@ -378,7 +378,7 @@ namespace SelvaRa.Services.Import
             catch (Exception e)
             {
                 Log.Error(this, "Exception in CreateVialResults()", e);
-                results.Clear();
+                throw;
             }
 
             return results;
@@ -470,7 +470,7 @@ namespace SelvaRa.Services.Import
             catch (Exception e)
             {
                 Log.Error(this, "Exception in CreateAuditResults()", e);
-                results.Clear();
+                throw;
             }
 
             return results;
@@ -483,7 +483,7 @@ namespace SelvaRa.Services.Import
             _progress?.StartStep(string.Format(DsResources.Progress_ImportingDeviceHistory, "900"));
             var data = CreateVialResults(analyzer.SerialNumber, analyzerType, analyzer);
             // The action is worked out from the new results against all parsed records, before
-            // saving. A failed Create call returns an empty list, which still reaches the save.
+            // saving. A failed Create call throws, so nothing reaches the save.
             var impAction = GetImportAction(data, analyzer.Records);
             SelvaRa.Services.Database.ProtocolDataService.SaveVialResults(data, _progress?.StartAggregateSubProgress());
             _progress?.StepComplete();
