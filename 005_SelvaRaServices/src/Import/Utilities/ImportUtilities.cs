@@ -68,7 +68,7 @@ namespace SelvaRa.Services.Import.Utilities
                 num -= num2;
             }
 
-            if ((currIndex + num) < bytes.Count)
+            if ((currIndex + num + 1) < bytes.Count)
             {
                 ushort crLf = bytes[currIndex + num + 1];
 
