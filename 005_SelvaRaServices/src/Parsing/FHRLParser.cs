@@ -4,6 +4,7 @@ using SelvaRa.Objects.Import.FHRL;
 using SelvaRa.Objects.Parsing;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using SelvaRa.Library.Data.Format;
@@ -668,7 +669,7 @@ namespace SelvaRa.Services.Parsing
                 var stdPartMatch = Regex.Match(rows[i], @"^\s*Vial\,Rep\,Time\,Reject\,Cond(.*)\(");
                 if (stdPartMatch.Success)
                 {
-                    condStandard = decimal.TryParse(stdPartMatch.Groups[1].Value, out decimal dec) ? dec : (decimal?)null;
+                    condStandard = decimal.TryParse(stdPartMatch.Groups[1].Value, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal dec) ? dec : (decimal?)null;
                     indexStarts.Add(i);
                 }
             }

@@ -355,6 +355,23 @@ insert into metadata values('audit_trail_table_version', @audit), ('error_table_
             Assert.Single(service.ParseProtocolResults(M9Tags(), user));
         }
 
+        [Fact]
+        public void M9SummaryNumbersAreReadWithADotAndShownInTheUnitOfTheNumberShown()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                Assert.Equal("500", M9ImportUtilities.ConvertByProtocolResultTag("500.4", (int)M9ProtocolSummaryTag.JP_BLANK_TOC));
+                // Under a limit of detection of 1200 ppb the limit is shown, so in ppm.
+                Assert.Equal("<1,20 ppm", M9ImportUtilities.ConvertByProtocolResultTag("500", (int)M9ProtocolSummaryTag.JP_BLANK_TOC, 1200, true));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
         internal static readonly string[] Dp900Lines =
         {
             "Analyst: Jo, Smith", "Software Origin: DataPro 900", "Serial Number: 900123", "Firmware Version: 1.0",

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using SelvaRa.Objects.Data.Constants.M9;
 
 namespace SelvaRa.Services.Import.Utilities {
@@ -520,9 +521,9 @@ namespace SelvaRa.Services.Import.Utilities {
                     return value;
                 }
                 else {
-                    // double.TryParse uses the current culture, so the decimal separator accepted
-                    // here depends on the machine running the import.
-                    value_is_double = double.TryParse(value, out doubleValue);
+                    // Parsing uses the invariant culture, so a dot is the decimal separator
+                    // whatever machine runs the import.
+                    value_is_double = double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out doubleValue);
                 }
             }
             else {
@@ -615,8 +616,8 @@ namespace SelvaRa.Services.Import.Utilities {
                         // "<" substitution. For example, a value of 50 with lod 200 gives "<200",
                         // and 1500 with lod 200 gives "1.50".
                         var ppbLODStr = convertPpbToLodString(doubleValue, lod);
-                        // The unit comes from the measured value, not from lod, so "<200" is
-                        // paired with the unit chosen for the value itself.
+                        // The unit follows the number shown: lod when it is substituted, else
+                        // the measured value.
                         var lodUnit = getLODTocUnit(doubleValue, lod);
                         return addUnit ? string.Format("{0} {1}", ppbLODStr, lodUnit) : ppbLODStr;
 
@@ -910,14 +911,14 @@ namespace SelvaRa.Services.Import.Utilities {
         }
 
         /// <summary>
-        /// With a negative lod this defers to getTocUnit. Otherwise the raw value is compared
-        /// without taking its magnitude, so negative values always get "ppb".
+        /// With a negative lod this defers to getTocUnit. Otherwise "ppm" is chosen when the raw
+        /// value or lod reaches 999.5, since a value below lod is shown as lod.
         /// </summary>
         private static string getLODTocUnit(double ppbValue, double limitOfDetection) {
             if (limitOfDetection < 0) {
                 return getTocUnit(ppbValue);
             }
-            else if (ppbValue < 999.5) {
+            else if (ppbValue < 999.5 && limitOfDetection < 999.5) {
                 return "ppb";
             }
             else {
