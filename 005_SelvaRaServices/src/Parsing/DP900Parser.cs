@@ -453,7 +453,7 @@ namespace SelvaRa.Services.Parsing
 			foreach(var key in SummaryKeys)
 			{
 				var group = lines
-					.SkipWhile(x => !Regex.IsMatch(x, key))
+					.SkipWhile(x => !Regex.IsMatch(x, string.Format(SummaryKeyFormat, key)))
 					.TakeWhile(x => !string.IsNullOrWhiteSpace(x))
 					.ToList();
 				groups.Add(group);
