@@ -274,7 +274,7 @@ namespace SelvaRa.Services.Parsing
 
             // When conductivity is present, index moves to 4 here, so Rw3 and the following vials
             // are labelled from vial 4. Otherwise they start at vial 3.
-            if (condStandard.HasValue)
+            if (condSamples.Count > 0)
             {
                 var condStats = FindCondStatRows(rows);
                 BindVialCondStats(vialList[3], condStats, condStandard);
