@@ -319,19 +319,19 @@ namespace SelvaRa.Services.Parsing
                 .Groups?
                 .Cast<System.Text.RegularExpressions.Group>()
                 .Skip(1)
-                .Select(x => x.Value?.Contains("<") ?? false ? -1 : x.Value.ToNullableDecimal()));
+                .Select(x => x.Value?.Contains("<") ?? false ? -1 : x.Value.ToNullableDecimal()) ?? Enumerable.Empty<decimal?>());
 
             stats.AddRange(sdRecord?
                 .Groups?
                 .Cast<System.Text.RegularExpressions.Group>()
                 .Skip(1)
-                .Select(x => x.Value.ToNullableDecimal()));
+                .Select(x => x.Value.ToNullableDecimal()) ?? Enumerable.Empty<decimal?>());
 
             stats.AddRange(rsdRecord?
                 .Groups?
                 .Cast<System.Text.RegularExpressions.Group>()
                 .Skip(1)
-                .Select(x => x.Value.ToNullableDecimal()));
+                .Select(x => x.Value.ToNullableDecimal()) ?? Enumerable.Empty<decimal?>());
 
             if (dataType == M9DataType.Toc)
             {
