@@ -96,9 +96,9 @@ namespace SelvaRa.Services.Parsing
                     firstDataIndex++;
                     descriptionIndex++;
                 }
-                // This also finds a "Lot Number" line inside the descriptive rows, so a header lot
-                // line can move firstDataIndex twice.
-                var hasLotNumber = rows.Skip(rowIndex).Take(firstDataIndex + 1).Any(p => p.Contains("Lot Number"));
+                // This looks for a "Lot Number" line among the descriptive rows only, so a header
+                // lot line is not counted again.
+                var hasLotNumber = rows.Skip(descriptionIndex).Take(rowIndex + firstDataIndex + 1 - descriptionIndex).Any(p => p.Contains("Lot Number"));
                 if (hasLotNumber)
                 {
                     firstDataIndex++;
@@ -319,7 +319,7 @@ namespace SelvaRa.Services.Parsing
                                 if (valueMatch.Success)
                                 {
                                     calib.Items.Add(new DP900SummaryItem("R2", valueMatch.Groups[1].Value));
-                                    i++;
+                                    // The loop increment moves past the R squared row.
                                 }
 
                                 summaries.Add(calib);
