@@ -261,9 +261,9 @@ namespace SelvaRa.Services.Search
 
       if (valueType == typeof(DateTime) || valueType == typeof(DateTimeOffset))
       {
-        // Non-nullable DateTime and DateTimeOffset operands are both converted to DateTimeOffset?
+        // DateTime, DateTime? and DateTimeOffset operands are all converted to DateTimeOffset?
         // so the day arithmetic and HasValue check below apply to one type.
-        if (!lhs.Type.IsNullableValueType())
+        if (lhs.Type != typeof(DateTimeOffset?))
         {
           lhs = Expression.Convert(lhs, typeof(DateTimeOffset?));
           rhs = Expression.Convert(rhs, typeof(DateTimeOffset?));          
@@ -506,8 +506,12 @@ namespace SelvaRa.Services.Search
             }
             else
             {
-              query = ApplySortOrder(query, sort.OrderBy, isFirstSort,
-                Expression.Lambda<Func<T, object>>(property, parameter));
+              // The key keeps the property's own type: Entity Framework cannot cast a value type
+              // to object.
+              query = (IQueryable<T>) typeof(SearchUtils)
+                .GetMethod(nameof(ApplySortOrder), BindingFlags.NonPublic | BindingFlags.Static)
+                .MakeGenericMethod(typeof(T), property.Type)
+                .Invoke(null, new object[] { query, sort.OrderBy, isFirstSort, Expression.Lambda(property, parameter) });
             }
           }
         }
@@ -635,7 +639,7 @@ namespace SelvaRa.Services.Search
       {
         if (isNullable || !type.IsValueType)
         {
-          if (value is string)
+          if (type == typeof(string))
           {
             value = string.Empty;
           }
@@ -646,7 +650,7 @@ namespace SelvaRa.Services.Search
           value = Activator.CreateInstance(type);
         }
 
-        return Expression.Constant(value);
+        return Expression.Constant(value, type);
       }
 
       if (valueType == typeof(bool))
@@ -674,7 +678,7 @@ namespace SelvaRa.Services.Search
         }
         else
         {
-          value = (int) value;
+          value = Convert.ToInt32(value);
         }
       }
       else if (valueType == typeof(short))
@@ -691,7 +695,7 @@ namespace SelvaRa.Services.Search
         }
         else
         {
-          value = (short) value;
+          value = Convert.ToInt16(value);
         }
       }
       else if (valueType == typeof(DateTime))
@@ -734,10 +738,11 @@ namespace SelvaRa.Services.Search
       {
         if (value is string)
         {
-          // Parsing uses the invariant culture and allows only a decimal point, so "1,5" or "-3"
-          // stays a string.
+          // Parsing uses the invariant culture and allows only a decimal point and a leading sign,
+          // so "1,5" stays a string.
           value = double.TryParse(value.ToString(),
-            System.Globalization.NumberStyles.AllowDecimalPoint,
+            System.Globalization.NumberStyles.AllowDecimalPoint |
+            System.Globalization.NumberStyles.AllowLeadingSign,
             System.Globalization.NumberFormatInfo.InvariantInfo,
             out double number)
             ? number
@@ -751,9 +756,9 @@ namespace SelvaRa.Services.Search
         {
           try
           {
-            // Unboxing to double succeeds only for a boxed double; other value types keep their
-            // original value.
-            value = (double) value;
+            // Numeric value types are converted to double; other value types keep their original
+            // value.
+            value = Convert.ToDouble(value);
           }
           catch
           {
@@ -763,6 +768,11 @@ namespace SelvaRa.Services.Search
         else
         {
           value = 0;
+        }
+
+        if (valueType == typeof(decimal) && value is double dblValue)
+        {
+          value = (decimal) dblValue;
         }
       }
       else if (valueType == typeof(string))

@@ -276,6 +276,7 @@ namespace SelvaRa.Tests.Services
             new object[] { new SearchFilter(AppAuditPropertyType.Timestamp, SearchComparisonType.LEQ, March5), new[] { 1, 2 } },
             new object[] { new SearchFilter(AppAuditPropertyType.ActionId, SearchComparisonType.GRT, 1).And(new SearchFilter(AppAuditPropertyType.Timestamp, SearchComparisonType.LEQ, March5)), new[] { 2 } },
             new object[] { new SearchFilter(AppAuditPropertyType.ActionId, SearchComparisonType.EQU, 1).Or(new SearchFilter(AppAuditPropertyType.Timestamp, SearchComparisonType.GRT, March5)), new[] { 1, 3 } },
+            new object[] { new SearchFilter(AppAuditPropertyType.FullName, SearchComparisonType.NEQ, null), new[] { 1, 2, 3 } },
         };
 
         [Theory]
