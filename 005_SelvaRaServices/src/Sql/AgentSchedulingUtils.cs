@@ -17,9 +17,9 @@ namespace SelvaRa.Services.Sql
             if (nextScheduledDate != null && nextScheduledDate > now)
             {
                 var dueTime = nextScheduledDate.Value.Subtract(now.Value);
-                // Only the hours, minutes and seconds parts are kept, so whole days and sub-second
-                // parts are dropped: 1 day 2 h 30 min becomes 2:30:00.
-                return new TimeSpan(dueTime.Hours, dueTime.Minutes, dueTime.Seconds);
+                // The days, hours, minutes and seconds parts are kept, so only sub-second parts
+                // are dropped: 1 day 2 h 30 min stays 1.02:30:00.
+                return new TimeSpan(dueTime.Days, dueTime.Hours, dueTime.Minutes, dueTime.Seconds);
             }
 
             return null;
