@@ -201,8 +201,8 @@ namespace SelvaRa.Services.Validation
         }
 
         /// <summary>
-        /// Matches on calendar day only. This overload compares history.AsOfDate with the others,
-        /// not the value argument, and excludes the passed history by reference.
+        /// Matches on calendar day only. This overload compares the value argument with the others
+        /// and excludes the passed history by reference.
         /// </summary>
         public static bool ValidateHistoryDate(DateTime value, AnalyzerHistory history,
             IEnumerable<AnalyzerHistory> existingHistories, out string error, string fieldName = null)
@@ -210,7 +210,7 @@ namespace SelvaRa.Services.Validation
             error = null;
 
             bool exists = existingHistories.Any(p =>
-                p != history && p.AsOfDate.Date == history.AsOfDate.Date);
+                p != history && p.AsOfDate.Date == value.Date);
 
             if (exists)
             {
