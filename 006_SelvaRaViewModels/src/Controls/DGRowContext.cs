@@ -51,13 +51,17 @@ namespace SelvaRa.ViewModels.Controls
                 }
                 set
                 {
-                    // Replace is always reported, even for a new index, with null as the old item
-                    // when there was none.
-                    var action = NotifyCollectionChangedAction.Replace;
+                    // Replace is reported for an index inside the current length, with EmptyCell as
+                    // the old item when there was none; a longer sequence is reported as Reset.
+                    var colCount = _cells.Count == 0 ? 0 : _cells.Keys.Max() + 1;
+                    var action = columnIndex < colCount ? NotifyCollectionChangedAction.Replace : NotifyCollectionChangedAction.Reset;
                     _cells.TryGetValue(columnIndex, out var oldValue);
 
                     _cells[columnIndex] = value;
-                    CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(action, value, oldValue, columnIndex));
+                    if (action == NotifyCollectionChangedAction.Reset)
+                        CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(action));
+                    else
+                        CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(action, value, oldValue ?? EmptyCell, columnIndex));
                 }
             }
 
