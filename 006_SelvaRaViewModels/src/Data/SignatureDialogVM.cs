@@ -509,7 +509,7 @@ namespace SelvaRa.ViewModels.Data
         {
             if (_request.AllowComment)
             {
-                Int32? minCharLength = (_request.RequireComment ? 1 : 0);
+                Int32? minCharLength = ((_request.RequireComment || SelectedReason == CommentReason) ? 1 : 0);
                 StringValidation.ValidateLength(Comment, minCharLength, MAX_COMMENT_LENGTH, out string message, DsResources.Comment, fillerOnly: true);
                 SetErrors(message, nameof(Comment));
             }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Security;
 using System.Threading;
 using SelvaRa.Library.Wpf.Dialogs;
+using SelvaRa.Localization;
 using SelvaRa.Objects.Application;
 using SelvaRa.Objects.Application.Settings;
 using SelvaRa.Objects.Data.Constants;
@@ -32,6 +33,21 @@ namespace SelvaRa.Tests.ViewModels
             var password = new SecureString();
             password.AppendChar('x');
             vm.Password = password;
+            Assert.True(vm.CanAccept());
+        }
+
+        [Fact]
+        public void TheSignatureDialogWantsACommentForTheOtherReason()
+        {
+            ActiveSettings.Initialize(new SettingsService(), new SecureString());
+            var password = new SecureString();
+            password.AppendChar('x');
+            var vm = new SignatureDialogVM(new SignatureRequest(SignatureActionType.ReviewProtocol, Permission.SignUserProtocol)) { UserID = "ann", Password = password };
+
+            vm.SelectedReason = DsResources.Signature_OtherReason;
+            Assert.False(vm.CanAccept());
+
+            vm.Comment = "why";
             Assert.True(vm.CanAccept());
         }
 
