@@ -371,7 +371,7 @@ namespace SelvaRa.ViewModels.Data
 
             protected override IEnumerator GetEnumerator()
             {
-                return this._localCopy?.GetEnumerator();
+                return (this._localCopy ?? SourceCollection).GetEnumerator();
             }
 
             private void OnPropertyChanged(string propertyName)
