@@ -60,5 +60,14 @@ namespace SelvaRa.Tests.ViewModels
             var filter = new AppAuditEventFilterItem("Event") { Comparison = SearchComparisonType.EQU, Value1 = EnumNames.GetName(DsAuditEvent.AddUser) };
             Assert.Equal(new[] { 2 }, audits.AsQueryable().AsSearchQuery(new[] { filter.CreateFilter() }).Select(p => p.AppAuditId));
         }
+
+        [Fact]
+        public void AnAnalyzersEntryPlacedWithNoLocationShowsDashes()
+        {
+            var analyzer = new Analyzer();
+            analyzer.AnalyzerHistories.Add(new AnalyzerHistory { AsOfDate = DateTimeOffset.Now.AddDays(-1) });
+            var entry = new AnalyzerAuditEntryVM(new DeviceAudit { Analyzer = analyzer, TimeStamp = DateTimeOffset.Now });
+            Assert.Equal("---", entry.Location);
+        }
     }
 }

@@ -110,7 +110,7 @@ namespace SelvaRa.Services.Export.Providers
 
             if (disp.Location)
             {
-                AddData(DsResources.Location, analyzerHistory?.Location.Description, CellDataType.Text);
+                AddData(DsResources.Location, analyzerHistory?.Location?.Description, CellDataType.Text);
             }
 
             if (disp.Site)

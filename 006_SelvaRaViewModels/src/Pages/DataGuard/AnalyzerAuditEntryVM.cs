@@ -36,9 +36,9 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 
             Region = (snapshot?.Region?.Description).FallbackIfNull("---");
             Site = (snapshot?.Site?.Description).FallbackIfNull("---");
-            // Unlike Region and Site, a snapshot with a null Location would throw here rather than
-            // fall back.
-            Location = (snapshot?.Location.Description).FallbackIfNull("---");
+            // Like Region and Site, a snapshot with a null Location falls back rather than
+            // throwing.
+            Location = (snapshot?.Location?.Description).FallbackIfNull("---");
 
             // Event Code
             EventCode = audit.ActionId.ToString();

@@ -47,7 +47,7 @@ namespace SelvaRa.ViewModels.Pages.Management
                 AckBy = error.AcknowledgedBy.FallbackIfNull(KnownFormat.DoubleDash);
             Region = (history?.Region?.Description).FallbackIfNull(KnownFormat.DoubleDash);
             Site = (history?.Site?.Description).FallbackIfNull(KnownFormat.DoubleDash);
-            Location = (history?.Location.Description).FallbackIfNull(KnownFormat.DoubleDash);
+            Location = (history?.Location?.Description).FallbackIfNull(KnownFormat.DoubleDash);
 
             var details = new List<DetailItem>();
             var debug = new List<DetailItem>();
