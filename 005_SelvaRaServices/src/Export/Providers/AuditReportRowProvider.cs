@@ -136,9 +136,7 @@ namespace SelvaRa.Services.Export.Providers
             // Display Settings Items
             if (displaySettings.Location)
             {
-                // Location has no null check after history, so history with no location would
-                // throw here.
-                AddData(DsResources.Location, analyzerHistory?.Location.Description, CellDataType.Text);
+                AddData(DsResources.Location, analyzerHistory?.Location?.Description, CellDataType.Text);
             }
 
             if (displaySettings.Site)

@@ -70,7 +70,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 
                 Region = StringFormat.FallbackIfNull(history?.Region?.Description, "---");
                 Site = StringFormat.FallbackIfNull(history?.Site?.Description, "---");
-                Location = StringFormat.FallbackIfNull(history?.Location.Description, "---");
+                Location = StringFormat.FallbackIfNull(history?.Location?.Description, "---");
 
                 EventCode = audit.ActionId.ToString();
                 // Device event names depend on the analyzer type, since the same ActionId can mean
