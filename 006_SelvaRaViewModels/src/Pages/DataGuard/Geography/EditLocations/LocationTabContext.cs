@@ -121,13 +121,15 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography.EditLocations
         }
 
         /// <summary>
-        /// Marked for deletion and removed from the store; the site's Locations list is not changed
-        /// here.
+        /// Marked for deletion and removed from the store and from its site's Locations list.
         /// </summary>
         protected override void DeleteItem(EditLocationVM item)
         {
             var location = item.Location;
             location.IsMarkedForDeletion = true;
+            location.Site?.Locations.Remove(location);
+            location.SiteId = null;
+            location.Site = null;
             _items.Remove(item);
             _store.Locations.Remove(location);
             _store.OnLocationModified(location);

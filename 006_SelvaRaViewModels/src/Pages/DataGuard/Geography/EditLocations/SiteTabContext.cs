@@ -143,6 +143,9 @@ namespace SelvaRa.ViewModels.Pages.DataGuard.Geography.EditLocations
                 location.Site = null;
             }
             site.Locations.Clear();
+            site.Region?.Sites.Remove(site);
+            site.RegionId = null;
+            site.Region = null;
             _items.Remove(item);
             _store.Sites.Remove(site);
             _store.OnSiteModified(site);
