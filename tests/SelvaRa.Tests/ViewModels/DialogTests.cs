@@ -9,6 +9,7 @@ using SelvaRa.Objects.Application.Settings;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Events;
 using SelvaRa.ViewModels.Data;
+using SelvaRa.ViewModels.Pages.DataGuard;
 using Xunit;
 
 namespace SelvaRa.Tests.ViewModels
@@ -49,6 +50,12 @@ namespace SelvaRa.Tests.ViewModels
 
             vm.Comment = "why";
             Assert.True(vm.CanAccept());
+        }
+
+        [Fact]
+        public void TheSignatureReasonDialogRefusesAnUntypedReason()
+        {
+            Assert.False(new SignatureReasonDialogVM(new SignatureReasonDialogEventArgs { Title = "Reason" }).CanAccept());
         }
 
         [Fact]

@@ -25,6 +25,10 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
             {
                 CustomReason = _args.Reason;
             }
+            else
+            {
+                ValidateCustomReason();
+            }
         }
 
         public string CustomReason
