@@ -245,15 +245,14 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
                 }
 
                 SearchData printUserSearch = SearchDataFactory.CreateUserSearch(0, int.MaxValue, filterOptions, sortOptions);
-                // This counts against the active data source, while the on-screen list always uses
-                // HvdSv.
-                int totalUserCount = DataServiceUtil.FetchPagedInfo<User>(printUserSearch, DataSourceManager.ActiveDataSource).TotalRowCount;
+                // This counts against HvdsDb, the same source the on-screen list always uses.
+                int totalUserCount = DataServiceUtil.FetchPagedInfo<User>(printUserSearch, DataSourceType.HvdsDb).TotalRowCount;
                 if (totalUserCount > maxPrintCount)
                 {
                     DialogEventBus.ShowError(this, string.Format(DsResources.Error_MaxResultsExceeded, maxPrintCount));
                     return;
                 }
-                var result = DataServiceUtil.FetchPagedSearch<User>(printUserSearch, DataSourceManager.ActiveDataSource);
+                var result = DataServiceUtil.FetchPagedSearch<User>(printUserSearch, DataSourceType.HvdsDb);
 
                 string dataJson = ReportService.SerializeToJson(result.Rows.Select(p => new UserVM(p)));
 
