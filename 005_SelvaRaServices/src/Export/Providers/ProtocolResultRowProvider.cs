@@ -53,7 +53,7 @@ namespace SelvaRa.Services.Export.Providers
             }
             if (settings.Location)
             {
-                AddRow(DsResources.Location, eventHistory?.Location.Description, CellDataType.Default);
+                AddRow(DsResources.Location, eventHistory?.Location?.Description, CellDataType.Default);
             }
             if (settings.Site)
             {

@@ -30,7 +30,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
             var event_info = protocolResult.Analyzer?.GetHistoryAtEvent(protocolResult.StartedDate);
             Region = StringFormat.FallbackIfNull(event_info?.Region?.Description, "---");
             Site = StringFormat.FallbackIfNull(event_info?.Site?.Description, "---");
-            Location = StringFormat.FallbackIfNull(event_info?.Location.Description, "---");
+            Location = StringFormat.FallbackIfNull(event_info?.Location?.Description, "---");
             // A signer who signed more than once, for example reviewing and approving, is listed
             // only once.
             Signatures = string.Join(", ", protocolResult.Signatures.Select(p => p.FullName).Distinct());
