@@ -623,9 +623,7 @@ namespace SelvaRa.Services.Report
                 if (settings.Display.Location)
                 {
                     secondRowStrings.Add(DsResources.Location + ":");
-                    // Location is read without a null-conditional, so an AnalyzerHistory with a
-                    // null Location throws here, while Site and Region tolerate null.
-                    secondRowStrings.Add(StringFormat.FallbackIfNull(aHist?.Location.Description) ?? "");
+                    secondRowStrings.Add(StringFormat.FallbackIfNull(aHist?.Location?.Description) ?? "");
                 }
 
                 if (settings.Display.Site)
@@ -1011,7 +1009,7 @@ namespace SelvaRa.Services.Report
                 }
                 if (settings.Display.Location)
                 {
-                    analyzerHeaders.Add(DsResources.Location + ": " + StringFormat.FallbackIfNull(aHist?.Location.Description));
+                    analyzerHeaders.Add(DsResources.Location + ": " + StringFormat.FallbackIfNull(aHist?.Location?.Description));
                 }
                 if (settings.Display.Site)
                 {

@@ -152,9 +152,7 @@ namespace SelvaRa.Services.Export.Providers
 
             if (disp.Location)
             {
-                // Location is read without a null check, unlike Site and Region, so a history
-                // entry with no Location throws here.
-                AddData(DsResources.Location, analyzerHistory?.Location.Description, CellDataType.Text);
+                AddData(DsResources.Location, analyzerHistory?.Location?.Description, CellDataType.Text);
             }
 
             if (disp.Site)

@@ -62,9 +62,9 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
 
             Region = StringFormat.FallbackIfNull(history?.Region?.Description, "---");
             Site = StringFormat.FallbackIfNull(history?.Site?.Description, "---");
-            // Location is read without a null-conditional, unlike Region and Site, so a history
-            // with no Location is not covered by the placeholder.
-            Location = StringFormat.FallbackIfNull(history?.Location.Description, "---");
+            // Location is read with a null-conditional, like Region and Site, so a history
+            // with no Location is covered by the placeholder.
+            Location = StringFormat.FallbackIfNull(history?.Location?.Description, "---");
 
             CondAlgorithm = EnumNames.GetName(sampleResult.VialResult.CondAlgorithmEnum);
             // A missing slow flush counts as zero so the sum still has a value. For example, fast
