@@ -64,7 +64,7 @@ namespace SelvaRa.ViewModels
             //listen for changes to current user or new app errors
             EventBus.CurrentUserChanged += HandleCurrentUserChanged;
             // Both handlers are attached to a static event bus, so this instance stays reachable
-            // until they are removed; Dispose only disposes the pages and does not detach them.
+            // until they are removed; Dispose detaches them before disposing the pages.
             EventBus.DsAppErrorListChanged += HandleDsAppErrorListChanged;
 
             //set the version label
@@ -501,6 +501,8 @@ namespace SelvaRa.ViewModels
         
         public void Dispose()
         {
+            EventBus.CurrentUserChanged -= HandleCurrentUserChanged;
+            EventBus.DsAppErrorListChanged -= HandleDsAppErrorListChanged;
             // Each page in the dictionary is disposed exactly once; the dictionary itself stays
             // populated.
             foreach (var page in _pages.Values)

@@ -23,7 +23,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 			// it.
 			SecuritySettings = new SecuritySettingsGroup();
 
-			// The page subscribes to config updates here and never unsubscribes.
+			// The page subscribes to config updates here and unsubscribes in Dispose.
 			EventBus.DataGuardConfigUpdated += HandleDataGuardUpdated;
 		}
 
@@ -35,6 +35,13 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 			// A config change from elsewhere refreshes only the reason lists, leaving any unsaved
 			// edits in place.
 			SecuritySettings.UpdateReasons();
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			base.Dispose(disposing);
+			EventBus.DataGuardConfigUpdated -= HandleDataGuardUpdated;
+			SecuritySettings.Dispose();
 		}
 
 		/// <summary>
