@@ -54,10 +54,10 @@ namespace SelvaRaDBInstaller
         protected void SetupCredentials(DbInstallerService dbService)
         {
             SqlCredential saCredential = CredentialRepo.SA;
-            SqlCredential userCredential = new SqlCredential(Config.Username, Config.Password);
+            SqlCredential userCredential = Config.Username != null ? new SqlCredential(Config.Username, Config.Password) : null;
             // A configured user that can connect is used to reset sa's password from
             // CredentialRepo.SA. A failure is only logged and setup continues.
-            if (dbService.TestCredentials(userCredential, timeout: 10, catalog: "master"))
+            if (userCredential != null && dbService.TestCredentials(userCredential, timeout: 10, catalog: "master"))
             {
                 Log.Info("Changing admin password");
 
