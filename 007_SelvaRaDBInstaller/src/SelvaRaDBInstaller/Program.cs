@@ -51,11 +51,12 @@ namespace SelvaRaDBInstaller
             }
 
             var installed = installer.Install();
-            // The exit code stays 0 even when the install fails; the failure is only written to
+            // The exit code is non-zero when the install fails; the failure is also written to
             // the log.
             var exitCode = 0;
             if (!installed)
             {
+                exitCode = (int)ExitCode.ErrorDuringExecution;
                 _writer.Write("SelvaRa Elite: Error Installing DB Schema");
                 _writer.Flush();
             }
