@@ -89,6 +89,33 @@ namespace SelvaRa.Tests.Installer
         }
 
         [Fact]
+        public void AHostThatClosesMidReplyGivesNoReply()
+        {
+            var name = "burn_" + Guid.NewGuid().ToString("N");
+            using (var host = new NamedPipeServerStream(name, PipeDirection.InOut, 1))
+            {
+                var hostTask = Task.Run(() =>
+                {
+                    host.WaitForConnection();
+                    WriteHandshake(host, "s3cret");
+                    // The child's process ID, then the progress frame.
+                    ReadBytes(host, 4 + 12);
+                    // Only the reply's type arrives before the host goes away.
+                    host.Write(BitConverter.GetBytes(2), 0, 4);
+                    host.Dispose();
+                });
+
+                using (var pipe = BurnUtil.CreateBurnPipe(new[] { BurnUtil.BurnLogSwitch, name, "s3cret", HostPid }))
+                {
+                    var reply = Task.Run(() => pipe.SendProgress(50));
+                    Assert.True(reply.Wait(10000), "the read did not end when the host closed the pipe");
+                    Assert.Null(reply.Result);
+                    Assert.True(hostTask.Wait(10000));
+                }
+            }
+        }
+
+        [Fact]
         public void AWrongSecretIsRefused()
         {
             var name = "burn_" + Guid.NewGuid().ToString("N");

@@ -232,7 +232,7 @@ namespace SelvaRaDBInstaller.WiX
 
                 return new PipeMessage((BurnMessageType)(uint)messageType, messageData);
             }
-            catch (ObjectDisposedException)
+            catch (Exception ex) when (ex is ObjectDisposedException || ex is EndOfStreamException)
             {
                 this._stream?.Dispose();
                 this._stream = null;
@@ -254,7 +254,13 @@ namespace SelvaRaDBInstaller.WiX
             // count is filled.
             while (bytesRead < length)
             {
-                bytesRead += this._stream.Read(buffer, startIndex + bytesRead, length - bytesRead);
+                int read = this._stream.Read(buffer, startIndex + bytesRead, length - bytesRead);
+                if (read == 0)
+                {
+                    throw new EndOfStreamException("The host closed the pipe before the message was complete");
+                }
+
+                bytesRead += read;
             }
         }
 
