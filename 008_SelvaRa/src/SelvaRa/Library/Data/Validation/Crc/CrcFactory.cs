@@ -14,7 +14,7 @@ namespace SelvaRa.Library.Data.Validation.Crc
  
             switch (algorithm)
             {
-                case Crc8Algorithm.NRSC5:
+                case Crc8Algorithm.Crc8:
                     crcParams = new CrcParameters(crcSize, 0x0007, 0x00, 0x00, false, false);
                     break;
                 default: return null;
