@@ -15,8 +15,8 @@ namespace SelvaRa.Library.Sql
         private SqlServerService _service;
         private SqlCredential _credential;
         /// <summary>
-        /// The cache is static but replaced in every constructor, so creating a new SqlAppRole
-        /// discards cookies recorded by earlier instances.
+        /// The cache is static and created once, so creating a new SqlAppRole
+        /// keeps cookies recorded by earlier instances.
         /// </summary>
         private static Dictionary<DbConnection, byte[]> _cookieCache;
  
@@ -29,7 +29,7 @@ namespace SelvaRa.Library.Sql
         {
             _service = service ?? throw new ArgumentNullException(nameof(service));
             _credential = credential ?? throw new ArgumentNullException(nameof(credential));
-            _cookieCache = new Dictionary<DbConnection, byte[]>();
+            _cookieCache = _cookieCache ?? new Dictionary<DbConnection, byte[]>();
         }
  
         /// <summary>
