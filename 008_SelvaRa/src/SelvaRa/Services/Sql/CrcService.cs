@@ -96,6 +96,7 @@ namespace SelvaRa.Services.Sql
 				// Rows past the table end are never read. With 100 rows, offset 20 and maxRows
 				// 1000, the read stops at 100.
 				long stopOffset = offset + Math.Min(rowCount - offset, maxRows);
+				batchSize = (ushort)(Math.Min(Math.Max(0, stopOffset - offset), batchSize));
 
 				string query = $"SELECT * FROM [{tableName}] ORDER BY [{primaryKey.Name}] OFFSET {{0}} ROWS FETCH NEXT {{1}} ROWS ONLY;";
 				SqlCommand cmd = CreateCommand(query);
@@ -264,35 +265,38 @@ namespace SelvaRa.Services.Sql
 				// transaction and always reset to multi-user in finally.
 				this.CreateCommand($"ALTER DATABASE [{safeCatalog}] SET SINGLE_USER WITH ROLLBACK IMMEDIATE").ExecuteNonQuery();
 			}
-			this._dbSchema = this._dbSchema ?? this.FetchDbSchema();
-			using (var sqlTransaction = this._connection.BeginTransaction())
+			try
 			{
-				try
+				this._dbSchema = this._dbSchema ?? this.FetchDbSchema();
+				using (var sqlTransaction = this._connection.BeginTransaction())
 				{
-					List<string> modifiedTables = new List<string>();
-					foreach (var tableSchema in this._dbSchema)
+					try
 					{
-						if (this.UpdateTableCrcs(tableSchema,0, long.MaxValue, 5000,sqlTransaction))
+						List<string> modifiedTables = new List<string>();
+						foreach (var tableSchema in this._dbSchema)
 						{
-							modifiedTables.Add(tableSchema.TableName);
+							if (this.UpdateTableCrcs(tableSchema,0, long.MaxValue, 5000,sqlTransaction))
+							{
+								modifiedTables.Add(tableSchema.TableName);
+							}
 						}
+						// Runs after all row CRCs have been rewritten, so the stored table checksums
+						// are computed from the new values.
+						this.UpdateSecurityTable(modifiedTables, sqlTransaction);
+						sqlTransaction.Commit();
 					}
-					// Runs after all row CRCs have been rewritten, so the stored table checksums
-					// are computed from the new values.
-					this.UpdateSecurityTable(modifiedTables, sqlTransaction);
-					sqlTransaction.Commit();
-				}
-				catch (Exception)
-				{
-					sqlTransaction.Rollback();
-					throw;
-				}
-				finally
-				{
-					if (!AppRoleUtility.AppRoleEnabled)
+					catch (Exception)
 					{
-						this.CreateCommand($"ALTER DATABASE [{safeCatalog}] SET MULTI_USER").ExecuteNonQuery();
+						sqlTransaction.Rollback();
+						throw;
 					}
+				}
+			}
+			finally
+			{
+				if (!AppRoleUtility.AppRoleEnabled)
+				{
+					this.CreateCommand($"ALTER DATABASE [{safeCatalog}] SET MULTI_USER").ExecuteNonQuery();
 				}
 			}
 		}
