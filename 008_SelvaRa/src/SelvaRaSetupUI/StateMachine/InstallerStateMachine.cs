@@ -133,7 +133,7 @@ namespace SelvaRaSetupUI.StateMachine {
         }
 
         public bool CanStartEngine() {
-            return this._engine == null;
+            return this._engine != null;
         }
 
         /// <summary>
