@@ -865,8 +865,8 @@ namespace SelvaRaSetupUI.View.ViewModels
 		}
 
 		public string StandaloneDescription => string.Format(HvInstallerResources.StandaloneInstallDescription, InstallConstants.ApplicationName);
-		public string ClientDescription => string.Format(HvInstallerResources.StandaloneInstallDescription, InstallConstants.ApplicationName);
-		public string EnterpriseDescription => string.Format(HvInstallerResources.StandaloneInstallDescription, InstallConstants.ApplicationName);
+		public string ClientDescription => string.Format(HvInstallerResources.ClientOnlyInstallDescription, InstallConstants.ApplicationName);
+		public string EnterpriseDescription => string.Format(this.FeatureOptions.UseWindowsAuthenticationForEnterpriseInstall ? HvInstallerResources.DatabaseonlyADInstallDescription : HvInstallerResources.DatabaseonlySqlInstallDescription, InstallConstants.ApplicationName);
 		public string ClientOptionDescription => string.Format(HvInstallerResources.ClientOnlyOptionalInstallDescription, InstallConstants.ApplicationName);
 
 		public string EnableImportingBackups => string.Format(HvInstallerResources.EnableImportingBackups, InstallConstants.ApplicationName);
