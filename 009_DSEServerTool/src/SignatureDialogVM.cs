@@ -266,6 +266,14 @@ namespace DSEServerTool
 		#region OnCanAccept
 		public override bool CanAccept()
 		{
+			if (NewPasswordRequired)
+			{
+				IEnumerable<string> errors;
+				_passwordValidation.ValidateNewPassword(this.NewPassword, out errors);
+				string error;
+				_passwordValidation.ValidateConfirmPassword(this.NewPassword, this.ConfirmPassword, out error);
+				return !(errors?.Any() ?? false) && string.IsNullOrEmpty(error);
+			}
 			return true;
 		}
 		#endregion
