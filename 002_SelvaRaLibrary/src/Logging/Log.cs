@@ -1,349 +1,303 @@
+using SelvaRa.Library.Logging.Log4Net;
 using System;
-using System.Diagnostics;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
-
 
 namespace SelvaRa.Library.Logging
 {
-    /// <summary>
-    /// A reference to allow for writing log entries using one line of code from anywhere in the application.
-    /// </summary>
-    public class Logger
-    {
-        /// <summary>
-        /// Method to manually add a trace log entry
-        /// </summary>
-        /// <param name="caller"> The calling object/class or type</param>
-        /// <param name="lineNumber"> The line number of the call</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Trace(object caller, [CallerLineNumber] int lineNumber = 0)
-        {
-            // Skips one stack frame so the recorded method is the caller of Trace, not Trace
-            // itself.
-            object info = Log.GetTraceInfo(Log.GetCallingMethod(1), lineNumber);
-            // The level is passed as a plain string that names it.
-            OnEntryAdded(caller, "TRACE", _logId, info, null);
-        }
+	// Portable Log abstraction that outsources actual logging to swappable delegated method parameters
+	// Trace uses the implicit attribute [CallerLineNumber]
+	// Help at https://msdn.microsoft.com/de-de/library/mt653987(v=vs.110).aspx
+	public static class Log
+	{
+		public const string LEVEL_TRACE = "TRACE";
+		public const string LEVEL_DEBUG = "DEBUG";
+		public const string LEVEL_INFO = "INFO";
+		public const string LEVEL_WARN = "WARN";
+		public const string LEVEL_ERROR = "ERROR";
+		public const string LEVEL_FATAL = "FATAL";
 
-        /// <summary>
-        /// Method to manually add an debug log entry
-        /// </summary>
-        /// <param name="caller"> The calling object/class or type</param>
-        /// <param name="message"> The log entry's message</param>
-        /// <param name="exception"> The exception to be logged with the event</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Debug(object caller, object message, Exception exception)
-        {
-            // Every overload passes this logger's ID, so entries can be grouped by the logger that
-            // wrote them.
-            OnEntryAdded(caller, "DEBUG", _logId, message, exception);
-        }
+		public static bool IsTraceEnabled { get; set; }
+		public static bool IsDebugEnabled { get; set; }
+		public static bool IsInfoEnabled { get; set; }
+		public static bool IsWarnEnabled { get; set; }
+		public static bool IsErrorEnabled { get; set; }
+		public static bool IsFatalEnabled { get; set; }
 
-        /// <summary>
-        /// Method to manually add an info log entry
-        /// </summary>
-        /// <param name="caller"> The calling object/class or type</param>
-        /// <param name="message"> The log entry's message</param>
-        /// <param name="exception"> The exception to be logged with the event</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Info(object caller, object message, Exception exception)
-        {
-            OnEntryAdded(caller, "INFO", _logId, message, exception);
-        }
+		public static event EventHandler<LogEventArgs> EntryAdded;
 
-        /// <summary>
-        /// Method to manually add an warn log entry
-        /// </summary>
-        /// <param name="caller"> The calling object/class or type</param>
-        /// <param name="message"> The log entry's message</param>
-        /// <param name="exception"> The exception to be logged with the event</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Warn(object caller, object message, Exception exception)
-        {
-            OnEntryAdded(caller, "WARN", _logId, message, exception);
-        }
+		/// <summary>
+		/// Every level starts enabled, so all entries reach the EntryAdded listeners until a flag
+		/// is switched off. Each flag only gates raising the event; listeners may filter again.
+		/// </summary>
+		static Log()
+		{
+			IsTraceEnabled = true;
+			IsDebugEnabled = true;
+			IsInfoEnabled = true;
+			IsWarnEnabled = true;
+			IsErrorEnabled = true;
+			IsFatalEnabled = true;
+		}
 
-        /// <summary>
-        /// Method to manually add an warn log entry
-        /// </summary>
-        /// <param name="message"> The log entry's message</param>
-        /// <param name="exception"> The exception to be logged with the event</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Warn(object message, Exception exception = null)
-        {
-            // No caller object is passed; the entry is written with a null caller.
-            OnEntryAdded(null, "WARN", _logId, message, exception);
-        }
+		/// <summary>
+		/// NoInlining keeps Trace as a real stack frame. GetCallingMethod(1) counts on exactly one
+		/// frame between it and the user's method.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Trace(object caller, [CallerLineNumber] int lineNumber = 0, string logID = null)
+		{
+			if (IsTraceEnabled)
+			{
+				// Depth 1 resolves to frame 2 of the stack: frame 0 is GetCallingMethod, frame 1
+				// is Trace, and frame 2 is the method that called Trace.
+				var methodBase = GetCallingMethod(1);
+				var message = GetTraceInfo(methodBase, lineNumber);
+				// Trace has no message or exception of its own. The text is built from the calling
+				// method's signature and the compiler-supplied line number.
+				OnEntryAdded(caller, LEVEL_TRACE, logID, message, null);
+			}
+		}
 
-        /// <summary>
-        /// Method to manually add an error log entry
-        /// </summary>
-        /// <param name="caller"> The calling object/class or type</param>
-        /// <param name="message"> The log entry's message</param>
-        /// <param name="exception"> The exception to be logged with the event</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Error(object caller, object message, Exception exception)
-        {
-            OnEntryAdded(caller, "ERROR", _logId, message, exception);
-        }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Debug(object caller, object message, Exception exception, string logID = null)
+		{
+			if (IsDebugEnabled) OnEntryAdded(caller, LEVEL_DEBUG, logID, message, exception);
+		}
 
-        /// <summary>
-        /// Method to manually add a fatal log entry
-        /// </summary>
-        /// <param name="caller"> The calling object/class or type</param>
-        /// <param name="message"> The log entry's message</param>
-        /// <param name="exception"> The exception to be logged with the event</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Fatal(object caller, object message, Exception exception)
-        {
-            OnEntryAdded(caller, "FATAL", _logId, message, exception);
-        }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Info(object caller, object message, Exception exception, string logID = null)
+		{
+			if (IsInfoEnabled) OnEntryAdded(caller, LEVEL_INFO, logID, message, exception);
+		}
 
-        /// <summary>
-        /// Method to manually add a debug log entry
-        /// </summary>
-        /// <param name="message"> The log entry's message</param>
-        /// <param name="exception"> The exception to be logged with the event</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Debug(object caller, string message, Exception exception = null)
-        {
-            // The cast picks the object overload of OnEntryAdded instead of the FormatString one.
-            OnEntryAdded(caller, "DEBUG", _logId, (object)message, exception);
-        }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Warn(object caller, object message, Exception exception, string logID = null)
+		{
+			if (IsWarnEnabled) OnEntryAdded(caller, LEVEL_WARN, logID, message, exception);
+		}
 
-        /// <summary>
-        /// Method to manually add a Info log entry
-        /// </summary>
-        /// <param name="message"> The log entry's message</param>
-        /// <param name="exception"> The exception to be logged with the event</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Info(object caller, string message, Exception exception = null)
-        {
-            OnEntryAdded(caller, "INFO", _logId, (object)message, exception);
-        }
+		/// <summary>
+		/// This overload takes no caller, so a single non-string argument binds here. A string
+		/// literal instead binds to Warn(object caller, string message) only when a caller is
+		/// given.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Warn(object message, Exception exception = null, string logID = null)
+		{
+			if (IsWarnEnabled) OnEntryAdded(null, LEVEL_WARN, logID, message, exception);
+		}
 
-        /// <summary>
-        /// Method to manually add an Info log entry
-        /// </summary>
-        /// <param name="message"> The log entry's message</param>
-        /// <param name="exception"> The exception to be logged with the event</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Info(string message, Exception exception = null)
-        {
-            OnEntryAdded(null, "INFO", _logId, (object)message, exception);
-        }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Error(object caller, object message, Exception exception, string logID = null)
+		{
+			if (IsErrorEnabled) OnEntryAdded(caller, LEVEL_ERROR, logID, message, exception);
+		}
 
-        /// <summary>
-        /// Method to manually add a warn log entry
-        /// </summary>
-        /// <param name="message"> The log entry's message</param>
-        /// <param name="exception"> The exception to be logged with the event</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Warn(object caller, string message, Exception exception = null)
-        {
-            OnEntryAdded(caller, "WARN", _logId, (object)message, exception);
-        }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Fatal(object caller, object message, Exception exception, string logID = null)
+		{
+			if (IsFatalEnabled) OnEntryAdded(caller, LEVEL_FATAL, logID, message, exception);
+		}
 
-        /// <summary>
-        /// Method to manually add a error log entry
-        /// </summary>
-        /// <param name="message"> The log entry's message</param>
-        /// <param name="exception"> The exception to be logged with the event</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Error(object caller, string message, Exception exception = null)
-        {
-            OnEntryAdded(caller, "ERROR", _logId, (object)message, exception);
-        }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Debug(object caller, string message, Exception exception = null, string logID = null)
+		{
+			if (IsDebugEnabled) OnEntryAdded(caller, LEVEL_DEBUG, logID, message, exception);
+		}
 
-        /// <summary>
-        /// Method to manually add an Error log entry
-        /// </summary>
-        /// <param name="message"> The log entry's message</param>
-        /// <param name="exception"> The exception to be logged with the event</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Error(string message, Exception exception = null)
-        {
-            OnEntryAdded(null, "ERROR", _logId, (object)message, exception);
-        }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Debug(string message, Exception exception = null, string logID = null)
+		{
+			if (IsDebugEnabled) OnEntryAdded(null, LEVEL_DEBUG, logID, message, exception);
+		}
 
-        /// <summary>
-        /// Method to manually add a fatal log entry
-        /// </summary>
-        /// <param name="message"> The log entry's message</param>
-        /// <param name="exception"> The exception to be logged with the event</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Fatal(object caller, string message, Exception exception = null)
-        {
-            OnEntryAdded(caller, "FATAL", _logId, (object)message, exception);
-        }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Info(object caller, string message, Exception exception = null, string logID = null)
+		{
+			if (IsInfoEnabled) OnEntryAdded(caller, LEVEL_INFO, logID, message, exception);
+		}
 
-        /// <summary>
-        /// Method to manually add a log entry
-        /// </summary>
-        /// <param name="caller"> The calling object/class or type</param>
-        /// <param name="format"> The log entry's formatted message</param>
-        /// <param name="exception"> The exception to be logged with the event</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void DebugFormat(object caller, FormatString format, Exception exception = null)
-        {
-            // Passes the FormatString unchanged, so the text is built only if the entry is
-            // actually written.
-            OnEntryAdded(caller, "DEBUG", _logId, format, exception);
-        }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Info(string message, Exception exception = null, string logID = null)
+		{
+			if (IsInfoEnabled) OnEntryAdded(null, LEVEL_INFO, logID, message, exception);
+		}
 
-        /// <summary>
-        /// Method to manually add a log entry
-        /// </summary>
-        /// <param name="caller"> The calling object/class or type</param>
-        /// <param name="format"> The log entry's formatted message</param>
-        /// <param name="exception"> The exception to be logged with the event</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void InfoFormat(object caller, FormatString format, Exception exception = null)
-        {
-            OnEntryAdded(caller, "INFO", _logId, format, exception);
-        }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Warn(object caller, string message, Exception exception = null, string logID = null)
+		{
+			if (IsWarnEnabled) OnEntryAdded(caller, LEVEL_WARN, logID, message, exception);
+		}
 
-        /// <summary>
-        /// Method to manually add a log entry
-        /// </summary>
-        /// <param name="caller"> The calling object/class or type</param>
-        /// <param name="format"> The log entry's formatted message</param>
-        /// <param name="exception"> The exception to be logged with the event</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void WarnFormat(object caller, FormatString format, Exception exception = null)
-        {
-            OnEntryAdded(caller, "WARN", _logId, format, exception);
-        }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Error(object caller, string message, Exception exception = null, string logID = null)
+		{
+			if (IsErrorEnabled) OnEntryAdded(caller, LEVEL_ERROR, logID, message, exception);
+		}
 
-        /// <summary>
-        /// Method to manually add a log entry
-        /// </summary>
-        /// <param name="caller"> The calling object/class or type</param>
-        /// <param name="format"> The log entry's formatted message</param>
-        /// <param name="exception"> The exception to be logged with the event</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void ErrorFormat(object caller, FormatString format, Exception exception = null)
-        {
-            OnEntryAdded(caller, "ERROR", _logId, format, exception);
-        }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Error(string message, Exception exception = null, string logID = null)
+		{
+			if (IsErrorEnabled) OnEntryAdded(null, LEVEL_ERROR, logID, message, exception);
+		}
 
-        /// <summary>
-        /// Method to manually add a log entry
-        /// </summary>
-        /// <param name="caller"> The calling object/class or type</param>
-        /// <param name="format"> The log entry's formatted message</param>
-        /// <param name="exception"> The exception to be logged with the event</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void FatalFormat(object caller, FormatString format, Exception exception = null)
-        {
-            OnEntryAdded(caller, "FATAL", _logId, format, exception);
-        }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Fatal(object caller, string message, Exception exception = null, string logID = null)
+		{
+			if (IsFatalEnabled) OnEntryAdded(caller, LEVEL_FATAL, logID, message, exception);
+		}
 
-        /// <summary>
-        /// No inlining on all of these keeps the stack frames fixed, so frame-counting lookups skip
-        /// the right number of frames.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnEntryAdded(object caller, string logLevel, string logID, object message, Exception exception) => Log.ManualEntry(caller, new LogEventArgs(logLevel, logID, message, exception, typeof(Logger)));
-        /// <summary>
-        /// Logger's type is passed so these frames can be told apart from the caller's frames.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnEntryAdded(object caller, string logLevel, string logID, FormatString format, Exception exception) => Log.ManualEntry(caller, new LogEventArgs(logLevel, logID, format, exception, typeof(Logger)));
-        #region Fields
+		/// <summary>
+		/// The FormatString goes to listeners unformatted. string.Format runs only when a listener
+		/// calls ToString on it.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void DebugFormat(object caller, FormatString format, Exception exception = null, string logID = null)
+		{
+			if (IsDebugEnabled) OnEntryAdded(caller, LEVEL_DEBUG, logID, format, exception);
+		}
 
-        /// <summary>
-        /// The log entry's Id
-        /// </summary>
-        private string _logId;
-        #endregion Fields
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void InfoFormat(object caller, FormatString format, Exception exception = null, string logID = null)
+		{
+			if (IsInfoEnabled) OnEntryAdded(caller, LEVEL_INFO, logID, format, exception);
+		}
 
-        #region Constructors
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void WarnFormat(object caller, FormatString format, Exception exception = null, string logID = null)
+		{
+			if (IsWarnEnabled) OnEntryAdded(caller, LEVEL_WARN, logID, format, exception);
+		}
 
-        /// <summary>
-        /// Contructor for a <see cref="Logger"/> object
-        /// </summary>
-        /// <param name="logID"> The log ID for log entries created by this instance of logger</param>
-        public Logger(string logID = null)
-        {
-            // A null ID is allowed and is passed along with each entry as is.
-            _logId = logID;
-        }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void ErrorFormat(object caller, FormatString format, Exception exception = null, string logID = null)
+		{
+			if (IsErrorEnabled) OnEntryAdded(caller, LEVEL_ERROR, logID, format, exception);
+		}
 
-        #endregion Constructors
-    }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void FatalFormat(object caller, FormatString format, Exception exception = null, string logID = null)
+		{
+			if (IsFatalEnabled) OnEntryAdded(caller, LEVEL_FATAL, logID, format, exception);
+		}
 
-    /// <summary>
-    /// A simple timer class for measuring the time taken for a code segment to execute
-    /// </summary>
-    public class LogTimer
-    {
-        /// <summary>
-        /// One stopwatch per instance; if Start is called again, timing restarts from zero.
-        /// </summary>
-        private Stopwatch _stopWatch = new Stopwatch();
+		/// <summary>
+		/// This bypasses the Is*Enabled flags and raises the event without the null check used by
+		/// OnEntryAdded. At least one handler must be attached.
+		/// </summary>
+		internal static void ManualEntry(object caller, LogEventArgs args)
+		{
+			EntryAdded.Invoke(caller, args);
+		}
 
+		internal static object GetTraceInfo(MethodBase method, int lineNumber)
+		{
+			// Gives "Undefined caller" when the stack frame has no method. Otherwise gives
+			// "Type::Method(a,b) - Line #: 42".
+			var callerInfo = method != null ? method.DeclaringType.Name + "::" + BuildMethodSignature(method) : "Undefined caller";
+			return $"{callerInfo} - Line #: {lineNumber}";
+		}
 
-        #region Constructors
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static void OnEntryAdded(object caller, string logLevel, string logID, object message, Exception exception)
+		{
+			// The null-conditional reads the delegate once, so a handler removed between the check
+			// and the call does not cause a null invocation.
+			EntryAdded?.Invoke(caller, new LogEventArgs(logLevel, logID, message, exception, typeof(Log)));
+		}
 
-        /// <summary>
-        /// Initializes a <see cref="LogTimer"/> instance
-        /// </summary>
-        public LogTimer()
-        {
-        }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static void OnEntryAdded(object caller, string logLevel, string logID, FormatString format, Exception exception)
+		{
+			EntryAdded?.Invoke(caller, new LogEventArgs(logLevel, logID, format, exception, typeof(Log)));
+		}
 
-        /// <summary>
-        /// Initializes a <see cref="LogTimer"/> instance and begins timing with a message before the action
-        /// </summary>
-        /// <param name="message">The message displayed before the timed action</param>
-        public LogTimer(string message)
-        {
-            // Timing starts as soon as the timer is constructed.
-            Start(message);
-        }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static MethodBase GetCallingMethod(int depth)
+		{
+			// The +1 skips this method's own frame. Passing false skips file and line lookup,
+			// which only the method is needed for.
+			return new System.Diagnostics.StackFrame(depth + 1, false).GetMethod();
+		}
 
-        #endregion
+		static string BuildMethodSignature(MethodBase method)
+		{
+			var methodClass = method?.DeclaringType;
 
-        #region Public Methods
+			if (method != null && methodClass != null)
+			{
+				var args = method.GetParameters();
+				// Constructors are named ".ctor" or ".cctor", so they are shown by class name
+				// instead. For example, a constructor of Foo with parameters a and b prints as
+				// "Foo(a,b)".
+				var name = !(method.Name.StartsWith(".")) ? method.Name : methodClass.Name;
+				// Only parameter names are listed, not types. Overloads with the same parameter
+				// names print identically.
+				var argument = String.Join(",", args
+						.Select(p => p.Name)
+						.ToArray()
+				);
+				return name + "(" + argument + ")";
+			}
+			return "[Unknown calling method]";
+		}
+	}
 
-        /// <summary>
-        /// Begins a timed segment
-        /// </summary>
-        /// <param name="message">The message displayed before the timed action</param>
-        public void Start(string message = "")
-        {
-            // A blank message starts the timer without writing a log entry.
-            if (!String.IsNullOrWhiteSpace(message))
-                Log.Info(message);
-            // Restart resets the elapsed time, so each Start begins a new segment.
-            _stopWatch.Restart();
-        }
+	/// <summary>
+	/// Immutable snapshot of one entry. MessageObject is a string, any object or a FormatString,
+	/// depending on which Log overload was used.
+	/// </summary>
+	public class LogEventArgs : EventArgs
+	{
+		public string LogLevel { get; }
+		public string LogID { get; }
+		public object MessageObject { get; }
+		public Exception Exception { get; }
 
-        /// <summary>
-        /// Ends a timed segment
-        /// </summary>
-        public void Stop()
-        {
-            // Stops without logging; the elapsed time is kept until the next Start.
-            _stopWatch.Stop();
-        }
+		/// <summary>
+		/// Always typeof(Log) as set by OnEntryAdded, not the caller's type. A listener can use it
+		/// to skip this class's frames.
+		/// </summary>
+		public Type LoggerClassType { get; }
 
-        /// <summary>
-        /// Ends a timed segment
-        /// </summary>
-        /// <param name="message">The message displayed after the timed action</param>
-        public void Stop(string message)
-        {
-            // Stopping first means the time spent writing the log entry is not included in the
-            // elapsed time.
-            _stopWatch.Stop();
-            // Shows only the Minutes and Seconds parts: 1 hour 2 min 5 sec appears as "2 min 5
-            // sec".
-            Log.Info($"{message} | Elapsed Time: {_stopWatch.Elapsed.Minutes} min {_stopWatch.Elapsed.Seconds} sec");
-        }
+		public LogEventArgs(string logLevel, string logID, object messageObject, Exception exception, Type callerType)
+		{
+			LogLevel = logLevel;
+			LogID = logID;
+			MessageObject = messageObject;
+			Exception = exception;
+			LoggerClassType = callerType;
+		}
 
-        #endregion
-    }
+		public LogEventArgs(string logLevel, string logID, FormatString format, Exception exception, Type callerType)
+		{
+			LogLevel = logLevel;
+			LogID = logID;
+			MessageObject = format;
+			Exception = exception;
+			LoggerClassType = callerType;
+		}
+	}
+
+	public class FormatString
+	{
+		public string Format { get; }
+		public object[] Args { get; }
+
+		public FormatString(string format, params object[] formatArgs)
+		{
+			Format = format;
+			Args = formatArgs;
+		}
+
+		public override string ToString()
+		{
+			// A null array passed to params (new FormatString(f, null)) leaves Args null. It is
+			// replaced by an empty array so string.Format gets a non-null argument list.
+			return string.Format(Format, Args ?? new object[] { });
+		}
+	}
+
 }
