@@ -26,7 +26,7 @@ namespace SelvaRaSetupUI
         /// planning; USEWINAUTH set means Windows authentication.
         /// </summary>
         public InstallerDatabaseAccess(InstallData installData)
-            : this((InstallType)(int)installData.BootstrapperData.GetNumberVariable("INSTALLTYPE"),
+            : this((InstallType)installData.BootstrapperData.GetNumberVariable("INSTALLTYPE"),
                 installData.BootstrapperData.GetStringVariable("SERVERADDRESS"),
                 installData.BootstrapperData.GetStringVariable("INSTANCENAME"),
                 installData.BootstrapperData.GetNumberVariable("USEWINAUTH") != 0 ? null : installData.BootstrapperData.GetStringVariable("SAUSER"),

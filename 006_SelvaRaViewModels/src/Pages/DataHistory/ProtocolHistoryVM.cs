@@ -961,12 +961,12 @@ namespace SelvaRa.ViewModels.Pages.DataHistory
           AnalyzerType analyzerType = result.VialResult.AnalyzerType;
           UpdateCell(SampleResultColumn.Reject, result.IsReject == true ? "X" : "", HorizontalAlignment.Center);
           // The limit flags select how the limit-of-detection marking is shown next to the value.
-          UpdateCell(SampleResultColumn.Toc, NumberFormat.TocLod(result.TOC, analyzerType, (LodDataType)(int)result.LimitFlags, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.Toc, NumberFormat.TocLod(result.TOC, analyzerType, (LodDataType)result.LimitFlags, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
           UpdateCell(SampleResultColumn.Ic, NumberFormat.IC(result.IC, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
           UpdateCell(SampleResultColumn.Tc, NumberFormat.TC(result.TC, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.RCond, NumberFormat.RCondLod(result.RCond, analyzerType, (LodDataType)(int)result.LimitFlags, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.RCond, NumberFormat.RCondLod(result.RCond, analyzerType, (LodDataType)result.LimitFlags, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
           UpdateCell(SampleResultColumn.Temp, NumberFormat.Temperature(result.Temp, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
-          UpdateCell(SampleResultColumn.TCond, NumberFormat.TCondLod(result.TCond, analyzerType, (LodDataType)(int)result.LimitFlags, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
+          UpdateCell(SampleResultColumn.TCond, NumberFormat.TCondLod(result.TCond, analyzerType, (LodDataType)result.LimitFlags, appendUnits: true, fallback: "---"), HorizontalAlignment.Center);
         }
       }
       protected class VialResultAverageDGRowContext : ProtocolSampleResultDGRowContext

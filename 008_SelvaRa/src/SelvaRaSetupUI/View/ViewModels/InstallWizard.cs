@@ -624,7 +624,7 @@ namespace SelvaRaSetupUI.View.ViewModels
 			this.FeatureOptions.AcceptEula = _installData.BootstrapperData.GetNumberVariable("ACCEPTEULA") != 0;
 			this.FeatureOptions.InstallLocation = _installData.BootstrapperData.GetStringVariable("INSTALLPATH");
 			// Assumes the INSTALLTYPE number matches the InstallType enum values.
-			this.FeatureOptions.InstallType = (InstallType)(int)_installData.BootstrapperData.GetNumberVariable("INSTALLTYPE");
+			this.FeatureOptions.InstallType = (InstallType)_installData.BootstrapperData.GetNumberVariable("INSTALLTYPE");
 			this.FeatureOptions.ServerAddress = _installData.BootstrapperData.GetStringVariable("SERVERADDRESS");
 			this.FeatureOptions.ServerInstance = _installData.BootstrapperData.GetStringVariable("INSTANCENAME");
 			this.FeatureOptions.InstallLocalDb = _installData.BootstrapperData.GetNumberVariable("INSTALLLOCALDB") != 0;
