@@ -9,7 +9,7 @@ using System.Data;
 namespace SelvaRa.Services.Database
 {
     /// <summary>
-    /// Keeps one shared status row in MySQL that acts as a single lock for backup, archive and
+    /// Keeps one shared status row in the database that acts as a single lock for backup, archive and
     /// import; a set flag counts as held only until its last activity stamp is LockTimeoutMin
     /// minutes old.
     /// </summary>

@@ -118,25 +118,25 @@ namespace SelvaRa.Services.Import
                     rows.Add(ImportUtilities.GetDecryptedLine(_blowFish, ref bytes, ref pos));
                 return rows;
             });
-            var fhrl = Lines(8);
-            if (fhrl != null && fhrl.Count > 1 && fhrl[1].Contains("500 RL"))
+            var header = Lines(8);
+            if (header != null && header.Count > 1 && header[1].Contains("500 RL"))
             {
-                Set(file, fhrl.Any(l => l.IndexOf("Calibration", StringComparison.OrdinalIgnoreCase) >= 0)
+                Set(file, header.Any(l => l.IndexOf("Calibration", StringComparison.OrdinalIgnoreCase) >= 0)
                     ? ImportSourceType.FHRL_Calibration_History : ImportSourceType.FHRL_Data_History,
-                    fhrl[1].Contains("500 RLe") ? AnalyzerType.FHRLe : AnalyzerType.FHRL);
+                    header[1].Contains("500 RLe") ? AnalyzerType.FHRLe : AnalyzerType.FHRL);
                 return;
             }
 
             // The NH (900 and 5310C) header, as NHImportService reads it: the analyzer on line 1 and the date on
             // line 6, or, in an audit trail, on lines 0 and 5. A protocol history frames each protocol's title in the
             // dashed lines NHParser looks for.
-            var audit = fhrl?.Count > 6 && fhrl[5].TrimStart().StartsWith("Date:");
-            if ((audit || fhrl?.Count > 6 && fhrl[6].TrimStart().StartsWith("Date:")) && fhrl.Take(2).Any(l => l.Contains("900") || l.Contains("5310")))
+            var audit = header?.Count > 6 && header[5].TrimStart().StartsWith("Date:");
+            if ((audit || header?.Count > 6 && header[6].TrimStart().StartsWith("Date:")) && header.Take(2).Any(l => l.Contains("900") || l.Contains("5310")))
             {
                 Set(file, audit ? ImportSourceType.M900_Audit_Trail
                     : Lines(int.MaxValue).Any(l => l.StartsWith("---")) ? ImportSourceType.M900_Calibration_History : ImportSourceType.M900_Data_History,
-                    fhrl.Take(2).Any(l => l.Contains("5310")) ? AnalyzerType._5310C : AnalyzerType._900);
-                file.AnalyzerSerialNumber = fhrl[audit ? 3 : 4].Split('=')[1].Trim();
+                    header.Take(2).Any(l => l.Contains("5310")) ? AnalyzerType._5310C : AnalyzerType._900);
+                file.AnalyzerSerialNumber = header[audit ? 3 : 4].Split('=')[1].Trim();
                 return;
             }
 

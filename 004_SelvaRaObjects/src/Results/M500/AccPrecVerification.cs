@@ -13,9 +13,9 @@ namespace SelvaRa.Objects.Results.M500
     public class AccPrecVerification : ProtocolTest
     {
         public const decimal NormalPercentDiffLimit = 7.00m;
-        public const decimal NormalRsdLimit = 5.00m;
+        public const decimal NormalRsdLimit = 3.00m;
         public const decimal LowLevelPercentDiffLimit = 20.0m;
-        public const decimal LowLevelRsdLimit = 3.00m;
+        public const decimal LowLevelRsdLimit = 5.00m;
 
         public AccPrecVerification(IEnumerable<ProtocolResultSummaryItem> items, bool isLowLevel)
         {
@@ -29,7 +29,7 @@ namespace SelvaRa.Objects.Results.M500
 
             // Low-level runs allow a ±20% difference, while normal runs allow ±7%.
             decimal percentDiffLimit = isLowLevel ? LowLevelPercentDiffLimit : NormalPercentDiffLimit;
-            decimal rsdLimit = isLowLevel ? NormalRsdLimit : LowLevelRsdLimit;
+            decimal rsdLimit = isLowLevel ? LowLevelRsdLimit : NormalRsdLimit;
 
             var percentDiffDescription = string.Format(M500Resources.Summary_TypePercentDiff, M500Resources.Summary_Toc);
             calculationResults.Add(new ProtocolTestResult(percentDiffDescription, Format("{0} %", percentDiffItems[0].Result)));
