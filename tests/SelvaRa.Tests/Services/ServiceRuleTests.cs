@@ -306,6 +306,14 @@ namespace SelvaRa.Tests.Services
         }
 
         [Fact]
+        public void AWholeNumberFiltersADecimalMemberByItsValue()
+        {
+            var samples = new[] { new SampleResult { SampleResultId = 1, TOC = 0.5m }, new SampleResult { SampleResultId = 2, TOC = 2m } };
+            var filters = new[] { new PropertyFilter<SampleResult>(SampleResultPropertyType.TOC, SearchComparisonType.GRT, 1) };
+            Assert.Equal(new long[] { 2 }, FilterUtils.ApplyFilters(samples.AsQueryable(), filters).Select(p => p.SampleResultId));
+        }
+
+        [Fact]
         public void AnActivationFileWhoseSignatureDoesNotVerifyIsRefused()
         {
             var document = "{\"FormatVersion\":1,\"ServerType\":0,\"Features\":[]}";

@@ -538,9 +538,9 @@ namespace SelvaRa.Services.Search.Filters
 
                     try
                     {
-                        // Unboxing to double only works for a boxed double. Other numeric types
-                        // land in the catch and become 0.
-                        return (double)value;
+                        // Numeric value types are converted to double; other value types land in
+                        // the catch and become 0.
+                        return Convert.ToDouble(value);
                     }
                     catch
                     {
