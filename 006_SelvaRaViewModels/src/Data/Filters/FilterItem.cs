@@ -184,7 +184,7 @@ namespace SelvaRa.ViewModels.Data.Filters
         /// Returns null rather than an empty list when the second value is not checked.
         /// </summary>
         protected virtual List<string> ValidateValue2() =>
-            Comparison == SearchComparisonType.BETWEEN ? ValidateValue(Value2) : null;
+            RequiresTwoValues ? ValidateValue(Value2) : null;
 
         protected List<string> ValidateValue(T value)
         {
