@@ -392,7 +392,7 @@ namespace SelvaRa.Services.Import
             catch (Exception ex)
             {
                 Log.Error(this, "Exception in LoadImportDataFromDB()", ex);
-                return new List<ProtocolResult>();
+                throw;
             }
         }
 
@@ -410,7 +410,7 @@ namespace SelvaRa.Services.Import
             catch (Exception ex)
             {
                 Log.Error(this, "Exception in LoadAuditFromDB()", ex);
-                return new List<AppAudit>();
+                throw;
             }
         }
 
@@ -431,7 +431,7 @@ namespace SelvaRa.Services.Import
             catch (Exception ex)
             {
                 Log.Error(this, "Exception in LoadAuditTrailsFromDB()", ex);
-                return new List<DeviceErrorHistory>();
+                throw;
             }
         }
 
@@ -1019,10 +1019,10 @@ namespace SelvaRa.Services.Import
                     var query = from log in dpContext.SchemaChangeLogs
                                 select log.SchemaReleaseNumber;
 
-                    // The highest release number in the change log must parse as an integer and
-                    // equal the expected version exactly. A newer or older schema is rejected just
-                    // like an unreadable one.
-                    return int.TryParse(query.Max(), out int version) && version == EXPECTED_SCHEMA_VERSION_AFTER_UPGRADE;
+                    // The highest release number in the change log, compared as an integer (so 34
+                    // beats 9), must equal the expected version exactly. Entries that do not parse
+                    // are passed over; a newer or older schema, or none that parses, is rejected.
+                    return query.ToList().Select(r => int.TryParse(r, out int version) ? version : (int?)null).Max() == EXPECTED_SCHEMA_VERSION_AFTER_UPGRADE;
                 }
             }
             catch (Exception e)
