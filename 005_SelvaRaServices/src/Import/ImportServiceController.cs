@@ -128,50 +128,56 @@ namespace SelvaRa.Services.Import
             {
                 // Compaction and lock release run even after a failure or cancel, so the lock is
                 // never left held by this method.
-                _progress?.Report(new ProgressData(canCancel: false));
-                if (shrinkDb)
+                try
                 {
-                    // totalSteps - 1 is the extra step reserved for compaction.
-                    _progress?.Report(new ProgressData((totalSteps-1), "", DsResources.Progress_CleaningUpFiles));
-
-                    var subProgress = _progress?.StartSubProgress();
-                    // The sub-progress scale is 10000. The timer below reports elapsed
-                    // milliseconds capped at 10000, so the bar fills over roughly ten seconds,
-                    // updated every 200 ms, regardless of how long the shrink actually takes.
-                    subProgress?.Report(new ProgressData(0d, null, null, 10000));
-
-                    var startTime = DateTime.Now;
-                    var sendTimer = new System.Threading.Timer(state =>
-                        subProgress?.Report(new ProgressData(Math.Min(10000, DateTime.Now.Subtract(startTime).TotalMilliseconds))
-                    ));
-                    sendTimer.Change(200, 200);
-
-                    if (importedDatabases)
+                    _progress?.Report(new ProgressData(canCancel: false));
+                    if (shrinkDb)
                     {
-                        // The View database is shrunk only if at least one database file was not
-                        // cancelled. A file with no result yet counts as not cancelled.
-                        if (importFiles.Any(p => p.SourceType == ImportSourceType.DP2_DB && p.ImportResult?.Action != ImportAction.Canceled))
+                        // totalSteps - 1 is the extra step reserved for compaction.
+                        _progress?.Report(new ProgressData((totalSteps-1), "", DsResources.Progress_CleaningUpFiles));
+
+                        var subProgress = _progress?.StartSubProgress();
+                        // The sub-progress scale is 10000. The timer below reports elapsed
+                        // milliseconds capped at 10000, so the bar fills over roughly ten seconds,
+                        // updated every 200 ms, regardless of how long the shrink actually takes.
+                        subProgress?.Report(new ProgressData(0d, null, null, 10000));
+
+                        var startTime = DateTime.Now;
+                        var sendTimer = new System.Threading.Timer(state =>
+                            subProgress?.Report(new ProgressData(Math.Min(10000, DateTime.Now.Subtract(startTime).TotalMilliseconds))
+                        ));
+                        sendTimer.Change(200, 200);
+
+                        if (importedDatabases)
                         {
-                            DseDatabaseService.ShrinkDB(DataSourceType.HvdsArchiveViewDb);
-                        }                        
-                    }
-                    if (importedExperiments)
-                    {
-                        if (importFiles.Any(p => (p.SourceType == ImportSourceType.DP2_Archive || p.SourceType == ImportSourceType.M9_DB) && p.ImportResult?.Action != ImportAction.Canceled))
-                        {
-                            DseDatabaseService.ShrinkDB(DataSourceType.HvdsStageDb);
+                            // The View database is shrunk only if at least one database file was not
+                            // cancelled. A file with no result yet counts as not cancelled.
+                            if (importFiles.Any(p => p.SourceType == ImportSourceType.DP2_DB && p.ImportResult?.Action != ImportAction.Canceled))
+                            {
+                                DseDatabaseService.ShrinkDB(DataSourceType.HvdsArchiveViewDb);
+                            }                        
                         }
+                        if (importedExperiments)
+                        {
+                            if (importFiles.Any(p => (p.SourceType == ImportSourceType.DP2_Archive || p.SourceType == ImportSourceType.M9_DB) && p.ImportResult?.Action != ImportAction.Canceled))
+                            {
+                                DseDatabaseService.ShrinkDB(DataSourceType.HvdsStageDb);
+                            }
+                        }
+                        // The timer is stopped before the completion report, so a late tick cannot
+                        // move the bar back after it is marked complete.
+                        sendTimer.Change(-1, -1);
+                        subProgress?.Report(ProgressData.ProgressComplete);
                     }
-                    // The timer is stopped before the completion report, so a late tick cannot
-                    // move the bar back after it is marked complete.
-                    sendTimer.Change(-1, -1);
-                    subProgress?.Report(ProgressData.ProgressComplete);
                 }
-                // The lock is released only if this call acquired it. Releasing when the wait was
-                // cancelled could free a lock held by another process.
-                if (dataLockSet)
+                finally
                 {
-                    DataProcessingService.SetDataProcessLock(DataProcessingType.Import, false);
+                    // The lock is released only if this call acquired it. Releasing when the wait was
+                    // cancelled could free a lock held by another process.
+                    if (dataLockSet)
+                    {
+                        DataProcessingService.SetDataProcessLock(DataProcessingType.Import, false);
+                    }
                 }
             }
 
