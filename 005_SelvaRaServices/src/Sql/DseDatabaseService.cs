@@ -714,7 +714,9 @@ namespace SelvaRa.Services.Sql
             // X_backup_2021_02_03_140509.bak.
             var dateStr = DateTime.Now.ToString("yyyy_MM_dd_HHmmss");
             var fileName = catalog + "_" + filePrefix + dateStr;
-            var fileNameWithSlashes = Path.Combine(backupDir, fileName);
+            // A null directory means the default location, the public documents folder, which is
+            // also where a backup goes when no backup folder is configured.
+            var fileNameWithSlashes = Path.Combine(backupDir ?? Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), fileName);
             var destFileName = fileNameWithSlashes + "." + ext;
             int count = 1;
             // If that name is taken, a counter is inserted before the extension:

@@ -373,6 +373,15 @@ namespace SelvaRa.Tests.Services
             Assert.Single(role.UserRolePermissions);
         }
 
+        [Fact]
+        public void ABackupWithNoFolderGoesToTheDefaultFolder()
+        {
+            var path = (string)typeof(DseDatabaseService).GetMethod("GetBackupFilePath", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Invoke(null, new object[] { null, "hvdsdb_archive", "", "arc" });
+            Assert.StartsWith("hvdsdb_archive_", Path.GetFileName(path));
+            Assert.EndsWith(".arc", path);
+        }
+
         [Theory]
         [InlineData(false, 30, 400, false, false)]
         [InlineData(true, 30, 29, false, false)]
