@@ -44,6 +44,9 @@ namespace SelvaRa.ViewModels.Data
 
         #endregion Instance
 
+        // The background clear and shrink started by the last CloseArchive.
+        private Task _closeTask;
+
         #region Constructor
 
         private DataSourceManager()
@@ -171,6 +174,10 @@ namespace SelvaRa.ViewModels.Data
                             // even if the restore fails.
                             DsAuditTrail.Add(DsAuditEvent.LoadArchiveFile,
                                 ActiveSettings.Instance.CurrentUser, file);
+                            // The clear and shrink of the archive closed before run to their end
+                            // first, so neither touches the archive restored here; a clear that
+                            // failed does not stop the load.
+                            if (_closeTask != null) Task.WaitAny(_closeTask);
                             success = DseDatabaseService.RestoreHvdsArchiveViewDB(file);
                             s.Report(ProgressData.ProgressComplete);
                         }
@@ -216,11 +223,11 @@ namespace SelvaRa.ViewModels.Data
             // the background clear starts.
             this.IsArchiveLoaded = false;
             this.SelectedDataSource = DataSourceType.HvdsDb;
-            Task.Factory.StartNew(() =>
+            _closeTask = Task.Factory.StartNew(() =>
                 {
                     DseDatabaseService.ClearDB(DataSourceType.HvdsArchiveViewDb);
-                    // After a ten second wait the shrink is skipped if another archive was loaded
-                    // in the meantime.
+                    // After a ten second wait the shrink runs unless an archive is loaded; a new
+                    // load waits for this task before it restores, so none is loaded meanwhile.
                     System.Threading.Thread.Sleep(10000);
                     if (!this.IsArchiveLoaded)
                     {
