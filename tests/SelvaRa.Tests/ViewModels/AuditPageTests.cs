@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Security;
+using SelvaRa.Library;
+using SelvaRa.Library.Wpf.Paging;
+using SelvaRa.Objects.Application;
 using SelvaRa.Objects.Application.Settings;
 using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
@@ -44,6 +48,26 @@ namespace SelvaRa.Tests.ViewModels
             var page = Page(AppType.SelvaRa);
             page.UpdateVisibility(null, EventArgs.Empty);
             Assert.True(page.IsVisible);
+        }
+
+        [Fact]
+        public void ExportingRowsNeedsTheExportPermission()
+        {
+            var service = new SettingsService { Activations = new Activations { Features = { SoftwareFeature.DataGuard } } };
+            ActiveSettings.Initialize(service, new SecureString());
+            ActiveSettings.Instance.SetCurrentUser(3);
+            var page = Page(AppType.SelvaRa);
+            typeof(AppAuditHistoryVM).GetField("_exportPermission", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(page, Permission.ExportSelvaRaAuditTrail);
+            var rows = FormatterServices.GetUninitializedObject(typeof(PagingViewModel<AppAuditEntryVM>));
+            typeof(Notifier).GetField("_properties", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(rows, new Dictionary<string, object> { { "TotalItemCount", 1 } });
+            typeof(AppAuditHistoryVM).GetField("<PageSource>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(page, rows);
+
+            var canExport = typeof(AppAuditHistoryVM).GetMethod("CanExport", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.False((bool)canExport.Invoke(page, null));
+
+            service.Permissions.Add(Permission.ExportSelvaRaAuditTrail);
+            ActiveSettings.Instance.SetCurrentUser(3);
+            Assert.True((bool)canExport.Invoke(page, null));
         }
 
         [Fact]

@@ -331,7 +331,7 @@ namespace SelvaRa.ViewModels.Pages.DataGuard
 
         private bool CanExport()
         {
-            return PageSource.TotalItemCount > 0;
+            return (PageSource.TotalItemCount > 0) && (ShowExportButton);
         }
 
         private void Export()
