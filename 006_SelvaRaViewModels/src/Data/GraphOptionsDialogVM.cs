@@ -104,8 +104,8 @@ namespace SelvaRa.ViewModels.Data
             {
                 this.AvailableDataTypes = availableTypes.AsReadOnly();
 
-                // FirstOrDefault gives null when no data type passed the filters. OnAccept then
-                // reads SelectedDataType.Value in SingleText mode.
+                // FirstOrDefault gives null when no data type passed the filters. CanAccept then
+                // refuses SingleText mode, as OnAccept reads SelectedDataType.Value there.
                 this.SelectedDataType = this.AvailableDataTypes.FirstOrDefault();
 
                 this.AnalyzerSelection = new AnalyzerListSelector();
@@ -239,13 +239,13 @@ namespace SelvaRa.ViewModels.Data
 
         #region Methods
         /// <summary>
-        /// The data-type error (ModeErrors) is checked in both modes. Analyzer errors only count in
-        /// SingleText mode.
+        /// The data-type error (ModeErrors) is checked in both modes. A missing data type and
+        /// analyzer errors only count in SingleText mode.
         /// </summary>
         public override bool CanAccept()
         {
             return !this.HasErrors &&
-                (this.Mode != GraphMode.AnalyzerComparison || !this.AnalyzerSelection.HasErrors);
+                (this.Mode != GraphMode.AnalyzerComparison || (this.SelectedDataType != null && !this.AnalyzerSelection.HasErrors));
         }
         protected override void OnAccept()
         {

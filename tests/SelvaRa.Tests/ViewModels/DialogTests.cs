@@ -6,6 +6,7 @@ using SelvaRa.Library.Wpf.Dialogs;
 using SelvaRa.Localization;
 using SelvaRa.Objects.Application;
 using SelvaRa.Objects.Application.Settings;
+using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Events;
 using SelvaRa.ViewModels.Data;
@@ -56,6 +57,17 @@ namespace SelvaRa.Tests.ViewModels
         public void TheSignatureReasonDialogRefusesAnUntypedReason()
         {
             Assert.False(new SignatureReasonDialogVM(new SignatureReasonDialogEventArgs { Title = "Reason" }).CanAccept());
+        }
+
+        [Fact]
+        public void TheGraphOptionsDialogRefusesAnAnalyzerComparisonWithNoDataTypeToChart()
+        {
+            ActiveSettings.Initialize(new SettingsService(), new SecureString());
+            var args = new GraphOptionEventArgs(new GraphUserSettings(), GraphMode.AnalyzerComparison, GraphDataType.None, new[] { new Analyzer() });
+            var vm = new GraphOptionsDialogVM(args);
+
+            Assert.Null(vm.SelectedDataType);
+            Assert.False(vm.CanAccept());
         }
 
         [Fact]
