@@ -12,12 +12,15 @@ using SelvaRa.Objects.Application.Settings;
 using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
 using SelvaRa.Objects.Data.Search.Constants;
+using SelvaRa.Objects.Events;
 using SelvaRa.Objects.Formatting;
 using SelvaRa.Objects.Search;
 using SelvaRa.Services.Database;
 using SelvaRa.Services.Search;
+using SelvaRa.ViewModels.Controls;
 using SelvaRa.ViewModels.Data.Filters;
 using SelvaRa.ViewModels.Pages.DataGuard;
+using SelvaRa.ViewModels.Pages.DataHistory;
 using AppType = SelvaRa.Objects.Data.Constants.AppType;
 using Xunit;
 
@@ -68,6 +71,23 @@ namespace SelvaRa.Tests.ViewModels
             service.Permissions.Add(Permission.ExportSelvaRaAuditTrail);
             ActiveSettings.Instance.SetCurrentUser(3);
             Assert.True((bool)canExport.Invoke(page, null));
+        }
+
+        /// <summary>
+        /// The samples report tab is built the same way; it takes report updates as its constructor
+        /// does, and once closed a report update must no longer reach it.
+        /// </summary>
+        [Fact]
+        public void AClosedSamplesReportTabNoLongerTakesReportUpdates()
+        {
+            ActiveSettings.Initialize(new SettingsService(), new SecureString());
+            var tab = (SamplesReportHistoryVM)FormatterServices.GetUninitializedObject(typeof(SamplesReportHistoryVM));
+            typeof(DataTabContext).GetField("_bindManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(tab, new DataBindManager(tab));
+            EventBus.SampleReportUpdated += (EventHandler<DbEventArgs<SampleResultReport>>)Delegate.CreateDelegate(typeof(EventHandler<DbEventArgs<SampleResultReport>>), tab, "HandleReportUpdated");
+
+            tab.Dispose();
+            // A closed tab still listening would reload its released pages here and throw.
+            EventBus.OnSampleReportUpdated(null, new SampleResultReport(), DbAction.Delete);
         }
 
         [Fact]

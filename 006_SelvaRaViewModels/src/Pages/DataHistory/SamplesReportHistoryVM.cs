@@ -766,6 +766,7 @@ namespace SelvaRa.ViewModels.Pages.DataHistory {
         public override void Dispose() {
             base.Dispose();
             ActiveSettings.Instance.PropertyChanged -= ActiveSettings_PropertyChanged;
+            EventBus.SampleReportUpdated -= HandleReportUpdated;
         }
     }
 }
