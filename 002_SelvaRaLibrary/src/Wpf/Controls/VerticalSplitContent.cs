@@ -83,10 +83,10 @@ namespace SelvaRa.Library.Wpf.Controls
         private static void HandleDisplayModeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             VerticalSplitContent control = (VerticalSplitContent)d;
-            // Before a DataContext exists, the change is only stored. OnApplyTemplate later
-            // refreshes from the stored DisplayMode.
-            if(control.DataContext != null)
-                control.RefreshDisplay();
+            // RefreshDisplay needs no DataContext and skips any part that is missing, so it runs
+            // for every change. Before the template is applied it only stores the mode, and
+            // OnApplyTemplate later refreshes from it.
+            control.RefreshDisplay();
         }
 
         private static void HandleDisplayStateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
