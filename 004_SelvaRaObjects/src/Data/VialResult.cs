@@ -161,11 +161,11 @@ namespace SelvaRa.Objects.Data
             CondAlgorithmId = (int)vr.CondAlgorithmEnum;
             RefTemp = vr.RefTemperature;
 
-            // The concentration text is parsed, then ppm is scaled to ppb, so "2" with unit "ppm"
-            // becomes 2000; unparsable text leaves the value null. A null Concentration throws on
-            // ToLower.
+            // The concentration text carries its unit and is parsed, then ppm is scaled to ppb, so
+            // "2 ppm" becomes 2000; unparsable text leaves the value null. A null Concentration
+            // throws on ToLower.
             var c = vr.Concentration.ToNullableInt();
-            if (vr.Concentration.ToLower() == "ppm" && c.HasValue)
+            if (vr.Concentration.ToLower().Contains("ppm") && c.HasValue)
                 c = c * 1000;
             ConcentrationPpb = c;
         }

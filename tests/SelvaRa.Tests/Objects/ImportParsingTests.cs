@@ -3,9 +3,11 @@ using System.IO;
 using System.Linq;
 using CsvHelper;
 using CsvHelper.Configuration;
+using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Import.Converters;
 using SelvaRa.Objects.Import.Extensions;
 using SelvaRa.Objects.Import.FHRL;
+using SelvaRa.Objects.Import.M9;
 using SelvaRa.Objects.Import.M500;
 using SelvaRa.Objects.Import.M500.Converters;
 using SelvaRa.Objects.Import.NH.Converters;
@@ -64,6 +66,18 @@ namespace SelvaRa.Tests.Objects
             Assert.Equal(true, new NHBooleanTypeConverter().ConvertFromString(" ON ", null, null));
             Assert.Equal(false, new NHBooleanTypeConverter().ConvertFromString("off", null, null));
             Assert.Equal(0.029m, new DecimalTypeConverter().ConvertFromString("<0.03 ppb", null, null));
+        }
+
+        [Fact]
+        public void M9VialConcentrationInPpmIsStoredInPpb()
+        {
+            var ppm = new VialResult();
+            ppm.Fill(new M9VialRecord { Concentration = "2 ppm" });
+            var ppb = new VialResult();
+            ppb.Fill(new M9VialRecord { Concentration = "500 ppb" });
+
+            Assert.Equal(2000m, ppm.ConcentrationPpb);
+            Assert.Equal(500m, ppb.ConcentrationPpb);
         }
 
         [Theory]
