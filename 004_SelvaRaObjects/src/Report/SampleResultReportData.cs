@@ -106,19 +106,19 @@ namespace SelvaRa.Objects.Report
         }
 
         /// <summary>
-        /// The date range runs from the last sample to the first, so the ordering set in Fill
-        /// decides which dates appear; with no samples the tertiary description is left unchanged.
+        /// The date range runs from the earliest sample timestamp to the latest, whatever the
+        /// ordering set in Fill; with no samples the tertiary description is left unchanged.
         /// </summary>
         public void FillHeaderFooter(IEnumerable<SampleResult> samples)
         {
             base.FillHeaderFooter(ReportType.Sample_Report);
-            var first = samples.FirstOrDefault();
-            var last = samples.LastOrDefault();
+            var first = samples.OrderBy(p => p.Timestamp).FirstOrDefault();
+            var last = samples.OrderBy(p => p.Timestamp).LastOrDefault();
 
             SecondaryDescription = DsResources.Data_SampleResults;
             if (last != null && first != null)
             {
-                TertiaryDescription = string.Format(DsResources.FromXtoY, DateFormatter.ToTimestamp(last.Timestamp), DateFormatter.ToTimestamp(first.Timestamp));
+                TertiaryDescription = string.Format(DsResources.FromXtoY, DateFormatter.ToTimestamp(first.Timestamp), DateFormatter.ToTimestamp(last.Timestamp));
             }
         }
 

@@ -39,16 +39,18 @@ namespace SelvaRa.Objects.Report
             this.FillHeaderFooter(ReportType.Sample_History);
 			// Samples is enumerated several times (first, last, then the record loop), so a lazy
 			// sequence runs more than once.
-			SampleResult first = samples.FirstOrDefault();
-			SampleResult last = samples.LastOrDefault();
+			// The earliest and latest by timestamp, whatever order the caller sorted the samples
+			// in; the paged chart passes two nulls when it has no page.
+			SampleResult first = samples.OrderBy(p => p?.Timestamp).FirstOrDefault();
+			SampleResult last = samples.OrderBy(p => p?.Timestamp).LastOrDefault();
 			SecondaryDescription = DsResources.Data_SampleResults;
             if (last != null && first != null)
             {
-				// The last sample goes into the "from" slot and the first into the "to" slot,
-				// which suits input sorted newest first; with one sample both ends are the same.
+				// The earliest sample goes into the "from" slot and the latest into the "to" slot;
+				// with one sample both ends are the same.
 				TertiaryDescription = string.Format(FromXtoY,
-                    DateFormatter.ToTimestamp(last.Timestamp, "---"),
-                    DateFormatter.ToTimestamp(first.Timestamp, "---"));
+                    DateFormatter.ToTimestamp(first.Timestamp, "---"),
+                    DateFormatter.ToTimestamp(last.Timestamp, "---"));
 			}
         }
     }

@@ -9,6 +9,7 @@ using SelvaRa.Objects.Application;
 using SelvaRa.Objects.Application.Settings;
 using SelvaRa.Objects.Data;
 using SelvaRa.Objects.Data.Constants;
+using SelvaRa.Objects.Formatting;
 using SelvaRa.Objects.Report;
 using SelvaRa.Services.Export.Providers;
 using SelvaRa.Services.Report;
@@ -108,6 +109,32 @@ namespace SelvaRa.Tests.Services
 
             Assert.Contains(DsResources.Export_LinearCoefficient, Algorithm(VialCondAlgorithm.Linear));
             Assert.DoesNotContain(DsResources.Export_LinearCoefficient, Algorithm(VialCondAlgorithm.UPW));
+        }
+
+        private static void SampleHeaders()
+        {
+            ActiveSettings.Initialize(new Settings(), new SecureString());
+            // Fill sorts by instrument rank, so the M9 samples (14:35, 14:30) come before the M500 ones (14:25, 14:45).
+            var report = new SampleResultReport();
+            foreach (var (type, minute) in new[] { (AnalyzerType.M500, 25), (AnalyzerType.M9, 35), (AnalyzerType.M9, 30), (AnalyzerType.M500, 45) })
+            {
+                var sample = Sample(1, false, 12.5m, minute);
+                sample.VialResult.Analyzer.AnalyzerTypeEnum = type;
+                report.SampleResultReportItems.Add(new SampleResultReportItem { SampleResult = sample });
+            }
+            var samples = report.SampleResultReportItems.Select(i => i.SampleResult).ToList();
+            var paged = ReportService.LoadPagedSamplesChartJson(new List<List<SampleResult>> { samples.OrderBy(x => x.Timestamp).ToList() }, new GraphSettings(), ReportSettingsType.Print, null);
+            Report(new JArray(string.Format(DsResources.FromXtoY, DateFormatter.ToTimestamp(samples.Min(x => x.Timestamp)), DateFormatter.ToTimestamp(samples.Max(x => x.Timestamp))),
+                JObject.Parse(ReportService.LoadSampleResultReportJson(report, new ReportSettings(ReportSettingsType.Print)))["tertiaryDescription"],
+                JObject.Parse(paged)["tertiaryDescription"]).ToString());
+        }
+
+        [Fact]
+        public void ReportHeadersRunFromTheEarliestSampleToTheLatest()
+        {
+            var headers = JArray.Parse(Build(SampleHeaders)).Select(h => (string)h).ToArray();
+            Assert.Equal(headers[0], headers[1]);
+            Assert.Equal(headers[0], headers[2]);
         }
 
         private static void AuditReport()
