@@ -376,9 +376,9 @@ namespace SelvaRa.Services.Report
                 {
                     // Example: start 00:00, end 10:00, with a 4-hour period. The windows are
                     // [00:00, 04:00], [04:00, 08:00] and [08:00, 12:00]. The last window may
-                    // extend past the end time.
+                    // extend past the end time. When start equals end, one window still runs.
                     DateTimeOffset curr = startTime;
-                    while (curr < endTime)
+                    while (curr < endTime || (count == 0 && curr == endTime))
                     {
                         DateTimeOffset? next = AddPeriod(curr, interval.Type.Value, interval.Count.Value);
 

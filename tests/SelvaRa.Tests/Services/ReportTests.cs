@@ -137,6 +137,14 @@ namespace SelvaRa.Tests.Services
             Assert.Equal(headers[0], headers[2]);
         }
 
+        [Fact]
+        public void SamplesSharingOneTimestampMakeOnePage()
+        {
+            var pages = ReportService.CreatePagedSamples(new[] { Sample(1, false, 12.5m, 30), Sample(2, false, 12.7m, 30) },
+                new GraphSettings { ChartIntervalType = ChartIntervalType.One_Hour });
+            Assert.Equal(2, pages.Single().Count);
+        }
+
         private static void AuditReport()
         {
             ActiveSettings.Initialize(new Settings(), new SecureString());
