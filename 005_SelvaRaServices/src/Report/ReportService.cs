@@ -1502,17 +1502,16 @@ namespace SelvaRa.Services.Report
                         });
                     }
 
-                    // Axis positions depend on which axes were added. Index 0 is the conductivity
-                    // axis only when RCond or TCond is enabled; otherwise it is the temperature
-                    // axis.
-                    if (settings.ChartTicks.ContainsKey(ChartYAxisType.Conductivity))
+                    // Either axis may be left out above, so ticks go to the axis with the
+                    // matching id, and only when that axis was added.
+                    if (settings.ChartTicks.ContainsKey(ChartYAxisType.Conductivity) && (settings.RCondEnabled || settings.TCondEnabled))
                     {
-                        chartData.YAxes[0].Ticks = settings.ChartTicks[ChartYAxisType.Conductivity];
+                        chartData.YAxes.First(a => a.Id == "A").Ticks = settings.ChartTicks[ChartYAxisType.Conductivity];
                     }
 
-                    if (settings.ChartTicks.ContainsKey(ChartYAxisType.Temperature))
+                    if (settings.ChartTicks.ContainsKey(ChartYAxisType.Temperature) && settings.TempEnabled)
                     {
-                        chartData.YAxes[1].Ticks = settings.ChartTicks[ChartYAxisType.Temperature];
+                        chartData.YAxes.First(a => a.Id == "B").Ticks = settings.ChartTicks[ChartYAxisType.Temperature];
                     }
 
                     charts.Add(chartData);

@@ -145,6 +145,24 @@ namespace SelvaRa.Tests.Services
             Assert.Equal(2, pages.Single().Count);
         }
 
+        private static void TemperatureOnlyChart()
+        {
+            ActiveSettings.Initialize(new Settings(), new SecureString());
+            var sample = Sample(1, false, 12.5m, 30);
+            sample.Temp = 25m;
+            var settings = new GraphSettings { TOCEnabled = false, ICEnabled = false, TCEnabled = false, RCondEnabled = false, TCondEnabled = false };
+            settings.ChartTicks[ChartYAxisType.Temperature] = new ChartTicks { Min = 20, Max = 30 };
+            Report(ReportService.LoadPagedSamplesChartJson(new List<List<SampleResult>> { new List<SampleResult> { sample } }, settings, ReportSettingsType.Print, null));
+        }
+
+        [Fact]
+        public void TemperatureTicksGoOnTheTemperatureAxisWhenItIsTheOnlyOne()
+        {
+            var axis = JObject.Parse(Build(TemperatureOnlyChart))["chartData"].Single()["yAxes"].Single();
+            Assert.Equal("B", (string)axis["id"]);
+            Assert.Equal(30, (double)axis["ticks"]["max"]);
+        }
+
         private static void AuditReport()
         {
             ActiveSettings.Initialize(new Settings(), new SecureString());
