@@ -112,8 +112,9 @@ namespace SelvaRa.Objects.Report
         public void FillHeaderFooter(IEnumerable<SampleResult> samples)
         {
             base.FillHeaderFooter(ReportType.Sample_Report);
-            var first = samples.OrderBy(p => p.Timestamp).FirstOrDefault();
-            var last = samples.OrderBy(p => p.Timestamp).LastOrDefault();
+            var ordered = samples.OrderBy(p => p.Timestamp).ToList();
+            var first = ordered.FirstOrDefault();
+            var last = ordered.LastOrDefault();
 
             SecondaryDescription = DsResources.Data_SampleResults;
             if (last != null && first != null)

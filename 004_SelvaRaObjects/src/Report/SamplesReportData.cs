@@ -37,12 +37,13 @@ namespace SelvaRa.Objects.Report
         public void FillHeaderFooter(IEnumerable<SampleResult> samples)
         {
             this.FillHeaderFooter(ReportType.Sample_History);
-			// Samples is enumerated several times (first, last, then the record loop), so a lazy
-			// sequence runs more than once.
+			// Samples is enumerated more than once (the ordering here, then the record loop), so a
+			// lazy sequence runs more than once.
 			// The earliest and latest by timestamp, whatever order the caller sorted the samples
 			// in; the paged chart passes two nulls when it has no page.
-			SampleResult first = samples.OrderBy(p => p?.Timestamp).FirstOrDefault();
-			SampleResult last = samples.OrderBy(p => p?.Timestamp).LastOrDefault();
+			var ordered = samples.OrderBy(p => p?.Timestamp).ToList();
+			SampleResult first = ordered.FirstOrDefault();
+			SampleResult last = ordered.LastOrDefault();
 			SecondaryDescription = DsResources.Data_SampleResults;
             if (last != null && first != null)
             {

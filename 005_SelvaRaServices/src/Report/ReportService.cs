@@ -1504,14 +1504,16 @@ namespace SelvaRa.Services.Report
 
                     // Either axis may be left out above, so ticks go to the axis with the
                     // matching id, and only when that axis was added.
-                    if (settings.ChartTicks.ContainsKey(ChartYAxisType.Conductivity) && (settings.RCondEnabled || settings.TCondEnabled))
+                    var condAxis = chartData.YAxes.FirstOrDefault(a => a.Id == "A");
+                    var tempAxis = chartData.YAxes.FirstOrDefault(a => a.Id == "B");
+                    if (condAxis != null && settings.ChartTicks.ContainsKey(ChartYAxisType.Conductivity))
                     {
-                        chartData.YAxes.First(a => a.Id == "A").Ticks = settings.ChartTicks[ChartYAxisType.Conductivity];
+                        condAxis.Ticks = settings.ChartTicks[ChartYAxisType.Conductivity];
                     }
 
-                    if (settings.ChartTicks.ContainsKey(ChartYAxisType.Temperature) && settings.TempEnabled)
+                    if (tempAxis != null && settings.ChartTicks.ContainsKey(ChartYAxisType.Temperature))
                     {
-                        chartData.YAxes.First(a => a.Id == "B").Ticks = settings.ChartTicks[ChartYAxisType.Temperature];
+                        tempAxis.Ticks = settings.ChartTicks[ChartYAxisType.Temperature];
                     }
 
                     charts.Add(chartData);
