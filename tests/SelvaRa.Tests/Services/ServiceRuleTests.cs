@@ -306,11 +306,12 @@ namespace SelvaRa.Tests.Services
         }
 
         [Fact]
-        public void AWholeNumberFiltersADecimalMemberByItsValue()
+        public void AWholeNumberOfAnotherTypeFiltersANumericMemberByItsValue()
         {
             var samples = new[] { new SampleResult { SampleResultId = 1, TOC = 0.5m }, new SampleResult { SampleResultId = 2, TOC = 2m } };
             var filters = new[] { new PropertyFilter<SampleResult>(SampleResultPropertyType.TOC, SearchComparisonType.GRT, 1) };
             Assert.Equal(new long[] { 2 }, FilterUtils.ApplyFilters(samples.AsQueryable(), filters).Select(p => p.SampleResultId));
+            Assert.Equal(new[] { 3 }, Filter(new PropertyFilter<AppAudit>(AppAuditPropertyType.ActionId, SearchComparisonType.GRT, 2L)));
         }
 
         [Fact]

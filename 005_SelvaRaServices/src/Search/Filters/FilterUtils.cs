@@ -469,7 +469,7 @@ namespace SelvaRa.Services.Search.Filters
                     // Unparsable text becomes 0, so "abc" filters as the number 0.
                     return int.TryParse(stringValue, out i) ? i : 0;
                 }
-                else return (int)value;
+                else return Convert.ToInt32(value);
             }
             else if (underlyingType == typeof(DateTime))
             {
